@@ -1,0 +1,14 @@
+using Android.Content;
+
+namespace AlvaVel
+{
+    [BroadcastReceiverAttribute(Enabled = true, Exported = true, Name = "eu.telrivio.AlvaVel.RestartServiceBinder")]
+    public class RestartServiceBinder : BroadcastReceiver
+    {
+        public override void OnReceive(Context context, Intent intent)
+        {
+            BW3AzureServices azureServices = new BW3AzureServices();
+            azureServices.CreateServiceBusMSG("BroadcastReceiver RestartGeofenceService initiiert", "debug");
+        }
+    }
+}

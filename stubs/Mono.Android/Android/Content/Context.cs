@@ -1,0 +1,26 @@
+// Stand-in of Android.Content.Context and ContextWrapper: files dir and shared preferences
+// of the stand-in phone (StandIn.Phone.DataFolder).
+using System;
+
+namespace Android.Content
+{
+    public enum FileCreationMode
+    {
+        Private = 0,
+        WorldReadable = 1,
+        WorldWriteable = 2,
+        Append = 32768,
+        MultiProcess = 4,
+    }
+
+    public abstract class Context : IDisposable
+    {
+        public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
+
+        public void Dispose() { }
+    }
+
+    public class ContextWrapper : Context
+    {
+    }
+}

@@ -1,0 +1,43 @@
+using System.IO;
+using System.Threading.Tasks;
+using AlvaVel.Helpers;
+using Xunit;
+
+namespace AlvaVel.Tests
+{
+    public class DataTests : PhoneTest
+    {
+        [Fact]
+        public async Task PartnerIsSavedAndFoundByNameAndByPhone()
+        {
+            var partners = new DB_Partner();
+            await partners.CreateDB();
+            await partners.SaveToDB("Anna", "DEV-42", "+4917055");
+
+            Assert.Equal("DEV-42", await partners.SearchDeviceByName("Ann"));
+            Assert.Equal("Anna", await partners.SearchDeviceByPhoneID(" +4917055 "));
+            Assert.Equal("Kein Eintrag", await partners.SearchDeviceByName("Bob"));
+            Assert.True(File.Exists(Path.Combine(StandIn.Phone.FilesFolder, "LocationDB.db")));
+        }
+
+        [Theory]
+        [InlineData("3.5", 3.5)]
+        [InlineData("3,5", 3.5)]
+        [InlineData("7", 7)]
+        [InlineData("", 0)]
+        public void ConvertToDoubleReadsPointCommaWholeAndEmpty(string text, double expected)
+        {
+            Assert.Equal(expected, new CharConverters().ConvertToDouble(text));
+        }
+
+        [Fact]
+        public void ConnectionStringIsSplitIntoEndpointKeyNameAndKey()
+        {
+            var parts = new BW5ConnectionStringUtility("Endpoint=sb://alva.servicebus.windows.net/;SharedAccessKeyName=RootManageSharedAccessKey;SharedAccessKey=abc=");
+
+            Assert.Equal("https://alva.servicebus.windows.net/", parts.Endpoint);
+            Assert.Equal("RootManageSharedAccessKey", parts.SasKeyName);
+            Assert.Equal("abc=", parts.SasKeyValue);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AlvaVel.Tests
+{
+    /// <summary>Each test boots the stand-in phone in a fresh data folder.</summary>
+    public abstract class PhoneTest : IDisposable
+    {
+        protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "alvavel-test-" + Guid.NewGuid().ToString("N"));
+
+        protected PhoneTest()
+        {
+            StandIn.Phone.Boot(DataFolder);
+        }
+
+        public void Dispose()
+        {
+            StandIn.Phone.Shutdown();
+            Directory.Delete(DataFolder, true);
+        }
+    }
+}

@@ -1,7 +1,5 @@
 // Stand-in of Android.Content.Context and ContextWrapper: files dir and shared preferences
 // of the stand-in phone (StandIn.Phone.DataFolder).
-using System;
-
 namespace Android.Content
 {
     public enum FileCreationMode
@@ -13,11 +11,9 @@ namespace Android.Content
         MultiProcess = 4,
     }
 
-    public abstract class Context : IDisposable
+    public abstract class Context : Java.Lang.Object
     {
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
-
-        public void Dispose() { }
     }
 
     public class ContextWrapper : Context

@@ -14,6 +14,10 @@ namespace Android.Content
     public abstract class Context : Java.Lang.Object
     {
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
+
+        public virtual void StartActivity(Intent intent) => StandIn.Phone.StartActivity(intent, null, -1);
+
+        public virtual void SendBroadcast(Intent intent) => StandIn.Phone.SendBroadcast(intent);
     }
 
     public class ContextWrapper : Context

@@ -1,0 +1,52 @@
+// Stand-in of Android.App.Activity: created and driven by the phone (StandIn.Phone.StartActivity);
+// a result set before Finish goes back to the activity that asked for it.
+using Android.Content;
+using Android.OS;
+
+namespace Android.App
+{
+    public enum Result
+    {
+        Canceled = 0,
+        FirstUser = 1,
+        Ok = -1,
+    }
+
+    public class Activity : ContextWrapper
+    {
+        internal Activity Caller;
+        internal int RequestCode = -1;
+        Result resultCode = Result.Canceled;
+        Intent resultData;
+
+        public Intent Intent { get; set; }
+
+        public bool IsFinishing { get; private set; }
+
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        protected virtual void OnResume() { }
+        protected virtual void OnPause() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+
+        internal void Create() => OnCreate(null);
+        internal void Resume() => OnResume();
+        internal void Pause() => OnPause();
+        internal void Destroy() => OnDestroy();
+        internal void DeliverResult() => Caller?.OnActivityResult(RequestCode, resultCode, resultData);
+
+        public void StartActivityForResult(Intent intent, int requestCode) => StandIn.Phone.StartActivity(intent, this, requestCode);
+
+        public void SetResult(Result resultCode, Intent data)
+        {
+            this.resultCode = resultCode;
+            resultData = data;
+        }
+
+        public virtual void Finish()
+        {
+            IsFinishing = true;
+            StandIn.Phone.FinishActivity(this);
+        }
+    }
+}

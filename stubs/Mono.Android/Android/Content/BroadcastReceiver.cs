@@ -1,0 +1,9 @@
+// Stand-in of Android.Content.BroadcastReceiver: the phone delivers a sent broadcast to each
+// receiver that the app declares with [BroadcastReceiver] and an [IntentFilter] for its action.
+namespace Android.Content
+{
+    public abstract class BroadcastReceiver : Java.Lang.Object
+    {
+        public abstract void OnReceive(Context context, Intent intent);
+    }
+}

@@ -1,0 +1,58 @@
+// Stand-in phone: the activity stack and the delivery of broadcasts to the app's receivers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Content;
+
+namespace StandIn
+{
+    public static partial class Phone
+    {
+        static readonly List<Activity> activities = new List<Activity>();
+
+        /// <summary>The activity stack, the top (visible) one last.</summary>
+        public static IReadOnlyList<Activity> Activities => activities;
+
+        /// <summary>Every broadcast sent, in order.</summary>
+        public static readonly List<Intent> Broadcasts = new List<Intent>();
+
+        internal static void StartActivity(Intent intent, Activity caller, int requestCode)
+        {
+            var activity = (Activity)Activator.CreateInstance(intent.ComponentType, true);
+            activity.Intent = intent;
+            activity.Caller = requestCode >= 0 ? caller : null;
+            activity.RequestCode = requestCode;
+            activities.LastOrDefault()?.Pause();
+            activities.Add(activity);
+            activity.Create();
+            if (!activity.IsFinishing)
+                activity.Resume();
+        }
+
+        internal static void FinishActivity(Activity activity)
+        {
+            bool wasTop = activities.LastOrDefault() == activity;
+            activities.Remove(activity);
+            activity.Pause();
+            activity.Destroy();
+            activity.DeliverResult();
+            if (wasTop)
+                activities.LastOrDefault()?.Resume();
+        }
+
+        /// <summary>Delivers the intent to every receiver the app declares for its action.</summary>
+        public static void SendBroadcast(Intent intent)
+        {
+            Broadcasts.Add(intent);
+            var receivers = AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic)
+                .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .Where(t => !t.IsAbstract && typeof(BroadcastReceiver).IsAssignableFrom(t)
+                    && t.IsDefined(typeof(BroadcastReceiverAttribute), false)
+                    && t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));
+            foreach (var type in receivers)
+                ((BroadcastReceiver)Activator.CreateInstance(type, true)).OnReceive(Application.Context, intent);
+        }
+    }
+}

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace StandIn
 {
-    public static class Phone
+    public static partial class Phone
     {
         public static string DataFolder { get; private set; }
 
@@ -26,11 +26,13 @@ namespace StandIn
             // .NET on Linux reads Personal and MyDocuments from XDG_DOCUMENTS_DIR at each call.
             System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FilesFolder);
             Android.Content.SharedPreferences.Reset();
+            Internet.Start();
         }
 
         public static void Shutdown()
         {
             ShuttingDown?.Invoke();
+            Internet.Stop();
             DataFolder = null;
         }
     }

@@ -1,0 +1,75 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using AlvaVel.Helpers;
+using Xunit;
+using static StandIn.Phone;
+
+namespace AlvaVel.Tests
+{
+    public class InternetTests : PhoneTest
+    {
+        [Fact]
+        public async Task EmergencyMessageGoesToTheEmergencyTopicWithItsSasTokenAndA30SecondLife()
+        {
+            await new BW0AzureServices().CreateServiceBusMSG("Hilfe", "emergency");
+
+            var message = Assert.Single(Internet.Messages);
+            Assert.Equal("geotopic.servicebus.windows.net", message.Host);
+            Assert.Equal("/emergency/messages?timeout=60", message.PathAndQuery);
+            Assert.StartsWith("SharedAccessSignature sr=" + WebUtility.UrlEncode("https://geotopic.servicebus.windows.net/emergency") + "&sig=", message.Headers["Authorization"]);
+            Assert.EndsWith("&skn=SendListner", message.Headers["Authorization"]);
+            Assert.Equal("{ \"State\":\"Active\",\"TimeToLive\":30}", message.Headers["BrokerProperties"]);
+            // The atom+xml Content-Type is refused as a request header; the StringContent's own goes out.
+            Assert.Equal("text/plain; charset=utf-8", message.ContentType);
+            Assert.EndsWith(":Hilfe", message.Text);
+        }
+
+        [Fact]
+        public async Task DebugMessageGoesOutOnlyWhenDebugSwitchHoldsOneWithSRNummerFirst()
+        {
+            var settings = new BW0utilitys();
+            await settings.Vsaveset("SRNummer", "SR-7");
+            await settings.Vsaveset("DebugSwitch", "0");
+            await new BW0AzureServices().CreateServiceBusMSG("Test", "debug");
+            Assert.Empty(Internet.Messages);
+
+            await settings.Vsaveset("DebugSwitch", "1");
+            await new BW0AzureServices().CreateServiceBusMSG("Test", "debug");
+
+            var message = Assert.Single(Internet.Messages);
+            Assert.Equal("https://logbus.servicebus.windows.net/debug/messages?timeout=60", message.Uri.AbsoluteUri);
+            Assert.EndsWith(":SR-7: Test", message.Text);
+        }
+
+        [Fact]
+        public async Task RawNotificationReachesEveryHubItNames()
+        {
+            Assert.True(await new BW0AzureServices().SendRawNotificationAsync("Hi"));
+
+            string[] hubs = { "newspremium", "newsfree", "newsandroid", "newsandroidfree" };
+            Assert.Equal(hubs.Select(h => "https://" + h + ".servicebus.windows.net/" + h + "/messages/?api-version=2015-04"),
+                Internet.Messages.Select(m => m.Uri.AbsoluteUri));
+            Assert.Equal(new[] { "windows", "windows", "gcm", "gcm" }, Internet.Messages.Select(m => m.Headers["ServiceBusNotification-Format"]));
+            Assert.Equal(new[] { "Hi", "Hi", "{\"data\":{\"message\":\"Hi\"}}", "{\"data\":{\"message\":\"Hi\"}}" }, Internet.Messages.Select(m => m.Text));
+        }
+
+        [Fact]
+        public void FeedItemsComeFromTheRssFileServedFromAFolder()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(DataFolder, "served")).FullName;
+            File.WriteAllText(Path.Combine(folder, "tpxS"),
+                "<rss xmlns:dc='http://purl.org/dc/elements/1.1/' xmlns:content='http://purl.org/rss/1.0/modules/content/'><channel>"
+                + "<item><title>Neu</title><link>https://a.example/1</link><dc:creator>Eva</dc:creator><description>Text</description></item>"
+                + "<item><title>Alt</title><description>&lt;img src='https://a.example/b.png'&gt;</description></item></channel></rss>");
+            Serve(folder);
+
+            var items = FeedService.GetFeedItems("https://feeds.feedburner.com/TelriVio/tpxS");
+
+            Assert.Equal(new[] { "Neu", "Alt" }, items.Select(i => i.Title));
+            Assert.Equal("Eva", items[0].Creator);
+            Assert.Equal("https://a.example/b.png", items[1].PictureLink);
+        }
+    }
+}

@@ -29,11 +29,13 @@ namespace StandIn
             activities.Clear();
             Broadcasts.Clear();
             FlicApp.Reset();
+            Internet.Start();
         }
 
         public static void Shutdown()
         {
             ShuttingDown?.Invoke();
+            Internet.Stop();
             DataFolder = null;
         }
     }

@@ -520,7 +520,7 @@ namespace AlvaVel
 
             DeviceOrientation = WindowManager.DefaultDisplay.Rotation.ToString();
 
-            AzureServices _AzureServices = new AzureServices();
+            BW0AzureServices _AzureServices = new BW0AzureServices();
 
             // [START handle_data_extras]
             try
@@ -1371,7 +1371,7 @@ namespace AlvaVel
                     }
 
                     await _Utils.Vsaveset("ScreenOff", "0");
-                    var GeoIntent = new Intent(this, typeof(GeoActivityMap));
+                    var GeoIntent = new Intent(this, typeof(AlertButton));
                     GeoIntent.AddFlags(ActivityFlags.SingleTop);
                     this.StartActivity(GeoIntent);
 
@@ -2106,7 +2106,7 @@ namespace AlvaVel
         public void HandleLocationChanged(object sender, LocationChangedEventArgs e)
         {
             Android.Locations.Location location = e.Location;
-            AzureServices _AzureServices = new AzureServices();
+            BW0AzureServices _AzureServices = new BW0AzureServices();
             _AzureServices.CreateServiceBusMSG("MainAvtivity: Einsprung LocationChange Handler", "debug");
         }
 
@@ -2610,7 +2610,7 @@ namespace AlvaVel
             bool VARSCrashReport = false;
 
             AlvaVel.Helpers.utilitys UtilitysHelper = new AlvaVel.Helpers.utilitys();
-            AzureServices _AzureServices = new AzureServices();
+            BW0AzureServices _AzureServices = new BW0AzureServices();
 
             Progressbar.Visibility = ViewStates.Visible;
 
@@ -3710,7 +3710,7 @@ namespace AlvaVel
             }
             // eo Call
 
-            GeoActivityMap AlertButtonProg = new GeoActivityMap();
+            AlertButton AlertButtonProg = new AlertButton();
 
             if (SpeachOn)
             {
@@ -3721,7 +3721,7 @@ namespace AlvaVel
             Button.Enabled = false;
             Button.SetImageResource(Resource.Drawable.buttonnotactionenabled);
 
-            AzureServices _Azure = new AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
 
             double myAltitude = 0;
             double myLalitude = 0;

@@ -206,7 +206,7 @@ namespace AlvaVel {
                     }
                     else { if (TrackingOn.Contains("1") || GeoFenceAktiv.Contains("1")) {
                             await _Utils.Vsaveset("ScreenOff", "1");        // True = Screen vorher off (für ScreenOn), False = Screen vorher on.
-                            var ServiceGeoMapActivity = new Intent(Application.Context, typeof(GeoActivityMap));
+                            var ServiceGeoMapActivity = new Intent(Application.Context, typeof(AlertButton));
                             ServiceGeoMapActivity.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
                         }
                     }

@@ -799,7 +799,7 @@ namespace AlvaVel
                     HTMLLoadText = DarkModeCSSP2 + HTMLLoadText;
                 }
                 webView.LoadData(HTMLLoadText, "text/html", "utf-8");
-                AzureServices _Azure = new AzureServices();
+                BW0AzureServices _Azure = new BW0AzureServices();
                 await _Azure.CreateServiceBusMSG("Startseite initialisiert", "debug");
                 if (isOnline == true)
                 {
@@ -1422,7 +1422,7 @@ namespace AlvaVel
                 }
             }
 
-            AzureServices _Azure = new AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
 
 
             utilitys _utilitys = new utilitys();
@@ -1807,7 +1807,7 @@ namespace AlvaVel
         /// </summary>
         public async System.Threading.Tasks.Task<bool> SendSMS(string ReceiverID, string SMSMessage, int SIM)
         {
-            AzureServices _Azure1 = new AzureServices();
+            BW0AzureServices _Azure1 = new BW0AzureServices();
             try
             {
                 _Azure1.CreateServiceBusMSG("SMS Aalrm über intern ausgelöst über Startpage. Empfänger: " + ReceiverID, "debug");

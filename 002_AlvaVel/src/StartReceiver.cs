@@ -44,7 +44,7 @@ namespace AlvaVel
         {
             var res = context.Resources;
 
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
             // A toast that cannot be shown must not stop the restore steps that follow.
             try
@@ -364,7 +364,7 @@ namespace AlvaVel
         // coordinates to fixed fallback values, and missing flags to "0".
         private async void ReadSystemSettings()
         {
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
 
 
@@ -444,7 +444,7 @@ namespace AlvaVel
         // branch.
         public async void StartLocationServices()
         {
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
 
             string temp = await _Utils.Vretrieveset("GeoFenceAktiv");
@@ -491,7 +491,7 @@ namespace AlvaVel
 
         public async void StartGeofenceServices()
         {
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
 
             string temp = await _Utils.Vretrieveset("GeoFenceAktiv");
@@ -545,7 +545,7 @@ namespace AlvaVel
         // It only reads settings and stops nothing itself.
         public async Task<bool> StopLocationServices()
         {
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
 
             string temp = await _Utils.Vretrieveset("GeoFenceAktiv");
@@ -593,7 +593,7 @@ namespace AlvaVel
         {
             string ADMLicense = "0";
 
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
 
 

@@ -15,7 +15,7 @@ namespace AlvaVel
         protected override async void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            AzureServices az = new AzureServices();
+            BW0AzureServices az = new BW0AzureServices();
             az.CreateServiceBusMSG("Webseite aus Eilmeldung anzeigen", "debug");
             SetContentView(Resource.Layout.WebView);
             WebView webview = FindViewById<WebView>(Resource.Id.webview1);

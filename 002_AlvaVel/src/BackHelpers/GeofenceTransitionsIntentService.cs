@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Telephony;
 using Android.Widget;
 using AlvaVel.Common;
-using AlvaVel.DataModels;
 using SQLite;
 using System;
 using System.Collections.Generic;
@@ -116,7 +115,7 @@ namespace AlvaVel.BackHelpers
             Java.Lang.ICharSequence name = new Java.Lang.String(NOTIFICATION_CHANNEL_NAME);
 
             var resources = this.Resources;
-            var FNotificationIntent = new Intent(this, typeof(GeoActivityMap));
+            var FNotificationIntent = new Intent(this, typeof(AlertButton));
             FNotificationIntent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTask);
             PendingIntent FPendingIntent = PendingIntent.GetActivity(this, 0, FNotificationIntent, PendingIntentFlags.UpdateCurrent);
 
@@ -868,7 +867,7 @@ namespace AlvaVel.BackHelpers
                 geofencingWearableExtender.SetHintContentIntentLaunchesActivity(true);
             }
 
-            intenttoast = new Intent(this, typeof(GeoActivityMap));
+            intenttoast = new Intent(this, typeof(AlertButton));
             intenttoast.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
             // OneShot: the tap intent can fire once. The next SendNotification creates a fresh
             // one.

@@ -124,7 +124,7 @@ namespace AlvaVel.BackHelpers
         {
             // Any exception is swallowed so sensor registration still takes place.
             try { SetWakeLock(); } catch { }
-            BW6AzureServices _Azure = new BW6AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
             try
             {
                 _sensorManagerMagnetometer = GetSystemService(Context.SensorService) as SensorManager;
@@ -194,8 +194,8 @@ namespace AlvaVel.BackHelpers
             Magnetmax = 10;
             TimeDifSec = 0.5;
             Counter = 20;
-            BW6utilitys _Utils = new BW6utilitys();
-            BW6CharConverters _Convert = new BW6CharConverters();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
+            BW0CharConverters _Convert = new BW0CharConverters();
 
             string c_Accelermin = await _Utils.Vretrieveset("SensorAccelermin");
             if(c_Accelermin != null)
@@ -251,7 +251,7 @@ namespace AlvaVel.BackHelpers
         // contains "3".
         private async void StartForeGroundNotify()
         {
-            BW6utilitys _Utils = new BW6utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
             int notifyID = 10;
             string CHANNEL_ID = "Sens_channel_01";               // The id of the channel.
             string name = "SensorChannel";// The user-visible name of the channel.
@@ -338,7 +338,7 @@ namespace AlvaVel.BackHelpers
         // swallowed and the method always returns true.
         public async Task<bool> SaveToDB()
         {
-            BW6utilitys _Utils = new BW6utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
             bool DBStore = false;
             string c_DBStore = await _Utils.Vretrieveset("MessureDB");
@@ -413,8 +413,8 @@ namespace AlvaVel.BackHelpers
         {
             
             SensorType SensorType = e.Sensor.Type;
-            BW6utilitys _Utils = new BW6utilitys();
-            BW6CharConverters _Convert = new BW6CharConverters();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
+            BW0CharConverters _Convert = new BW0CharConverters();
             int notifyID = Convert.ToInt32(Counter);
             string CHANNEL_ID = "Sens_channel_01";               // The id of the channel.
             string name = "SensorChannel";// The user-visible name of the channel.
@@ -875,9 +875,9 @@ namespace AlvaVel.BackHelpers
         // SensorTick with the current UTC ticks and returns true.
         public async Task <bool> CheckSensorAndAction(Context context, string _SensorOutput)
         {
-            BW6utilitys _Utils = new BW6utilitys();
-            BW6AzureServices _Azure = new BW6AzureServices();
-            BW6CharConverters _Convert = new BW6CharConverters();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
+            BW0AzureServices _Azure = new BW0AzureServices();
+            BW0CharConverters _Convert = new BW0CharConverters();
             
            
             string c_SRRestRead = await _Utils.Vretrieveset("SSUpdate");
@@ -930,7 +930,7 @@ namespace AlvaVel.BackHelpers
         // The service bus message is not awaited, so binding doesn't wait for the send.
         public override IBinder OnBind(Intent intent)
         {
-            BW6AzureServices _Azure = new BW6AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
             _Azure.CreateServiceBusMSG("Sensor Service now bound to service", "debug");
             // Return the communication channel to the service.
             binder = new SensorServiceBinder(this);
@@ -988,7 +988,7 @@ namespace AlvaVel.BackHelpers
             }
             StartForeground(notifyID2, notification);
 
-            BW6AzureServices _Azure = new BW6AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
             _Azure.CreateServiceBusMSG("OnCreate called in the Location Update Service", "debug");
             
             return true;
@@ -998,7 +998,7 @@ namespace AlvaVel.BackHelpers
         // considers the service destroyed.
         public override async void OnDestroy()
         {
-            BW6utilitys _Utils = new BW6utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
             base.OnDestroy();
             Resources res = Resources;
             int notifyID = 10;
@@ -1192,7 +1192,7 @@ namespace AlvaVel.BackHelpers
                 await _Utils.Vsaveset("SensorServiceStarted", "0");
             }
 
-            BW6AzureServices _Azure = new BW6AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
             _Azure.CreateServiceBusMSG("SensorService has been terminated", "debug");
 
         }
@@ -1257,7 +1257,7 @@ namespace AlvaVel.BackHelpers
         // GPSLowPower "1" is stored first when GPSMovingEnergy contains "1".
         public async Task<bool> SendToastStatusStopped()
         {
-            BW6utilitys _Utils = new BW6utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
             bool GPSMovingEnergy = false;
             string c_GPSMovingEnergy = await _Utils.Vretrieveset("GPSMovingEnergy");
             if ((c_GPSMovingEnergy != null) && c_GPSMovingEnergy.Contains("1"))
@@ -1330,9 +1330,9 @@ namespace AlvaVel.BackHelpers
         // true.
         public async Task<bool> AlertSender()
         {
-            BW6utilitys _Utils = new BW6utilitys();
-            BW6AzureServices _Azure = new BW6AzureServices();
-            BW6CharConverters _Conv = new BW6CharConverters();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
+            BW0AzureServices _Azure = new BW0AzureServices();
+            BW0CharConverters _Conv = new BW0CharConverters();
 
             string Vibrator = "1";
             if (Vibrator == "1")
@@ -1510,9 +1510,9 @@ namespace AlvaVel.BackHelpers
         public async Task<bool> SendAlert()
         {
             Resources res = Android.App.Application.Context.Resources;
-            BW6AzureServices _Azure = new BW6AzureServices();
-            BW6utilitys _utilitys = new BW6utilitys();
-            BW6CharConverters _Conv = new BW6CharConverters();
+            BW0AzureServices _Azure = new BW0AzureServices();
+            Helpers.utilitys _utilitys = new Helpers.utilitys();
+            BW0CharConverters _Conv = new BW0CharConverters();
 
             int rNtimer = 0;
             string rTimer = await _utilitys.Vretrieveset("BlueSec");
@@ -2207,7 +2207,7 @@ namespace AlvaVel.BackHelpers
         }
         public async Task<bool> SendSMS(string ReceiverID, string SMSMessage, int SIM)
         {
-            BW6utilitys _utilitys = new BW6utilitys();
+            Helpers.utilitys _utilitys = new Helpers.utilitys();
 
             try
             {
@@ -2235,7 +2235,7 @@ namespace AlvaVel.BackHelpers
             }
             catch (Exception ex)
             {
-                BW6AzureServices _Azure = new BW6AzureServices();
+                BW0AzureServices _Azure = new BW0AzureServices();
                 await _Azure.CreateServiceBusMSG("SMS-BModul: FEHLER BEI SMS AUSLÖSUNG : " + ex.Message.ToString(), "debug");
             }
             string TSMSLicense = await _utilitys.Vretrieveset("TwilioSMSLicense");
@@ -2247,7 +2247,7 @@ namespace AlvaVel.BackHelpers
 
         public async Task<bool> SendRegisteredSMS(string Message)
         {
-            BW6utilitys _Utils = new BW6utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
             string AlertSMS1 = "";
 
             string c_SMS1 = await _Utils.Vretrieveset("AlertSMS1");

@@ -85,7 +85,7 @@ namespace AlvaVel.BackHelpers
 
         protected override async void OnHandleIntent(Intent intent)
         {
-            var _Utils = new BackHelpers.BW0utilitys();
+            var _Utils = new BW0utilitys();
 
 
             var DeviceIDA = await _Utils.Vretrieveset("DeviceID");
@@ -172,7 +172,7 @@ namespace AlvaVel.BackHelpers
 
         public async Task<bool> WearAlertSender()
         {
-            var _Utils = new BackHelpers.BW5utilitys();
+            var _Utils = new BW5utilitys();
             var _Azure = new BW5AzureServices();
             var _Conv = new BW5CharConverters();
             Android.Content.Res.Resources res = Resources;

@@ -174,7 +174,7 @@ namespace AlvaVel.Common
             }
             try
             {
-                if (Common.MainActivity.HardwareSMSR)
+                if (MainActivity.HardwareSMSR)
                 {
                     if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReceiveSms) != Permission.Granted)
                     {
@@ -299,7 +299,7 @@ namespace AlvaVel.Common
                 }
                 try
                 {
-                    if (Common.MainActivity.HardwareSMSR)
+                    if (MainActivity.HardwareSMSR)
                     {
                         if (!SMSRpermission)
                         {
@@ -590,7 +590,7 @@ namespace AlvaVel.Common
 
             // Only a warning: the countdown and the later steps still run on devices that cannot
             // send SMS.
-            if (!Common.MainActivity.HardwareSMSS)
+            if (!MainActivity.HardwareSMSS)
             {
                 string crit102 = "";
                 string crit91 = ""; ;
@@ -736,7 +736,7 @@ namespace AlvaVel.Common
             // forces AlertActive true for this one alert.
             bool ALState = VariablenPublic.AlertActive;
 
-            AzureServices _Azure = new AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
             await _utilitys.ReadAlertParameters();
             if (AllowFineLocation)
             {
@@ -1229,7 +1229,7 @@ namespace AlvaVel.Common
         /// </summary>
         public async System.Threading.Tasks.Task<bool> SendSMS(string ReceiverID, string SMSMessage, int SIM)
         {
-            AzureServices _Azure = new AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
 
             try
             {

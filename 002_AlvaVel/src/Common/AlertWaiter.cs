@@ -13,7 +13,6 @@ using AndroidX.AppCompat.App;
 using AndroidX.Core.Content;
 using AndroidX.Core.Hardware.Fingerprint;
 using Java.Lang;
-using AlvaVel.Enhancements;
 using AlvaVel.Helpers;
 using Android.Graphics.Drawables;
 using Android.Telephony;

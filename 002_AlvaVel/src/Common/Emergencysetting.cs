@@ -9,7 +9,6 @@ using Android.OS;
 using Android.Util;
 using Android.Widget;
 using AndroidX.Core.Content;
-using AlvaVel.Enhancements;
 using AlvaVel.Helpers;
 
 

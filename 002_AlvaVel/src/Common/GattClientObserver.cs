@@ -10,7 +10,6 @@ using Android.Runtime;
 using Android.Telephony;
 using Android.Widget;
 using AndroidX.Core.Content;
-using ClassLibrary3;
 using AlvaVel.BackHelpers;
 using System;
 using System.Linq;
@@ -486,7 +485,7 @@ namespace AlvaVel.Common
                 Icon = Resource.Drawable.EUUnaryIcon;
                 notificationColor = System.Drawing.Color.FromArgb(255, 0, 0);
             }
-            intenttoast = new Intent(Application.Context, typeof(GeoActivityMap));
+            intenttoast = new Intent(Application.Context, typeof(AlertButton));
             intenttoast.AddFlags(ActivityFlags.ClearTop | ActivityFlags.NewTask);
             pendingIntenttoast = PendingIntent.GetActivity(Application.Context, 0, intenttoast, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
             if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
@@ -1204,7 +1203,7 @@ namespace AlvaVel.Common
             }
 
             //for Push Message to Other V.ALRT devices
-            AzureServices _Azure = new AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
 
             // The alert settings are loaded into VariablenPublic here, before AlertActive,
             // AlertSMSText and the contact numbers are read below.
@@ -1534,7 +1533,7 @@ namespace AlvaVel.Common
         public async Task<bool> SendSMS(string ReceiverID, string SMSMessage, int SIM)
         {
 
-            AzureServices _Azure = new AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
             var res = Application.Context.Resources;
 
             try

@@ -10,7 +10,6 @@ using AlvaVel.BackHelpers;
 using Android.App.Job;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using Android.Support.RunTomePermissionTools;
 using SQLite;
 using System.Linq;
 using Environment = System.Environment;
@@ -20,8 +19,6 @@ using AndroidX.Core.App;
 using AndroidX.LocalBroadcastManager.Content;
 using Android.Graphics;
 using InTheHand.Android.App;
-using Flic2Lib;
-using BigBoyLocationUpdate.Service.DigitalKeybutton;
 
 namespace AlvaVel.Common
 {

@@ -97,7 +97,7 @@ namespace AlvaVel.Common
             itemlist = new List<string>();
             Partnerlist = new List<string>();
             var db_Partner = new AlvaVel.Helpers.DB_Partner();
-            var _Azure = new AzureServices();
+            var _Azure = new BW0AzureServices();
 
             var Timer = "0";
 
@@ -300,7 +300,7 @@ namespace AlvaVel.Common
                     SMSNummer = "";
                 }
 
-                var _Azure = new AzureServices();
+                var _Azure = new BW0AzureServices();
                 var _utils = new AlvaVel.Helpers.utilitys();
                 var Speach = new TextToSpeechImplementation();
                 bool TokenSuccess = false;
@@ -688,7 +688,7 @@ namespace AlvaVel.Common
         private async void DEL_True(Object sender, DialogClickEventArgs e)
         {
 
-            var _Azure = new AzureServices();
+            var _Azure = new BW0AzureServices();
             var _utils = new AlvaVel.Helpers.utilitys();
             var res = Resources;
 
@@ -917,7 +917,7 @@ namespace AlvaVel.Common
             }
 
             editToken.Text = "";
-            var _Azure = new AzureServices();
+            var _Azure = new BW0AzureServices();
             var _utils = new AlvaVel.Helpers.utilitys();
             var Speach = new TextToSpeechImplementation();
             if (SMSNummer.Length < 5)

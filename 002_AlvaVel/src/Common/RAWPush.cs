@@ -208,7 +208,7 @@ namespace AlvaVel.Common
             catch
             {
             }
-            AzureServices myAzure = new AzureServices();
+            BW0AzureServices myAzure = new BW0AzureServices();
             await myAzure.SendRawNotificationAsync(toastMessage);
             return true;
         }

@@ -7,7 +7,6 @@ using AlvaVel.Common;
 using IO.Telrivo.Lib;
 using System.Diagnostics;
 using AlvaVel.Helpers;
-using AlvaVel.Menu;
 using Android.App;
 using Android.Bluetooth;
 using Android.Content;
@@ -19,7 +18,6 @@ using Android.Views;
 using System.Threading.Tasks;
 using System.Threading;
 using Alvavel.Telrivio.EU.Flic2lib;
-using AlvaVel.Droid;
 
 namespace AlvaVel.Fragments
 {

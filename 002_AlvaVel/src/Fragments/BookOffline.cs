@@ -320,7 +320,7 @@ namespace AlvaVel.Fragments
                 // before StartActivity.
                 VariablenPublic.HttpContent = items[0].Content;
                 VariablenPublic.ArtHeader = items[0].Label;
-                Intent myIntent = new Intent(this.Context, typeof(Common.HTMLContentViewActivity));
+                Intent myIntent = new Intent(this.Context, typeof(HTMLContentViewActivity));
                 StartActivity(myIntent);
             }
 

@@ -97,7 +97,7 @@ namespace AlvaVel.Fragments
                 // Besides content and header, favourites also pass an image link to the viewer.
                 VariablenPublic.ArtImageURL = items[0].PictureLink;
                 VariablenPublic.ArtHeader = items[0].Label;
-                Intent myIntent = new Intent(this.Context, typeof(Common.HTMLContentViewActivity));
+                Intent myIntent = new Intent(this.Context, typeof(HTMLContentViewActivity));
                 StartActivity(myIntent);
             }
             else

@@ -9,7 +9,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Flic2lib;
 using SQLite;
 using AlvaVel.Common;
 using AlvaVel.Helpers;

@@ -13,7 +13,7 @@ using AndroidX.Core.Content;
 using AlvaVel.Common;
 using AlvaVel.Helpers;
 using SQLite;
-using static AlvaVel.RSSView;
+using static AlvaVel.Fragments.RSSView;
 using System.Threading.Tasks;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -915,7 +915,7 @@ namespace AlvaVel.Fragments
                     MainActivity.SpeachOn = true;
                     RSSView.SpeachOn = true;
                     AlertButton.SpeachOn = true;
-                    GeoActivityMap.SpeachOn = true;
+                    AlertButton.SpeachOn = true;
                     SettingGeo.SpeachOn = true;
                     Speach.Speak(Context, res.GetString(Resource.String.SettingNotice_text) + res.GetString(Resource.String.SettingNotespeachonoff_text) + res.GetString(Resource.String.SettingSwitchedOn_text));
                 }
@@ -939,7 +939,7 @@ namespace AlvaVel.Fragments
                     MainActivity.SpeachOn = false;
                     RSSView.SpeachOn = false;
                     AlertButton.SpeachOn = false;
-                    GeoActivityMap.SpeachOn = false;
+                    AlertButton.SpeachOn = false;
                     SettingGeo.SpeachOn = false;
                 }
             }
@@ -959,7 +959,7 @@ namespace AlvaVel.Fragments
             MainActivity.SpeachOn = false;
             RSSView.SpeachOn = false;
             AlertButton.SpeachOn = false;
-            GeoActivityMap.SpeachOn = false;
+            AlertButton.SpeachOn = false;
             SettingGeo.SpeachOn = false;
             if (!(Lizenz))
             {

@@ -56,7 +56,7 @@ namespace AlvaVel.Fragments
             base.OnActivityCreated(savedInstancesState);
 
             var Utils = new utilitys();
-            var PRGAzure = new AzureServices();
+            var PRGAzure = new BW0AzureServices();
 
             string url = VariablenPublic.ToastURL;
 

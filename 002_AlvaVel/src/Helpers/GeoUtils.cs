@@ -32,7 +32,7 @@ namespace AlvaVel.Helpers
         public async Task<bool> PushSettingGeoLocationUnchecked(string DeviceID)
         {
 
-            var _Azure = new AzureServices();
+            var _Azure = new BW0AzureServices();
             var _Utils = new utilitys();
             var _Help = new CharConverters();
 

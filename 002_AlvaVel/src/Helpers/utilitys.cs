@@ -17,15 +17,13 @@ using AndroidX.AppCompat.App;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
 using AlvaVel.Common;
-using AlvaVel.Common.FunctionClasses;
-using AlvaVel.Models;
 using Java.Nio;
 using Java.Text;
 using Java.Util;
 using Plugin.CurrentActivity;
 using Plugin.DeviceInfo;
 using Plugin.InAppBilling;
-using MainActivity = AlvaVel.Common.MainActivity;
+using MainActivity = AlvaVel.MainActivity;
 using Uri = System.Uri;
 using Java.Net;
 
@@ -290,7 +288,7 @@ namespace AlvaVel.Helpers
             {
                 return true;
             }
-            Common.AzureServices _Azure = new AzureServices();
+            BW0AzureServices _Azure = new BW0AzureServices();
 
             string Doc = System.Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             string VARerrorFilePath = Path.Combine(Doc, "VARDumpLog.log");

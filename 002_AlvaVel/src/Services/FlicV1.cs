@@ -4,7 +4,6 @@ using Android.Media;
 using Android.OS;
 using Android.Telephony;
 using AlvaVel.Common;
-using AlvaVel.Resources.Values;
 using IO.Telrivo.Lib;
 using System;
 using System.Collections.Generic;
@@ -219,7 +218,7 @@ namespace AlvaVel.Services
             }
 
 
-            var msgIntent = new Intent(AndroidApp.Context, typeof(GeoActivityMap));
+            var msgIntent = new Intent(AndroidApp.Context, typeof(AlertButton));
             msgIntent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
             var msgPendingIntent = PendingIntent.GetActivity(AndroidApp.Context, 0, msgIntent, PendingIntentFlags.OneShot | PendingIntentFlags.UpdateCurrent);
             if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
@@ -835,7 +834,7 @@ namespace AlvaVel.Services
 
             //Send SMS End
             //Send Location
-            var _Azure = new AzureServices();
+            var _Azure = new BW0AzureServices();
             await _utilitys.ReadAlertParameters();
             string DeviceID = VariablenPublic.DeviceHardwareID;
             string GeoSearchMe = VariablenPublic.GeoSearchMe;
@@ -1034,7 +1033,7 @@ namespace AlvaVel.Services
         }
         public async Task<bool> SendSMS(string ReceiverID, string SMSMessage, int SIM)
         {
-            var _Azure = new AzureServices();
+            var _Azure = new BW0AzureServices();
             var res = AndroidApp.Context.Resources;
             try
             {

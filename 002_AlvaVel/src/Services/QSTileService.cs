@@ -190,7 +190,7 @@ namespace AlvaVel.Services
         public override async void OnDestroy()
         {
             base.OnDestroy();
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
 
             bool AllowFineLocation = true;
             String JobSchedulerMSG = "";
@@ -320,7 +320,7 @@ namespace AlvaVel.Services
         public async void SendToast(String message)
         {
             String ADMLicenseActive = "0";
-            BW1utilitys _Utils = new BW1utilitys();
+            Helpers.utilitys _Utils = new Helpers.utilitys();
             var ADMLicense = await _Utils.Vretrieveset("ADMLicense");
             if (ADMLicense != null)
                 ADMLicenseActive = ADMLicense.ToString();

@@ -17,7 +17,20 @@ namespace StandIn
         /// <summary>Every broadcast sent, in order.</summary>
         public static readonly List<Intent> Broadcasts = new List<Intent>();
 
+        /// <summary>Intents the app started that no activity of its own answers (calls, settings, share, web).</summary>
+        public static readonly List<Intent> ExternalActivities = new List<Intent>();
+
         internal static void StartActivity(Intent intent, Activity caller, int requestCode)
+        {
+            if (intent.ComponentType == null)
+            {
+                ExternalActivities.Add(intent);
+                return;
+            }
+            OnMain(() => Launch(intent, caller, requestCode));
+        }
+
+        static void Launch(Intent intent, Activity caller, int requestCode)
         {
             var activity = (Activity)Activator.CreateInstance(intent.ComponentType, true);
             activity.Intent = intent;
@@ -30,7 +43,7 @@ namespace StandIn
                 activity.Resume();
         }
 
-        internal static void FinishActivity(Activity activity)
+        internal static void FinishActivity(Activity activity) => OnMain(() =>
         {
             bool wasTop = activities.LastOrDefault() == activity;
             activities.Remove(activity);
@@ -39,7 +52,7 @@ namespace StandIn
             activity.DeliverResult();
             if (wasTop)
                 activities.LastOrDefault()?.Resume();
-        }
+        });
 
         /// <summary>Delivers the intent to every receiver the app declares for its action.</summary>
         public static void SendBroadcast(Intent intent)
@@ -52,7 +65,7 @@ namespace StandIn
                     && t.IsDefined(typeof(BroadcastReceiverAttribute), false)
                     && t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));
             foreach (var type in receivers)
-                ((BroadcastReceiver)Activator.CreateInstance(type, true)).OnReceive(Application.Context, intent);
+                OnMain(() => ((BroadcastReceiver)Activator.CreateInstance(type, true)).OnReceive(Application.Context, intent));
         }
     }
 }

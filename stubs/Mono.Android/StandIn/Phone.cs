@@ -28,7 +28,12 @@ namespace StandIn
             Android.Content.SharedPreferences.Reset();
             activities.Clear();
             Broadcasts.Clear();
+            ExternalActivities.Clear();
             FlicApp.Reset();
+            ResetServices();
+            Notifications.Clear();
+            Shade.Clear();
+            Channels.Clear();
             Internet.Start();
         }
 
@@ -36,6 +41,7 @@ namespace StandIn
         {
             ShuttingDown?.Invoke();
             Internet.Stop();
+            Android.OS.Looper.Reset();
             DataFolder = null;
         }
     }

@@ -18,6 +18,20 @@ namespace Android.Content
         public virtual void StartActivity(Intent intent) => StandIn.Phone.StartActivity(intent, null, -1);
 
         public virtual void SendBroadcast(Intent intent) => StandIn.Phone.SendBroadcast(intent);
+
+        public virtual ComponentName StartService(Intent service) => StandIn.Phone.StartService(service);
+
+        public virtual ComponentName StartForegroundService(Intent service) => StandIn.Phone.StartService(service);
+
+        public virtual bool StopService(Intent service) => StandIn.Phone.StopService(service);
+
+        public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => StandIn.Phone.BindService(service, conn);
+
+        public virtual void UnbindService(IServiceConnection conn) { }
+
+        public virtual string PackageName => "eu.telrivio.AlvaVel";
+
+        public virtual Context ApplicationContext => Android.App.Application.Context;
     }
 
     public class ContextWrapper : Context

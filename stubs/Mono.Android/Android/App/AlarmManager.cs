@@ -1,0 +1,23 @@
+// Stand-in of Android.App.AlarmManager: alarms fire their pending intent when the phone's clock
+// (StandIn.Phone.Wait) reaches them.
+namespace Android.App
+{
+    public enum AlarmType
+    {
+        RtcWakeup = 0,
+        Rtc = 1,
+        ElapsedRealtimeWakeup = 2,
+        ElapsedRealtime = 3,
+    }
+
+    public class AlarmManager : Java.Lang.Object
+    {
+        public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) =>
+            StandIn.Phone.Schedule(operation, triggerAtMillis, intervalMillis, operation.Send);
+
+        public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) =>
+            StandIn.Phone.Schedule(operation, triggerAtMillis, 0, operation.Send);
+
+        public void Cancel(PendingIntent operation) => StandIn.Phone.Unschedule(operation);
+    }
+}

@@ -1,0 +1,76 @@
+// Stand-in of Android.App.Job: the JobScheduler runs a scheduled JobService when the job's
+// minimum latency has passed on the phone's clock (StandIn.Phone.Wait).
+using Android.Content;
+using Android.OS;
+
+namespace Android.App.Job
+{
+    public enum BackoffPolicy
+    {
+        Linear = 0,
+        Exponential = 1,
+    }
+
+    public class JobInfo : Java.Lang.Object
+    {
+        public int Id { get; private set; }
+        public ComponentName Service { get; private set; }
+        public long MinLatencyMillis { get; private set; }
+        public long MaxExecutionDelayMillis { get; private set; }
+        public bool IsPersisted { get; private set; }
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly JobInfo job = new JobInfo();
+
+            public Builder(int jobId, ComponentName jobService)
+            {
+                job.Id = jobId;
+                job.Service = jobService;
+            }
+
+            public Builder SetPersisted(bool isPersisted) { job.IsPersisted = isPersisted; return this; }
+            public Builder SetBackoffCriteria(long initialBackoffMillis, BackoffPolicy backoffPolicy) => this;
+            public Builder SetMinimumLatency(long minLatencyMillis) { job.MinLatencyMillis = minLatencyMillis; return this; }
+            public Builder SetOverrideDeadline(long maxExecutionDelayMillis) { job.MaxExecutionDelayMillis = maxExecutionDelayMillis; return this; }
+            public Builder SetRequiresBatteryNotLow(bool batteryNotLow) => this;
+            public JobInfo Build() => job;
+        }
+    }
+
+    public class JobParameters : Java.Lang.Object
+    {
+        internal JobParameters(JobInfo job)
+        {
+            JobId = job.Id;
+        }
+
+        public int JobId { get; }
+    }
+
+    public class JobScheduler : Java.Lang.Object
+    {
+        public const int ResultSuccess = 1;
+
+        public int Schedule(JobInfo job)
+        {
+            StandIn.Phone.ScheduleJob(job);
+            return ResultSuccess;
+        }
+
+        public JobInfo GetPendingJob(int jobId) => StandIn.Phone.PendingJob(jobId);
+
+        public void Cancel(int jobId) => StandIn.Phone.CancelJob(jobId);
+    }
+
+    public abstract class JobService : Service
+    {
+        public abstract bool OnStartJob(JobParameters @params);
+
+        public abstract bool OnStopJob(JobParameters @params);
+
+        public void JobFinished(JobParameters @params, bool wantsReschedule) { }
+
+        public override IBinder OnBind(Intent intent) => null;
+    }
+}

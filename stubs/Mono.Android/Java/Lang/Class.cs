@@ -1,0 +1,21 @@
+// Stand-in of Java.Lang.Class: the Java class of a managed type.
+using System;
+
+namespace Java.Lang
+{
+    public sealed class Class : Object
+    {
+        Class(Type type)
+        {
+            Type = type;
+        }
+
+        internal Type Type { get; }
+
+        public string Name => Type.FullName;
+
+        public static Class FromType(Type type) => new Class(type);
+
+        public override string ToString() => "class " + Name;
+    }
+}

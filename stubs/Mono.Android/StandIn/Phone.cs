@@ -31,6 +31,7 @@ namespace StandIn
             ExternalActivities.Clear();
             FlicApp.Reset();
             ResetServices();
+            ResetState();
             Notifications.Clear();
             Shade.Clear();
             Channels.Clear();

@@ -12,7 +12,7 @@ namespace Android.App
         Ok = -1,
     }
 
-    public class Activity : ContextWrapper
+    public partial class Activity : ContextWrapper
     {
         internal Activity Caller;
         internal int RequestCode = -1;
@@ -28,6 +28,7 @@ namespace Android.App
         protected virtual void OnPause() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 
         internal void Create() => OnCreate(null);
         internal void Resume() => OnResume();

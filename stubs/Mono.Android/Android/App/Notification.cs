@@ -108,6 +108,11 @@ namespace Android.App
 
     public class NotificationChannel : Java.Lang.Object
     {
+        public NotificationChannel(string id, Java.Lang.ICharSequence name, NotificationImportance importance)
+            : this(id, name.ToString(), importance)
+        {
+        }
+
         public NotificationChannel(string id, string name, NotificationImportance importance)
         {
             Id = id;

@@ -13,6 +13,21 @@ namespace Android.Content
 
     public abstract class Context : Java.Lang.Object
     {
+        public const string ActivityService = "activity";
+        public const string AlarmService = "alarm";
+        public const string AudioService = "audio";
+        public const string BluetoothService = "bluetooth";
+        public const string JobSchedulerService = "jobscheduler";
+        public const string KeyguardService = "keyguard";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string LocationService = "location";
+        public const string NotificationService = "notification";
+        public const string PowerService = "power";
+        public const string SensorService = "sensor";
+        public const string TelephonyService = "phone";
+
+        public virtual Java.Lang.Object GetSystemService(string name) => StandIn.Phone.SystemService(name);
+
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
         public virtual void StartActivity(Intent intent) => StandIn.Phone.StartActivity(intent, null, -1);

@@ -4,8 +4,32 @@ using Android.OS;
 
 namespace Android.Content
 {
+    [Flags]
+    public enum ActivityFlags
+    {
+        GrantReadUriPermission = 1,
+        GrantWriteUriPermission = 2,
+        FromBackground = 4,
+        IncludeStoppedPackages = 32,
+        SingleTop = 536870912,
+        NewTask = 268435456,
+        ClearTop = 67108864,
+        ClearTask = 32768,
+    }
+
     public class Intent : Java.Lang.Object
     {
+        public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
+        public const string ActionCall = "android.intent.action.CALL";
+        public const string ActionPowerConnected = "android.intent.action.ACTION_POWER_CONNECTED";
+        public const string ActionPowerDisconnected = "android.intent.action.ACTION_POWER_DISCONNECTED";
+        public const string ActionScreenOff = "android.intent.action.SCREEN_OFF";
+        public const string ActionScreenOn = "android.intent.action.SCREEN_ON";
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionUserPresent = "android.intent.action.USER_PRESENT";
+        public const string CategoryDefault = "android.intent.category.DEFAULT";
+        public const string ExtraText = "android.intent.extra.TEXT";
+
         public Intent() { }
 
         public Intent(string action)
@@ -19,6 +43,18 @@ namespace Android.Content
         }
 
         public string Action { get; set; }
+
+        public ActivityFlags Flags { get; set; }
+
+        public System.Collections.Generic.List<string> Categories { get; } = new System.Collections.Generic.List<string>();
+
+        public string Type { get; set; }
+
+        public Intent SetAction(string action) { Action = action; return this; }
+        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent AddCategory(string category) { Categories.Add(category); return this; }
+        public Intent SetType(string type) { Type = type; return this; }
 
         /// <summary>The class the intent names (an activity, service or receiver), or null.</summary>
         public Type ComponentType { get; set; }

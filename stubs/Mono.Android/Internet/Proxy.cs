@@ -50,10 +50,12 @@ namespace StandIn
             }
         }
 
+        // Each CA has a name of its own: several phones (test runs) may trust theirs at once, and the
+        // chain is built by the issuer's name.
         static X509Certificate2 MakeCa(string file)
         {
             using var key = ECDsa.Create(ECCurve.NamedCurves.nistP256);
-            var request = new CertificateRequest("CN=AlvaVel stand-in internet CA", key, HashAlgorithmName.SHA256);
+            var request = new CertificateRequest("CN=AlvaVel stand-in internet CA " + Guid.NewGuid().ToString("N"), key, HashAlgorithmName.SHA256);
             request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
             request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign, true));
             using var made = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(20));

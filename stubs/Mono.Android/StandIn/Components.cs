@@ -54,10 +54,26 @@ namespace StandIn
                 activities.LastOrDefault()?.Resume();
         });
 
-        /// <summary>Delivers the intent to every receiver the app declares for its action.</summary>
+        static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> registered = new List<(BroadcastReceiver, IntentFilter)>();
+
+        internal static void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            lock (registered) registered.Add((receiver, filter));
+        }
+
+        internal static void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (registered) registered.RemoveAll(r => r.Receiver == receiver);
+        }
+
+        /// <summary>Delivers the intent to every receiver registered for its action and every one the app declares for it.</summary>
         public static void SendBroadcast(Intent intent)
         {
             Broadcasts.Add(intent);
+            List<BroadcastReceiver> live;
+            lock (registered) live = registered.Where(r => r.Filter.Actions.Contains(intent.Action)).Select(r => r.Receiver).ToList();
+            foreach (var receiver in live)
+                OnMain(() => receiver.OnReceive(Application.Context, intent));
             var receivers = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !a.IsDynamic)
                 .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })

@@ -28,6 +28,7 @@ namespace StandIn
             Android.Content.SharedPreferences.Reset();
             activities.Clear();
             Broadcasts.Clear();
+            lock (registered) registered.Clear();
             ExternalActivities.Clear();
             FlicApp.Reset();
             ResetServices();

@@ -36,6 +36,12 @@ namespace Android.App
         internal void Destroy() => OnDestroy();
         internal void DeliverResult() => Caller?.OnActivityResult(RequestCode, resultCode, resultData);
 
+        public void RunOnUiThread(System.Action action)
+        {
+            if (Looper.MyLooper() == Looper.MainLooper) action();
+            else Looper.MainLooper.Post(action);
+        }
+
         public void StartActivityForResult(Intent intent, int requestCode) => StandIn.Phone.StartActivity(intent, this, requestCode);
 
         public void SetResult(Result resultCode, Intent data)

@@ -34,6 +34,14 @@ namespace Android.Content
 
         public virtual void SendBroadcast(Intent intent) => StandIn.Phone.SendBroadcast(intent);
 
+        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
+        {
+            StandIn.Phone.RegisterReceiver(receiver, filter);
+            return null;
+        }
+
+        public virtual void UnregisterReceiver(BroadcastReceiver receiver) => StandIn.Phone.UnregisterReceiver(receiver);
+
         public virtual ComponentName StartService(Intent service) => StandIn.Phone.StartService(service);
 
         public virtual ComponentName StartForegroundService(Intent service) => StandIn.Phone.StartService(service);

@@ -2,6 +2,7 @@ using System;
 using Android.Runtime;
 using Java.Interop;
 using Android.Bluetooth;
+using TelrivoButton = IO.Telrivo.Poiclib.FlicButton;
 namespace IO.Telrivo.Poiclib {
 	/// <summary>
 	/// Immutable carrier for the onBootCounterUpdated arguments. The positional names mirror the

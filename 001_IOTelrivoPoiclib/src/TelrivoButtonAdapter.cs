@@ -11,7 +11,7 @@ namespace IO.Telrivo.Poiclib {
 	/// callbacks from Java.
 	/// </summary>
 	[global::Android.Runtime.Register ("io/telrivo/poiclib/TelrivoButtonAdapter", DoNotGenerateAcw=true)]
-	public class TelrivoButtonAdapter : global::Java.Lang.Object, global::IO.Telrivo.Poiclib.ITelrivoButtonListener {
+	public class TelrivoButtonAdapter : global::Java.Lang.Object, global::IO.Telrivo.Poiclib.IFlicButtonListener {
 
 		// Metadata.xml XPath class reference: path="/api/package[@name='io.telrivo.poiclib']/class[@name='TelrivoButtonAdapter']"
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
@@ -61,7 +61,7 @@ namespace IO.Telrivo.Poiclib {
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 			// A null Java button arrives as IntPtr.Zero and yields a null button, so overrides
 			// must accept null.
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			// This is a virtual call, so a subclass override runs here rather than the base
 			// forwarding method.
 			__this.OnBootCounterUpdated (button, oldValue, newValue);
@@ -72,7 +72,7 @@ namespace IO.Telrivo.Poiclib {
 		/// the handler getter, which is found by name, so renaming that getter breaks registration.
 		/// </summary>
 		[global::Android.Runtime.Register ("onBootCounterUpdated", "(Lio/telrivo/poiclib/TelrivoButton;II)V", "GetOnBootCounterUpdated_Lio_telrivo_poiclib_TelrivoButton_IIHandler")]
-		public virtual unsafe void OnBootCounterUpdated (global::IO.Telrivo.Poiclib.TelrivoButton button, int oldValue, int newValue)
+		public virtual unsafe void OnBootCounterUpdated (global::IO.Telrivo.Poiclib.FlicButton button, int oldValue, int newValue)
 		{
 			const string __id = "onBootCounterUpdated.(Lio/telrivo/poiclib/TelrivoButton;II)V";
 			// There is one slot per Java parameter, in signature order: button, oldValue,
@@ -103,12 +103,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnButtonClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_button, bool wasQueued, int timeDiff, bool isClick, bool isHold)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonClickOrHold (button, wasQueued, timeDiff, isClick, isHold);
 		}
 
 		[global::Android.Runtime.Register ("onButtonClickOrHold", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V", "GetOnButtonClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZHandler")]
-		public virtual unsafe void OnButtonClickOrHold (global::IO.Telrivo.Poiclib.TelrivoButton button, bool wasQueued, int timeDiff, bool isClick, bool isHold)
+		public virtual unsafe void OnButtonClickOrHold (global::IO.Telrivo.Poiclib.FlicButton button, bool wasQueued, int timeDiff, bool isClick, bool isHold)
 		{
 			const string __id = "onButtonClickOrHold.(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [5];
@@ -132,12 +132,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnButtonSingleOrDoubleClick_Lio_telrivo_poiclib_TelrivoButton_ZIZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_button, bool wasQueued, int timeDiff, bool isSingleClick, bool isDoubleClick)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonSingleOrDoubleClick (button, wasQueued, timeDiff, isSingleClick, isDoubleClick);
 		}
 
 		[global::Android.Runtime.Register ("onButtonSingleOrDoubleClick", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V", "GetOnButtonSingleOrDoubleClick_Lio_telrivo_poiclib_TelrivoButton_ZIZZHandler")]
-		public virtual unsafe void OnButtonSingleOrDoubleClick (global::IO.Telrivo.Poiclib.TelrivoButton button, bool wasQueued, int timeDiff, bool isSingleClick, bool isDoubleClick)
+		public virtual unsafe void OnButtonSingleOrDoubleClick (global::IO.Telrivo.Poiclib.FlicButton button, bool wasQueued, int timeDiff, bool isSingleClick, bool isDoubleClick)
 		{
 			const string __id = "onButtonSingleOrDoubleClick.(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [5];
@@ -163,12 +163,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnButtonSingleOrDoubleClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_button, bool wasQueued, int timeDiff, bool isSingleClick, bool isDoubleClick, bool isHold)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonSingleOrDoubleClickOrHold (button, wasQueued, timeDiff, isSingleClick, isDoubleClick, isHold);
 		}
 
 		[global::Android.Runtime.Register ("onButtonSingleOrDoubleClickOrHold", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZZ)V", "GetOnButtonSingleOrDoubleClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZZHandler")]
-		public virtual unsafe void OnButtonSingleOrDoubleClickOrHold (global::IO.Telrivo.Poiclib.TelrivoButton button, bool wasQueued, int timeDiff, bool isSingleClick, bool isDoubleClick, bool isHold)
+		public virtual unsafe void OnButtonSingleOrDoubleClickOrHold (global::IO.Telrivo.Poiclib.FlicButton button, bool wasQueued, int timeDiff, bool isSingleClick, bool isDoubleClick, bool isHold)
 		{
 			const string __id = "onButtonSingleOrDoubleClickOrHold.(Lio/telrivo/poiclib/TelrivoButton;ZIZZZ)V";
 			// There are six slots because this variant adds isHold to the five values of the ZIZZ
@@ -196,12 +196,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnButtonUpOrDown_Lio_telrivo_poiclib_TelrivoButton_ZIZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_button, bool wasQueued, int timeDiff, bool isUp, bool isDown)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonUpOrDown (button, wasQueued, timeDiff, isUp, isDown);
 		}
 
 		[global::Android.Runtime.Register ("onButtonUpOrDown", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V", "GetOnButtonUpOrDown_Lio_telrivo_poiclib_TelrivoButton_ZIZZHandler")]
-		public virtual unsafe void OnButtonUpOrDown (global::IO.Telrivo.Poiclib.TelrivoButton button, bool wasQueued, int timeDiff, bool isUp, bool isDown)
+		public virtual unsafe void OnButtonUpOrDown (global::IO.Telrivo.Poiclib.FlicButton button, bool wasQueued, int timeDiff, bool isUp, bool isDown)
 		{
 			const string __id = "onButtonUpOrDown.(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [5];
@@ -225,12 +225,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnConnect_Lio_telrivo_poiclib_TelrivoButton_ (IntPtr jnienv, IntPtr native__this, IntPtr native_button)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnConnect (button);
 		}
 
 		[global::Android.Runtime.Register ("onConnect", "(Lio/telrivo/poiclib/TelrivoButton;)V", "GetOnConnect_Lio_telrivo_poiclib_TelrivoButton_Handler")]
-		public virtual unsafe void OnConnect (global::IO.Telrivo.Poiclib.TelrivoButton button)
+		public virtual unsafe void OnConnect (global::IO.Telrivo.Poiclib.FlicButton button)
 		{
 			const string __id = "onConnect.(Lio/telrivo/poiclib/TelrivoButton;)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [1];
@@ -250,12 +250,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnConnectionFailed_Lio_telrivo_poiclib_TelrivoButton_I (IntPtr jnienv, IntPtr native__this, IntPtr native_button, int status)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnConnectionFailed (button, status);
 		}
 
 		[global::Android.Runtime.Register ("onConnectionFailed", "(Lio/telrivo/poiclib/TelrivoButton;I)V", "GetOnConnectionFailed_Lio_telrivo_poiclib_TelrivoButton_IHandler")]
-		public virtual unsafe void OnConnectionFailed (global::IO.Telrivo.Poiclib.TelrivoButton button, int status)
+		public virtual unsafe void OnConnectionFailed (global::IO.Telrivo.Poiclib.FlicButton button, int status)
 		{
 			const string __id = "onConnectionFailed.(Lio/telrivo/poiclib/TelrivoButton;I)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [2];
@@ -276,12 +276,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnDisconnect_Lio_telrivo_poiclib_TelrivoButton_IZ (IntPtr jnienv, IntPtr native__this, IntPtr native_button, int telrivoError, bool willReconnect)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnDisconnect (button, telrivoError, willReconnect);
 		}
 
 		[global::Android.Runtime.Register ("onDisconnect", "(Lio/telrivo/poiclib/TelrivoButton;IZ)V", "GetOnDisconnect_Lio_telrivo_poiclib_TelrivoButton_IZHandler")]
-		public virtual unsafe void OnDisconnect (global::IO.Telrivo.Poiclib.TelrivoButton button, int telrivoError, bool willReconnect)
+		public virtual unsafe void OnDisconnect (global::IO.Telrivo.Poiclib.FlicButton button, int telrivoError, bool willReconnect)
 		{
 			const string __id = "onDisconnect.(Lio/telrivo/poiclib/TelrivoButton;IZ)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [3];
@@ -303,12 +303,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnGotRevision_Lio_telrivo_poiclib_TelrivoButton_I (IntPtr jnienv, IntPtr native__this, IntPtr native_button, int revision)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnGotRevision (button, revision);
 		}
 
 		[global::Android.Runtime.Register ("onGotRevision", "(Lio/telrivo/poiclib/TelrivoButton;I)V", "GetOnGotRevision_Lio_telrivo_poiclib_TelrivoButton_IHandler")]
-		public virtual unsafe void OnGotRevision (global::IO.Telrivo.Poiclib.TelrivoButton button, int revision)
+		public virtual unsafe void OnGotRevision (global::IO.Telrivo.Poiclib.FlicButton button, int revision)
 		{
 			const string __id = "onGotRevision.(Lio/telrivo/poiclib/TelrivoButton;I)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [2];
@@ -329,12 +329,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnReadRemoteRssi_Lio_telrivo_poiclib_TelrivoButton_II (IntPtr jnienv, IntPtr native__this, IntPtr native_button, int rssi, int status)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnReadRemoteRssi (button, rssi, status);
 		}
 
 		[global::Android.Runtime.Register ("onReadRemoteRssi", "(Lio/telrivo/poiclib/TelrivoButton;II)V", "GetOnReadRemoteRssi_Lio_telrivo_poiclib_TelrivoButton_IIHandler")]
-		public virtual unsafe void OnReadRemoteRssi (global::IO.Telrivo.Poiclib.TelrivoButton button, int rssi, int status)
+		public virtual unsafe void OnReadRemoteRssi (global::IO.Telrivo.Poiclib.FlicButton button, int rssi, int status)
 		{
 			const string __id = "onReadRemoteRssi.(Lio/telrivo/poiclib/TelrivoButton;II)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [3];
@@ -356,12 +356,12 @@ namespace IO.Telrivo.Poiclib {
 		static void n_OnReady_Lio_telrivo_poiclib_TelrivoButton_ (IntPtr jnienv, IntPtr native__this, IntPtr native_button)
 		{
 			global::IO.Telrivo.Poiclib.TelrivoButtonAdapter __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButtonAdapter> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_button, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton button = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_button, JniHandleOwnership.DoNotTransfer);
 			__this.OnReady (button);
 		}
 
 		[global::Android.Runtime.Register ("onReady", "(Lio/telrivo/poiclib/TelrivoButton;)V", "GetOnReady_Lio_telrivo_poiclib_TelrivoButton_Handler")]
-		public virtual unsafe void OnReady (global::IO.Telrivo.Poiclib.TelrivoButton button)
+		public virtual unsafe void OnReady (global::IO.Telrivo.Poiclib.FlicButton button)
 		{
 			const string __id = "onReady.(Lio/telrivo/poiclib/TelrivoButton;)V";
 			JniArgumentValue* __args = stackalloc JniArgumentValue [1];

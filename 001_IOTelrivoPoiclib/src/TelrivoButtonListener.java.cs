@@ -9,7 +9,7 @@ namespace IO.Telrivo.Poiclib {
 	/// wrapper, because the Java type already exists.
 	/// </summary>
 	[global::Android.Runtime.RegisterAttribute ("io/telrivo/poiclib/TelrivoButtonListener", DoNotGenerateAcw=true)]
-	internal class ITelrivoButtonListenerInvoker : Java.Lang.Object, ITelrivoButtonListener {
+	internal class IFlicButtonListenerInvoker : Java.Lang.Object, IFlicButtonListener {
 		/// <summary>
 		/// Class handle of the declared Java interface, used only by Validate. It differs from
 		/// class_ref, which is the runtime class of the wrapped instance.
@@ -46,9 +46,9 @@ namespace IO.Telrivo.Poiclib {
 		/// Returns the existing managed peer for the handle if one is registered; otherwise a new
 		/// wrapper is built. The transfer value decides who releases the incoming JNI reference.
 		/// </summary>
-		public static ITelrivoButtonListener GetObject (IntPtr handle, JniHandleOwnership transfer)
+		public static IFlicButtonListener GetObject (IntPtr handle, JniHandleOwnership transfer)
 		{
-			return Java.Lang.Object.GetObject<ITelrivoButtonListener> (handle, transfer);
+			return Java.Lang.Object.GetObject<IFlicButtonListener> (handle, transfer);
 		}
 
 		/// <summary>
@@ -79,7 +79,7 @@ namespace IO.Telrivo.Poiclib {
 		/// Validate runs as part of the base-constructor argument, so InvalidCastException is
 		/// thrown before this body runs.
 		/// </summary>
-		public ITelrivoButtonListenerInvoker (IntPtr handle, JniHandleOwnership transfer) : base (Validate (handle), transfer)
+		public IFlicButtonListenerInvoker (IntPtr handle, JniHandleOwnership transfer) : base (Validate (handle), transfer)
 		{
 			// GetObjectClass returns a local reference that would only live as long as the current
 			// JNI frame. It is promoted to a global reference so method IDs can be looked up on
@@ -113,10 +113,10 @@ namespace IO.Telrivo.Poiclib {
 		/// </summary>
 		static void n_OnBootCounterUpdated_Lio_telrivo_poiclib_TelrivoButton_II (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, int p1, int p2)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 			// A null Java argument is passed on as null; the listener implementation must handle
 			// that.
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnBootCounterUpdated (p0, p1, p2);
 		}
 #pragma warning restore 0169
@@ -131,7 +131,7 @@ namespace IO.Telrivo.Poiclib {
 		/// Managed-to-Java direction. The button and both ints are forwarded unchanged, in
 		/// declaration order.
 		/// </summary>
-		public unsafe void OnBootCounterUpdated (global::IO.Telrivo.Poiclib.TelrivoButton p0, int p1, int p2)
+		public unsafe void OnBootCounterUpdated (global::IO.Telrivo.Poiclib.FlicButton p0, int p1, int p2)
 		{
 			if (id_onBootCounterUpdated_Lio_telrivo_poiclib_TelrivoButton_II == IntPtr.Zero)
 				id_onBootCounterUpdated_Lio_telrivo_poiclib_TelrivoButton_II = JNIEnv.GetMethodID (class_ref, "onBootCounterUpdated", "(Lio/telrivo/poiclib/TelrivoButton;II)V");
@@ -155,8 +155,8 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnButtonClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, bool p1, int p2, bool p3, bool p4)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonClickOrHold (p0, p1, p2, p3, p4);
 		}
 #pragma warning restore 0169
@@ -166,7 +166,7 @@ namespace IO.Telrivo.Poiclib {
 		/// The signature is object, boolean, int, boolean, boolean. The arguments are packed in the
 		/// same order, and the JValue constructor for each C# type selects the JNI slot.
 		/// </summary>
-		public unsafe void OnButtonClickOrHold (global::IO.Telrivo.Poiclib.TelrivoButton p0, bool p1, int p2, bool p3, bool p4)
+		public unsafe void OnButtonClickOrHold (global::IO.Telrivo.Poiclib.FlicButton p0, bool p1, int p2, bool p3, bool p4)
 		{
 			if (id_onButtonClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZ == IntPtr.Zero)
 				id_onButtonClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZ = JNIEnv.GetMethodID (class_ref, "onButtonClickOrHold", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V");
@@ -190,14 +190,14 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnButtonSingleOrDoubleClick_Lio_telrivo_poiclib_TelrivoButton_ZIZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, bool p1, int p2, bool p3, bool p4)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonSingleOrDoubleClick (p0, p1, p2, p3, p4);
 		}
 #pragma warning restore 0169
 
 		IntPtr id_onButtonSingleOrDoubleClick_Lio_telrivo_poiclib_TelrivoButton_ZIZZ;
-		public unsafe void OnButtonSingleOrDoubleClick (global::IO.Telrivo.Poiclib.TelrivoButton p0, bool p1, int p2, bool p3, bool p4)
+		public unsafe void OnButtonSingleOrDoubleClick (global::IO.Telrivo.Poiclib.FlicButton p0, bool p1, int p2, bool p3, bool p4)
 		{
 			if (id_onButtonSingleOrDoubleClick_Lio_telrivo_poiclib_TelrivoButton_ZIZZ == IntPtr.Zero)
 				id_onButtonSingleOrDoubleClick_Lio_telrivo_poiclib_TelrivoButton_ZIZZ = JNIEnv.GetMethodID (class_ref, "onButtonSingleOrDoubleClick", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V");
@@ -221,8 +221,8 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnButtonSingleOrDoubleClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, bool p1, int p2, bool p3, bool p4, bool p5)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonSingleOrDoubleClickOrHold (p0, p1, p2, p3, p4, p5);
 		}
 #pragma warning restore 0169
@@ -233,7 +233,7 @@ namespace IO.Telrivo.Poiclib {
 		/// trailing Z count goes out of step with the other, the Java method receives the wrong
 		/// arguments.
 		/// </summary>
-		public unsafe void OnButtonSingleOrDoubleClickOrHold (global::IO.Telrivo.Poiclib.TelrivoButton p0, bool p1, int p2, bool p3, bool p4, bool p5)
+		public unsafe void OnButtonSingleOrDoubleClickOrHold (global::IO.Telrivo.Poiclib.FlicButton p0, bool p1, int p2, bool p3, bool p4, bool p5)
 		{
 			if (id_onButtonSingleOrDoubleClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZZ == IntPtr.Zero)
 				id_onButtonSingleOrDoubleClickOrHold_Lio_telrivo_poiclib_TelrivoButton_ZIZZZ = JNIEnv.GetMethodID (class_ref, "onButtonSingleOrDoubleClickOrHold", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZZ)V");
@@ -258,14 +258,14 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnButtonUpOrDown_Lio_telrivo_poiclib_TelrivoButton_ZIZZ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, bool p1, int p2, bool p3, bool p4)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnButtonUpOrDown (p0, p1, p2, p3, p4);
 		}
 #pragma warning restore 0169
 
 		IntPtr id_onButtonUpOrDown_Lio_telrivo_poiclib_TelrivoButton_ZIZZ;
-		public unsafe void OnButtonUpOrDown (global::IO.Telrivo.Poiclib.TelrivoButton p0, bool p1, int p2, bool p3, bool p4)
+		public unsafe void OnButtonUpOrDown (global::IO.Telrivo.Poiclib.FlicButton p0, bool p1, int p2, bool p3, bool p4)
 		{
 			if (id_onButtonUpOrDown_Lio_telrivo_poiclib_TelrivoButton_ZIZZ == IntPtr.Zero)
 				id_onButtonUpOrDown_Lio_telrivo_poiclib_TelrivoButton_ZIZZ = JNIEnv.GetMethodID (class_ref, "onButtonUpOrDown", "(Lio/telrivo/poiclib/TelrivoButton;ZIZZ)V");
@@ -289,14 +289,14 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnConnect_Lio_telrivo_poiclib_TelrivoButton_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnConnect (p0);
 		}
 #pragma warning restore 0169
 
 		IntPtr id_onConnect_Lio_telrivo_poiclib_TelrivoButton_;
-		public unsafe void OnConnect (global::IO.Telrivo.Poiclib.TelrivoButton p0)
+		public unsafe void OnConnect (global::IO.Telrivo.Poiclib.FlicButton p0)
 		{
 			if (id_onConnect_Lio_telrivo_poiclib_TelrivoButton_ == IntPtr.Zero)
 				id_onConnect_Lio_telrivo_poiclib_TelrivoButton_ = JNIEnv.GetMethodID (class_ref, "onConnect", "(Lio/telrivo/poiclib/TelrivoButton;)V");
@@ -317,8 +317,8 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnConnectionFailed_Lio_telrivo_poiclib_TelrivoButton_I (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, int p1)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnConnectionFailed (p0, p1);
 		}
 #pragma warning restore 0169
@@ -327,7 +327,7 @@ namespace IO.Telrivo.Poiclib {
 		/// <summary>
 		/// The int is forwarded without any checks; its meaning is defined by the Java side.
 		/// </summary>
-		public unsafe void OnConnectionFailed (global::IO.Telrivo.Poiclib.TelrivoButton p0, int p1)
+		public unsafe void OnConnectionFailed (global::IO.Telrivo.Poiclib.FlicButton p0, int p1)
 		{
 			if (id_onConnectionFailed_Lio_telrivo_poiclib_TelrivoButton_I == IntPtr.Zero)
 				id_onConnectionFailed_Lio_telrivo_poiclib_TelrivoButton_I = JNIEnv.GetMethodID (class_ref, "onConnectionFailed", "(Lio/telrivo/poiclib/TelrivoButton;I)V");
@@ -348,8 +348,8 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnDisconnect_Lio_telrivo_poiclib_TelrivoButton_IZ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, int p1, bool p2)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnDisconnect (p0, p1, p2);
 		}
 #pragma warning restore 0169
@@ -358,7 +358,7 @@ namespace IO.Telrivo.Poiclib {
 		/// <summary>
 		/// Signature IZ: an int followed by a boolean after the button.
 		/// </summary>
-		public unsafe void OnDisconnect (global::IO.Telrivo.Poiclib.TelrivoButton p0, int p1, bool p2)
+		public unsafe void OnDisconnect (global::IO.Telrivo.Poiclib.FlicButton p0, int p1, bool p2)
 		{
 			if (id_onDisconnect_Lio_telrivo_poiclib_TelrivoButton_IZ == IntPtr.Zero)
 				id_onDisconnect_Lio_telrivo_poiclib_TelrivoButton_IZ = JNIEnv.GetMethodID (class_ref, "onDisconnect", "(Lio/telrivo/poiclib/TelrivoButton;IZ)V");
@@ -380,14 +380,14 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnGotRevision_Lio_telrivo_poiclib_TelrivoButton_I (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, int p1)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnGotRevision (p0, p1);
 		}
 #pragma warning restore 0169
 
 		IntPtr id_onGotRevision_Lio_telrivo_poiclib_TelrivoButton_I;
-		public unsafe void OnGotRevision (global::IO.Telrivo.Poiclib.TelrivoButton p0, int p1)
+		public unsafe void OnGotRevision (global::IO.Telrivo.Poiclib.FlicButton p0, int p1)
 		{
 			if (id_onGotRevision_Lio_telrivo_poiclib_TelrivoButton_I == IntPtr.Zero)
 				id_onGotRevision_Lio_telrivo_poiclib_TelrivoButton_I = JNIEnv.GetMethodID (class_ref, "onGotRevision", "(Lio/telrivo/poiclib/TelrivoButton;I)V");
@@ -408,8 +408,8 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnReadRemoteRssi_Lio_telrivo_poiclib_TelrivoButton_II (IntPtr jnienv, IntPtr native__this, IntPtr native_p0, int p1, int p2)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnReadRemoteRssi (p0, p1, p2);
 		}
 #pragma warning restore 0169
@@ -418,7 +418,7 @@ namespace IO.Telrivo.Poiclib {
 		/// <summary>
 		/// Two ints after the button, matching (…;II)V.
 		/// </summary>
-		public unsafe void OnReadRemoteRssi (global::IO.Telrivo.Poiclib.TelrivoButton p0, int p1, int p2)
+		public unsafe void OnReadRemoteRssi (global::IO.Telrivo.Poiclib.FlicButton p0, int p1, int p2)
 		{
 			if (id_onReadRemoteRssi_Lio_telrivo_poiclib_TelrivoButton_II == IntPtr.Zero)
 				id_onReadRemoteRssi_Lio_telrivo_poiclib_TelrivoButton_II = JNIEnv.GetMethodID (class_ref, "onReadRemoteRssi", "(Lio/telrivo/poiclib/TelrivoButton;II)V");
@@ -440,14 +440,14 @@ namespace IO.Telrivo.Poiclib {
 
 		static void n_OnReady_Lio_telrivo_poiclib_TelrivoButton_ (IntPtr jnienv, IntPtr native__this, IntPtr native_p0)
 		{
-			global::IO.Telrivo.Poiclib.ITelrivoButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.ITelrivoButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
-			global::IO.Telrivo.Poiclib.TelrivoButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.TelrivoButton> (native_p0, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.IFlicButtonListener __this = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.IFlicButtonListener> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
+			global::IO.Telrivo.Poiclib.FlicButton p0 = global::Java.Lang.Object.GetObject<global::IO.Telrivo.Poiclib.FlicButton> (native_p0, JniHandleOwnership.DoNotTransfer);
 			__this.OnReady (p0);
 		}
 #pragma warning restore 0169
 
 		IntPtr id_onReady_Lio_telrivo_poiclib_TelrivoButton_;
-		public unsafe void OnReady (global::IO.Telrivo.Poiclib.TelrivoButton p0)
+		public unsafe void OnReady (global::IO.Telrivo.Poiclib.FlicButton p0)
 		{
 			if (id_onReady_Lio_telrivo_poiclib_TelrivoButton_ == IntPtr.Zero)
 				id_onReady_Lio_telrivo_poiclib_TelrivoButton_ = JNIEnv.GetMethodID (class_ref, "onReady", "(Lio/telrivo/poiclib/TelrivoButton;)V");
@@ -460,7 +460,7 @@ namespace IO.Telrivo.Poiclib {
 		/// Binds this invoker to the Java type name. The JNI class handle for java_class_ref comes
 		/// from here, so the name must match the RegisterAttribute value.
 		/// </summary>
-		internal static readonly JniPeerMembers _members = new JniPeerMembers ("io/telrivo/poiclib/TelrivoButtonListener", typeof (ITelrivoButtonListenerInvoker));
+		internal static readonly JniPeerMembers _members = new JniPeerMembers ("io/telrivo/poiclib/TelrivoButtonListener", typeof (IFlicButtonListenerInvoker));
 	}
 
 }

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace StandIn
 {
-    public static class Phone
+    public static partial class Phone
     {
         public static string DataFolder { get; private set; }
 

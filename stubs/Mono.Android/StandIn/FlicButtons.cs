@@ -10,8 +10,8 @@ namespace StandIn
 {
     public static partial class Phone
     {
-        public static readonly FlicButtons Flic2 = new FlicButtons("80:E4:DA:72:00:", address => new JavaLibs.alvavel.telrivio.eu.flic2lib.Flic2Button(address));
-        public static readonly FlicButtons FlicV1 = new FlicButtons("80:E4:DA:70:00:", address => new JavaLibs.io.flic.poiclib.FlicButton(address));
+        public static readonly FlicButtons Flic2 = new FlicButtons("02:00:00:00:F2:", address => new JavaLibs.alvavel.telrivio.eu.flic2lib.Flic2Button(address));
+        public static readonly FlicButtons FlicV1 = new FlicButtons("02:00:00:00:F1:", address => new JavaLibs.io.flic.poiclib.FlicButton(address));
     }
 
     public sealed class FlicButtons

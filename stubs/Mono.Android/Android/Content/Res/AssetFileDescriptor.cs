@@ -1,0 +1,21 @@
+// Stand-in of Android.Content.Res.AssetFileDescriptor: names one file of the app's Assets/ and
+// its length; a player reads it through OpenStream.
+using System.IO;
+
+namespace Android.Content.Res
+{
+    public class AssetFileDescriptor : Java.Lang.Object
+    {
+        internal AssetFileDescriptor(string name, long length)
+        {
+            AssetName = name;
+            Length = length;
+        }
+
+        internal string AssetName { get; }
+
+        public long Length { get; }
+
+        internal Stream OpenStream() => ResourceTable.OpenAsset(AssetName);
+    }
+}

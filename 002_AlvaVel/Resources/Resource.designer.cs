@@ -186,21 +186,21 @@ namespace AlvaVel
 
             public const int drawer_layout = 0x7f0a001a;
 
-            public const int progressBar1 = 0x7f0a001b;
+            public const int toolbar = 0x7f0a001b;
 
-            public const int ContentShort = 0x7f0a001c;
+            public const int progressBar1 = 0x7f0a001c;
 
-            public const int ContentLong = 0x7f0a001d;
+            public const int ContentShort = 0x7f0a001d;
 
-            public const int ClickEvent = 0x7f0a001e;
+            public const int ContentLong = 0x7f0a001e;
 
-            public const int Logo = 0x7f0a001f;
+            public const int ClickEvent = 0x7f0a001f;
 
-            public const int Button = 0x7f0a0020;
+            public const int Logo = 0x7f0a0020;
 
-            public const int Layout = 0x7f0a0021;
+            public const int Button = 0x7f0a0021;
 
-            public const int toolbar = 0x7f0a0022;
+            public const int Layout = 0x7f0a0022;
 
             public const int fragmentContainer_main = 0x7f0a0023;
 

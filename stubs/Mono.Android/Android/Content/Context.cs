@@ -28,6 +28,12 @@ namespace Android.Content
 
         public virtual Java.Lang.Object GetSystemService(string name) => StandIn.Phone.SystemService(name);
 
+        public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.App;
+
+        public virtual Android.Content.Res.AssetManager Assets => Resources.Assets;
+
+        public string GetString(int resId) => Resources.GetString(resId);
+
         public virtual ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => SharedPreferences.Open(name);
 
         public virtual void StartActivity(Intent intent) => StandIn.Phone.StartActivity(intent, null, -1);

@@ -1,0 +1,67 @@
+using System;
+using System.Threading.Tasks;
+using Android.App;
+using Android.App.Job;
+using Android.Content;
+using AlvaVel.Helpers;
+
+namespace AlvaVel.Services
+{
+    /// <summary>
+    /// Geplanter Dienstjob (Job 376768, von StartReceiver und MainActivity eingeplant; Schalter SJ).
+    /// Er schreibt SJTick und fragt für jeden Partner aus LocationDB.db dessen letzte Position beim
+    /// Server ab (GeoUtils.SearchingGeoClient). Danach plant er sich selbst neu ein (RepeatingJob).
+    /// </summary>
+    [Service(Name = "eu.telrivio.AlvaVel.Services.ServiceJob", Permission = "android.permission.BIND_JOB_SERVICE", Exported = true)]
+    public class ServiceJob : RepeatingJob
+    {
+        public const int JobId = 376768;
+
+        protected override void ScheduleNext()
+        {
+            Schedule(this);
+        }
+
+        protected override async Task DoWork()
+        {
+            utilitys _Utils = new utilitys();
+            string SJ = await _Utils.Vretrieveset("SJ");
+            if (SJ != null && SJ.Contains("0"))
+            {
+                return;
+            }
+            await _Utils.Vsaveset("SJTick", DateTime.UtcNow.Ticks.ToString());
+
+            DB_Partner _partner = new DB_Partner();
+            GeoUtils _geo = new GeoUtils();
+            foreach (LocationDB partner in await _partner.ReadData())
+            {
+                if (!string.IsNullOrEmpty(partner.DeviceID))
+                {
+                    await _geo.SearchingGeoClient(partner.DeviceID);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Plant den Job wie StartReceiver ein (frühestens nach 15 min, spätestens nach 15,5 min),
+        /// sofern er nicht schon ansteht.
+        /// </summary>
+        public static void Schedule(Context context)
+        {
+            JobScheduler jobScheduler = (JobScheduler)context.GetSystemService(Context.JobSchedulerService);
+            if (jobScheduler.GetPendingJob(JobId) != null)
+            {
+                return;
+            }
+            ComponentName component = new ComponentName(context, Java.Lang.Class.FromType(typeof(ServiceJob)));
+            JobInfo jobInfo = new JobInfo.Builder(JobId, component)
+                .SetPersisted(true)
+                .SetBackoffCriteria(10000, BackoffPolicy.Linear)
+                .SetMinimumLatency(900000)
+                .SetOverrideDeadline(930000)
+                .Build();
+            jobScheduler.Schedule(jobInfo);
+        }
+    }
+}

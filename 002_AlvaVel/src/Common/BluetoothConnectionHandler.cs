@@ -26,6 +26,8 @@ namespace AlvaVel.Common
         private const string TAG = "BluetoothConnectionHandler";
         private const int NotifyID = 11;
         private const int TickMilliseconds = 30000;
+        // Ein Verbindungsversuch ohne Antwort des Tasters gilt nach dieser Zeit als gescheitert.
+        private static readonly TimeSpan ConnectTimeout = TimeSpan.FromSeconds(60);
 
         private IBinder binder;
         private System.Threading.Timer _timer;
@@ -33,6 +35,7 @@ namespace AlvaVel.Common
         private bool _scanning;
         private BluetoothGatt _gatt;
         private ProfileState _state = ProfileState.Disconnected;
+        private DateTime _connectStarted;
         private Action<ProfileState> _onConnectionChanged;
         private bool _subscribed;
         private readonly object _syncLock = new object();
@@ -104,10 +107,22 @@ namespace AlvaVel.Common
                 }
 
                 bool connected;
+                BluetoothGatt stale = null;
                 lock (_syncLock)
                 {
+                    if (_gatt != null && _state == ProfileState.Connecting && DateTime.UtcNow - _connectStarted > ConnectTimeout)
+                    {
+                        stale = _gatt;
+                        _gatt = null;
+                        _state = ProfileState.Disconnected;
+                        if (GattClientObserver.gatt == stale)
+                        {
+                            GattClientObserver.gatt = null;
+                        }
+                    }
                     connected = _gatt != null && _state != ProfileState.Disconnected;
                 }
+                stale?.Close();
                 if (!connected)
                 {
                     StartScan();
@@ -169,6 +184,7 @@ namespace AlvaVel.Common
                     _subscribed = true;
                 }
                 _state = ProfileState.Connecting;
+                _connectStarted = DateTime.UtcNow;
                 _gatt = device.ConnectGatt(Android.App.Application.Context, false, GattClientObserver.Instance);
                 GattClientObserver.gatt = _gatt;
             }

@@ -16,8 +16,8 @@ namespace AlvaVel.Common
     /// Vordergrunddienst für den Bluetooth-Notruftaster (V.ALRT, iTAG). Er verbindet den Taster über
     /// GATT (Rückrufe an GattClientObserver.Instance), schaltet nach der Dienstsuche die
     /// Tastenmeldungen ein und liest die Batterie. Alle 30 s schreibt er BTSTimer (daran erkennen
-    /// BluetoothActivity und LocationUpdate2020, dass er läuft) und sucht den Taster neu, solange keine
-    /// Verbindung besteht. Eine getrennte Verbindung wird in BTDeviceDisconnect vermerkt.
+    /// BluetoothActivity und LocationUpdate2020, dass er läuft) und sucht den gekoppelten Taster
+    /// (BTDeviceName) neu, solange keine Verbindung besteht. Eine getrennte Verbindung wird in BTDeviceDisconnect vermerkt.
     /// Ohne laufenden Dienst (new BluetoothConnectionHandler()) taugen nur die Schreibbefehle.
     /// </summary>
     [Service(Name = "eu.telrivio.AlvaVel.Common.BluetoothConnectionHandler", Exported = false)]
@@ -113,17 +113,18 @@ namespace AlvaVel.Common
                     if (_gatt != null && _state == ProfileState.Connecting && DateTime.UtcNow - _connectStarted > ConnectTimeout)
                     {
                         stale = _gatt;
-                        _gatt = null;
                         _state = ProfileState.Disconnected;
-                        if (GattClientObserver.gatt == stale)
-                        {
-                            GattClientObserver.gatt = null;
-                        }
+                        ForgetGatt();
                     }
                     connected = _gatt != null && _state != ProfileState.Disconnected;
                 }
                 stale?.Close();
-                if (!connected)
+
+                // Neu gesucht wird nur ein schon gekoppelter Taster; das erste Koppeln läuft über
+                // BluetoothActivity.
+                string BTDeviceName = await _Utils.Vretrieveset("BTDeviceName");
+                bool paired = !string.IsNullOrEmpty(BTDeviceName) && !BTDeviceName.Contains("***NO DEVICE***");
+                if (!connected && paired)
                 {
                     StartScan();
                 }
@@ -190,6 +191,17 @@ namespace AlvaVel.Common
             }
         }
 
+        // Unter _syncLock aufzurufen. Die Verbindung ist beendet: auch ProcessQueueExecutor soll sie
+        // nicht mehr verwenden.
+        private void ForgetGatt()
+        {
+            if (GattClientObserver.gatt == _gatt)
+            {
+                GattClientObserver.gatt = null;
+            }
+            _gatt = null;
+        }
+
         private async void OnConnectionStateChanged(BluetoothGatt gatt, GattStatus status, ProfileState newState)
         {
             Action<ProfileState> callback;
@@ -203,11 +215,7 @@ namespace AlvaVel.Common
                 callback = _onConnectionChanged;
                 if (newState == ProfileState.Disconnected)
                 {
-                    _gatt = null;
-                    if (GattClientObserver.gatt == gatt)
-                    {
-                        GattClientObserver.gatt = null;
-                    }
+                    ForgetGatt();
                 }
             }
 

@@ -1,5 +1,3 @@
-using System;
-using Android.Content;
 using Android.OS;
 
 namespace AlvaVel.Services
@@ -7,48 +5,32 @@ namespace AlvaVel.Services
     /// <summary>
     /// Bindet LocationUpdate2020 und meldet die Bindung über ServiceConnected.
     /// </summary>
-    public class LocationUpdate2020Connection : Java.Lang.Object, IServiceConnection
+    public class LocationUpdate2020Connection : BinderServiceConnection
     {
-        protected LocationUpdate2020Binder binder;
-
-        public LocationUpdate2020Binder Binder
-        {
-            get { return binder; }
-            set { binder = value; }
-        }
-
-        /// <summary>
-        /// Der leere Delegat hält das Ereignis ungleich null, es kann ohne Prüfung ausgelöst werden.
-        /// </summary>
-        public event EventHandler<ServiceConnectedEventArgs> ServiceConnected = delegate { };
+        public LocationUpdate2020Binder Binder { get; set; }
 
         public LocationUpdate2020Connection(LocationUpdate2020Binder binder)
         {
-            if (binder != null)
-            {
-                this.binder = binder;
-            }
+            Binder = binder;
         }
 
-        public void OnServiceConnected(ComponentName name, IBinder service)
+        protected override bool TakeBinder(IBinder service)
         {
-            // Ein Binder anderen Typs wird nicht beachtet.
-            if (service is LocationUpdate2020Binder serviceBinder)
+            if (!(service is LocationUpdate2020Binder serviceBinder))
             {
-                binder = serviceBinder;
-                binder.IsBound = true;
-                Android.Util.Log.Debug("ServiceConnection", "OnServiceConnected Called");
-                ServiceConnected(this, new ServiceConnectedEventArgs() { Binder = service });
+                return false;
             }
+            Binder = serviceBinder;
+            Binder.IsBound = true;
+            return true;
         }
 
-        public void OnServiceDisconnected(ComponentName name)
+        protected override void ReleaseBinder()
         {
-            if (binder != null)
+            if (Binder != null)
             {
-                binder.IsBound = false;
+                Binder.IsBound = false;
             }
-            Android.Util.Log.Debug("ServiceConnection", "Service unbound");
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Android.App.Job;
+using Android.Content;
 using Android.Util;
 
 namespace AlvaVel.Services
@@ -39,6 +40,21 @@ namespace AlvaVel.Services
         {
             // Ein abgebrochener Lauf wird mit der Rückzugsstrategie des Jobs wiederholt.
             return true;
+        }
+
+        /// <summary>
+        /// Plant den Job jobType unter jobId ein, sofern er nicht schon ansteht (ein erneutes
+        /// Einplanen würde seine Wartezeit neu beginnen); settings legt Zeiten und Wiederholung fest.
+        /// </summary>
+        protected static void ScheduleUnlessPending(Context context, int jobId, Type jobType, Func<JobInfo.Builder, JobInfo.Builder> settings)
+        {
+            JobScheduler jobScheduler = (JobScheduler)context.GetSystemService(Context.JobSchedulerService);
+            if (jobScheduler.GetPendingJob(jobId) != null)
+            {
+                return;
+            }
+            ComponentName component = new ComponentName(context, Java.Lang.Class.FromType(jobType));
+            jobScheduler.Schedule(settings(new JobInfo.Builder(jobId, component)).Build());
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using Android.Content;
 using Android.OS;
 using AlvaVel.BackHelpers;
 
@@ -8,48 +6,32 @@ namespace AlvaVel.Services
     /// <summary>
     /// Bindet SensorService und meldet die Bindung über ServiceConnected.
     /// </summary>
-    public class SensorServiceConnection : Java.Lang.Object, IServiceConnection
+    public class SensorServiceConnection : BinderServiceConnection
     {
-        protected SensorServiceBinder binder;
-
-        public SensorServiceBinder Binder
-        {
-            get { return binder; }
-            set { binder = value; }
-        }
-
-        /// <summary>
-        /// Der leere Delegat hält das Ereignis ungleich null, es kann ohne Prüfung ausgelöst werden.
-        /// </summary>
-        public event EventHandler<ServiceConnectedEventArgs> ServiceConnected = delegate { };
+        public SensorServiceBinder Binder { get; set; }
 
         public SensorServiceConnection(SensorServiceBinder binder)
         {
-            if (binder != null)
-            {
-                this.binder = binder;
-            }
+            Binder = binder;
         }
 
-        public void OnServiceConnected(ComponentName name, IBinder service)
+        protected override bool TakeBinder(IBinder service)
         {
-            // Ein Binder anderen Typs wird nicht beachtet.
-            if (service is SensorServiceBinder serviceBinder)
+            if (!(service is SensorServiceBinder serviceBinder))
             {
-                binder = serviceBinder;
-                binder.IsBound = true;
-                Android.Util.Log.Debug("ServiceConnection", "OnServiceConnected Called");
-                ServiceConnected(this, new ServiceConnectedEventArgs() { Binder = service });
+                return false;
             }
+            Binder = serviceBinder;
+            Binder.IsBound = true;
+            return true;
         }
 
-        public void OnServiceDisconnected(ComponentName name)
+        protected override void ReleaseBinder()
         {
-            if (binder != null)
+            if (Binder != null)
             {
-                binder.IsBound = false;
+                Binder.IsBound = false;
             }
-            Android.Util.Log.Debug("ServiceConnection", "Service unbound");
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using Android.Content;
 using Android.OS;
 
 namespace AlvaVel.Services
@@ -7,48 +5,32 @@ namespace AlvaVel.Services
     /// <summary>
     /// Bindet ServiceBinderListner und meldet die Bindung über ServiceConnected.
     /// </summary>
-    public class ServiceBinderListnerConnection : Java.Lang.Object, IServiceConnection
+    public class ServiceBinderListnerConnection : BinderServiceConnection
     {
-        protected ServiceBinderListnerBinder binder;
-
-        public ServiceBinderListnerBinder Binder
-        {
-            get { return binder; }
-            set { binder = value; }
-        }
-
-        /// <summary>
-        /// Der leere Delegat hält das Ereignis ungleich null, es kann ohne Prüfung ausgelöst werden.
-        /// </summary>
-        public event EventHandler<ServiceConnectedEventArgs> ServiceConnected = delegate { };
+        public ServiceBinderListnerBinder Binder { get; set; }
 
         public ServiceBinderListnerConnection(ServiceBinderListnerBinder binder)
         {
-            if (binder != null)
-            {
-                this.binder = binder;
-            }
+            Binder = binder;
         }
 
-        public void OnServiceConnected(ComponentName name, IBinder service)
+        protected override bool TakeBinder(IBinder service)
         {
-            // Ein Binder anderen Typs wird nicht beachtet.
-            if (service is ServiceBinderListnerBinder serviceBinder)
+            if (!(service is ServiceBinderListnerBinder serviceBinder))
             {
-                binder = serviceBinder;
-                binder.IsBound = true;
-                Android.Util.Log.Debug("ServiceConnection", "OnServiceConnected Called");
-                ServiceConnected(this, new ServiceConnectedEventArgs() { Binder = service });
+                return false;
             }
+            Binder = serviceBinder;
+            Binder.IsBound = true;
+            return true;
         }
 
-        public void OnServiceDisconnected(ComponentName name)
+        protected override void ReleaseBinder()
         {
-            if (binder != null)
+            if (Binder != null)
             {
-                binder.IsBound = false;
+                Binder.IsBound = false;
             }
-            Android.Util.Log.Debug("ServiceConnection", "Service unbound");
         }
     }
 }

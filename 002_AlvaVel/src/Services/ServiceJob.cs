@@ -49,19 +49,11 @@ namespace AlvaVel.Services
         /// </summary>
         public static void Schedule(Context context)
         {
-            JobScheduler jobScheduler = (JobScheduler)context.GetSystemService(Context.JobSchedulerService);
-            if (jobScheduler.GetPendingJob(JobId) != null)
-            {
-                return;
-            }
-            ComponentName component = new ComponentName(context, Java.Lang.Class.FromType(typeof(ServiceJob)));
-            JobInfo jobInfo = new JobInfo.Builder(JobId, component)
+            ScheduleUnlessPending(context, JobId, typeof(ServiceJob), builder => builder
                 .SetPersisted(true)
                 .SetBackoffCriteria(10000, BackoffPolicy.Linear)
                 .SetMinimumLatency(900000)
-                .SetOverrideDeadline(930000)
-                .Build();
-            jobScheduler.Schedule(jobInfo);
+                .SetOverrideDeadline(930000));
         }
     }
 }

@@ -47,20 +47,12 @@ namespace AlvaVel.Services
         /// </summary>
         public static void Schedule(Context context)
         {
-            JobScheduler jobScheduler = (JobScheduler)context.GetSystemService(Context.JobSchedulerService);
-            if (jobScheduler.GetPendingJob(JobId) != null)
-            {
-                return;
-            }
-            ComponentName component = new ComponentName(context, Java.Lang.Class.FromType(typeof(WebJob)));
-            JobInfo jobInfo = new JobInfo.Builder(JobId, component)
+            ScheduleUnlessPending(context, JobId, typeof(WebJob), builder => builder
                 .SetPersisted(true)
                 .SetBackoffCriteria(30000, BackoffPolicy.Linear)
                 .SetMinimumLatency(300000)
                 .SetOverrideDeadline(900000)
-                .SetRequiresBatteryNotLow(false)
-                .Build();
-            jobScheduler.Schedule(jobInfo);
+                .SetRequiresBatteryNotLow(false));
         }
     }
 }

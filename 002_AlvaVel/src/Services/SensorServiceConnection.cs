@@ -1,0 +1,37 @@
+using Android.OS;
+using AlvaVel.BackHelpers;
+
+namespace AlvaVel.Services
+{
+    /// <summary>
+    /// Bindet SensorService und meldet die Bindung über ServiceConnected.
+    /// </summary>
+    public class SensorServiceConnection : BinderServiceConnection
+    {
+        public SensorServiceBinder Binder { get; set; }
+
+        public SensorServiceConnection(SensorServiceBinder binder)
+        {
+            Binder = binder;
+        }
+
+        protected override bool TakeBinder(IBinder service)
+        {
+            if (!(service is SensorServiceBinder serviceBinder))
+            {
+                return false;
+            }
+            Binder = serviceBinder;
+            Binder.IsBound = true;
+            return true;
+        }
+
+        protected override void ReleaseBinder()
+        {
+            if (Binder != null)
+            {
+                Binder.IsBound = false;
+            }
+        }
+    }
+}

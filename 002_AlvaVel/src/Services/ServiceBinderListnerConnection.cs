@@ -1,0 +1,36 @@
+using Android.OS;
+
+namespace AlvaVel.Services
+{
+    /// <summary>
+    /// Bindet ServiceBinderListner und meldet die Bindung über ServiceConnected.
+    /// </summary>
+    public class ServiceBinderListnerConnection : BinderServiceConnection
+    {
+        public ServiceBinderListnerBinder Binder { get; set; }
+
+        public ServiceBinderListnerConnection(ServiceBinderListnerBinder binder)
+        {
+            Binder = binder;
+        }
+
+        protected override bool TakeBinder(IBinder service)
+        {
+            if (!(service is ServiceBinderListnerBinder serviceBinder))
+            {
+                return false;
+            }
+            Binder = serviceBinder;
+            Binder.IsBound = true;
+            return true;
+        }
+
+        protected override void ReleaseBinder()
+        {
+            if (Binder != null)
+            {
+                Binder.IsBound = false;
+            }
+        }
+    }
+}

@@ -17,16 +17,6 @@ namespace AlvaVel.BackHelpers
         static readonly string Tag = typeof(CallerServiceIntent) + ": ";
         public const string REQUEST_CODE = "request_code";
 
-        /// <summary>
-        /// One alarm starts this service more than once (StartService and the PendingIntent of
-        /// its notification). A second start for the same number within this time places no
-        /// second call.
-        /// </summary>
-        const int CallGuardSeconds = 30;
-        static readonly object callLock = new object();
-        static string lastNumber = "";
-        static DateTime lastCall = DateTime.MinValue;
-
         protected override async void OnHandleIntent(Intent intent)
         {
             if (intent == null)
@@ -41,16 +31,6 @@ namespace AlvaVel.BackHelpers
                 return;
             }
             number = number.Trim();
-
-            lock (callLock)
-            {
-                if (number == lastNumber && (DateTime.UtcNow - lastCall).TotalSeconds < CallGuardSeconds)
-                {
-                    return;
-                }
-                lastNumber = number;
-                lastCall = DateTime.UtcNow;
-            }
 
             var _Azure = new BW0AzureServices();
             try

@@ -1,7 +1,88 @@
-// Stand-in of Android.Speech.Tts.TextToSpeech: the type the app keeps a reference to.
+// Stand-in of Android.Speech.Tts.TextToSpeech: the engine is ready right after construction
+// (OnInit(Success) is posted to the listener); each Speak is recorded as spoken text
+// (StandIn.Phone.Spoken), with the language set at that time.
+using System.Collections.Generic;
+using Android.Content;
+using Android.OS;
+
 namespace Android.Speech.Tts
 {
-    public class TextToSpeech
+    public enum OperationResult
     {
+        Error = -1,
+        Success = 0,
+        Stopped = -2,
+    }
+
+    public enum QueueMode
+    {
+        Flush = 0,
+        Add = 1,
+    }
+
+    public enum LanguageAvailableResult
+    {
+        MissingData = -1,
+        NotSupported = -2,
+        Available = 0,
+        CountryAvailable = 1,
+        CountryVarAvailable = 2,
+    }
+
+    public class TextToSpeech : Java.Lang.Object
+    {
+        public interface IOnInitListener
+        {
+            void OnInit(OperationResult status);
+        }
+
+        bool shutdown;
+
+        public TextToSpeech(Context context, IOnInitListener listener) : this(context, listener, null)
+        {
+        }
+
+        public TextToSpeech(Context context, IOnInitListener listener, string engine)
+        {
+            Engine = engine;
+            if (listener != null)
+                StandIn.Phone.Post(() => listener.OnInit(OperationResult.Success));
+        }
+
+        internal string Engine { get; }
+
+        public Java.Util.Locale Language { get; private set; }
+
+        public bool IsSpeaking => false;
+
+        public LanguageAvailableResult SetLanguage(Java.Util.Locale loc)
+        {
+            Language = loc;
+            return LanguageAvailableResult.Available;
+        }
+
+        public OperationResult SetSpeechRate(float speechRate) => OperationResult.Success;
+
+        public OperationResult SetPitch(float pitch) => OperationResult.Success;
+
+        public OperationResult Speak(string text, QueueMode queueMode, Bundle @params, string utteranceId)
+        {
+            if (shutdown)
+                return OperationResult.Error;
+            StandIn.Phone.RecordSpeech(text, Language?.ToString());
+            return OperationResult.Success;
+        }
+
+        public OperationResult Speak(string text, QueueMode queueMode, IDictionary<string, string> @params)
+        {
+            return Speak(text, queueMode, null, null);
+        }
+
+        public OperationResult Stop() => shutdown ? OperationResult.Error : OperationResult.Success;
+
+        public void Shutdown()
+        {
+            shutdown = true;
+        }
     }
 }

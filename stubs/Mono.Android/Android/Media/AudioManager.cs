@@ -1,0 +1,61 @@
+// Stand-in of Android.Media.AudioManager: the audio mode, speaker and microphone state the app
+// sets; the phone keeps one state for all managers.
+namespace Android.Media
+{
+    public enum Mode
+    {
+        Invalid = -2,
+        Current = -1,
+        Normal = 0,
+        Ringtone = 1,
+        InCall = 2,
+        InCommunication = 3,
+    }
+
+    public enum RingerMode
+    {
+        Silent = 0,
+        Vibrate = 1,
+        Normal = 2,
+    }
+
+    public class AudioManager : Java.Lang.Object
+    {
+        static Mode mode = Mode.Normal;
+        static bool speakerphoneOn;
+        static bool microphoneMute;
+        static RingerMode ringerMode = RingerMode.Normal;
+
+        public Mode Mode
+        {
+            get => mode;
+            set => mode = value;
+        }
+
+        public bool SpeakerphoneOn
+        {
+            get => speakerphoneOn;
+            set => speakerphoneOn = value;
+        }
+
+        public bool MicrophoneMute
+        {
+            get => microphoneMute;
+            set => microphoneMute = value;
+        }
+
+        public RingerMode RingerMode
+        {
+            get => ringerMode;
+            set => ringerMode = value;
+        }
+
+        internal static void Reset()
+        {
+            mode = Mode.Normal;
+            speakerphoneOn = false;
+            microphoneMute = false;
+            ringerMode = RingerMode.Normal;
+        }
+    }
+}

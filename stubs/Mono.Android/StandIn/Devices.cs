@@ -1,0 +1,272 @@
+// Stand-in phone: its devices. The inputs the phone can be fed (location fixes, sensor events,
+// Bluetooth LE devices and their notifications, incoming SMS, pushes, signal and SIMs) and the
+// outputs of those devices, recorded in order (SMS sent, sounds, speech, vibration).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Android.Bluetooth;
+
+namespace StandIn
+{
+    public class SentSms
+    {
+        public string Number { get; set; }
+        public string Text { get; set; }
+        /// <summary>The SIM subscription the app chose (-1: the default SIM).</summary>
+        public int SubscriptionId { get; set; }
+        public override string ToString() => "SMS to " + Number + " (SIM " + SubscriptionId + "): " + Text;
+    }
+
+    public class PlayedSound
+    {
+        public string Source { get; set; }
+        public float Volume { get; set; }
+        public override string ToString() => "sound " + Source;
+    }
+
+    public class SpokenText
+    {
+        public string Text { get; set; }
+        public string Language { get; set; }
+        public override string ToString() => "speech (" + Language + "): " + Text;
+    }
+
+    public class BleWrite
+    {
+        public string Address { get; set; }
+        public string Characteristic { get; set; }
+        /// <summary>The descriptor written, or null for a characteristic write.</summary>
+        public string Descriptor { get; set; }
+        public byte[] Value { get; set; }
+    }
+
+    public static partial class Phone
+    {
+        public static readonly List<SentSms> SmsSent = new List<SentSms>();
+        public static readonly List<PlayedSound> SoundsPlayed = new List<PlayedSound>();
+        public static readonly List<SpokenText> Spoken = new List<SpokenText>();
+        /// <summary>Each vibration asked for, in milliseconds.</summary>
+        public static readonly List<long> Vibrations = new List<long>();
+        public static readonly List<BleWrite> BleWrites = new List<BleWrite>();
+
+        static readonly List<BluetoothDevice> bleDevices = new List<BluetoothDevice>();
+
+        /// <summary>The Bluetooth LE devices in range.</summary>
+        public static IReadOnlyList<BluetoothDevice> BleDevices
+        {
+            get
+            {
+                lock (bleDevices)
+                    return bleDevices.ToList();
+            }
+        }
+
+        /// <summary>Runs the action on the main thread's context when there is one, else on the thread pool.</summary>
+        internal static void Post(Action action)
+        {
+            var context = SynchronizationContext.Current;
+            if (context != null)
+                context.Post(_ => action(), null);
+            else
+                ThreadPool.QueueUserWorkItem(_ => action());
+        }
+
+        internal static void RecordSms(string number, string text, int subscriptionId)
+        {
+            lock (SmsSent)
+                SmsSent.Add(new SentSms { Number = number, Text = text, SubscriptionId = subscriptionId });
+        }
+
+        internal static void RecordSound(string source, float volume)
+        {
+            lock (SoundsPlayed)
+                SoundsPlayed.Add(new PlayedSound { Source = source, Volume = volume });
+        }
+
+        internal static void RecordSpeech(string text, string language)
+        {
+            lock (Spoken)
+                Spoken.Add(new SpokenText { Text = text, Language = language });
+        }
+
+        internal static void RecordVibration(long milliseconds)
+        {
+            lock (Vibrations)
+                Vibrations.Add(milliseconds);
+        }
+
+        internal static void RecordBleWrite(BluetoothDevice device, Java.Util.UUID characteristic, Java.Util.UUID descriptor, byte[] value)
+        {
+            lock (BleWrites)
+                BleWrites.Add(new BleWrite { Address = device.Address, Characteristic = characteristic?.ToString(), Descriptor = descriptor?.ToString(), Value = value?.ToArray() });
+        }
+
+        /// <summary>The phone's manager for a Context.*Service name of this part, or null.</summary>
+        public static Java.Lang.Object SystemService(string name)
+        {
+            switch (name)
+            {
+                case "bluetooth": return new BluetoothManager();
+                case "location": return new Android.Locations.LocationManager();
+                case "sensor": return new Android.Hardware.SensorManager();
+                case "phone": return new Android.Telephony.TelephonyManager();
+                case "audio": return new Android.Media.AudioManager();
+                default: return null;
+            }
+        }
+
+        /// <summary>Clears the devices' inputs and outputs (at boot).</summary>
+        internal static void ResetDevices()
+        {
+            lock (SmsSent) SmsSent.Clear();
+            lock (SoundsPlayed) SoundsPlayed.Clear();
+            lock (Spoken) Spoken.Clear();
+            lock (Vibrations) Vibrations.Clear();
+            lock (BleWrites) BleWrites.Clear();
+            lock (bleDevices) bleDevices.Clear();
+            BluetoothAdapter.Instance = new BluetoothAdapter();
+            Android.Media.AudioManager.Reset();
+        }
+
+        // ---- Location ----
+
+        /// <summary>A location fix: reaches the LocationManager listeners and the fused location clients.</summary>
+        public static void Location(double latitude, double longitude, double altitude = 0, string provider = "gps")
+        {
+            var location = new Android.Locations.Location(provider)
+            {
+                Latitude = latitude,
+                Longitude = longitude,
+                Altitude = altitude,
+                Accuracy = 5,
+                Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+            };
+            Android.Locations.LocationManager.Deliver(location);
+            LocationFixed?.Invoke(location);
+        }
+
+        /// <summary>Raised after each fix (the fused location client listens here).</summary>
+        internal static event Action<Android.Locations.Location> LocationFixed;
+
+        /// <summary>Turns a location provider ("gps", "network") on or off.</summary>
+        public static void LocationProvider(string provider, bool enabled)
+        {
+            Android.Locations.LocationManager.SetProvider(provider, enabled);
+        }
+
+        // ---- Sensors ----
+
+        /// <summary>A sensor event with its values (x, y, z, ...).</summary>
+        public static void Sensor(Android.Hardware.SensorType type, params float[] values)
+        {
+            Android.Hardware.SensorManager.Deliver(type, values, DateTime.UtcNow.Ticks * 100);
+        }
+
+        // ---- Telephony ----
+
+        /// <summary>The signal level, 0 (none) to 4 (great).</summary>
+        public static void Signal(int level)
+        {
+            Android.Telephony.TelephonyManager.SetSignal(level);
+        }
+
+        /// <summary>The state of a SIM slot (slot 0 is Ready, the others Absent at first).</summary>
+        public static void Sim(int slot, Android.Telephony.SimState state)
+        {
+            lock (Android.Telephony.TelephonyManager.Sims)
+                Android.Telephony.TelephonyManager.Sims[slot] = state;
+        }
+
+        /// <summary>An incoming SMS: broadcast as android.provider.Telephony.SMS_RECEIVED.</summary>
+        public static void ReceiveSms(string from, string text)
+        {
+            var intent = new Android.Content.Intent(Android.Provider.Telephony.Sms.Intents.SmsReceivedAction);
+            intent.Extras.Values[Android.Telephony.SmsMessage.PdusExtra] = new[] { new Android.Telephony.SmsMessage(from, text, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) };
+            SendBroadcast(intent);
+        }
+
+        // ---- Bluetooth LE ----
+
+        /// <summary>A Bluetooth LE device comes in range (or is found again): running scans see it.</summary>
+        public static BluetoothDevice BleDevice(string name, string address, bool bonded = false)
+        {
+            BluetoothDevice device;
+            lock (bleDevices)
+            {
+                device = bleDevices.FirstOrDefault(d => d.Address == address);
+                if (device == null)
+                    bleDevices.Add(device = new BluetoothDevice(name, address));
+            }
+            device.Name = name;
+            device.InRange = true;
+            if (bonded)
+                device.BondState = Bond.Bonded;
+            BluetoothAdapter.Instance.Announce(device);
+            return device;
+        }
+
+        /// <summary>Gives a device a GATT service with characteristics (each with the client config descriptor 2902).</summary>
+        public static void BleService(string address, string serviceUuid, params string[] characteristicUuids)
+        {
+            var device = FindBle(address);
+            var service = new BluetoothGattService(Java.Util.UUID.FromString(serviceUuid), GattServiceType.Primary);
+            foreach (var uuid in characteristicUuids)
+            {
+                var characteristic = new BluetoothGattCharacteristic(Java.Util.UUID.FromString(uuid),
+                    GattProperty.Read | GattProperty.Write | GattProperty.Notify, GattPermission.Read | GattPermission.Write);
+                characteristic.AddDescriptor(new BluetoothGattDescriptor(Java.Util.UUID.FromString("00002902-0000-1000-8000-00805f9b34fb"),
+                    GattDescriptorPermission.Read | GattDescriptorPermission.Write));
+                service.AddCharacteristic(characteristic);
+            }
+            lock (device.Services)
+            {
+                device.Services.RemoveAll(s => s.Uuid.Equals(service.Uuid));
+                device.Services.Add(service);
+            }
+        }
+
+        /// <summary>The device sets a characteristic's value (a read answers it) and notifies its connections.</summary>
+        public static void BleNotify(string address, string serviceUuid, string characteristicUuid, params byte[] value)
+        {
+            var device = FindBle(address);
+            var service = device.Services.FirstOrDefault(s => s.Uuid.Equals(Java.Util.UUID.FromString(serviceUuid)))
+                ?? throw new ArgumentException("no service " + serviceUuid + " on " + address);
+            var characteristic = service.GetCharacteristic(Java.Util.UUID.FromString(characteristicUuid))
+                ?? throw new ArgumentException("no characteristic " + characteristicUuid + " on " + address);
+            characteristic.SetValue(value);
+            List<BluetoothGatt> connections;
+            lock (device.Connections)
+                connections = device.Connections.ToList();
+            foreach (var gatt in connections)
+                gatt.Changed(characteristic);
+        }
+
+        /// <summary>The device goes out of range: its connections report Disconnected.</summary>
+        public static void BleGone(string address)
+        {
+            var device = FindBle(address);
+            device.InRange = false;
+            List<BluetoothGatt> connections;
+            lock (device.Connections)
+                connections = device.Connections.ToList();
+            foreach (var gatt in connections)
+                gatt.SetState(ProfileState.Disconnected, GattStatus.Failure);
+        }
+
+        /// <summary>Turns Bluetooth on or off.</summary>
+        public static void Bluetooth(bool on)
+        {
+            if (on)
+                BluetoothAdapter.Instance.Enable();
+            else
+                BluetoothAdapter.Instance.Disable();
+        }
+
+        static BluetoothDevice FindBle(string address)
+        {
+            lock (bleDevices)
+                return bleDevices.FirstOrDefault(d => d.Address == address) ?? throw new ArgumentException("no BLE device " + address);
+        }
+    }
+}

@@ -41,6 +41,16 @@ namespace StandIn
         public byte[] Value { get; set; }
     }
 
+    public class HubRegistration
+    {
+        public string HubPath { get; set; }
+        public string ConnectionString { get; set; }
+        public string RegistrationId { get; set; }
+        public string PnsHandle { get; set; }
+        public IList<string> Tags { get; set; }
+        public override string ToString() => "hub " + HubPath + " registration " + PnsHandle + " tags " + string.Join(",", Tags);
+    }
+
     public static partial class Phone
     {
         public static readonly List<SentSms> SmsSent = new List<SentSms>();
@@ -125,8 +135,96 @@ namespace StandIn
             lock (Vibrations) Vibrations.Clear();
             lock (BleWrites) BleWrites.Clear();
             lock (bleDevices) bleDevices.Clear();
+            lock (PushTopics) PushTopics.Clear();
+            lock (HubRegistrations) HubRegistrations.Clear();
+            SmsRetrieverStarted = 0;
+            PushToken = NewToken();
             BluetoothAdapter.Instance = new BluetoothAdapter();
             Android.Media.AudioManager.Reset();
+            lock (Android.Locations.LocationManager.Listeners) Android.Locations.LocationManager.Listeners.Clear();
+            Android.Locations.LocationManager.Last = null;
+            lock (Android.Gms.Location.FusedLocationProviderClient.Requests) Android.Gms.Location.FusedLocationProviderClient.Requests.Clear();
+            Android.Gms.Location.FusedLocationProviderClient.Last = null;
+            lock (Android.Hardware.SensorManager.Registered) Android.Hardware.SensorManager.Registered.Clear();
+            lock (Android.Telephony.TelephonyManager.SignalListeners) Android.Telephony.TelephonyManager.SignalListeners.Clear();
+            lock (Android.Telephony.TelephonyManager.Sims)
+            {
+                Android.Telephony.TelephonyManager.Sims.Clear();
+                Android.Telephony.TelephonyManager.Sims[0] = Android.Telephony.SimState.Ready;
+            }
+            Android.Telephony.TelephonyManager.Level = 4;
+        }
+
+        // ---- Pushes ----
+
+        /// <summary>The phone's push (FCM) token, made once per boot.</summary>
+        public static string PushToken { get; private set; } = NewToken();
+
+        /// <summary>The push topics the app is subscribed to.</summary>
+        public static readonly List<string> PushTopics = new List<string>();
+
+        /// <summary>The Notification Hub registrations the app holds, in order.</summary>
+        public static readonly List<HubRegistration> HubRegistrations = new List<HubRegistration>();
+
+        /// <summary>How often the app started the SMS retriever.</summary>
+        public static int SmsRetrieverStarted { get; internal set; }
+
+        static string NewToken() => "standin-fcm-" + Guid.NewGuid().ToString("N");
+
+        internal static void SubscribeTopic(string topic, bool subscribe)
+        {
+            lock (PushTopics)
+            {
+                PushTopics.Remove(topic);
+                if (subscribe)
+                    PushTopics.Add(topic);
+            }
+        }
+
+        internal static void RecordHubRegistration(WindowsAzure.Messaging.NotificationHub hub, WindowsAzure.Messaging.Registration registration)
+        {
+            lock (HubRegistrations)
+            {
+                HubRegistrations.RemoveAll(r => r.HubPath == hub.NotificationHubPath && r.PnsHandle == registration.PNSHandle);
+                HubRegistrations.Add(new HubRegistration
+                {
+                    HubPath = hub.NotificationHubPath,
+                    ConnectionString = hub.ConnectionString,
+                    RegistrationId = registration.RegistrationId,
+                    PnsHandle = registration.PNSHandle,
+                    Tags = registration.Tags.ToList(),
+                });
+            }
+        }
+
+        internal static void RemoveHubRegistrations(WindowsAzure.Messaging.NotificationHub hub)
+        {
+            lock (HubRegistrations)
+                HubRegistrations.RemoveAll(r => r.HubPath == hub.NotificationHubPath);
+        }
+
+        static IEnumerable<Type> MessagingServices()
+        {
+            return AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => !a.IsDynamic)
+                .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .Where(t => !t.IsAbstract && t != typeof(Firebase.Messaging.FirebaseMessagingService) && typeof(Firebase.Messaging.FirebaseMessagingService).IsAssignableFrom(t));
+        }
+
+        /// <summary>A push with these data pairs (and an optional notification): each messaging service of the app gets it.</summary>
+        public static void Push(IDictionary<string, string> data, string title = null, string body = null, string from = null)
+        {
+            var message = new Firebase.Messaging.RemoteMessage(from, new Dictionary<string, string>(data ?? new Dictionary<string, string>()), title, body);
+            foreach (var type in MessagingServices())
+                ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type, true)).OnMessageReceived(message);
+        }
+
+        /// <summary>The push token rotates: each messaging service of the app hears the new one.</summary>
+        public static void NewPushToken()
+        {
+            PushToken = NewToken();
+            foreach (var type in MessagingServices())
+                ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type, true)).OnNewToken(PushToken);
         }
 
         // ---- Location ----
@@ -143,11 +241,8 @@ namespace StandIn
                 Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             };
             Android.Locations.LocationManager.Deliver(location);
-            LocationFixed?.Invoke(location);
+            Android.Gms.Location.FusedLocationProviderClient.Deliver(location);
         }
-
-        /// <summary>Raised after each fix (the fused location client listens here).</summary>
-        internal static event Action<Android.Locations.Location> LocationFixed;
 
         /// <summary>Turns a location provider ("gps", "network") on or off.</summary>
         public static void LocationProvider(string provider, bool enabled)

@@ -1,0 +1,10 @@
+// Stand-in of Android.Gms.Iid.InstanceIDListenerService: told when the instance id token rotates.
+namespace Android.Gms.Iid
+{
+    public class InstanceIDListenerService : Android.App.Service
+    {
+        public virtual void OnTokenRefresh()
+        {
+        }
+    }
+}

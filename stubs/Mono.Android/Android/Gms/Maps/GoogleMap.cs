@@ -1,0 +1,12 @@
+// Stand-in of Android.Gms.Maps.GoogleMap: no map tiles here, the map draws nothing.
+namespace Android.Gms.Maps
+{
+    public class GoogleMap : Java.Lang.Object
+    {
+        public const int MapTypeNormal = 1;
+
+        public int MapType { get; set; } = MapTypeNormal;
+
+        public bool MyLocationEnabled { get; set; }
+    }
+}

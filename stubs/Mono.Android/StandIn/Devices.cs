@@ -138,6 +138,10 @@ namespace StandIn
             lock (PushTopics) PushTopics.Clear();
             lock (HubRegistrations) HubRegistrations.Clear();
             SmsRetrieverStarted = 0;
+            lock (Purchases) Purchases.Clear();
+            lock (BrowserOpened) BrowserOpened.Clear();
+            lock (LocalBroadcasts) LocalBroadcasts.Clear();
+            Network(true);
             PushToken = NewToken();
             BluetoothAdapter.Instance = new BluetoothAdapter();
             Android.Media.AudioManager.Reset();
@@ -225,6 +229,60 @@ namespace StandIn
             PushToken = NewToken();
             foreach (var type in MessagingServices())
                 ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type, true)).OnNewToken(PushToken);
+        }
+
+        // ---- Store, browser, device ----
+
+        /// <summary>The purchases the store reports: none unless a test sets one (Purchase).</summary>
+        public static readonly List<(Plugin.InAppBilling.ItemType Type, Plugin.InAppBilling.InAppBillingPurchase Purchase)> Purchases = new List<(Plugin.InAppBilling.ItemType, Plugin.InAppBilling.InAppBillingPurchase)>();
+
+        /// <summary>A test's own purchase: the store reports it from then on.</summary>
+        public static void Purchase(string productId, Plugin.InAppBilling.ItemType type = Plugin.InAppBilling.ItemType.InAppPurchase)
+        {
+            lock (Purchases)
+                Purchases.Add((type, new Plugin.InAppBilling.InAppBillingPurchase
+                {
+                    Id = Guid.NewGuid().ToString("N"),
+                    ProductId = productId,
+                    TransactionDateUtc = DateTime.UtcNow,
+                    PurchaseToken = Guid.NewGuid().ToString("N"),
+                    State = Plugin.InAppBilling.PurchaseState.Purchased,
+                }));
+        }
+
+        /// <summary>The pages the app opened in the browser, in order.</summary>
+        public static readonly List<string> BrowserOpened = new List<string>();
+
+        /// <summary>The in-app (LocalBroadcastManager) broadcasts, in order.</summary>
+        public static readonly List<Android.Content.Intent> LocalBroadcasts = new List<Android.Content.Intent>();
+
+        /// <summary>The app's build (versionCode) and version (versionName), as its manifest gives them.</summary>
+        public static string AppBuild { get; set; } = "1";
+        public static string AppVersion { get; set; } = "1.0";
+
+        static string deviceId;
+
+        /// <summary>The device id (ANDROID_ID): made once per data folder and kept there.</summary>
+        public static string DeviceId
+        {
+            get
+            {
+                if (DataFolder == null)
+                    return deviceId ??= Guid.NewGuid().ToString("N").Substring(0, 16);
+                var file = System.IO.Path.Combine(DataFolder, "android_id");
+                if (!System.IO.File.Exists(file))
+                    System.IO.File.WriteAllText(file, Guid.NewGuid().ToString("N").Substring(0, 16));
+                return System.IO.File.ReadAllText(file).Trim();
+            }
+        }
+
+        /// <summary>The network: access and profiles (Connectivity.ConnectivityChanged fires).</summary>
+        public static void Network(bool on, bool wifi = true)
+        {
+            var profiles = new List<Xamarin.Essentials.ConnectionProfile>();
+            if (on)
+                profiles.Add(wifi ? Xamarin.Essentials.ConnectionProfile.WiFi : Xamarin.Essentials.ConnectionProfile.Cellular);
+            Xamarin.Essentials.Connectivity.Set(on ? Xamarin.Essentials.NetworkAccess.Internet : Xamarin.Essentials.NetworkAccess.None, profiles);
         }
 
         // ---- Location ----

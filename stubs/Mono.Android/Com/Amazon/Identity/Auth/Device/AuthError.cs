@@ -1,0 +1,10 @@
+// Stand-in of Com.Amazon.Identity.Auth.Device.AuthError: why a Login with Amazon call failed.
+namespace Com.Amazon.Identity.Auth.Device
+{
+    public class AuthError : Java.Lang.Exception
+    {
+        public AuthError(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in of PCLStorage's FileAccess (the app imports it; nothing else of PCLStorage is used).
+namespace PCLStorage
+{
+    public enum FileAccess
+    {
+        Read,
+        ReadAndWrite,
+    }
+}

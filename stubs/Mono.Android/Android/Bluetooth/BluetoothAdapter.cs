@@ -53,8 +53,17 @@ namespace Android.Bluetooth
             lock (scans)
                 if (!scans.Contains(callback))
                     scans.Add(callback);
-            foreach (var device in StandIn.Phone.BleDevices.ToList())
-                callback.OnLeScan(device, device.Rssi, device.ScanRecord);
+            // The devices already in range are reported from the Bluetooth stack's thread, after the call.
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                foreach (var device in StandIn.Phone.BleDevices.Where(d => d.InRange))
+                {
+                    lock (scans)
+                        if (!scans.Contains(callback))
+                            return;
+                    callback.OnLeScan(device, device.Rssi, device.ScanRecord);
+                }
+            });
             return true;
         }
 

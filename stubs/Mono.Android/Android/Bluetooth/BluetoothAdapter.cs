@@ -19,13 +19,7 @@ namespace Android.Bluetooth
 
         public bool IsEnabled { get; internal set; } = true;
 
-        public State State => IsEnabled ? State.On : State.Off;
-
         public LE.BluetoothLeScanner BluetoothLeScanner => IsEnabled ? new LE.BluetoothLeScanner() : null;
-
-        public ICollection<BluetoothDevice> BondedDevices => StandIn.Phone.BleDevices.Where(d => d.BondState == Bond.Bonded).ToList();
-
-        public bool IsDiscovering => scans.Count > 0;
 
         public bool Enable()
         {
@@ -39,11 +33,6 @@ namespace Android.Bluetooth
             lock (scans)
                 scans.Clear();
             return true;
-        }
-
-        public BluetoothDevice GetRemoteDevice(string address)
-        {
-            return StandIn.Phone.BleDevices.FirstOrDefault(d => d.Address == address) ?? new BluetoothDevice(null, address);
         }
 
         public bool StartLeScan(ILeScanCallback callback)

@@ -29,12 +29,6 @@ namespace Android.Bluetooth
         /// <summary>Whether the device answers a connection (the phone can take it out of range).</summary>
         internal bool InRange { get; set; } = true;
 
-        public bool CreateBond()
-        {
-            BondState = Bond.Bonded;
-            return true;
-        }
-
         public BluetoothGatt ConnectGatt(Context context, bool autoConnect, BluetoothGattCallback callback)
         {
             var gatt = new BluetoothGatt(this, callback);

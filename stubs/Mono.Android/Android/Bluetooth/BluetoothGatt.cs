@@ -71,22 +71,6 @@ namespace Android.Bluetooth
 
         public bool RequestConnectionPriority(GattConnectionPriority connectionPriority) => ConnectionState == ProfileState.Connected;
 
-        public bool RequestMtu(int mtu)
-        {
-            if (ConnectionState != ProfileState.Connected)
-                return false;
-            Answer(c => c.OnMtuChanged(this, mtu, GattStatus.Success));
-            return true;
-        }
-
-        public bool ReadRemoteRssi()
-        {
-            if (ConnectionState != ProfileState.Connected)
-                return false;
-            Answer(c => c.OnReadRemoteRssi(this, Device.Rssi, GattStatus.Success));
-            return true;
-        }
-
         public bool ReadCharacteristic(BluetoothGattCharacteristic characteristic)
         {
             if (characteristic == null || ConnectionState != ProfileState.Connected)
@@ -101,14 +85,6 @@ namespace Android.Bluetooth
                 return false;
             StandIn.Phone.RecordBleWrite(Device, characteristic.Uuid, null, characteristic.GetValue());
             Answer(c => c.OnCharacteristicWrite(this, characteristic, GattStatus.Success));
-            return true;
-        }
-
-        public bool ReadDescriptor(BluetoothGattDescriptor descriptor)
-        {
-            if (descriptor == null || ConnectionState != ProfileState.Connected)
-                return false;
-            Answer(c => c.OnDescriptorRead(this, descriptor, GattStatus.Success));
             return true;
         }
 

@@ -53,13 +53,6 @@ namespace Android.Bluetooth
             return true;
         }
 
-        public string GetStringValue(int offset)
-        {
-            if (value == null || offset > value.Length)
-                return null;
-            return System.Text.Encoding.UTF8.GetString(value, offset, value.Length - offset);
-        }
-
         /// <summary>The little-endian number of the given format at offset, or null past the value's end.</summary>
         public int? GetIntValue(GattFormat formatType, int offset)
         {

@@ -1,15 +1,9 @@
 // Stand-in of Android.Bluetooth.BluetoothGattDescriptor: a descriptor's value.
-using System.Collections.Generic;
-
 namespace Android.Bluetooth
 {
     public class BluetoothGattDescriptor : Java.Lang.Object
     {
         byte[] value;
-
-        public static IList<byte> EnableNotificationValue => new byte[] { 1, 0 };
-        public static IList<byte> EnableIndicationValue => new byte[] { 2, 0 };
-        public static IList<byte> DisableNotificationValue => new byte[] { 0, 0 };
 
         public BluetoothGattDescriptor(Java.Util.UUID uuid, GattDescriptorPermission permissions)
         {

@@ -18,8 +18,6 @@ namespace Android.Bluetooth
 
         public GattServiceType Type { get; }
 
-        public IList<BluetoothGattCharacteristic> Characteristics => characteristics.ToList();
-
         public bool AddCharacteristic(BluetoothGattCharacteristic characteristic)
         {
             characteristic.Service = this;

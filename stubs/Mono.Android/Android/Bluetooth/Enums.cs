@@ -70,12 +70,4 @@ namespace Android.Bluetooth
         Read = 1,
         Write = 16,
     }
-
-    public enum State
-    {
-        Off = 10,
-        TurningOn = 11,
-        On = 12,
-        TurningOff = 13,
-    }
 }

@@ -55,6 +55,8 @@ namespace Android.Hardware
 
         public string Vendor => "StandIn";
 
+        public override string ToString() => "{Sensor name=\"" + Name + "\", vendor=\"" + Vendor + "\", version=1, type=" + (int)Type + "}";
+
         internal static Sensor Of(SensorType type)
         {
             lock (all)
@@ -116,12 +118,6 @@ namespace Android.Hardware
         {
             lock (Registered)
                 Registered.RemoveAll(r => r.Listener == listener);
-        }
-
-        public void UnregisterListener(ISensorEventListener listener, Sensor sensor)
-        {
-            lock (Registered)
-                Registered.RemoveAll(r => r.Listener == listener && r.Sensor == sensor);
         }
 
         internal static void Deliver(SensorType type, float[] values, long timestamp)

@@ -1,7 +1,6 @@
 // Stand-in of Android.Locations.Geocoder and Address: no geocoding server answers here, so no
 // address is ever found (an empty list, as a phone without a geocoder backend gives).
 using System.Collections.Generic;
-using System.Threading.Tasks;
 using Android.Content;
 
 namespace Android.Locations
@@ -31,7 +30,5 @@ namespace Android.Locations
         public static bool IsPresent => false;
 
         public IList<Address> GetFromLocation(double latitude, double longitude, int maxResults) => new List<Address>();
-
-        public Task<IList<Address>> GetFromLocationAsync(double latitude, double longitude, int maxResults) => Task.FromResult(GetFromLocation(latitude, longitude, maxResults));
     }
 }

@@ -29,10 +29,6 @@ namespace Android.Locations
         public float Bearing { get; set; }
         public long Time { get; set; }
 
-        public bool HasAccuracy => Accuracy != 0;
-        public bool HasAltitude => Altitude != 0;
-        public bool HasSpeed => Speed != 0;
-
         public float DistanceTo(Location dest)
         {
             float[] results = new float[1];

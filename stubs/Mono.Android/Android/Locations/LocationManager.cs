@@ -83,14 +83,6 @@ namespace Android.Locations
                 return Enabled.Contains(provider);
         }
 
-        public IList<string> AllProviders => new List<string> { GpsProvider, NetworkProvider, PassiveProvider, FusedProvider };
-
-        public IList<string> GetProviders(bool enabledOnly)
-        {
-            lock (Enabled)
-                return AllProviders.Where(p => !enabledOnly || Enabled.Contains(p)).ToList();
-        }
-
         public Location GetLastKnownLocation(string provider) => IsProviderEnabled(provider) ? Last : null;
 
         public void RequestLocationUpdates(string provider, long minTimeMs, float minDistanceM, ILocationListener listener)

@@ -12,19 +12,11 @@ namespace Android.Media
         InCommunication = 3,
     }
 
-    public enum RingerMode
-    {
-        Silent = 0,
-        Vibrate = 1,
-        Normal = 2,
-    }
-
     public class AudioManager : Java.Lang.Object
     {
         static Mode mode = Mode.Normal;
         static bool speakerphoneOn;
         static bool microphoneMute;
-        static RingerMode ringerMode = RingerMode.Normal;
 
         public Mode Mode
         {
@@ -44,18 +36,11 @@ namespace Android.Media
             set => microphoneMute = value;
         }
 
-        public RingerMode RingerMode
-        {
-            get => ringerMode;
-            set => ringerMode = value;
-        }
-
         internal static void Reset()
         {
             mode = Mode.Normal;
             speakerphoneOn = false;
             microphoneMute = false;
-            ringerMode = RingerMode.Normal;
         }
     }
 }

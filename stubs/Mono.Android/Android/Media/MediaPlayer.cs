@@ -16,16 +16,6 @@ namespace Android.Media
 
         internal float Volume { get; private set; } = 1.0f;
 
-        public event EventHandler Completion;
-
-        public static MediaPlayer Create(Context context, Android.Net.Uri uri)
-        {
-            var player = new MediaPlayer();
-            player.SetDataSource(context, uri);
-            player.Prepare();
-            return player;
-        }
-
         public void SetDataSource(string path)
         {
             source = path;
@@ -62,15 +52,7 @@ namespace Android.Media
             IsPlaying = true;
             StandIn.Phone.RecordSound(source, Volume);
             if (!Looping)
-            {
                 IsPlaying = false;
-                Completion?.Invoke(this, EventArgs.Empty);
-            }
-        }
-
-        public void Pause()
-        {
-            IsPlaying = false;
         }
 
         public void Stop()
@@ -84,11 +66,6 @@ namespace Android.Media
             IsPlaying = false;
             prepared = false;
             source = null;
-        }
-
-        public void Release()
-        {
-            Reset();
         }
     }
 }

@@ -12,25 +12,12 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(uriString);
 
-        public static Uri FromParts(string scheme, string ssp, string fragment) => new Uri(scheme + ":" + ssp + (fragment == null ? "" : "#" + fragment));
-
         public string Scheme
         {
             get
             {
                 int i = text.IndexOf(':');
                 return i > 0 ? text.Substring(0, i) : null;
-            }
-        }
-
-        public string SchemeSpecificPart
-        {
-            get
-            {
-                int i = text.IndexOf(':');
-                string s = i > 0 ? text.Substring(i + 1) : text;
-                int h = s.IndexOf('#');
-                return h >= 0 ? s.Substring(0, h) : s;
             }
         }
 

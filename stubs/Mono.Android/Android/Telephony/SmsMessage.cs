@@ -22,8 +22,6 @@ namespace Android.Telephony
 
         public string MessageBody { get; }
 
-        public string DisplayMessageBody => MessageBody;
-
         public long TimestampMillis { get; }
 
         internal static SmsMessage[] FromIntent(Intent intent)

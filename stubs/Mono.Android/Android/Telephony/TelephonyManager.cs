@@ -42,8 +42,6 @@ namespace Android.Telephony
 
         /// <summary>The GSM signal in ASU (0..31), from the level.</summary>
         public int GsmSignalStrength => Level == 0 ? 0 : System.Math.Min(31, Level * 8);
-
-        public bool IsGsm => true;
     }
 
     public class PhoneStateListener : Java.Lang.Object
@@ -67,15 +65,6 @@ namespace Android.Telephony
         }
 
         public string Line1Number => Number;
-
-        public int PhoneCount
-        {
-            get
-            {
-                lock (Sims)
-                    return System.Math.Max(1, Sims.Count);
-            }
-        }
 
         public SignalStrength SignalStrength => new SignalStrength(Level);
 

@@ -3,17 +3,11 @@ namespace Java.Util
 {
     public sealed class Locale : Java.Lang.Object
     {
-        public Locale(string language) : this(language, "")
-        {
-        }
-
         public Locale(string language, string country)
         {
             Language = language ?? "";
             Country = country ?? "";
         }
-
-        public static Locale Default => new Locale(System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName, "");
 
         public string Language { get; }
 

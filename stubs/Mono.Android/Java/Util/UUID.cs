@@ -14,8 +14,6 @@ namespace Java.Util
 
         public static UUID FromString(string name) => new UUID(Guid.Parse(name));
 
-        public static UUID RandomUUID() => new UUID(Guid.NewGuid());
-
         public override string ToString() => value.ToString("D");
 
         public override bool Equals(object obj) => obj is UUID other && other.value == value;

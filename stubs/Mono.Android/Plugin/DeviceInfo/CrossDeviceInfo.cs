@@ -5,7 +5,6 @@ namespace Plugin.DeviceInfo
     {
         string Id { get; }
         string Model { get; }
-        string Manufacturer { get; }
         string Version { get; }
     }
 
@@ -18,7 +17,6 @@ namespace Plugin.DeviceInfo
     {
         public string Id => StandIn.Phone.DeviceId;
         public string Model => "StandIn";
-        public string Manufacturer => "StandIn";
         public string Version => "10";
     }
 }

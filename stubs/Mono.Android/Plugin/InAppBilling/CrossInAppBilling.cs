@@ -46,7 +46,6 @@ namespace Plugin.InAppBilling
     public interface IInAppBilling
     {
         Task<bool> ConnectAsync(bool enablePendingPurchases = true);
-        Task DisconnectAsync();
         Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType);
     }
 
@@ -61,8 +60,6 @@ namespace Plugin.InAppBilling.InAppBillingImplementation
     class InAppBillingImplementation : IInAppBilling
     {
         public Task<bool> ConnectAsync(bool enablePendingPurchases = true) => Task.FromResult(true);
-
-        public Task DisconnectAsync() => Task.CompletedTask;
 
         public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType)
         {

@@ -12,20 +12,10 @@ namespace Xamarin.Essentials
 
         public static string CurrentBuild => StandIn.Phone.AppBuild;
 
-        public static string CurrentVersion => StandIn.Phone.AppVersion;
-
-        public static IEnumerable<string> BuildHistory => Read();
-
-        public static bool IsFirstLaunchForCurrentBuild { get; private set; }
-
-        public static bool IsFirstLaunchEver { get; private set; }
-
         public static void Track()
         {
             var builds = Read();
-            IsFirstLaunchEver = builds.Count == 0;
-            IsFirstLaunchForCurrentBuild = !builds.Contains(CurrentBuild);
-            if (IsFirstLaunchForCurrentBuild)
+            if (!builds.Contains(CurrentBuild))
             {
                 builds.Add(CurrentBuild);
                 var editor = Android.App.Application.Context.GetSharedPreferences(SharedName, Android.Content.FileCreationMode.Private).Edit();

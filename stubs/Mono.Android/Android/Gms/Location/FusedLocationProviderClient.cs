@@ -16,9 +16,7 @@ namespace Android.Gms.Location
 
         public long Interval { get; private set; } = 3600000;
         public long FastestInterval { get; private set; } = 600000;
-        public long MaxWaitTime { get; private set; }
         public int Priority { get; private set; } = PriorityBalancedPowerAccuracy;
-        public float SmallestDisplacement { get; private set; }
 
         public static LocationRequest Create() => new LocationRequest();
 
@@ -34,23 +32,12 @@ namespace Android.Gms.Location
             return this;
         }
 
-        public LocationRequest SetMaxWaitTime(long millis)
-        {
-            MaxWaitTime = millis;
-            return this;
-        }
-
         public LocationRequest SetPriority(int priority)
         {
             Priority = priority;
             return this;
         }
 
-        public LocationRequest SetSmallestDisplacement(float meters)
-        {
-            SmallestDisplacement = meters;
-            return this;
-        }
     }
 
     public class LocationResult : Java.Lang.Object
@@ -96,23 +83,11 @@ namespace Android.Gms.Location
             return Tasks.Task.FromResult(null);
         }
 
-        public System.Threading.Tasks.Task RequestLocationUpdatesAsync(LocationRequest request, LocationCallback callback)
-        {
-            RequestLocationUpdates(request, callback, null);
-            return System.Threading.Tasks.Task.CompletedTask;
-        }
-
         public Tasks.Task RemoveLocationUpdates(LocationCallback callback)
         {
             lock (Requests)
                 Requests.RemoveAll(r => r.Callback == callback);
             return Tasks.Task.FromResult(null);
-        }
-
-        public System.Threading.Tasks.Task RemoveLocationUpdatesAsync(LocationCallback callback)
-        {
-            RemoveLocationUpdates(callback);
-            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         internal static void Deliver(Android.Locations.Location location)

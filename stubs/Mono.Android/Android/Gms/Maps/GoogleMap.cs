@@ -3,10 +3,5 @@ namespace Android.Gms.Maps
 {
     public class GoogleMap : Java.Lang.Object
     {
-        public const int MapTypeNormal = 1;
-
-        public int MapType { get; set; } = MapTypeNormal;
-
-        public bool MyLocationEnabled { get; set; }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in of Android.Speech.Tts.TextToSpeech: the engine is ready right after construction
 // (OnInit(Success) is posted to the listener); each Speak is recorded as spoken text
 // (StandIn.Phone.Spoken), with the language set at that time.
-using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
 
@@ -53,17 +52,11 @@ namespace Android.Speech.Tts
 
         public Java.Util.Locale Language { get; private set; }
 
-        public bool IsSpeaking => false;
-
         public LanguageAvailableResult SetLanguage(Java.Util.Locale loc)
         {
             Language = loc;
             return LanguageAvailableResult.Available;
         }
-
-        public OperationResult SetSpeechRate(float speechRate) => OperationResult.Success;
-
-        public OperationResult SetPitch(float pitch) => OperationResult.Success;
 
         public OperationResult Speak(string text, QueueMode queueMode, Bundle @params, string utteranceId)
         {
@@ -71,11 +64,6 @@ namespace Android.Speech.Tts
                 return OperationResult.Error;
             StandIn.Phone.RecordSpeech(text, Language?.ToString());
             return OperationResult.Success;
-        }
-
-        public OperationResult Speak(string text, QueueMode queueMode, IDictionary<string, string> @params)
-        {
-            return Speak(text, queueMode, null, null);
         }
 
         public OperationResult Stop() => shutdown ? OperationResult.Error : OperationResult.Success;

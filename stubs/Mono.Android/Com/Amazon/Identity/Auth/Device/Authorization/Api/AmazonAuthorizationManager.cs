@@ -16,11 +16,6 @@ namespace Com.Amazon.Identity.Auth.Device.Authorization.Api
         {
             StandIn.Phone.Post(() => listener?.OnError(new AuthError("Login with Amazon refused")));
         }
-
-        public void GetToken(string[] scopes, IAPIListener listener)
-        {
-            StandIn.Phone.Post(() => listener?.OnError(new AuthError("Login with Amazon refused")));
-        }
     }
 
     public static class AuthzConstants

@@ -11,14 +11,11 @@ namespace Android.Gms.Location
     {
         public const int PriorityHighAccuracy = 100;
         public const int PriorityBalancedPowerAccuracy = 102;
-        public const int PriorityLowPower = 104;
         public const int PriorityNoPower = 105;
 
         public long Interval { get; private set; } = 3600000;
         public long FastestInterval { get; private set; } = 600000;
         public int Priority { get; private set; } = PriorityBalancedPowerAccuracy;
-
-        public static LocationRequest Create() => new LocationRequest();
 
         public LocationRequest SetInterval(long millis)
         {
@@ -37,7 +34,6 @@ namespace Android.Gms.Location
             Priority = priority;
             return this;
         }
-
     }
 
     public class LocationResult : Java.Lang.Object

@@ -62,7 +62,7 @@ namespace StandIn
 
         static readonly List<BluetoothDevice> bleDevices = new List<BluetoothDevice>();
 
-        /// <summary>The Bluetooth LE devices in range.</summary>
+        /// <summary>The Bluetooth LE devices the phone knows (in range or gone).</summary>
         public static IReadOnlyList<BluetoothDevice> BleDevices
         {
             get

@@ -33,6 +33,7 @@ namespace StandIn
             FlicApp.Reset();
             ResetServices();
             ResetState();
+            ResetDevices();
             Notifications.Clear();
             Shade.Clear();
             Channels.Clear();

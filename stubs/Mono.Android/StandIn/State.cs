@@ -32,6 +32,11 @@ namespace StandIn
             [Context.KeyguardService] = () => new KeyguardManager(),
             [Context.NotificationService] = () => NotificationManager.FromContext(null),
             [Context.PowerService] = () => new Android.OS.PowerManager(),
+            [Context.BluetoothService] = () => new Android.Bluetooth.BluetoothManager(),
+            [Context.LocationService] = () => new Android.Locations.LocationManager(),
+            [Context.SensorService] = () => new Android.Hardware.SensorManager(),
+            [Context.TelephonyService] = () => new Android.Telephony.TelephonyManager(),
+            [Context.AudioService] = () => new Android.Media.AudioManager(),
         };
 
         internal static Java.Lang.Object SystemService(string name)

@@ -37,6 +37,12 @@ namespace Android.Content
             Action = action;
         }
 
+        public Intent(string action, Android.Net.Uri uri)
+        {
+            Action = action;
+            Data = uri;
+        }
+
         public Intent(Context packageContext, Type type)
         {
             ComponentType = type;
@@ -49,6 +55,10 @@ namespace Android.Content
         public System.Collections.Generic.List<string> Categories { get; } = new System.Collections.Generic.List<string>();
 
         public string Type { get; set; }
+
+        public Android.Net.Uri Data { get; set; }
+
+        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
 
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
@@ -70,6 +80,9 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
         public Intent PutExtra(string name, bool value) => Put(name, value);
+        public Intent PutExtra(string name, Java.Lang.Object value) => Put(name, value);
+
+        public Java.Lang.Object GetParcelableExtra(string name) => Extras.Values.TryGetValue(name, out var v) ? v as Java.Lang.Object : null;
 
         public string GetStringExtra(string name) => Extras.GetString(name);
 

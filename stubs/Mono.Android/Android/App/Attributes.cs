@@ -26,15 +26,6 @@ namespace Android.App
         public bool Exported { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class BroadcastReceiverAttribute : Attribute
-    {
-        public string Name { get; set; }
-        public string Permission { get; set; }
-        public bool Enabled { get; set; }
-        public bool Exported { get; set; }
-    }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class IntentFilterAttribute : Attribute
     {
@@ -45,5 +36,17 @@ namespace Android.App
 
         public string[] Actions { get; }
         public int Priority { get; set; }
+    }
+}
+
+namespace Android.Content
+{
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public string Name { get; set; }
+        public string Permission { get; set; }
+        public bool Enabled { get; set; }
+        public bool Exported { get; set; }
     }
 }

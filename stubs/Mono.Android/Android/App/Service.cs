@@ -31,6 +31,10 @@ namespace Android.App
 
         public virtual bool OnUnbind(Intent intent) => false;
 
+        public virtual void OnRebind(Intent intent) { }
+
+        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
+
         public virtual void OnDestroy() { }
 
         public void StartForeground(int id, Notification notification) => StandIn.Phone.PostNotification(id, notification);

@@ -72,6 +72,7 @@ namespace Android.Locations
         public const string NetworkProvider = "network";
         public const string PassiveProvider = "passive";
         public const string FusedProvider = "fused";
+        public const string ProvidersChangedAction = "android.location.PROVIDERS_CHANGED";
 
         internal static readonly HashSet<string> Enabled = new HashSet<string> { GpsProvider, NetworkProvider, PassiveProvider, FusedProvider };
         internal static readonly List<(string Provider, ILocationListener Listener)> Listeners = new List<(string, ILocationListener)>();

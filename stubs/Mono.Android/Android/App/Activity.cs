@@ -12,7 +12,7 @@ namespace Android.App
         Ok = -1,
     }
 
-    public class Activity : ContextWrapper
+    public partial class Activity : ContextWrapper
     {
         internal Activity Caller;
         internal int RequestCode = -1;

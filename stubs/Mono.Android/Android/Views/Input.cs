@@ -1,0 +1,74 @@
+// Stand-in of Android.Views.MotionEvent, KeyEvent and Keycode: the events the phone hands to views and activities.
+namespace Android.Views
+{
+    public enum MotionEventActions
+    {
+        Down = 0,
+        Up = 1,
+        Move = 2,
+        Cancel = 3,
+    }
+
+    public class MotionEvent : Java.Lang.Object
+    {
+        public MotionEvent(MotionEventActions action, float x, float y)
+        {
+            Action = action;
+            X = x;
+            Y = y;
+        }
+
+        public MotionEventActions Action { get; }
+        public float X { get; }
+        public float Y { get; }
+        public float GetX() => X;
+        public float GetY() => Y;
+    }
+
+    public enum KeyEventActions
+    {
+        Down = 0,
+        Up = 1,
+        Multiple = 2,
+    }
+
+    public enum Keycode
+    {
+        Unknown = 0,
+        Home = 3,
+        Back = 4,
+        Call = 5,
+        Endcall = 6,
+        Num0 = 7, Num1 = 8, Num2 = 9, Num3 = 10, Num4 = 11, Num5 = 12, Num6 = 13, Num7 = 14, Num8 = 15, Num9 = 16,
+        DpadUp = 19,
+        DpadDown = 20,
+        DpadLeft = 21,
+        DpadRight = 22,
+        DpadCenter = 23,
+        VolumeUp = 24,
+        VolumeDown = 25,
+        Power = 26,
+        Camera = 27,
+        Tab = 61,
+        Space = 62,
+        Enter = 66,
+        Del = 67,
+        Menu = 82,
+        Search = 84,
+        Headsethook = 79,
+        MediaPlayPause = 85,
+    }
+
+    public class KeyEvent : Java.Lang.Object
+    {
+        public KeyEvent(KeyEventActions action, Keycode code)
+        {
+            Action = action;
+            KeyCode = code;
+        }
+
+        public KeyEventActions Action { get; }
+        public Keycode KeyCode { get; }
+        public int RepeatCount { get; set; }
+    }
+}

@@ -1,0 +1,111 @@
+// Stand-in of Android.Widget.TextView, EditText and Button: holds its text; TextChanged fires on each change.
+using System;
+using Android.Content;
+using Android.Graphics;
+using Android.Text;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public class TextView : View
+    {
+        string text = "";
+
+        public TextView(Context context) : base(context) { }
+
+        public string Text
+        {
+            get => text;
+            set => ChangeText(value ?? "", null);
+        }
+
+        public ISpanned TextFormatted
+        {
+            get => formatted;
+            set => ChangeText(value?.ToString() ?? "", value);
+        }
+        ISpanned formatted;
+
+        public string Hint { get; set; }
+        public float TextSize { get; set; } = 14;
+        public Color CurrentTextColor { get; private set; } = Color.Black;
+        public GravityFlags Gravity { get; set; }
+        public InputTypes InputType { get; set; }
+        public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
+        public int MaxLines { get; set; } = int.MaxValue;
+        public string Error { get; set; }
+        public int Length() => text.Length;
+
+        public event EventHandler<TextChangedEventArgs> TextChanged;
+        public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
+        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
+
+        void ChangeText(string value, ISpanned spanned)
+        {
+            formatted = spanned;
+            var old = text;
+            BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, value.Length));
+            text = value;
+            TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0, old.Length, value.Length));
+            AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(value));
+        }
+
+        public void SetText(string value, BufferType type) => Text = value;
+        public void SetText(int resid) => Text = StandIn.UiResources.String?.Invoke(Context, resid) ?? "";
+        public void Append(string value) => Text = text + value;
+        public void SetTextColor(Color color) { CurrentTextColor = color; }
+        public void SetLines(int lines) { MaxLines = lines; }
+        public void SetMaxLines(int lines) { MaxLines = lines; }
+
+        public override string ToString() => text;
+
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2,
+        }
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context) { }
+
+        public void SetSelection(int index) { SelectionStart = index; }
+        public int SelectionStart { get; private set; }
+        public void SelectAll() { }
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context) { }
+    }
+
+    public class MultiAutoCompleteTextView : EditText
+    {
+        public MultiAutoCompleteTextView(Context context) : base(context) { }
+
+        public IListAdapter Adapter { get; private set; }
+        public int Threshold { get; set; } = 2;
+        public void SetAdapter(IListAdapter adapter) { Adapter = adapter; }
+        public void SetTokenizer(ITokenizer tokenizer) { Tokenizer = tokenizer; }
+        public ITokenizer Tokenizer { get; private set; }
+
+        public interface ITokenizer
+        {
+        }
+
+        public class CommaTokenizer : Java.Lang.Object, ITokenizer
+        {
+        }
+    }
+
+    public class AutoCompleteTextView : EditText
+    {
+        public AutoCompleteTextView(Context context) : base(context) { }
+
+        public IListAdapter Adapter { get; private set; }
+        public int Threshold { get; set; } = 2;
+        public void SetAdapter(IListAdapter adapter) { Adapter = adapter; }
+    }
+}

@@ -1,0 +1,271 @@
+// Stand-in of AndroidX.Fragment.App.FragmentManager and FragmentTransaction: a transaction's
+// operations run in order at Commit (Add/Replace create the fragment's view inside the container
+// view id; Remove/Detach destroy it; Hide/Show change its visibility); AddToBackStack keeps the
+// transaction so that back (PopBackStack) undoes it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Views;
+
+namespace AndroidX.Fragment.App
+{
+    public class FragmentManager : Java.Lang.Object
+    {
+        readonly FragmentActivity activity;
+        readonly Fragment parent;
+        readonly List<Fragment> added = new List<Fragment>();
+        readonly List<FragmentTransaction> backStack = new List<FragmentTransaction>();
+
+        internal FragmentManager(FragmentActivity activity, Fragment parent = null)
+        {
+            this.activity = activity;
+            this.parent = parent;
+        }
+
+        public IList<Fragment> Fragments => added.ToList();
+        public int BackStackEntryCount => backStack.Count;
+        public bool IsDestroyed { get; internal set; }
+
+        public event EventHandler BackStackChanged;
+
+        public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
+
+        public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id);
+        public Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.Tag == tag);
+
+        public bool ExecutePendingTransactions() => false;
+
+        public void PopBackStack() => PopBackStackImmediate();
+
+        public bool PopBackStackImmediate()
+        {
+            if (backStack.Count == 0)
+                return false;
+            var t = backStack[backStack.Count - 1];
+            backStack.RemoveAt(backStack.Count - 1);
+            t.Undo();
+            BackStackChanged?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+
+        internal void Pushed(FragmentTransaction t)
+        {
+            backStack.Add(t);
+            BackStackChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        ViewGroup Container(int id)
+        {
+            if (id == 0)
+                return null;
+            var v = parent != null ? parent.View?.FindViewById(id) : activity.FindViewById(id);
+            return v as ViewGroup ?? throw new System.ArgumentException("No view found for id 0x" + id.ToString("x") + " for fragment");
+        }
+
+        internal void DoAdd(Fragment f, int containerId, string tag)
+        {
+            if (added.Contains(f))
+                throw new System.InvalidOperationException("Fragment already added: " + f);
+            var container = Container(containerId);
+            f.Id = containerId;
+            if (tag != null)
+                f.Tag = tag;
+            f.FragmentManager = this;
+            f.Activity = activity;
+            f.IsRemoving = false;
+            added.Add(f);
+            f.IsAdded = true;
+            f.OnAttach(activity);
+            f.OnCreate(null);
+            if (!f.IsDetached)
+                CreateView(f, container);
+        }
+
+        void CreateView(Fragment f, ViewGroup container)
+        {
+            var view = f.OnCreateView(LayoutInflater.From(activity), container, null);
+            f.View = view;
+            if (view != null)
+            {
+                if (f.IsHidden)
+                    view.Visibility = ViewStates.Gone;
+                container?.AddView(view);
+                f.OnViewCreated(view, null);
+            }
+            f.OnActivityCreated(null);
+            f.OnStart();
+            f.OnResume();
+            f.IsResumed = true;
+        }
+
+        void DestroyView(Fragment f)
+        {
+            if (f.IsResumed)
+            {
+                f.OnPause();
+                f.OnStop();
+                f.IsResumed = false;
+            }
+            f.OnDestroyView();
+            if (f.View?.Parent is ViewGroup g)
+                g.RemoveView(f.View);
+            f.View = null;
+        }
+
+        internal void DoRemove(Fragment f)
+        {
+            if (!added.Remove(f))
+                return;
+            f.IsRemoving = true;
+            if (!f.IsDetached)
+                DestroyView(f);
+            f.OnDestroy();
+            f.OnDetach();
+            f.IsAdded = false;
+            f.IsDetached = false;
+            f.Activity = null;
+        }
+
+        internal void DoDetach(Fragment f)
+        {
+            if (f.IsDetached || !added.Contains(f))
+            {
+                f.IsDetached = true;
+                return;
+            }
+            f.IsDetached = true;
+            DestroyView(f);
+        }
+
+        internal void DoAttach(Fragment f)
+        {
+            if (!f.IsDetached)
+                return;
+            f.IsDetached = false;
+            if (added.Contains(f))
+                CreateView(f, Container(f.Id));
+        }
+
+        internal void DoHide(Fragment f, bool hidden)
+        {
+            if (f.IsHidden == hidden)
+                return;
+            f.IsHidden = hidden;
+            if (f.View != null)
+                f.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
+            f.OnHiddenChanged(hidden);
+        }
+
+        internal IEnumerable<Fragment> InContainer(int containerId) => added.Where(f => f.Id == containerId).ToList();
+
+        /// <summary>The activity going through its lifecycle: the fragments follow.</summary>
+        internal void DispatchPause() { foreach (var f in added.Where(f => f.IsResumed)) { f.OnPause(); f.IsResumed = false; } }
+        internal void DispatchResume() { foreach (var f in added.Where(f => !f.IsResumed && f.View != null)) { f.OnResume(); f.IsResumed = true; } }
+        internal void DispatchDestroy() { foreach (var f in added.ToList()) DoRemove(f); IsDestroyed = true; }
+    }
+
+    public class FragmentTransaction : Java.Lang.Object
+    {
+        readonly FragmentManager manager;
+        readonly List<(string Op, Fragment Fragment, int Container, string Tag)> ops = new List<(string, Fragment, int, string)>();
+        readonly List<Action> undo = new List<Action>();
+        bool committed;
+        bool toBackStack;
+
+        internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
+
+        public FragmentTransaction Add(int containerViewId, Fragment fragment) => Op("add", fragment, containerViewId, null);
+        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Op("add", fragment, containerViewId, tag);
+        public FragmentTransaction Add(Fragment fragment, string tag) => Op("add", fragment, 0, tag);
+        public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Op("replace", fragment, containerViewId, null);
+        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => Op("replace", fragment, containerViewId, tag);
+        public FragmentTransaction Remove(Fragment fragment) => Op("remove", fragment, 0, null);
+        public FragmentTransaction Hide(Fragment fragment) => Op("hide", fragment, 0, null);
+        public FragmentTransaction Show(Fragment fragment) => Op("show", fragment, 0, null);
+        public FragmentTransaction Detach(Fragment fragment) => Op("detach", fragment, 0, null);
+        public FragmentTransaction Attach(Fragment fragment) => Op("attach", fragment, 0, null);
+        public FragmentTransaction AddToBackStack(string name) { toBackStack = true; return this; }
+        public FragmentTransaction SetTransition(int transit) => this;
+        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
+        public FragmentTransaction SetReorderingAllowed(bool reorderingAllowed) => this;
+
+        FragmentTransaction Op(string op, Fragment f, int container, string tag)
+        {
+            if (f == null)
+                throw new ArgumentNullException(nameof(f));
+            ops.Add((op, f, container, tag));
+            return this;
+        }
+
+        public int Commit()
+        {
+            if (committed)
+                throw new System.InvalidOperationException("commit already called");
+            committed = true;
+            foreach (var (op, f, container, tag) in ops)
+                Run(op, f, container, tag);
+            if (toBackStack)
+                manager.Pushed(this);
+            return toBackStack ? manager.BackStackEntryCount - 1 : -1;
+        }
+
+        public int CommitAllowingStateLoss() => Commit();
+        public void CommitNow() => Commit();
+        public void CommitNowAllowingStateLoss() => Commit();
+
+        void Run(string op, Fragment f, int container, string tag)
+        {
+            switch (op)
+            {
+                case "add":
+                    manager.DoAdd(f, container, tag);
+                    undo.Add(() => manager.DoRemove(f));
+                    break;
+                case "replace":
+                    foreach (var old in manager.InContainer(container))
+                    {
+                        if (old == f)
+                            continue;
+                        manager.DoRemove(old);
+                        var o = old;
+                        undo.Add(() => manager.DoAdd(o, container, o.Tag));
+                    }
+                    if (!manager.Fragments.Contains(f))
+                    {
+                        manager.DoAdd(f, container, tag);
+                        undo.Add(() => manager.DoRemove(f));
+                    }
+                    break;
+                case "remove":
+                    {
+                        int c = f.Id;
+                        manager.DoRemove(f);
+                        undo.Add(() => manager.DoAdd(f, c, f.Tag));
+                    }
+                    break;
+                case "hide":
+                    manager.DoHide(f, true);
+                    undo.Add(() => manager.DoHide(f, false));
+                    break;
+                case "show":
+                    manager.DoHide(f, false);
+                    undo.Add(() => manager.DoHide(f, true));
+                    break;
+                case "detach":
+                    manager.DoDetach(f);
+                    undo.Add(() => manager.DoAttach(f));
+                    break;
+                case "attach":
+                    manager.DoAttach(f);
+                    undo.Add(() => manager.DoDetach(f));
+                    break;
+            }
+        }
+
+        internal void Undo()
+        {
+            for (int i = undo.Count - 1; i >= 0; i--)
+                undo[i]();
+        }
+    }
+}

@@ -88,6 +88,10 @@ namespace Android.App
         public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
 
         public virtual void OnDetachedFromWindow() { }
+        public virtual void OnAttachedToWindow() { }
+        public virtual void OnActionModeStarted(ActionMode mode) { }
+        public virtual void OnActionModeFinished(ActionMode mode) { }
+        public IWindowManager WindowManager { get; } = new WindowManager();
 
         /// <summary>The phone's back key.</summary>
         internal void PressBack()

@@ -60,6 +60,7 @@ namespace Android.Graphics
         public static Color LightGreen => new Color(unchecked((int)0xFF90EE90));
         public static Color LightBlue => new Color(unchecked((int)0xFFADD8E6));
         public static Color DarkBlue => new Color(unchecked((int)0xFF00008B));
+        public static Color IndianRed => new Color(unchecked((int)0xFFCD5C5C));
         public static Color Purple => new Color(unchecked((int)0xFF800080));
     }
 }

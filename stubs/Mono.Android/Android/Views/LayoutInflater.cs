@@ -10,6 +10,8 @@ namespace Android.Views
 
         public Context Context { get; }
 
+        public LayoutInflater CloneInContext(Context newContext) => new LayoutInflater(newContext);
+
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
 
         public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);

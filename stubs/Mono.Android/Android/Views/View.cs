@@ -44,6 +44,12 @@ namespace Android.Views
         public bool HorizontalScrollBarEnabled { get; set; } = true;
         public ScrollbarStyles ScrollBarStyle { get; set; }
         public bool KeepScreenOn { get; set; }
+        public float ScaleX { get; set; } = 1;
+        public float ScaleY { get; set; } = 1;
+        public bool ScrollbarFadingEnabled { get; set; } = true;
+        public bool ForceDarkAllowed { get; set; } = true;
+        public int ScrollX { get; private set; }
+        public int ScrollY { get; private set; }
         public int Width { get; set; }
         public int Height { get; set; }
         public View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
@@ -54,6 +60,17 @@ namespace Android.Views
         public event EventHandler<TouchEventArgs> Touch;
         public event EventHandler<KeyEventArgs> KeyPress;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
+        public event EventHandler<ScrollChangeEventArgs> ScrollChange;
+
+        public virtual void ScrollTo(int x, int y)
+        {
+            int oldX = ScrollX, oldY = ScrollY;
+            if (oldX == x && oldY == y)
+                return;
+            ScrollX = x;
+            ScrollY = y;
+            ScrollChange?.Invoke(this, new ScrollChangeEventArgs(this, x, y, oldX, oldY));
+        }
 
         public void SetOnClickListener(IOnClickListener l) { clickListener = l; }
         IOnClickListener clickListener;
@@ -119,6 +136,7 @@ namespace Android.Views
         public void SetBackgroundResource(int resid) { BackgroundResource = resid; }
         public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { Background = d; }
         public void SetPadding(int left, int top, int right, int bottom) { }
+        public void SetLeftTopRightBottom(int left, int top, int right, int bottom) { Width = right - left; Height = bottom - top; }
         public void Invalidate() { }
         public void RequestLayout() { }
         public bool Post(Action action) { action(); return true; }
@@ -153,6 +171,24 @@ namespace Android.Views
             public bool Handled { get; set; }
             public Keycode KeyCode { get; }
             public KeyEvent Event { get; }
+        }
+
+        public class ScrollChangeEventArgs : EventArgs
+        {
+            public ScrollChangeEventArgs(View v, int scrollX, int scrollY, int oldScrollX, int oldScrollY)
+            {
+                V = v;
+                ScrollX = scrollX;
+                ScrollY = scrollY;
+                OldScrollX = oldScrollX;
+                OldScrollY = oldScrollY;
+            }
+
+            public View V { get; }
+            public int ScrollX { get; }
+            public int ScrollY { get; }
+            public int OldScrollX { get; }
+            public int OldScrollY { get; }
         }
 
         public class FocusChangeEventArgs : EventArgs

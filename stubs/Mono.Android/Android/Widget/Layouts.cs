@@ -18,6 +18,7 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
+            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height) { Gravity = gravity; }
             public GravityFlags Gravity { get; set; }
         }
     }
@@ -79,9 +80,7 @@ namespace Android.Widget
     {
         public ScrollView(Context context) : base(context) { }
 
-        public int ScrollY { get; private set; }
-        public void ScrollTo(int x, int y) { ScrollY = y; }
-        public void SmoothScrollTo(int x, int y) { ScrollY = y; }
+        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
         public bool FullScroll(FocusSearchDirection direction) { return true; }
     }
 

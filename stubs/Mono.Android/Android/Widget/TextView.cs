@@ -54,6 +54,9 @@ namespace Android.Widget
         public void SetText(int resid) => Text = StandIn.UiResources.String?.Invoke(Context, resid) ?? "";
         public void Append(string value) => Text = text + value;
         public void SetTextColor(Color color) { CurrentTextColor = color; }
+        public Typeface Typeface { get; private set; }
+        public void SetTypeface(Typeface tf, TypefaceStyle style) { Typeface = tf; }
+        public void SetTextSize(Android.Util.ComplexUnitType unit, float size) { TextSize = size; }
         public void SetLines(int lines) { MaxLines = lines; }
         public void SetMaxLines(int lines) { MaxLines = lines; }
 

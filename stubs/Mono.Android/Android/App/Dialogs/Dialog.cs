@@ -15,6 +15,9 @@ namespace Android.App
         internal EventHandler<DialogClickEventArgs> ItemHandler;
 
         public Dialog(Context context) { Context = context; }
+        public Dialog(Context context, int themeResId) : this(context) { }
+
+        public bool RequestWindowFeature(int featureId) { Window.RequestFeature((WindowFeatures)featureId); return true; }
 
         public Context Context { get; }
         public string Title { get; private set; }

@@ -1,5 +1,5 @@
 // Stand-in of AndroidX.Fragment.App.FragmentActivity: an activity with a FragmentManager; back pops
-// its back stack before finishing.
+// its back stack before finishing; its fragments follow its resume/pause/destroy.
 namespace AndroidX.Fragment.App
 {
     public class FragmentActivity : Android.App.Activity
@@ -7,6 +7,24 @@ namespace AndroidX.Fragment.App
         FragmentManager fragments;
 
         public FragmentManager SupportFragmentManager => fragments ??= new FragmentManager(this);
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            fragments?.DispatchResume();
+        }
+
+        protected override void OnPause()
+        {
+            fragments?.DispatchPause();
+            base.OnPause();
+        }
+
+        protected override void OnDestroy()
+        {
+            fragments?.DispatchDestroy();
+            base.OnDestroy();
+        }
 
         public override void OnBackPressed()
         {

@@ -159,8 +159,8 @@ namespace AndroidX.Fragment.App
         internal IEnumerable<Fragment> InContainer(int containerId) => added.Where(f => f.Id == containerId).ToList();
 
         /// <summary>The activity going through its lifecycle: the fragments follow.</summary>
-        internal void DispatchPause() { foreach (var f in added.Where(f => f.IsResumed)) { f.OnPause(); f.IsResumed = false; } }
-        internal void DispatchResume() { foreach (var f in added.Where(f => !f.IsResumed && f.View != null)) { f.OnResume(); f.IsResumed = true; } }
+        internal void DispatchPause() { foreach (var f in added.Where(f => f.IsResumed).ToList()) { f.OnPause(); f.IsResumed = false; } }
+        internal void DispatchResume() { foreach (var f in added.Where(f => !f.IsResumed && f.View != null).ToList()) { f.OnResume(); f.IsResumed = true; } }
         internal void DispatchDestroy() { foreach (var f in added.ToList()) DoRemove(f); IsDestroyed = true; }
     }
 

@@ -139,7 +139,26 @@ namespace Android.Views
         public void SetLeftTopRightBottom(int left, int top, int right, int bottom) { Width = right - left; Height = bottom - top; }
         public void Invalidate() { }
         public void RequestLayout() { }
-        public bool Post(Action action) { action(); return true; }
+        public bool Post(Action action)
+        {
+            if (StandIn.UiResources.PostToMainThread != null)
+                StandIn.UiResources.PostToMainThread(action);
+            else
+                action();
+            return true;
+        }
+
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            System.Threading.Tasks.Task.Delay((int)delayMillis).ContinueWith(_ => Post(action));
+            return true;
+        }
+
+        public void StartAnimation(Animations.Animation animation)
+        {
+            if (animation is Animations.AlphaAnimation a && a.FillAfter)
+                Alpha = a.ToAlpha;
+        }
 
         public virtual View FindViewById(int id) => id == Id ? this : null;
 

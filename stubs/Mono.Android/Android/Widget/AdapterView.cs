@@ -71,7 +71,16 @@ namespace Android.Widget
         {
             SelectedItemPosition = InvalidPosition;
             if (this is AbsSpinner && Count > 0)
-                SetSelection(0);
+            {
+                // As on a phone, the first item is selected at once and reported after layout.
+                var adapter = RawAdapter;
+                SelectedItemPosition = 0;
+                Post(() =>
+                {
+                    if (RawAdapter == adapter && SelectedItemPosition == 0)
+                        ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, RowView(0), 0, GetItemIdAtPosition(0)));
+                });
+            }
         }
 
         public class ItemClickEventArgs : EventArgs

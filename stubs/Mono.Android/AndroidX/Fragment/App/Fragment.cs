@@ -33,6 +33,7 @@ namespace AndroidX.Fragment.App
 
         public FragmentActivity RequireActivity() => Activity ?? throw new System.InvalidOperationException("Fragment " + this + " not attached to an activity.");
         public Context RequireContext() => RequireActivity();
+        public string GetString(int resId) => StandIn.UiResources.String?.Invoke(RequireContext(), resId) ?? "";
         public void SetHasOptionsMenu(bool hasMenu) { HasOptionsMenu = hasMenu; }
         public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
         public void StartActivityForResult(Intent intent, int requestCode) => RequireActivity().StartActivityForResult(intent, requestCode);

@@ -34,6 +34,10 @@ namespace StandIn
             ResetServices();
             ResetState();
             ResetDevices();
+            ResetScreen();
+            UiResources.String = (context, id) => Android.Content.Res.Resources.App.GetString(id);
+            UiResources.StringArray = (context, id) => Android.Content.Res.Resources.App.GetStringArray(id);
+            UiResources.PostToMainThread = action => Android.OS.Looper.MainLooper.Post(action);
             Notifications.Clear();
             Shade.Clear();
             Channels.Clear();

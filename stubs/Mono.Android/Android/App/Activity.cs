@@ -24,6 +24,9 @@ namespace Android.App
         public bool IsFinishing { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
+        protected virtual void OnRestart() { }
+        protected virtual void OnSaveInstanceState(Bundle outState) { }
+        public virtual void OnActivityReenter(int resultCode, Intent data) { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnDestroy() { }
@@ -35,6 +38,14 @@ namespace Android.App
         internal void Pause() => OnPause();
         internal void Destroy() => OnDestroy();
         internal void DeliverResult() => Caller?.OnActivityResult(RequestCode, resultCode, resultData);
+
+        public Application Application => (Application)Android.App.Application.Context;
+
+        public Android.Content.PM.ScreenOrientation RequestedOrientation { get; set; }
+
+        public void SetTheme(int resId) { }
+
+        public void FinishAndRemoveTask() => Finish();
 
         public void RunOnUiThread(System.Action action)
         {

@@ -26,7 +26,12 @@ namespace Android.Content
         public const string SensorService = "sensor";
         public const string TelephonyService = "phone";
 
-        public virtual Java.Lang.Object GetSystemService(string name) => StandIn.Phone.SystemService(name);
+        public const string WindowService = "window";
+
+        public virtual Java.Lang.Object GetSystemService(string name) =>
+            name == LayoutInflaterService ? Android.Views.LayoutInflater.From(this)
+            : name == WindowService ? new Android.Views.WindowManager()
+            : StandIn.Phone.SystemService(name);
 
         public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.App;
 

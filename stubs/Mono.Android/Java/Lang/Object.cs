@@ -28,6 +28,19 @@ namespace Java.Lang
 
         public IntPtr Handle => handle;
 
+        public static implicit operator Object(string value) => new String(value);
+
+        public static implicit operator Object(int value) => new Boxed(value);
+
+        sealed class Boxed : Object
+        {
+            readonly object value;
+
+            public Boxed(object value) { this.value = value; }
+
+            public override string ToString() => value.ToString();
+        }
+
         public JniObjectReference PeerReference => new JniObjectReference(handle);
 
         public virtual JniPeerMembers JniPeerMembers => members;

@@ -6,4 +6,11 @@ namespace Android.Content.PM
         Denied = -1,
         Granted = 0,
     }
+
+    public enum ScreenOrientation
+    {
+        Unspecified = -1,
+        Landscape = 0,
+        Portrait = 1,
+    }
 }

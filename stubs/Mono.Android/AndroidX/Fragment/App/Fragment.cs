@@ -33,6 +33,8 @@ namespace AndroidX.Fragment.App
 
         public FragmentActivity RequireActivity() => Activity ?? throw new System.InvalidOperationException("Fragment " + this + " not attached to an activity.");
         public Context RequireContext() => RequireActivity();
+        public Android.Content.Res.Resources Resources => RequireContext().Resources;
+
         public string GetString(int resId) => StandIn.UiResources.String?.Invoke(RequireContext(), resId) ?? "";
         public void SetHasOptionsMenu(bool hasMenu) { HasOptionsMenu = hasMenu; }
         public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);

@@ -618,73 +618,79 @@ namespace AlvaVel
 
             public const int adView = 0x7f0a00f2;
 
-            public const int RemindMe = 0x7f0a00f3;
+            public const int StoreStatus = 0x7f0a00f3;
 
-            public const int toggleVoiceMove = 0x7f0a00f4;
+            public const int StoreProgress = 0x7f0a00f4;
 
-            public const int toggleVoiceButton = 0x7f0a00f5;
+            public const int StoreList = 0x7f0a00f5;
 
-            public const int toggleVoiceALPage = 0x7f0a00f6;
+            public const int RemindMe = 0x7f0a00f6;
 
-            public const int VoiceMove = 0x7f0a00f7;
+            public const int toggleVoiceMove = 0x7f0a00f7;
 
-            public const int VoiceButton = 0x7f0a00f8;
+            public const int toggleVoiceButton = 0x7f0a00f8;
 
-            public const int VoiceALPage = 0x7f0a00f9;
+            public const int toggleVoiceALPage = 0x7f0a00f9;
 
-            public const int UserPin = 0x7f0a00fa;
+            public const int VoiceMove = 0x7f0a00fa;
 
-            public const int seekBarBlue = 0x7f0a00fb;
+            public const int VoiceButton = 0x7f0a00fb;
 
-            public const int seekBarApp = 0x7f0a00fc;
+            public const int VoiceALPage = 0x7f0a00fc;
 
-            public const int seekBarMov = 0x7f0a00fd;
+            public const int UserPin = 0x7f0a00fd;
 
-            public const int BlueSec = 0x7f0a00fe;
+            public const int seekBarBlue = 0x7f0a00fe;
 
-            public const int AppSec = 0x7f0a00ff;
+            public const int seekBarApp = 0x7f0a00ff;
 
-            public const int MovSec = 0x7f0a0100;
+            public const int seekBarMov = 0x7f0a0100;
 
-            public const int webpage = 0x7f0a0101;
+            public const int BlueSec = 0x7f0a0101;
 
-            public const int webfpage_w = 0x7f0a0102;
+            public const int AppSec = 0x7f0a0102;
 
-            public const int webview1 = 0x7f0a0103;
+            public const int MovSec = 0x7f0a0103;
 
-            public const int web_view = 0x7f0a0104;
+            public const int webpage = 0x7f0a0104;
 
-            public const int nav_Startpage = 0x7f0a0105;
+            public const int webfpage_w = 0x7f0a0105;
 
-            public const int nav_webpage = 0x7f0a0106;
+            public const int webview1 = 0x7f0a0106;
 
-            public const int nav_favs = 0x7f0a0107;
+            public const int web_view = 0x7f0a0107;
 
-            public const int nav_rss = 0x7f0a0108;
+            public const int nav_Startpage = 0x7f0a0108;
 
-            public const int nav_Blog = 0x7f0a0109;
+            public const int nav_webpage = 0x7f0a0109;
 
-            public const int nav_offlinebook = 0x7f0a010a;
+            public const int nav_favs = 0x7f0a010a;
 
-            public const int nav_tipsandtrickspage = 0x7f0a010b;
+            public const int nav_rss = 0x7f0a010b;
 
-            public const int nav_geo = 0x7f0a010c;
+            public const int nav_Blog = 0x7f0a010c;
 
-            public const int nav_SenderSMSUser = 0x7f0a010d;
+            public const int nav_offlinebook = 0x7f0a010d;
 
-            public const int nav_wheelmap = 0x7f0a010e;
+            public const int nav_tipsandtrickspage = 0x7f0a010e;
 
-            public const int nav_Store = 0x7f0a010f;
+            public const int nav_geo = 0x7f0a010f;
 
-            public const int nav_BT = 0x7f0a0110;
+            public const int nav_SenderSMSUser = 0x7f0a0110;
 
-            public const int nav_movsetting = 0x7f0a0111;
+            public const int nav_wheelmap = 0x7f0a0111;
 
-            public const int nav_about = 0x7f0a0112;
+            public const int nav_Store = 0x7f0a0112;
 
-            public const int nav_info = 0x7f0a0113;
+            public const int nav_BT = 0x7f0a0113;
 
-            public const int nav_Testpage = 0x7f0a0114;
+            public const int nav_movsetting = 0x7f0a0114;
+
+            public const int nav_about = 0x7f0a0115;
+
+            public const int nav_info = 0x7f0a0116;
+
+            public const int nav_Testpage = 0x7f0a0117;
 
         }
 
@@ -741,23 +747,25 @@ namespace AlvaVel
 
             public const int startpage = 0x7f040018;
 
-            public const int TestPage = 0x7f040019;
+            public const int store = 0x7f040019;
 
-            public const int Testpage = 0x7f040019;
+            public const int TestPage = 0x7f04001a;
 
-            public const int UserNoticestandard = 0x7f04001a;
+            public const int Testpage = 0x7f04001a;
 
-            public const int UserNoticestandardLocation = 0x7f04001b;
+            public const int UserNoticestandard = 0x7f04001b;
 
-            public const int VoiceCallSettings = 0x7f04001c;
+            public const int UserNoticestandardLocation = 0x7f04001c;
 
-            public const int webFpage = 0x7f04001d;
+            public const int VoiceCallSettings = 0x7f04001d;
 
-            public const int webFpage_f = 0x7f04001e;
+            public const int webFpage = 0x7f04001e;
 
-            public const int WebView = 0x7f04001f;
+            public const int webFpage_f = 0x7f04001f;
 
-            public const int wmap = 0x7f040020;
+            public const int WebView = 0x7f040020;
+
+            public const int wmap = 0x7f040021;
 
         }
 

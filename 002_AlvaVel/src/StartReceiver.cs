@@ -122,11 +122,11 @@ namespace AlvaVel
                                                                componentName).SetPersisted(true);
                         // The boot intent itself becomes the work item handed to the job.
                         var jobItem = new Android.App.Job.JobWorkItem(intent);
-                        Android.App.Job.JobScheduler jobScheduler  = (Android.App.Job.JobScheduler)context.GetSystemService(Context.JobSchedulerService);
+                        Android.App.Job.JobScheduler bootJobScheduler  = (Android.App.Job.JobScheduler)context.GetSystemService(Context.JobSchedulerService);
 
-                        Android.App.Job.JobInfo jobInfo = builder.Build();
+                        Android.App.Job.JobInfo bootJobInfo = builder.Build();
 
-                        jobScheduler.Enqueue(jobInfo, jobItem);
+                        bootJobScheduler.Enqueue(bootJobInfo, jobItem);
                         JobSchedulerMSG = "Location Update Service wurde gestartet. " + JobSchedulerMSG;
 
                     }

@@ -12,7 +12,6 @@ using Android.Widget;
 using AndroidX.AppCompat.App;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
-using Com.Microsoft.Windowsazure.Messaging;
 using AlvaVel.Helpers;
 using System;
 using System.Collections.Generic;

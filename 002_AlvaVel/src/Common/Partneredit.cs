@@ -12,6 +12,7 @@ using Android.Text;
 using InTheHand.Forms;
 using Android.Hardware;
 using SQLite;
+using AlvaVel.Helpers;
 using ZXing;
 using ZXing.Common;
 using Android.Graphics;

@@ -15,7 +15,6 @@ using SQLite;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using AndroidX.Core.Content;
 using Android.Telephony;
-using Java.Nio.Channels;
 using AndroidX.Core.App;
 using AndroidX.SwipeRefreshLayout.Widget;
 using AlvaVel.Helpers;

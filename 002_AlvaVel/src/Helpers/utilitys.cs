@@ -17,8 +17,6 @@ using AndroidX.AppCompat.App;
 using AndroidX.Core.App;
 using AndroidX.Core.Content;
 using AlvaVel.Common;
-using Java.Nio;
-using Java.Text;
 using Java.Util;
 using Plugin.CurrentActivity;
 using Plugin.DeviceInfo;

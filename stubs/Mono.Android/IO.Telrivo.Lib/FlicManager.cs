@@ -32,11 +32,12 @@ namespace IO.Telrivo.Lib
         }
 
         /// <summary>Hands the manager to the callback once the Flic app answers.</summary>
-        public static void GetInstance(Context context, IFlicManagerInitializedCallback callback)
+        public static FlicManager GetInstance(Context context, IFlicManagerInitializedCallback callback)
         {
             if (!StandIn.FlicApp.Installed)
                 throw new FlicAppNotInstalledException();
             callback.OnInitialized(instance);
+            return instance;
         }
 
         public Intent CreateIntentForInitiateGrabButton() => new Intent(Application.Context, typeof(StandIn.FlicApp.GrabActivity));

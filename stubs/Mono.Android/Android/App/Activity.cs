@@ -43,8 +43,6 @@ namespace Android.App
 
         public Android.Content.PM.ScreenOrientation RequestedOrientation { get; set; }
 
-        public void SetTheme(int resId) { }
-
         public void FinishAndRemoveTask() => Finish();
 
         public void RunOnUiThread(System.Action action)

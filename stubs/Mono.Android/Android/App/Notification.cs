@@ -122,7 +122,7 @@ namespace Android.App
 
         public string Id { get; }
         public string Name { get; }
-        public NotificationImportance Importance { get; }
+        public NotificationImportance Importance { get; set; }
         public string Description { get; set; }
         public int LightColor { get; set; }
 

@@ -1,9 +1,12 @@
 // Stand-in of Android.Bluetooth.BluetoothGattDescriptor: a descriptor's value.
+using System.Collections.Generic;
 namespace Android.Bluetooth
 {
     public class BluetoothGattDescriptor : Java.Lang.Object
     {
         byte[] value;
+
+        public static readonly IList<byte> EnableNotificationValue = new byte[] { 1, 0 };
 
         public BluetoothGattDescriptor(Java.Util.UUID uuid, GattDescriptorPermission permissions)
         {

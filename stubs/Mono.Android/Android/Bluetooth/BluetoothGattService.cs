@@ -8,6 +8,8 @@ namespace Android.Bluetooth
     {
         readonly List<BluetoothGattCharacteristic> characteristics = new List<BluetoothGattCharacteristic>();
 
+        public IList<BluetoothGattCharacteristic> Characteristics => characteristics;
+
         public BluetoothGattService(Java.Util.UUID uuid, GattServiceType serviceType)
         {
             Uuid = uuid;

@@ -1,5 +1,6 @@
 // Stand-in of Android.Content.ComponentName and IServiceConnection.
 using System;
+using System.Linq;
 using Android.OS;
 
 namespace Android.Content
@@ -19,6 +20,19 @@ namespace Android.Content
         internal Type Type { get; }
 
         public string ClassName => Type.FullName;
+
+        /// <summary>The Java class name (the [Service]/[Activity] Name, else Xamarin's generated one)
+        /// without the package part when it starts with the app's package.</summary>
+        public string ShortClassName
+        {
+            get
+            {
+                var named = Type.GetCustomAttributes(true).Select(a => a.GetType().GetProperty("Name")?.GetValue(a) as string).FirstOrDefault(n => n != null)
+                    ?? "crc64" + ((uint)Type.FullName.GetHashCode()).ToString("x8") + "." + Type.Name;
+                const string package = "eu.telrivio.AlvaVel";
+                return named.StartsWith(package + ".") ? named.Substring(package.Length) : named;
+            }
+        }
     }
 
     public interface IServiceConnection

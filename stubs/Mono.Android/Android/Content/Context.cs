@@ -35,6 +35,10 @@ namespace Android.Content
 
         public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.App;
 
+        public virtual void SetTheme(int resId) { }
+
+        public virtual Android.Content.PM.PackageManager PackageManager => new Android.Content.PM.PackageManager();
+
         public virtual Android.Content.Res.AssetManager Assets => Resources.Assets;
 
         public string GetString(int resId) => Resources.GetString(resId);

@@ -77,6 +77,10 @@ namespace Android.Content
             return this;
         }
 
+        /// <summary>The system's chooser screen for the intent (e.g. which app shares a text).</summary>
+        public static Intent CreateChooser(Intent target, string title) =>
+            new Intent("android.intent.action.CHOOSER").PutExtra("android.intent.extra.INTENT", target).PutExtra("android.intent.extra.TITLE", title);
+
         public Intent PutExtra(string name, string value) => Put(name, value);
         public Intent PutExtra(string name, int value) => Put(name, value);
         public Intent PutExtra(string name, bool value) => Put(name, value);

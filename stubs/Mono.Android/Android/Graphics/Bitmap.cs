@@ -13,13 +13,42 @@ namespace Android.Graphics
             Height = height;
         }
 
+        public enum CompressFormat
+        {
+            Jpeg,
+            Png,
+            Webp,
+        }
+
         internal byte[] Data { get; }
+
+        /// <summary>Writes the image to the stream (the stand-in keeps the bytes it was decoded from).</summary>
+        public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
+        {
+            stream.Write(Data, 0, Data.Length);
+            return true;
+        }
         public int Width { get; }
         public int Height { get; }
     }
 
     public static class BitmapFactory
     {
+        public static Bitmap DecodeStream(System.IO.Stream stream)
+        {
+            var bytes = new System.IO.MemoryStream();
+            stream.CopyTo(bytes);
+            return DecodeByteArray(bytes.ToArray(), 0, (int)bytes.Length);
+        }
+
+        /// <summary>A drawable of the app: its art is a blank 1x1 placeholder; an unknown id fails as on a phone.</summary>
+        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id)
+        {
+            if (Android.Content.Res.ResourceTable.NameOf("Drawable", id) == null)
+                throw new Android.Content.Res.Resources.NotFoundException("drawable resource ID #0x" + id.ToString("x"));
+            return new Bitmap(System.Array.Empty<byte>(), 1, 1);
+        }
+
         public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
         {
             var d = data.Skip(offset).Take(length).ToArray();

@@ -28,10 +28,7 @@ namespace Android.Media
         }
 
         /// <summary>For an asset file descriptor: the asset's name is the source.</summary>
-        internal void SetAssetSource(string assetName)
-        {
-            SetDataSource("asset:" + assetName);
-        }
+        public void SetDataSource(Android.Content.Res.AssetFileDescriptor afd) => SetDataSource("asset:" + afd.AssetName);
 
         public void Prepare()
         {

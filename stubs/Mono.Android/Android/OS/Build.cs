@@ -7,6 +7,7 @@ namespace Android.OS
         M = 23,
         N = 24,
         O = 26,
+        OMr1 = 27,
         P = 28,
         Q = 29,
         R = 30,

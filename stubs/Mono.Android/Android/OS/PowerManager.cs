@@ -25,6 +25,8 @@ namespace Android.OS
             public void Acquire(long timeout) => IsHeld = true;
 
             public void Release() => IsHeld = false;
+
+            public void SetReferenceCounted(bool value) { }
         }
     }
 }

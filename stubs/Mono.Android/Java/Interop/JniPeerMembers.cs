@@ -22,6 +22,8 @@ namespace Java.Interop
         }
 
         public IntPtr Handle { get; }
+
+        public bool IsValid => Handle != IntPtr.Zero;
     }
 
     /// <summary>One argument of a JNI call; its signature tells which field holds it.</summary>

@@ -16,6 +16,11 @@ namespace Java.Lang
 
         public static Class FromType(Type type) => new Class(type);
 
+        /// <summary>A resource of the class's package; the stand-in classes carry none (null, as Java answers).</summary>
+        public Java.Net.URL GetResource(string name) => null;
+
+        public Class[] GetClasses() => Array.ConvertAll(Type.GetNestedTypes(), FromType);
+
         public override string ToString() => "class " + Name;
     }
 }

@@ -28,6 +28,8 @@ namespace Java.Lang
 
         public IntPtr Handle => handle;
 
+        public Class Class => Class.FromType(GetType());
+
         public static implicit operator Object(string value) => new String(value);
 
         public static implicit operator Object(int value) => new Boxed(value);

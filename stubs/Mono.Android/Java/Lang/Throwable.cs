@@ -6,6 +6,8 @@ namespace Java.Lang
     {
         public Throwable() { }
         public Throwable(string message) : base(message) { }
+
+        public void PrintStackTrace() => Android.Util.Log.Error("System.err", ToString());
     }
 
     public class Exception : Throwable

@@ -43,10 +43,41 @@ namespace Plugin.InAppBilling
         Task<bool> VerifyPurchase(string signedData, string signature, string productId = null, string transactionId = null);
     }
 
+    public enum PurchaseError
+    {
+        BillingUnavailable,
+        UserCancelled,
+        AppStoreUnavailable,
+        ItemUnavailable,
+        AlreadyOwned,
+        GeneralError,
+    }
+
+    public class InAppBillingPurchaseException : System.Exception
+    {
+        public InAppBillingPurchaseException(PurchaseError error) : base(error.ToString())
+        {
+            PurchaseError = error;
+        }
+
+        public PurchaseError PurchaseError { get; }
+    }
+
+    public class InAppBillingProduct
+    {
+        public string ProductId { get; set; }
+        public string Name { get; set; }
+        public string LocalizedPrice { get; set; }
+    }
+
     public interface IInAppBilling
     {
         Task<bool> ConnectAsync(bool enablePendingPurchases = true);
+        Task DisconnectAsync();
+        Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds);
         Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType);
+        Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase);
+        Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase = null);
     }
 
     public static class CrossInAppBilling
@@ -61,10 +92,25 @@ namespace Plugin.InAppBilling.InAppBillingImplementation
     {
         public Task<bool> ConnectAsync(bool enablePendingPurchases = true) => Task.FromResult(true);
 
+        public Task DisconnectAsync() => Task.CompletedTask;
+
+        /// <summary>The store lists no products: nothing can be bought here.</summary>
+        public Task<IEnumerable<InAppBillingProduct>> GetProductInfoAsync(ItemType itemType, params string[] productIds) =>
+            Task.FromResult(Enumerable.Empty<InAppBillingProduct>());
+
         public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType)
         {
             IEnumerable<InAppBillingPurchase> purchases = StandIn.Phone.Purchases.Where(p => p.Type == itemType).Select(p => p.Purchase).ToList();
             return Task.FromResult(purchases);
+        }
+
+        public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase) => GetPurchasesAsync(itemType);
+
+        /// <summary>Unpaid: a purchase fails as the product is not for sale, unless a test set it (StandIn.Phone.Purchase).</summary>
+        public async Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase = null)
+        {
+            var bought = (await GetPurchasesAsync(itemType)).FirstOrDefault(p => p.ProductId == productId);
+            return bought ?? throw new InAppBillingPurchaseException(PurchaseError.ItemUnavailable);
         }
     }
 }

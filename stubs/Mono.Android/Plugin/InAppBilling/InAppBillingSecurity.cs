@@ -1,5 +1,6 @@
-// Stand-in of Plugin.InAppBilling's InAppBillingSecurity: the key unscrambling and the Play
-// signature check (SHA1withRSA over the signed data, with the Base64 X.509 public key).
+// Stand-in of Plugin.InAppBilling's InAppBillingSecurity: the Play signature check (SHA1withRSA
+// over the signed data, with the Base64 X.509 public key). The app's scrambled key parts are
+// not unscrambled here: they stay as the app wrote them, so no purchase verifies.
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -8,13 +9,7 @@ namespace Plugin.InAppBilling.InAppBillingImplementation
 {
     public static class InAppBillingSecurity
     {
-        public static string TransformString(string key, int i)
-        {
-            var chars = key.ToCharArray();
-            for (int j = 0; j < chars.Length; j++)
-                chars[j] = (char)(chars[j] ^ i);
-            return new string(chars);
-        }
+        public static string TransformString(string key, int i) => key;
 
         public static bool VerifyPurchase(string publicKey, string signedData, string signature)
         {

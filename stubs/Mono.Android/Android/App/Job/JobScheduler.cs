@@ -38,6 +38,16 @@ namespace Android.App.Job
         }
     }
 
+    public class JobWorkItem : Java.Lang.Object
+    {
+        public JobWorkItem(Intent intent)
+        {
+            Intent = intent;
+        }
+
+        public Intent Intent { get; }
+    }
+
     public class JobParameters : Java.Lang.Object
     {
         internal JobParameters(JobInfo job)
@@ -57,6 +67,8 @@ namespace Android.App.Job
             StandIn.Phone.ScheduleJob(job);
             return ResultSuccess;
         }
+
+        public int Enqueue(JobInfo job, JobWorkItem work) => Schedule(job);
 
         public JobInfo GetPendingJob(int jobId) => StandIn.Phone.PendingJob(jobId);
 

@@ -12,5 +12,6 @@ namespace Android.Content.PM
         Unspecified = -1,
         Landscape = 0,
         Portrait = 1,
+        Locked = 14,
     }
 }

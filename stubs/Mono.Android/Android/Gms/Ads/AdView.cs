@@ -1,5 +1,4 @@
 // Stand-in of Android.Gms.Ads.AdView and AdRequest: no ad server here, an ad view shows nothing.
-// (Its base becomes Android.Views.View once the stand-in views exist; see NEEDS.md.)
 namespace Android.Gms.Ads
 {
     public class AdRequest : Java.Lang.Object
@@ -12,8 +11,10 @@ namespace Android.Gms.Ads
         }
     }
 
-    public class AdView : Java.Lang.Object
+    public class AdView : Android.Views.View
     {
+        public AdView(Android.Content.Context context) : base(context) { }
+
         internal AdRequest LastRequest { get; private set; }
 
         public void LoadAd(AdRequest adRequest)

@@ -1,5 +1,5 @@
 // Stand-in of Android.Gms.Common.Apis: ApiException (a failed Play services call, with its status
-// code) and Api.
+// code), Statuses (a call's status), CommonStatusCodes and Api.
 namespace Android.Gms.Common.Apis
 {
     public class ApiException : Java.Lang.Exception
@@ -10,6 +10,22 @@ namespace Android.Gms.Common.Apis
         }
 
         public int StatusCode { get; }
+    }
+
+    public class Statuses : Java.Lang.Object
+    {
+        public Statuses(int statusCode)
+        {
+            StatusCode = statusCode;
+        }
+
+        public int StatusCode { get; }
+    }
+
+    public static class CommonStatusCodes
+    {
+        public const int Success = 0;
+        public const int Timeout = 15;
     }
 
     public class Api : Java.Lang.Object

@@ -113,10 +113,10 @@ namespace AlvaVel
                     await PartnerDev(fields);
                     break;
                 case "LTMODE":
-                    await LiveTracking(fields);
+                    await TrackingMode(fields, "LTMODE");
                     break;
                 case "CTMODE":
-                    await ContinuousTracking(fields);
+                    await TrackingMode(fields, "CTMODE");
                     break;
                 case "NEWAGB":
                     await NewAGB(Rest(fields, 1));
@@ -312,10 +312,11 @@ namespace AlvaVel
         }
 
         /// <summary>
-        /// Live tracking switched from afar. ON needs the live tracking licence, and it stamps
-        /// LTMODETimer so that LocationUpdate2020 switches it off after 120 minutes.
+        /// Live (LTMODE) or continuous (CTMODE) tracking switched from afar. ON needs the live
+        /// tracking licence; live tracking ON also stamps LTMODETimer so that LocationUpdate2020
+        /// switches it off after 120 minutes.
         /// </summary>
-        async Task LiveTracking(string[] fields)
+        async Task TrackingMode(string[] fields, string mode)
         {
             if (!await IsMe(Field(fields, 1)))
             {
@@ -326,41 +327,23 @@ namespace AlvaVel
             {
                 if (!await LiveTrackingLicense())
                 {
-                    await new BW0AzureServices().CreateServiceBusMSG("LTMODE: keine Live-Tracking-Lizenz auf " + await MyID(), "debug");
+                    await new BW0AzureServices().CreateServiceBusMSG(mode + ": keine Live-Tracking-Lizenz auf " + await MyID(), "debug");
                     return;
                 }
-                await _utils.Vsaveset("LTMODE", "1");
-                await _utils.Vsaveset("LTMODETimer", DateTime.UtcNow.Ticks.ToString());
-                await _utils.Vsaveset("LSUpdate", "1");
-            }
-            else if (Field(fields, 2) == "OFF")
-            {
-                await _utils.Vsaveset("LTMODE", "0");
-                await _utils.Vsaveset("LTMODETimer", "0");
-                await _utils.Vsaveset("LSUpdate", "1");
-            }
-        }
-
-        async Task ContinuousTracking(string[] fields)
-        {
-            if (!await IsMe(Field(fields, 1)))
-            {
-                return;
-            }
-            var _utils = new utilitys();
-            if (Field(fields, 2) == "ON")
-            {
-                if (!await LiveTrackingLicense())
+                await _utils.Vsaveset(mode, "1");
+                if (mode == "LTMODE")
                 {
-                    await new BW0AzureServices().CreateServiceBusMSG("CTMODE: keine Live-Tracking-Lizenz auf " + await MyID(), "debug");
-                    return;
+                    await _utils.Vsaveset("LTMODETimer", DateTime.UtcNow.Ticks.ToString());
                 }
-                await _utils.Vsaveset("CTMODE", "1");
                 await _utils.Vsaveset("LSUpdate", "1");
             }
             else if (Field(fields, 2) == "OFF")
             {
-                await _utils.Vsaveset("CTMODE", "0");
+                await _utils.Vsaveset(mode, "0");
+                if (mode == "LTMODE")
+                {
+                    await _utils.Vsaveset("LTMODETimer", "0");
+                }
                 await _utils.Vsaveset("LSUpdate", "1");
             }
         }

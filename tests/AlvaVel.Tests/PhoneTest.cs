@@ -13,6 +13,7 @@ namespace AlvaVel.Tests
 
         protected PhoneTest()
         {
+            _ = typeof(Resource).Assembly; // the app, installed on the phone
             StandIn.Phone.Boot(DataFolder);
         }
 

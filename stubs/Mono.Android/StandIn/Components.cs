@@ -25,6 +25,8 @@ namespace StandIn
             if (intent.ComponentType == null)
             {
                 ExternalActivities.Add(intent);
+                if (caller != null && requestCode >= 0)
+                    ExternalRequest(intent, caller, requestCode);
                 return;
             }
             OnMain(() => Launch(intent, caller, requestCode));

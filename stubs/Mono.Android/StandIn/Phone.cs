@@ -30,6 +30,7 @@ namespace StandIn
             Broadcasts.Clear();
             lock (registered) registered.Clear();
             ExternalActivities.Clear();
+            lock (externalRequests) externalRequests.Clear();
             FlicApp.Reset();
             ResetServices();
             ResetState();
@@ -38,6 +39,7 @@ namespace StandIn
             UiResources.String = (context, id) => Android.Content.Res.Resources.App.GetString(id);
             UiResources.StringArray = (context, id) => Android.Content.Res.Resources.App.GetStringArray(id);
             UiResources.PostToMainThread = action => Android.OS.Looper.MainLooper.Post(action);
+            LayoutLoader.Install();
             Notifications.Clear();
             Shade.Clear();
             Channels.Clear();

@@ -17,7 +17,8 @@ namespace StandIn
                 WebPages.Clear();
             lock (BarcodesToScan)
                 BarcodesToScan.Clear();
-            Dialog = null;
+            lock (Dialogs)
+                Dialogs.Clear();
             Android.Views.Display.ScreenState = Android.Views.DisplayState.On;
             Android.Views.Display.ScreenRotation = Android.Views.SurfaceOrientation.Rotation0;
         }

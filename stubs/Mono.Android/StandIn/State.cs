@@ -12,7 +12,7 @@ namespace StandIn
         /// <summary>The lock screen is shown.</summary>
         public static bool Locked { get; set; }
 
-        /// <summary>The lock screen has a PIN/pattern/password.</summary>
+        /// <summary>The lock screen has a PIN/pattern/password (as set at boot).</summary>
         public static bool LockSecure { get; set; }
 
         /// <summary>Permissions the person denies; every other one is granted.</summary>
@@ -63,7 +63,8 @@ namespace StandIn
 
         static void ResetState()
         {
-            Locked = LockSecure = false;
+            Locked = false;
+            LockSecure = true;
             Denied.Clear();
             PermissionRequests.Clear();
             lock (systemServices) systemServices.Clear();

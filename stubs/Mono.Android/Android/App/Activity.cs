@@ -37,6 +37,7 @@ namespace Android.App
         internal void Resume() => OnResume();
         internal void Pause() => OnPause();
         internal void Destroy() => OnDestroy();
+        internal void OnActivityResultFromPhone(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
         internal void DeliverResult() => Caller?.OnActivityResult(RequestCode, resultCode, resultData);
 
         public Application Application => (Application)Android.App.Application.Context;

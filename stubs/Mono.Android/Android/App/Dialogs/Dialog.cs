@@ -44,7 +44,7 @@ namespace Android.App
         public virtual void Show()
         {
             IsShowing = true;
-            StandIn.Phone.Dialog = this;
+            StandIn.Phone.DialogShown(this, true);
             ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
@@ -53,8 +53,7 @@ namespace Android.App
             if (!IsShowing)
                 return;
             IsShowing = false;
-            if (StandIn.Phone.Dialog == this)
-                StandIn.Phone.Dialog = null;
+            StandIn.Phone.DialogShown(this, false);
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
 

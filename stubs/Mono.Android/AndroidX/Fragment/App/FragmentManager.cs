@@ -33,7 +33,25 @@ namespace AndroidX.Fragment.App
         public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id);
         public Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.Tag == tag);
 
-        public bool ExecutePendingTransactions() => false;
+        readonly List<FragmentTransaction> pending = new List<FragmentTransaction>();
+
+        internal void Enqueue(FragmentTransaction t)
+        {
+            pending.Add(t);
+            Android.OS.Looper.MainLooper.Post(() => ExecutePendingTransactions());
+        }
+
+        public bool ExecutePendingTransactions()
+        {
+            bool any = pending.Count > 0;
+            while (pending.Count > 0)
+            {
+                var t = pending[0];
+                pending.RemoveAt(0);
+                t.Execute();
+            }
+            return any;
+        }
 
         public void PopBackStack() => PopBackStackImmediate();
 
@@ -197,21 +215,36 @@ namespace AndroidX.Fragment.App
             return this;
         }
 
+        /// <summary>As on a phone, the operations run later on the main thread, with every operation
+        /// the transaction holds by then; a second commit throws.</summary>
         public int Commit()
         {
             if (committed)
                 throw new System.InvalidOperationException("commit already called");
             committed = true;
-            foreach (var (op, f, container, tag) in ops)
-                Run(op, f, container, tag);
-            if (toBackStack)
-                manager.Pushed(this);
-            return toBackStack ? manager.BackStackEntryCount - 1 : -1;
+            manager.Enqueue(this);
+            return -1;
         }
 
         public int CommitAllowingStateLoss() => Commit();
-        public void CommitNow() => Commit();
-        public void CommitNowAllowingStateLoss() => Commit();
+
+        public void CommitNow()
+        {
+            if (committed)
+                throw new System.InvalidOperationException("commit already called");
+            committed = true;
+            Execute();
+        }
+
+        public void CommitNowAllowingStateLoss() => CommitNow();
+
+        internal void Execute()
+        {
+            foreach (var (op, f, container, tag) in ops.ToList())
+                Run(op, f, container, tag);
+            if (toBackStack)
+                manager.Pushed(this);
+        }
 
         void Run(string op, Fragment f, int container, string tag)
         {

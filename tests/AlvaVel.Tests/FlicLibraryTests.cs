@@ -63,6 +63,7 @@ namespace AlvaVel.Tests
         {
             var manager = Flic2Manager.InitAndGetInstance(Android.App.Application.Context, new Android.OS.Handler());
             manager.StartScan(callback);
+            Assert.True(Phone.Until(() => callback.Button != null));
             return Assert.Single(manager.Buttons);
         }
 

@@ -113,6 +113,8 @@ namespace StandIn
             lock (Spoken) Spoken.Clear();
             lock (Vibrations) Vibrations.Clear();
             lock (BleWrites) BleWrites.Clear();
+            foreach (var device in BleDevices)
+                BleGone(device.Address); // the connections of the phone's last run end
             lock (bleDevices) bleDevices.Clear();
             lock (PushTopics) PushTopics.Clear();
             lock (HubRegistrations) HubRegistrations.Clear();

@@ -19,8 +19,14 @@ namespace StandIn
 
         public static bool Installed { get; set; } = true;
 
-        /// <summary>Adds a stand-in v1 button (by its Bluetooth address) that the grab screen can find.</summary>
-        public static void AddButton(string address) => buttons.Add(address);
+        /// <summary>Adds a stand-in v1 button (by its Bluetooth address) that the grab screen can find; with
+        /// flags (FlicBroadcastFlags), one the app grabbed before and listens to for those events.</summary>
+        public static void AddButton(string address, int grabbedFlags = 0)
+        {
+            buttons.Add(address);
+            if (grabbedFlags != 0)
+                Listen(address, grabbedFlags);
+        }
 
         internal static void Listen(string address, int flags) => listened[address] = flags;
 

@@ -31,10 +31,11 @@ namespace StandIn
 
         internal IEnumerable<NearbyFlicButton> InRange => buttons.Where(b => b.InRange);
 
-        /// <summary>A new button near the phone, ready to be paired; returns its Bluetooth address.</summary>
-        public string Find()
+        /// <summary>A new button near the phone, ready to be paired (or paired with the app before); returns its Bluetooth address.</summary>
+        public string Find(bool paired = false)
         {
             var button = make(prefix + (buttons.Count + 1).ToString("X2"));
+            button.Paired = paired;
             buttons.Add(button);
             return button.Address;
         }
@@ -100,7 +101,7 @@ namespace StandIn
             if (wanted && InRange && !Connected)
             {
                 Connected = true;
-                OnConnected();
+                Phone.Post(OnConnected); // the library tells it after the call, from its thread
             }
         }
 

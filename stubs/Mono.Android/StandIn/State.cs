@@ -49,15 +49,15 @@ namespace StandIn
             }
         }
 
-        /// <summary>Runs JobIntentService work in its service, on a worker thread.</summary>
+        /// <summary>Runs JobIntentService work in its service, on a worker thread; a plain service the job scheduler only creates.</summary>
         internal static void EnqueueWork(Intent work)
         {
             ServiceCalls.Add(("work", work));
             Task.Run(() =>
             {
-                AndroidX.Core.App.JobIntentService service = null;
-                OnMain(() => service = (AndroidX.Core.App.JobIntentService)Running(work.ComponentType, work));
-                service.HandleWork(work);
+                Service service = null;
+                OnMain(() => service = Running(work.ComponentType, work));
+                (service as AndroidX.Core.App.JobIntentService)?.HandleWork(work);
             });
         }
 

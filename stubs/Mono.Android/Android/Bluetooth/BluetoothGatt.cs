@@ -111,10 +111,13 @@ namespace Android.Bluetooth
             return true;
         }
 
-        /// <summary>The device changed a characteristic's value: the app hears it (on the caller's thread).</summary>
+        /// <summary>The device changed a characteristic's value: the app hears it (on the caller's thread) when it asked for notifications of it.</summary>
         internal void Changed(BluetoothGattCharacteristic characteristic)
         {
-            if (ConnectionState == ProfileState.Connected)
+            bool notifying;
+            lock (Notifying)
+                notifying = Notifying.Contains(characteristic);
+            if (ConnectionState == ProfileState.Connected && notifying)
                 callback?.OnCharacteristicChanged(this, characteristic);
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in of flic2lib's Java side, alvavel/telrivio/eu/flic2lib/Flic2Manager: the manager of
 // the Flic 2 buttons paired with the app. A scan pairs and connects the first new button near the
-// phone (StandIn.Phone.Flic2) and reports through the app's Flic2ScanCallback.
+// phone (StandIn.Phone.Flic2) and reports, after the call, through the app's Flic2ScanCallback.
 using System.Collections.Generic;
 using System.Linq;
 using StandIn;
@@ -23,7 +23,10 @@ namespace JavaLibs.alvavel.telrivio.eu.flic2lib
 
         public List<object> getButtons() => Phone.Flic2.All.Where(b => b.Paired).ToList<object>();
 
-        public void startScan(object callback)
+        /// <summary>Scans from the manager's (main) thread after the call, as the library does.</summary>
+        public void startScan(object callback) => Phone.Post(() => Scan(callback));
+
+        void Scan(object callback)
         {
             foreach (var paired in Phone.Flic2.InRange.Where(b => b.Paired))
                 Jvm.Call(callback, "onDiscoveredAlreadyPairedButton", "(" + Button + ")V", paired);

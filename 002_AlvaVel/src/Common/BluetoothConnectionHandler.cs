@@ -116,7 +116,8 @@ namespace AlvaVel.Common
                         _state = ProfileState.Disconnected;
                         ForgetGatt();
                     }
-                    connected = _gatt != null && _state != ProfileState.Disconnected;
+                    // Auch eine Verbindung, die vor dem Dienst ohne ihn aufgebaut wurde, zählt.
+                    connected = (_gatt != null && _state != ProfileState.Disconnected) || GattClientObserver.gatt != null;
                 }
                 stale?.Close();
 

@@ -24,7 +24,7 @@ namespace AlvaVel.Common
 
         public static void CloseDialog(Context context)
         {
-           _currentDialog.Dismiss();
+           _currentDialog?.Dismiss();
         }
         private static void LocalShowDialog(string message, Android.App.Activity currentActivity)
         {

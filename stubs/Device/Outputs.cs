@@ -25,6 +25,7 @@ namespace StandIn.Device
             ("web page", () => Snapshot(Phone.WebPages, p => p.Length > 160 ? p.Substring(0, 160) + "..." : p)),
             ("service", () => Snapshot(Phone.ServiceCalls, c => c.What + " " + Describe(c.Intent))),
             ("broadcast", () => Snapshot(Phone.Broadcasts, Describe)),
+            ("ble write", () => Snapshot(Phone.BleWrites, w => w.Address + " " + (w.Descriptor ?? w.Characteristic) + ": " + BitConverter.ToString(w.Value ?? new byte[0]))),
             ("internet", () => Phone.Internet.Requests.Select(r => r.Status + " " + r.Method + " " + r.Uri).ToList()),
             ("bus message", () => Phone.Internet.Messages.Select(m => m.Host + m.PathAndQuery + ": " + m.Text).ToList()),
         };

@@ -4,6 +4,7 @@ using AlvaVel.BackHelpers;
 namespace AlvaVel
 {
     [BroadcastReceiverAttribute(Enabled = true, Exported = true, Name = "eu.telrivio.AlvaVel.RestartSensorService")]
+    [Android.App.IntentFilter(new[] { "eu.telrivio.AlvaVel.RestartSensorService" })]
     public class RestartSensorService : BroadcastReceiver
     {
         public override void OnReceive(Context context, Intent intent)

@@ -11,7 +11,7 @@ namespace AlvaVel.Tests
         static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
 
         /// <summary>Launches MainActivity on the fresh phone and accepts the AGB dialog.</summary>
-        static void FirstStart()
+        internal static void FirstStart()
         {
             Phone.Launch("MainActivity");
             Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Count() == 2, 20000), "no AGB dialog");

@@ -72,6 +72,11 @@ namespace StandIn
         public static void SendBroadcast(Intent intent)
         {
             Broadcasts.Add(intent);
+            if (intent.ComponentType != null)
+            {
+                OnMain(() => ((BroadcastReceiver)Activator.CreateInstance(intent.ComponentType, true)).OnReceive(Application.Context, intent));
+                return;
+            }
             List<BroadcastReceiver> live;
             lock (registered) live = registered.Where(r => r.Filter.Actions.Contains(intent.Action)).Select(r => r.Receiver).ToList();
             foreach (var receiver in live)

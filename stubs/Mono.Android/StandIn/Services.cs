@@ -144,8 +144,12 @@ namespace StandIn
 
         static void RunJob(JobInfo job) => OnMain(() =>
         {
-            var service = (JobService)Running(job.Service.Type, null);
-            service.OnStartJob(new JobParameters(job));
+            var service = Running(job.Service.Type, null);
+            // The system binds the job's service; one that is no JobService never gets its job.
+            if (service is JobService jobService)
+                jobService.OnStartJob(new JobParameters(job));
+            else
+                service.OnBind(new Intent(Application.Context, job.Service.Type));
         });
 
         static void ResetServices()

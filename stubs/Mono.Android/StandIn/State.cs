@@ -55,9 +55,13 @@ namespace StandIn
             ServiceCalls.Add(("work", work));
             Task.Run(() =>
             {
-                AndroidX.Core.App.JobIntentService service = null;
-                OnMain(() => service = (AndroidX.Core.App.JobIntentService)Running(work.ComponentType, work));
-                service.HandleWork(work);
+                Service service = null;
+                OnMain(() => service = Running(work.ComponentType, work));
+                // A service that is no JobIntentService is only bound by the job, as on a phone.
+                if (service is AndroidX.Core.App.JobIntentService jobIntentService)
+                    jobIntentService.HandleWork(work);
+                else
+                    OnMain(() => service.OnBind(work));
             });
         }
 

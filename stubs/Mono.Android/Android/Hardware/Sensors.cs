@@ -1,5 +1,5 @@
 // Stand-in of Android.Hardware's sensors: SensorManager keeps the listeners the app registers,
-// and each event the phone feeds (StandIn.Phone.Sensor) reaches the listeners of that sensor type.
+// and each event the phone feeds (StandIn.Phone.Sensor) reaches the listeners of that sensor type on the main thread.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -127,7 +127,7 @@ namespace Android.Hardware
             lock (Registered)
                 listeners = Registered.Where(r => r.Sensor == sensor).Select(r => r.Listener).Distinct().ToList();
             foreach (var listener in listeners)
-                listener.OnSensorChanged(new SensorEvent(sensor, values, timestamp));
+                StandIn.Phone.OnMainThread(() => listener.OnSensorChanged(new SensorEvent(sensor, values, timestamp)));
         }
     }
 }

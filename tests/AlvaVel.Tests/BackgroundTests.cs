@@ -1,0 +1,223 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android.Content;
+using Android.Hardware;
+using AlvaVel.Helpers;
+using StandIn;
+using Xunit;
+
+namespace AlvaVel.Tests
+{
+    /// <summary>Jobs 32 to 35 and 39 to 48: the background parts, set going by the phone's inputs and broadcasts.</summary>
+    public class BackgroundTests : PhoneTest
+    {
+        static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
+
+        static void Store(string key, string value) => new utilitys().Vsaveset(key, value).Wait();
+
+        static bool Running(string service) => Phone.Services.Any(s => s.GetType().Name == service);
+
+        static bool Started(string service) => Phone.ServiceCalls.Any(c => c.What == "start" && c.Intent.ComponentType?.Name == service);
+
+        static bool Due(string name) => Phone.Scheduled().Any(s => s.Contains(" " + name + " "));
+
+        static bool Posted(string title) => Phone.Notifications.ToList().Any(n => n.Title == title);
+
+        static string Text(int id) => Phone.Top.Resources.GetString(id);
+
+        /// <summary>The first start, then the phone restarts: BOOT_COMPLETED brings up the location service,
+        /// which registers its receivers last.</summary>
+        static void StartedAndBooted()
+        {
+            StartTests.FirstStart();
+            Phone.BootCompleted();
+            Assert.True(Phone.Until(() => Phone.Registered(Intent.ActionScreenOn) > 0));
+        }
+
+        [Fact]
+        public void BootSchedulesTheJobsAndAlarmsAndTheyRunWhenDue()
+        {
+            StartTests.FirstStart();
+            var partners = new DB_Partner();
+            partners.CreateDB().Wait();
+            partners.SaveToDB("Anna", "DEV-42", "+4917055").Wait();
+            Phone.BootCompleted();
+            Assert.True(Phone.Until(() => Running("LocationUpdate2020") && new[] { "ServiceJob", "WebJob", "BackgroundReceiver", "ProviderChangeReceiver" }.All(Due)));
+            Assert.Null(Setting("WebJobTick"));
+
+            Phone.Wait(TimeSpan.FromMinutes(16));
+            Assert.True(Phone.Until(() => Setting("SJTick") != null && Setting("WebJobTick") != null));
+            Assert.Contains(Phone.Broadcasts.ToList(), b => b.ComponentType?.Name == "BackgroundReceiver");
+            Assert.Contains(Phone.Broadcasts.ToList(), b => b.ComponentType?.Name == "ProviderChangeReceiver");
+            string me = Setting("DeviceID");
+            Assert.True(Phone.Until(() => Phone.Internet.Requests.Any(r => r.Uri.ToString().Contains("requester.aspx?DeviceID=DEV-42"))
+                && Phone.Internet.Requests.Any(r => r.Uri.ToString().Contains("/AppSender/default.aspx?DeviceID=" + me))));
+        }
+
+        [Fact]
+        public void ScheduledWorkFollowsItsSwitches()
+        {
+            Store("SJ", "0");
+            Phone.BootCompleted();
+            Assert.True(Phone.Until(() => new[] { "ServiceJob", "WebJob", "BackgroundReceiver", "ProviderChangeReceiver" }.All(Due)));
+            Phone.LocationProvider("gps", false);
+            Phone.LocationProvider("network", false);
+            Phone.Wait(TimeSpan.FromMinutes(16));
+            Assert.True(Phone.Until(() => Started("ServiceBinderListner")));
+            Assert.Null(Setting("SJTick"));
+
+            int locationStarts = Phone.ServiceCalls.Count(c => c.What == "start" && c.Intent.ComponentType?.Name == "LocationUpdate2020");
+            Phone.LocationProvider("gps", true);
+            Phone.Wait(TimeSpan.FromSeconds(30));
+            Assert.True(Phone.Until(() => Phone.ServiceCalls.Count(c => c.What == "start" && c.Intent.ComponentType?.Name == "LocationUpdate2020") > locationStarts));
+        }
+
+        [Fact]
+        public void SensorServiceRestartedRunsOnTheSensorsButAFallStopsAtTheLicence()
+        {
+            StartTests.FirstStart();
+            Phone.Power(false);
+            Assert.True(Phone.Until(() => Setting("PowerState") == "0"));
+            Assert.False(Started("SensorService"));
+
+            Phone.SendBroadcast(new Intent("eu.telrivio.AlvaVel.RestartSensorService"));
+            Assert.True(Phone.Until(() => Running("SensorService") && Setting("SensorServiceStarted") == "1"));
+            Assert.Equal(1, Phone.SensorListeners(SensorType.Accelerometer));
+            Assert.Equal(1, Phone.SensorListeners(SensorType.MagneticField));
+
+            foreach (var (type, z) in new[] { (SensorType.Accelerometer, 9.8f), (SensorType.MagneticField, 40f), (SensorType.MagneticField, 45f), (SensorType.Accelerometer, 30f), (SensorType.Accelerometer, 9.8f) })
+            {
+                Phone.Sensor(type, 0, 0, z);
+                Phone.Settle(200);
+            }
+            Assert.False(Posted(Text(Resource.String.MovingDetection)));
+            Assert.False(File.Exists(Path.Combine(Phone.FilesFolder, "Moving.db")));
+
+            Phone.Power(true);
+            Assert.True(Phone.Until(() => Setting("PowerState") == "1" && !Running("SensorService") && Setting("SensorServiceStarted") == "0"));
+            Assert.Equal(0, Phone.SensorListeners(SensorType.Accelerometer));
+        }
+
+        [Fact]
+        public void TileOpensTheAlertPageWhenLockedAndTheAppWhenNot()
+        {
+            Phone.Locked = true;
+            Phone.TileClick();
+            Assert.True(Phone.Until(() => Phone.Top?.GetType().Name == "AlertButton"));
+
+            Phone.Locked = false;
+            Phone.TileClick();
+            Assert.True(Phone.Until(() => Phone.Top?.GetType().Name == "MainActivity" && Phone.Dialog != null, 20000));
+        }
+
+        [Fact]
+        public void ScreenOnOpensTheAlertPageOnlyWithButtonGui()
+        {
+            StartedAndBooted();
+            StartAlertActivityS._Started = false;
+            Store("ButtonGUI", "0");
+            Phone.SendBroadcast(new Intent(Intent.ActionScreenOn));
+            Phone.Settle(1500);
+            Assert.NotEqual("AlertButton", Phone.Top.GetType().Name);
+
+            Store("ButtonGUI", "1");
+            Phone.SendBroadcast(new Intent(Intent.ActionScreenOn));
+            Assert.True(Phone.Until(() => Phone.Top.GetType().Name == "AlertButton"));
+        }
+
+        [Fact]
+        public void LocationFixesAreStoredWhileTrackingAndTheHomeZoneAlarmStopAtTheirLicences()
+        {
+            StartedAndBooted();
+            Phone.Location(52.52, 13.40);
+            Assert.True(Phone.Until(() => Setting("StoreLalitude") == "52.52" && Setting("StoreLongitude") == "13.4"));
+            Phone.Location(48.14, 11.58);
+            Assert.True(Phone.Until(() => Setting("StoreLalitude") == "48.14"));
+            Assert.True(double.Parse(Setting("Entfernung"), System.Globalization.CultureInfo.InvariantCulture) > 100);
+
+            using (var db = new SQLite.SQLiteConnection(Path.Combine(Phone.FilesFolder, "TrackDatabase.db")))
+                Assert.Equal(0, db.Table<AlvaVel.Common.GpsLogData>().Count());
+            Assert.DoesNotContain(Phone.Internet.Messages.ToList(), m => m.PathAndQuery.StartsWith("/geo1/"));
+            Assert.False(Started("GeofenceTransitionsIntentService"));
+            Assert.False(Posted(Text(Resource.String.alarm1)));
+        }
+
+        [Fact]
+        public void IncomingSmsIsStoredAndListedBySendSms()
+        {
+            StartedAndBooted();
+            Phone.ReceiveSms("+4917055", "EUSCrypt:abc");
+            Assert.True(Phone.Until(() => File.Exists(Path.Combine(Phone.FilesFolder, "SMSDatabase.db"))));
+
+            Phone.Menu("nav_SenderSMSUser");
+            Assert.True(Phone.Until(() => Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("gridview")).Any(r => r.Contains("+4917055"))));
+        }
+
+        [Fact]
+        public void StopActionOfTheCountdownEndsItUnlessSaveGuardAsksAPin()
+        {
+            StartTests.FirstStart();
+            Store("BlueSec", "30");
+            Store("SaveGuard", "1");
+            Store("UserPin", "12345");
+            Phone.Launch("AlertButton");
+            Phone.Tap("imageView1");
+            Assert.True(Phone.Until(() => Phone.Top.GetType().Name == "AlertWaiter" && Phone.Shade.ContainsKey(2)));
+            string stop = Phone.Shade[2].Actions.Single().Title;
+
+            Phone.ReplyNotification(2, stop, "12345");
+            Phone.Settle(1500);
+            Assert.Equal("AlertWaiter", Phone.Top.GetType().Name);
+
+            Store("SaveGuard", "0");
+            Phone.ReplyNotification(2, stop, null);
+            Assert.True(Phone.Until(() => Phone.Top.GetType().Name != "AlertWaiter", 5000));
+        }
+
+        [Fact]
+        public void PushRegistrationAndThePartnerHandshake()
+        {
+            StartTests.FirstStart();
+            Assert.True(Phone.Until(() => Phone.HubRegistrations.Any(r => r.Tags.Contains("EUSP"))));
+            string me = Setting("DeviceID");
+
+            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "PARTNERDEV:" + me + ":DEV-7:ALLOW" });
+            Assert.True(Phone.Until(() => Phone.Internet.Messages.Any(m => m.Text.Contains("PARTNERDEV:DEV-7:" + me + ":OK")) && Posted("Partneranfrage")));
+
+            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "PARTNERDEV:" + me + ":DEV-7:OK" });
+            Assert.True(Phone.Until(() => Setting("PARTNERDEV") == "1"));
+            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "DEBUG:" + me + ":ON" });
+            Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1"));
+        }
+
+        [Fact]
+        public void LostSettingsAreRestoredAndTheDumpUploadedOnlyWithDebugOn()
+        {
+            var settings = new utilitys();
+            foreach (var debug in new[] { "0", "1" })
+            {
+                Store("DebugSwitch", debug);
+                Store("AlertSMS1", "+4917012");
+                settings.VcheckConsistency(true).Wait();
+                File.WriteAllText(Path.Combine(Phone.FilesFolder, "VARDumpLog.log"), "dump");
+                Store("AlertSMS1", null);
+                settings.VcheckConsistency(false).Wait();
+                Assert.Equal("+4917012", Setting("AlertSMS1"));
+                Assert.Equal(debug == "1", Phone.Until(() => Phone.Internet.Requests.Any(r => r.Uri.ToString().Contains("/upload/upload.aspx")), 2000));
+            }
+        }
+
+        [Fact]
+        public void AppCurrentStartsAndBindsTheLongRunningServices()
+        {
+            var app = App.Current;
+            Assert.True(Phone.Until(() =>
+            {
+                try { return app.LocationUpdateService != null && app.ServiceBinderListner != null; }
+                catch (Exception) { return false; }
+            }));
+            Assert.True(Started("LocationUpdate2020") && Started("ServiceBinderListner"));
+        }
+    }
+}

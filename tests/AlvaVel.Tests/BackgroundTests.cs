@@ -108,7 +108,7 @@ namespace AlvaVel.Tests
 
             Phone.Locked = false;
             Phone.TileClick();
-            Assert.True(Phone.Until(() => Phone.Top?.GetType().Name == "MainActivity" && Phone.Dialog != null, 20000));
+            Assert.True(Phone.Until(() => Phone.Top?.GetType().Name == "MainActivity" && Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Count() == 2, 20000));
         }
 
         [Fact]

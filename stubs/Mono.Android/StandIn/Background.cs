@@ -1,5 +1,6 @@
-// Stand-in phone: the system's inputs to the app's background parts: power plugged or unplugged,
-// boot completed, the quick-settings tile's click, and a reply typed into a notification action.
+// Stand-in phone: the system's inputs to the app's background parts (power plugged or unplugged,
+// boot completed, the quick-settings tile's click, a reply typed into a notification action) and
+// what the system holds for the app (jobs and alarms due, registered receivers, sensor listeners).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,10 +51,9 @@ namespace StandIn
             var type = Android.Content.Res.ResourceTable.AppAssembly.GetTypes().FirstOrDefault(t => typeof(Android.Service.QuickSettings.TileService).IsAssignableFrom(t) && !t.IsAbstract)
                 ?? throw new InvalidOperationException("The app has no quick-settings tile");
             var intent = new Intent("android.service.quicksettings.action.QS_TILE") { ComponentType = type };
-            Android.Service.QuickSettings.TileService tile = null;
             OnMain(() =>
             {
-                tile = (Android.Service.QuickSettings.TileService)Running(type, intent);
+                var tile = (Android.Service.QuickSettings.TileService)Running(type, intent);
                 tile.OnBind(intent);
                 tile.OnStartListening();
                 tile.OnClick();

@@ -24,6 +24,8 @@ namespace AlvaVel.Tests
 
         static bool Posted(string title) => Phone.Notifications.ToList().Any(n => n.Title == title);
 
+        static void Push(string message) => Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = message });
+
         static string Text(int id) => Phone.Top.Resources.GetString(id);
 
         /// <summary>The first start, then the phone restarts: BOOT_COMPLETED brings up the location service,
@@ -79,7 +81,7 @@ namespace AlvaVel.Tests
             StartTests.FirstStart();
             Phone.Power(false);
             Assert.True(Phone.Until(() => Setting("PowerState") == "0"));
-            Assert.False(Started("SensorService"));
+            Assert.False(Phone.Until(() => Started("SensorService"), 1000)); // SensorState is off without the licences
 
             Phone.SendBroadcast(new Intent("eu.telrivio.AlvaVel.RestartSensorService"));
             Assert.True(Phone.Until(() => Running("SensorService") && Setting("SensorServiceStarted") == "1"));
@@ -87,11 +89,9 @@ namespace AlvaVel.Tests
             Assert.Equal(1, Phone.SensorListeners(SensorType.MagneticField));
 
             foreach (var (type, z) in new[] { (SensorType.Accelerometer, 9.8f), (SensorType.MagneticField, 40f), (SensorType.MagneticField, 45f), (SensorType.Accelerometer, 30f), (SensorType.Accelerometer, 9.8f) })
-            {
                 Phone.Sensor(type, 0, 0, z);
-                Phone.Settle(200);
-            }
-            Assert.False(Posted(Text(Resource.String.MovingDetection)));
+            // A fall needs MagneticSensor and writes rows only with MessureDB: both are set only behind the licences.
+            Assert.False(Phone.Until(() => Posted(Text(Resource.String.MovingDetection)), 2000));
             Assert.False(File.Exists(Path.Combine(Phone.FilesFolder, "Moving.db")));
 
             Phone.Power(true);
@@ -118,8 +118,7 @@ namespace AlvaVel.Tests
             StartAlertActivityS._Started = false;
             Store("ButtonGUI", "0");
             Phone.SendBroadcast(new Intent(Intent.ActionScreenOn));
-            Phone.Settle(1500);
-            Assert.NotEqual("AlertButton", Phone.Top.GetType().Name);
+            Assert.False(Phone.Until(() => Phone.Top.GetType().Name == "AlertButton", 1500));
 
             Store("ButtonGUI", "1");
             Phone.SendBroadcast(new Intent(Intent.ActionScreenOn));
@@ -127,7 +126,7 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void LocationFixesAreStoredWhileTrackingAndTheHomeZoneAlarmStopAtTheirLicences()
+        public void LocationFixesAreStoredButTrackingAndTheHomeZoneAlarmStopAtTheirLicences()
         {
             StartedAndBooted();
             Phone.Location(52.52, 13.40);
@@ -136,11 +135,11 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Setting("StoreLalitude") == "48.14"));
             Assert.True(double.Parse(Setting("Entfernung"), System.Globalization.CultureInfo.InvariantCulture) > 100);
 
+            // TrackingOn, LTMODE/CTMODE and GeoFenceAktiv are set only behind the licences.
+            Assert.False(Phone.Until(() => Phone.Internet.Messages.Any(m => m.PathAndQuery.StartsWith("/geo1/"))
+                || Started("GeofenceTransitionsIntentService") || Posted(Text(Resource.String.alarm1)), 1500));
             using (var db = new SQLite.SQLiteConnection(Path.Combine(Phone.FilesFolder, "TrackDatabase.db")))
                 Assert.Equal(0, db.Table<AlvaVel.Common.GpsLogData>().Count());
-            Assert.DoesNotContain(Phone.Internet.Messages.ToList(), m => m.PathAndQuery.StartsWith("/geo1/"));
-            Assert.False(Started("GeofenceTransitionsIntentService"));
-            Assert.False(Posted(Text(Resource.String.alarm1)));
         }
 
         [Fact]
@@ -166,9 +165,8 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Phone.Top.GetType().Name == "AlertWaiter" && Phone.Shade.ContainsKey(2)));
             string stop = Phone.Shade[2].Actions.Single().Title;
 
-            Phone.ReplyNotification(2, stop, "12345");
-            Phone.Settle(1500);
-            Assert.Equal("AlertWaiter", Phone.Top.GetType().Name);
+            Phone.ReplyNotification(2, stop, "12345"); // the action takes no typed PIN, so SaveGuard refuses it
+            Assert.False(Phone.Until(() => Phone.Top.GetType().Name != "AlertWaiter", 1500));
 
             Store("SaveGuard", "0");
             Phone.ReplyNotification(2, stop, null);
@@ -182,12 +180,12 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Phone.HubRegistrations.Any(r => r.Tags.Contains("EUSP"))));
             string me = Setting("DeviceID");
 
-            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "PARTNERDEV:" + me + ":DEV-7:ALLOW" });
+            Push("PARTNERDEV:" + me + ":DEV-7:ALLOW");
             Assert.True(Phone.Until(() => Phone.Internet.Messages.Any(m => m.Text.Contains("PARTNERDEV:DEV-7:" + me + ":OK")) && Posted("Partneranfrage")));
 
-            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "PARTNERDEV:" + me + ":DEV-7:OK" });
+            Push("PARTNERDEV:" + me + ":DEV-7:OK");
             Assert.True(Phone.Until(() => Setting("PARTNERDEV") == "1"));
-            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "DEBUG:" + me + ":ON" });
+            Push("DEBUG:" + me + ":ON");
             Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1"));
         }
 
@@ -209,15 +207,12 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void AppCurrentStartsAndBindsTheLongRunningServices()
+        public void AppCurrentStartsAndBindsTheLongRunningServicesAndSaysWhenConnected()
         {
             var app = App.Current;
-            Assert.True(Phone.Until(() =>
-            {
-                try { return app.LocationUpdateService != null && app.ServiceBinderListner != null; }
-                catch (Exception) { return false; }
-            }));
-            Assert.True(Started("LocationUpdate2020") && Started("ServiceBinderListner"));
+            Assert.True(Phone.Until(() => Phone.Logcat.Count(l => l == "D/App: Service Connected") >= 2));
+            Assert.NotNull(app.LocationUpdateService);
+            Assert.NotNull(app.ServiceBinderListner);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Hardware;
 using AlvaVel.Helpers;
@@ -38,12 +39,12 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void BootSchedulesTheJobsAndAlarmsAndTheyRunWhenDue()
+        public async Task BootSchedulesTheJobsAndAlarmsAndTheyRunWhenDue()
         {
             StartTests.FirstStart();
             var partners = new DB_Partner();
-            partners.CreateDB().Wait();
-            partners.SaveToDB("Anna", "DEV-42", "+4917055").Wait();
+            await partners.CreateDB();
+            await partners.SaveToDB("Anna", "DEV-42", "+4917055");
             Phone.BootCompleted();
             Assert.True(Phone.Until(() => Running("LocationUpdate2020") && new[] { "ServiceJob", "WebJob", "BackgroundReceiver", "ProviderChangeReceiver" }.All(Due)));
             Assert.Null(Setting("WebJobTick"));
@@ -190,17 +191,17 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void LostSettingsAreRestoredAndTheDumpUploadedOnlyWithDebugOn()
+        public async Task LostSettingsAreRestoredAndTheDumpUploadedOnlyWithDebugOn()
         {
             var settings = new utilitys();
             foreach (var debug in new[] { "0", "1" })
             {
                 Store("DebugSwitch", debug);
                 Store("AlertSMS1", "+4917012");
-                settings.VcheckConsistency(true).Wait();
+                await settings.VcheckConsistency(true);
                 File.WriteAllText(Path.Combine(Phone.FilesFolder, "VARDumpLog.log"), "dump");
                 Store("AlertSMS1", null);
-                settings.VcheckConsistency(false).Wait();
+                await settings.VcheckConsistency(false);
                 Assert.Equal("+4917012", Setting("AlertSMS1"));
                 Assert.Equal(debug == "1", Phone.Until(() => Phone.Internet.Requests.Any(r => r.Uri.ToString().Contains("/upload/upload.aspx")), 2000));
             }

@@ -49,7 +49,7 @@ namespace StandIn
             }
         }
 
-        /// <summary>Runs JobIntentService work in its service, on a worker thread; a plain service the job scheduler only creates.</summary>
+        /// <summary>Runs JobIntentService work in its service, on a worker thread; a plain service the job scheduler only creates and binds.</summary>
         internal static void EnqueueWork(Intent work)
         {
             ServiceCalls.Add(("work", work));
@@ -57,7 +57,11 @@ namespace StandIn
             {
                 Service service = null;
                 OnMain(() => service = Running(work.ComponentType, work));
-                (service as AndroidX.Core.App.JobIntentService)?.HandleWork(work);
+                // A service that is no JobIntentService is only bound by the job, as on a phone.
+                if (service is AndroidX.Core.App.JobIntentService jobIntentService)
+                    jobIntentService.HandleWork(work);
+                else
+                    OnMain(() => service.OnBind(work));
             });
         }
 

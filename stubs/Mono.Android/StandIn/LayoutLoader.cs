@@ -68,11 +68,19 @@ namespace StandIn
             if (view is ViewGroup group)
             {
                 foreach (var child in e.Elements())
-                    group.AddView(Build(context, child));
+                    group.AddView(Build(context, child), new ViewGroup.LayoutParams(Size(child, "layout_width"), Size(child, "layout_height")));
             }
             else if (e.HasElements)
                 throw new InflateException("Binary XML file: " + e.Name.LocalName + " cannot hold child views");
             return view;
+        }
+
+        // A child's layout_width/height: match_parent -1, wrap_content -2, "48dp" 48.
+        static int Size(XElement e, string name)
+        {
+            string value = (string)e.Attribute(android + name) ?? "wrap_content";
+            return value == "match_parent" || value == "fill_parent" ? ViewGroup.LayoutParams.MatchParent
+                : int.TryParse(new string(value.TakeWhile(char.IsDigit).ToArray()), out int n) ? n : ViewGroup.LayoutParams.WrapContent;
         }
 
         // "@+id/x", "@id/x", "@layout/x", "@menu/x" -> the id in the app's Resource class.

@@ -1,5 +1,5 @@
 // The start's input commands: what reaches the phone from outside (a fix, an SMS, a push) and its
-// display and keyguard.
+// display and keyguard, and the permissions the person gives.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -59,6 +59,20 @@ namespace StandIn.Device
             Need(args, 1);
             Phone.Lock(OnOff(args[0]));
             Phone.Settle();
+        }
+
+        /// <summary>The person grants or denies one of the app's permissions (e.g. ACCESS_FINE_LOCATION).</summary>
+        [Command("permission NAME grant|deny")]
+        void Permission(string[] args)
+        {
+            Need(args, 2);
+            string name = args[0].Contains('.') ? args[0] : "android.permission." + args[0];
+            if (args[1] == "deny")
+                Phone.Denied.Add(name);
+            else if (args[1] == "grant")
+                Phone.Denied.Remove(name);
+            else
+                throw new UsageException();
         }
     }
 }

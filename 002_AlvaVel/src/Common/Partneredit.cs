@@ -98,6 +98,7 @@ namespace AlvaVel.Common
             itemlist = new List<string>();
             Partnerlist = new List<string>();
             var db_Partner = new AlvaVel.Helpers.DB_Partner();
+            await db_Partner.CreateDB();
             var _Azure = new BW0AzureServices();
 
             var Timer = "0";

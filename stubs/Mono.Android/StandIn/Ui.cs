@@ -85,6 +85,8 @@ namespace StandIn
         /// <summary>The view with this id name: in the open dialog first, else on the screen.</summary>
         public static View FindView(string name)
         {
+            if (name == "-") // the open dialog's text field made in code, with no id (shown as "-")
+                return Dialog?.ContentView is EditText field && field.Id == View.NoId ? field : throw new ArgumentException("No field without id in the open dialog");
             int id = ViewId(name);
             View view = null;
             OnMain(() =>

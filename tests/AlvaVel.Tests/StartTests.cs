@@ -8,10 +8,10 @@ namespace AlvaVel.Tests
     /// <summary>Jobs 1 and 4: the first start and the drawer, driven as the start (stubs/Device) drives them.</summary>
     public class StartTests : PhoneTest
     {
-        static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
+        internal static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
 
         /// <summary>Launches MainActivity on the fresh phone and accepts the AGB dialog.</summary>
-        static void FirstStart()
+        internal static void FirstStart()
         {
             Phone.Launch("MainActivity");
             Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Count() == 2, 20000), "no AGB dialog");

@@ -1,0 +1,348 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using AlvaVel.Helpers;
+using StandIn;
+using Xunit;
+using static AlvaVel.Tests.StartTests;
+
+namespace AlvaVel.Tests
+{
+    /// <summary>Jobs 2, 3 and 20 to 31: the alert pipeline and the emergency-settings screens, driven as the start drives them.</summary>
+    public class AlertScreensTests : PhoneTest
+    {
+        const string Contact = "+491701234567";
+
+        static void Save(string key, string value) => new utilitys().Vsaveset(key, value).Wait();
+
+        static bool Sent(string number, string part = "") => Phone.SmsSent.ToList().Any(s => s.Number == number && s.Text.Contains(part));
+
+        static bool Message(string path, string part) => Phone.Internet.Messages.Any(m => m.PathAndQuery.Contains(path) && m.Text.Contains(part));
+
+        static bool On(string activity) => Phone.Top?.GetType().Name == activity;
+
+        /// <summary>From the drawer through the credential prompt to Emergencysetting.</summary>
+        static void OpenEmergencySettings()
+        {
+            Phone.Menu("nav_info");
+            Phone.AnswerDialog("OK");
+            Assert.True(Phone.Until(() => Phone.CredentialAsked));
+            Phone.Credential(true);
+            Assert.True(Phone.Until(() => On("Emergencysetting")));
+        }
+
+        /// <summary>The pipeline's SMS to AlertSMS1 with the last fix, the bus messages and the hub notification.</summary>
+        static void AssertPipelineSent()
+        {
+            Assert.True(Phone.Until(() => Message("/newsandroid/", "NOTIFY:"), 30000), "no hub notification");
+            Assert.True(Sent(Contact, "Lalitude : 48.1\r\nLongitude : 11.5\r\nAltitude : 520"));
+            Assert.True(Message("/emergency/", "APOSITION:") && Message("/emergency/", ":48.1:11.5:"));
+            Assert.True(Message("/geo1/", "POSITION:") && Message("/newspremium/", "ALARM AUSGELÖST ! ..Jemand sucht Hilfe"));
+        }
+
+        [Fact]
+        public void StartPageAlarmSendsAfterTheCountdownSetInVoiceCallSettings()
+        {
+            FirstStart();
+            Save("AlertSMS1", Contact);
+            Phone.Location(48.1, 11.5, 520);
+            OpenEmergencySettings();
+            Phone.Tap("button4");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("AppSec").Text.Length > 0));
+            Phone.Seek("seekBarApp", 0);
+            Assert.Equal("0", Setting("AppSec"));
+            Phone.OnMainThread(() => Phone.Top.Finish());
+            Phone.Back();
+            Phone.Menu("nav_Startpage");
+            Phone.Tap("imageButton");
+            AssertPipelineSent();
+            Assert.Contains(Phone.Notifications.ToList(), n => n.Id == 2 && n.Title == Phone.Top.Resources.GetString(Resource.String.NOTI_TimerScharf));
+            Assert.Equal("2", Setting("StoppResult"));
+        }
+
+        [Fact]
+        public void LockScreenButtonSendsThroughAlertButtonWithTheScreenOffAndLocked()
+        {
+            FirstStart();
+            Save("AppSec", "0");
+            Save("AlertSMS1", Contact);
+            Phone.Location(48.1, 11.5, 520);
+            Phone.Screen(false);
+            Phone.Lock(true);
+            Phone.Launch("MainActivity");
+            Assert.True(Phone.Until(() => Phone.FindView("Button").IsShown));
+
+            Phone.Tap("Button");
+            AssertPipelineSent();
+        }
+
+        [Fact]
+        public void AlertButtonSendsTheHelpTextToTheChosenServiceAndTheAlertToTheContacts()
+        {
+            FirstStart();
+            Save("AppSec", "0");
+            Save("AlertSMS1", Contact);
+            Save("PolizeiSMS", "110");
+            Phone.Location(48.1, 11.5, 520);
+            Phone.Launch("AlertButton");
+            Phone.Tap("toggle_PD");
+            Phone.Tap("RB_Polizei");
+            Phone.Type("ALNachricht", "Bin gestürzt");
+            Phone.Tap("imageView1");
+
+            AssertPipelineSent();
+            Assert.True(Sent("110", "Notruf: Polizei") && Sent("110", "Bin gestürzt"));
+            Assert.False(Sent("112"));
+        }
+
+        [Fact]
+        public void CancelInTheCountdownSendsNothing()
+        {
+            FirstStart();
+            Save("AppSec", "3");
+            Save("AlertSMS1", Contact);
+            Phone.Launch("AlertButton");
+            Phone.Tap("imageView1");
+            Assert.True(Phone.Until(() => On("AlertWaiter")));
+            Phone.Tap("button1");
+            Assert.True(Phone.Until(() => On("AlertButton")));
+            Assert.False(Phone.Until(() => Phone.SmsSent.Any() || Phone.Internet.Messages.Any(m => m.Text.Contains("POSITION")), 9000));
+        }
+
+        [Fact]
+        public void WithSaveGuardOnlyTheStoredPinOfFiveDigitsCancels()
+        {
+            Save("SaveGuard", "1");
+            Save("AccuraryWWaiter", "30");
+            foreach (var (pin, typed, cancels) in new[] { ("12345", "99999", false), ("1234", "1234", false), ("12345", "12345", true) })
+            {
+                Save("UserPin", pin);
+                Phone.Launch("AlertWaiter");
+                Phone.Tap("button1");
+                Phone.Type("-", typed);
+                Phone.AnswerDialog("positive");
+                Assert.Equal(cancels, Phone.Until(() => !On("AlertWaiter"), cancels ? 5000 : 1000));
+                if (!cancels)
+                {
+                    Assert.NotEqual("1", Setting("StoppResult"));
+                    Phone.OnMainThread(() => Phone.Top.Finish());
+                }
+            }
+        }
+
+        [Fact]
+        public void EmergencySettingsOpensItsFourScreens()
+        {
+            FirstStart();
+            OpenEmergencySettings();
+            foreach (var (button, activity) in new[] { ("button1", "SettingGeo"), ("button2", "SettingLocation"), ("button3", "AlertPersonalParameters"), ("button4", "VoiceCallSettings") })
+            {
+                Phone.Tap(button);
+                Assert.True(Phone.Until(() => On(activity)), activity);
+                Phone.OnMainThread(() => Phone.Top.Finish());
+                Assert.True(Phone.Until(() => On("Emergencysetting")));
+            }
+        }
+
+        [Fact]
+        public void PersonalParametersAreStoredAndShownAgain()
+        {
+            Phone.Launch("AlertPersonalParameters");
+            Phone.Type("editpoltext", "0329 99");
+            Phone.Type("helptext", "+4930123456");
+            Phone.Type("patname", "Max Muster");
+            Phone.Tap("tbluebtooth");
+            Phone.Tap("tpolext");
+            Assert.Equal(new[] { "0329 99", "+4930123456", "Max Muster", "5" }, new[] { "PolizeiSMS", "HelpSMS", "PatName", "ENPol" }.Select(Setting));
+
+            Phone.OnMainThread(() => Phone.Top.Finish());
+            Phone.Launch("AlertPersonalParameters");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.EditText>("patname").Text == "Max Muster"));
+            Assert.Equal("0329 99", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
+            Assert.True(Phone.FindView<Android.Widget.Switch>("tbluebtooth").Checked && Phone.FindView<Android.Widget.Switch>("tpolext").Checked);
+            Assert.False(Phone.FindView<Android.Widget.Switch>("tpolmobil").Checked);
+        }
+
+        [Fact]
+        public void InGermanyPoliceAndFireNumbersMustHoldA99OrA329()
+        {
+            var culture = CultureInfo.DefaultThreadCurrentUICulture;
+            CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
+            try
+            {
+                Phone.Launch("MainActivity");
+                Assert.True(Phone.Until(() => MainActivity.IMUI == "de"));
+                Phone.Launch("AlertPersonalParameters");
+                Phone.Type("editpoltext", "0329 1");
+                Assert.Equal("0329 1", Setting("PolizeiSMS"));
+                Phone.Type("editpoltext", "12");
+                Assert.Equal("0329 1", Setting("PolizeiSMS"));
+                Phone.Type("editpoltext", "110");
+                Assert.Equal("", Setting("PolizeiSMS"));
+                Assert.Equal("", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
+                Assert.Contains(Phone.Top.Resources.GetString(Resource.String.smsandnoerr), Phone.Toasts);
+
+                Phone.Type("editfeutext", "112");
+                Assert.Null(Setting("FeuerwehrSMS"));
+                Phone.Type("editfeutext", "1120");
+                Assert.Equal("", Setting("FeuerwehrSMS"));
+                Phone.Type("editfeutext", "0199 7");
+                Assert.Equal("0199 7", Setting("FeuerwehrSMS"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentUICulture = culture;
+            }
+        }
+
+        [Fact]
+        public void VoiceCallSettingsAreStoredAndAShortPinSwitchesSaveGuardOff()
+        {
+            Save("SaveGuard", "1");
+            Phone.Launch("VoiceCallSettings");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("AppSec").Text.Length > 0));
+            Phone.Tap("toggleVoiceALPage");
+            Phone.Type("VoiceALPage", "+4930123456");
+            Phone.Seek("seekBarApp", 7);
+            Phone.Type("UserPin", "1234");
+            Assert.Equal(new[] { "1", "+4930123456", "7", "1234" }, new[] { "toggleVoiceALPage", "VoiceALPage", "AppSec", "UserPin" }.Select(Setting));
+
+            Phone.Back();
+            Assert.True(Phone.Until(() => Setting("SaveGuard") == "0" && Setting("UserPin") == ""));
+            Phone.Launch("VoiceCallSettings");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("AppSec").Text.StartsWith("7 ")));
+            Assert.True(Phone.FindView<Android.Widget.Switch>("toggleVoiceALPage").Checked);
+            Assert.Equal("+4930123456", Phone.FindView<Android.Widget.EditText>("VoiceALPage").Text);
+        }
+
+        [Fact]
+        public void SettingGeoStoresOnlyNumbersWithAPlusAndAlarmsOffStopsTheSensorService()
+        {
+            FirstStart();
+            Phone.Launch("SettingGeo");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.Switch>("tglAlarm").Checked));
+            Phone.Type("sms1", "01701234567");
+            Assert.Null(Setting("AlertSMS1"));
+            Assert.Contains(Phone.Top.Resources.GetString(Resource.String.txt_missingPhoneTag), Phone.Toasts);
+            Phone.Type("sms1", Contact);
+            Assert.Equal(Contact, Setting("AlertSMS1"));
+
+            Phone.Tap("tglAlarm");
+            Assert.True(Phone.Until(() => Setting("AlertActive") == "0" && Setting("SensorState") == "0"));
+            Assert.Contains(Phone.ServiceCalls, c => c.What == "stop" && c.Intent.ComponentType?.Name == "SensorService");
+
+            Phone.OnMainThread(() => Phone.Top.Finish());
+            Phone.Launch("SettingGeo");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.EditText>("sms1").Text == Contact));
+            Assert.False(Phone.FindView<Android.Widget.Switch>("tglAlarm").Checked);
+        }
+
+        [Fact]
+        public void SettingLocationStopsTheSensorServiceBehindItsLicenceGate()
+        {
+            Save("SensorState", "1");
+            Phone.Launch("SettingLocation");
+            Assert.True(Phone.Until(() => Setting("SensorState") == "0"));
+            Assert.Contains(Phone.ServiceCalls, c => c.What == "stop" && c.Intent.ComponentType?.Name == "SensorService");
+            Assert.DoesNotContain(Phone.ServiceCalls, c => c.What == "start" && c.Intent.ComponentType?.Name == "SensorService");
+            Assert.False(Phone.FindView("switch1").Enabled);
+        }
+
+        [Fact]
+        public void PartnerIsSavedOnlyWhenThePartnersPushAccepts()
+        {
+            FirstStart();
+            Phone.Launch("Partneredit");
+            Phone.Type("editPartner", "Anna");
+            Phone.Type("editPartnerDevice", "02FC00000001-PARTNER");
+            Phone.Tap("addpartbtn");
+            Assert.True(Phone.Until(() => Message("/newsandroid/", "PARTNERDEV:02FC00000001-PARTNER:")));
+            string me = Phone.Internet.Messages.First(m => m.PathAndQuery.Contains("/newsfree/")).Text.Split(':')[2];
+            Assert.True(Phone.Until(() => Phone.Dialog?.Message?.Contains("Noch") == true));
+            Assert.Empty(Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("ListPers")));
+
+            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "PARTNERDEV:" + me + ":02FC00000001-PARTNER:OK" });
+            Assert.True(Phone.Until(() => Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("ListPers")).SequenceEqual(new[] { "Anna" }), 8000));
+            Assert.Equal("02FC00000001-PARTNER", new DB_Partner().SearchDeviceByName("Anna").Result);
+        }
+
+        [Fact]
+        public void AfterTheFifthUnansweredRequestPartnersAreRefusedForADay()
+        {
+            Save("PARTNERDEVCount", "5");
+            Save("PARTNERDEVTime", DateTime.UtcNow.AddHours(-1).Ticks.ToString());
+            Phone.Launch("Partneredit");
+            Assert.True(Phone.Until(() => Phone.Dialog?.Message?.Contains("23,00") == true || Phone.Dialog?.Message?.Contains("23.00") == true));
+            Assert.False(Phone.FindView("addpartbtn").Enabled);
+
+            Phone.AnswerDialog("positive");
+            Phone.OnMainThread(() => Phone.Top.Finish());
+            Save("PARTNERDEVTime", DateTime.UtcNow.AddHours(-25).Ticks.ToString());
+            Phone.Launch("Partneredit");
+            Assert.True(Phone.Until(() => Setting("PARTNERDEVCount") == "0" && Setting("PARTNERDEVTime") == "0"));
+            Assert.True(Phone.FindView("addpartbtn").Enabled);
+            Assert.Null(Phone.Dialog);
+        }
+
+        [Fact]
+        public void EncryptedSmsGoesOutAndComesBackDecryptedAndDeleted()
+        {
+            FirstStart();
+            Phone.Menu("nav_SenderSMSUser");
+            Phone.Type("EmpfaengerBox", Contact);
+            Phone.Type("MessageBox", "Hallo Partner");
+            Phone.Tap("button1");
+            var sms = Assert.Single(Phone.SmsSent);
+            Assert.StartsWith("EUSCrypt:", sms.Text);
+            Assert.DoesNotContain("Hallo", sms.Text);
+
+            Assert.True(Phone.Until(() => Phone.Services.Any(s => s.GetType().Name == "LocationUpdate2020"), 20000));
+            Phone.Settle(); // the service registers the SMS receiver as it starts
+            Phone.ReceiveSms(Contact, sms.Text);
+            Phone.Menu("nav_SenderSMSUser");
+            var grid = Phone.FindView<Android.Widget.AdapterView>("gridview");
+            Assert.True(Phone.Until(() => Phone.Rows(grid).Count == 1 && Phone.Rows(grid)[0].StartsWith("Hallo Partner | " + Contact)));
+            Phone.Pick("gridview", 0);
+            Assert.Contains("Hallo Partner", Phone.Dialog.Message);
+            Phone.AnswerDialog("löschen");
+            Assert.True(Phone.Until(() => !grid.IsShown));
+        }
+
+        [Fact]
+        public void AdminPushConsoleStaysClosedWithoutAdminLicence()
+        {
+            FirstStart();
+            Phone.Menu("nav_about");
+            Assert.True(Phone.Until(() => Phone.FindView("textView8").IsShown));
+            Phone.Tap("textView8");
+            Phone.Tap("textView5");
+            Assert.True(On("MainActivity"));
+        }
+
+        [Fact]
+        public void AdminMessageViewListsThePushesNewestFirst()
+        {
+            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "Erste Nachricht" });
+            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "Zweite Nachricht" });
+            Phone.Launch("AdminMessageView");
+            var rows = Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("gridView"));
+            Assert.Equal(2, rows.Count);
+            Assert.EndsWith("Zweite Nachricht", rows[0]);
+            Assert.EndsWith("Erste Nachricht", rows[1]);
+        }
+
+        [Fact]
+        public void LocationNoticeStoresRemindMeAndCancelRefusesBeingLocated()
+        {
+            FirstStart();
+            Phone.Denied.Add(Android.Manifest.Permission.AccessFineLocation);
+            Phone.Menu("nav_about");
+            Assert.True(Phone.Until(() => Phone.Dialog?.ContentView?.FindViewById(Resource.Id.RemindMe) != null));
+            Phone.Tap("RemindMe");
+            Assert.True(Phone.Until(() => Setting("Show_LocationNotice_fine") == "1"));
+            Phone.AnswerDialog("neutral");
+            Assert.True(Phone.Until(() => Setting("GeoSearchMe") == "0"));
+            Assert.Equal("0", Setting("TrackingOn"));
+        }
+    }
+}

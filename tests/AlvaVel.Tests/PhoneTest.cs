@@ -20,7 +20,8 @@ namespace AlvaVel.Tests
         public void Dispose()
         {
             StandIn.Phone.Shutdown();
-            Directory.Delete(DataFolder, true);
+            try { Directory.Delete(DataFolder, true); }
+            catch (IOException) { } // the app's last async writes may still land there
         }
     }
 }

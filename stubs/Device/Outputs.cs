@@ -36,7 +36,9 @@ namespace StandIn.Device
         }
 
         static string Describe(Intent i) =>
-            (i.ComponentType?.Name ?? i.Action) + (i.Data != null ? " " + i.Data : "");
+            (i.ComponentType?.Name ?? i.Action) + (i.Data != null ? " " + i.Data : "")
+            + (i.GetParcelableExtra("android.intent.extra.INTENT") is Intent target ? " -> " + Describe(target) : "")
+            + (i.GetStringExtra(Intent.ExtraText) is string text ? " \"" + text + "\"" : "");
 
         public string New()
         {

@@ -74,6 +74,7 @@ namespace StandIn.Device
                 AdapterView a => Rows(a),
                 Android.Webkit.WebView w => " " + (w.Html != null ? (w.Url ?? "") + " html" + Quote(Short(w.Html, 120)) : w.Url ?? "(blank)"),
                 AndroidX.DrawerLayout.Widget.DrawerLayout d => d.IsOpen ? " open" : " closed",
+                ImageView i => Phone.ImageName(i) is string image ? " " + image : "",
                 _ => "",
             };
             if (id == null && state.Trim().Length == 0)

@@ -27,11 +27,11 @@ namespace StandIn.Device
             Phone.LongTap(args[0]);
         }
 
-        [Command("type ID TEXT")]
+        [Command("type ID TEXT")] // \n in TEXT is the Enter key
         void Type(string[] args)
         {
             Need(args, 1, int.MaxValue);
-            Phone.Type(args[0], string.Join(" ", args.Skip(1)));
+            Phone.Type(args[0], string.Join(" ", args.Skip(1)).Replace("\\n", "\n"));
         }
 
         [Command("check ID on|off")]

@@ -255,13 +255,13 @@ namespace StandIn
             }
         }
 
-        /// <summary>The network: access and profiles (Connectivity.ConnectivityChanged fires).</summary>
+        /// <summary>The network: access and profiles (Connectivity.ConnectivityChanged fires on the main thread).</summary>
         public static void Network(bool on, bool wifi = true)
         {
             var profiles = new List<Xamarin.Essentials.ConnectionProfile>();
             if (on)
                 profiles.Add(wifi ? Xamarin.Essentials.ConnectionProfile.WiFi : Xamarin.Essentials.ConnectionProfile.Cellular);
-            Xamarin.Essentials.Connectivity.Set(on ? Xamarin.Essentials.NetworkAccess.Internet : Xamarin.Essentials.NetworkAccess.None, profiles);
+            OnMain(() => Xamarin.Essentials.Connectivity.Set(on ? Xamarin.Essentials.NetworkAccess.Internet : Xamarin.Essentials.NetworkAccess.None, profiles));
         }
 
         // ---- Location ----

@@ -111,14 +111,21 @@ namespace StandIn
 
         public static void Tap(string name)
         {
-            var view = FindView(name);
+            var view = Shown(name);
             Act(() => view.PerformClick());
         }
 
         public static void LongTap(string name)
         {
-            var view = FindView(name);
+            var view = Shown(name);
             Act(() => view.PerformLongClick());
+        }
+
+        /// <summary>A finger reaches only a view that is shown.</summary>
+        static View Shown(string name)
+        {
+            var view = FindView(name);
+            return view.IsShown ? view : throw new InvalidOperationException(name + " is not shown");
         }
 
         public static void Type(string name, string text)

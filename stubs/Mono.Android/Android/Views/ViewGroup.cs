@@ -29,6 +29,7 @@ namespace Android.Views
             else
                 children.Insert(index, child);
             child.Parent = this;
+            child.LayoutParameters ??= new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         }
 
         public virtual void AddView(View child, LayoutParams layoutParams)

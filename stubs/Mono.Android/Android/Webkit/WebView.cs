@@ -1,5 +1,6 @@
 // Stand-in of Android.Webkit.WebView: records each URL or HTML it is given (StandIn.Phone.WebPages)
-// and runs its clients' page callbacks; nothing is fetched or rendered.
+// and runs its clients' page callbacks; a web address is fetched from the stand-in internet,
+// nothing is rendered.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -82,6 +83,8 @@ namespace Android.Webkit
                         history.Add(u);
                     lock (StandIn.Phone.WebPages)
                         StandIn.Phone.WebPages.Add(h == null ? u : u + h);
+                    if (h == null && u.StartsWith("http"))
+                        System.Threading.Tasks.Task.Run(async () => { try { using var c = new System.Net.Http.HttpClient(); (await c.GetAsync(u)).Dispose(); } catch { } });
                     WebViewClient?.OnPageStarted(this, u, null);
                     Progress = 100;
                     WebChromeClient?.OnProgressChanged(this, 100);

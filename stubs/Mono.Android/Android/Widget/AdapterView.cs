@@ -166,6 +166,13 @@ namespace Android.Widget
             ScrollStateChanged?.Invoke(this, new ScrollStateChangedEventArgs(this, ScrollState.Idle));
         }
 
+        /// <summary>The phone's finger drags the list at its edge: touch scrolling, then idle, nothing moved.</summary>
+        internal void Drag()
+        {
+            ScrollStateChanged?.Invoke(this, new ScrollStateChangedEventArgs(this, ScrollState.TouchScroll));
+            ScrollStateChanged?.Invoke(this, new ScrollStateChangedEventArgs(this, ScrollState.Idle));
+        }
+
         public class ScrollEventArgs : EventArgs
         {
             public ScrollEventArgs(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount)

@@ -1,7 +1,8 @@
 // Stand-in of AndroidX.Fragment.App.FragmentManager and FragmentTransaction: a transaction's
-// operations run in order at Commit (Add/Replace create the fragment's view inside the container
-// view id; Remove/Detach destroy it; Hide/Show change its visibility); AddToBackStack keeps the
-// transaction so that back (PopBackStack) undoes it.
+// operations run in order at Commit, and then, as in AndroidX, each fragment they name moves once
+// to the state they leave it in (added and attached: its view is created inside the container view
+// id; removed or detached: its view is destroyed); Hide/Show change its visibility; AddToBackStack
+// keeps the transaction so that back (PopBackStack) undoes it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -80,6 +81,22 @@ namespace AndroidX.Fragment.App
             return v as ViewGroup ?? throw new System.ArgumentException("No view found for id 0x" + id.ToString("x") + " for fragment");
         }
 
+        /// <summary>Set while a transaction's operations run: views wait for MoveToExpectedState.</summary>
+        internal bool Deferring;
+
+        internal void MoveToExpectedState(IEnumerable<Fragment> fragments)
+        {
+            foreach (var f in fragments.Distinct().ToList())
+            {
+                if (!added.Contains(f))
+                    Removed(f);
+                else if (f.IsDetached && f.View != null)
+                    DestroyView(f);
+                else if (!f.IsDetached && f.View == null)
+                    CreateView(f, Container(f.Id));
+            }
+        }
+
         internal void DoAdd(Fragment f, int containerId, string tag)
         {
             if (added.Contains(f))
@@ -95,7 +112,7 @@ namespace AndroidX.Fragment.App
             f.IsAdded = true;
             f.OnAttach(activity);
             f.OnCreate(null);
-            if (!f.IsDetached)
+            if (!f.IsDetached && !Deferring)
                 CreateView(f, container);
         }
 
@@ -135,7 +152,15 @@ namespace AndroidX.Fragment.App
             if (!added.Remove(f))
                 return;
             f.IsRemoving = true;
-            if (!f.IsDetached)
+            if (!Deferring)
+                Removed(f);
+        }
+
+        void Removed(Fragment f)
+        {
+            if (!f.IsAdded)
+                return;
+            if (f.View != null)
                 DestroyView(f);
             f.OnDestroy();
             f.OnDetach();
@@ -152,7 +177,8 @@ namespace AndroidX.Fragment.App
                 return;
             }
             f.IsDetached = true;
-            DestroyView(f);
+            if (!Deferring)
+                DestroyView(f);
         }
 
         internal void DoAttach(Fragment f)
@@ -160,7 +186,7 @@ namespace AndroidX.Fragment.App
             if (!f.IsDetached)
                 return;
             f.IsDetached = false;
-            if (added.Contains(f))
+            if (added.Contains(f) && !Deferring)
                 CreateView(f, Container(f.Id));
         }
 
@@ -240,8 +266,17 @@ namespace AndroidX.Fragment.App
 
         internal void Execute()
         {
-            foreach (var (op, f, container, tag) in ops.ToList())
-                Run(op, f, container, tag);
+            manager.Deferring = true;
+            try
+            {
+                foreach (var (op, f, container, tag) in ops.ToList())
+                    Run(op, f, container, tag);
+            }
+            finally
+            {
+                manager.Deferring = false;
+            }
+            manager.MoveToExpectedState(ops.Select(o => o.Fragment));
             if (toBackStack)
                 manager.Pushed(this);
         }

@@ -345,12 +345,12 @@ namespace AlvaVel.Fragments
             // has to be added in all three.
             string Filename = "RSSOfflineDB.db";
 
-            if (VariablenPublic.WebURL.Contains("blog.example-news"))
+            if (VariablenPublic.WebURL.Contains("blog.portal.example"))
             {
                 Filename = "BRSSOfflineDB.db";
             }
 
-            if (VariablenPublic.WebURL.Contains("medien.example-news"))
+            if (VariablenPublic.WebURL.Contains("medien.portal.example"))
             {
                 Filename = "MRSSOfflineDB.db";
             }
@@ -360,7 +360,7 @@ namespace AlvaVel.Fragments
                 Filename = "PRSSOfflineDB.db";
             }
 
-            if (VariablenPublic.WebURL.Contains("hilfe.example-news"))
+            if (VariablenPublic.WebURL.Contains("help.portal.example"))
             {
                 Filename = "HRSSOfflineDB.db";
             }
@@ -768,11 +768,10 @@ namespace AlvaVel.Fragments
             await Task.Delay(1);
 
             // A URL matching none of the checks below shares TempRSSOfflineDB.db with every other
-            // unmatched topic. Contains is ordinal and case-sensitive, so "/Example-News/tpxS"
-            // only matches that exact casing.
+            // unmatched topic.
             string Filename = "TempRSSOfflineDB.db";
 
-            if (VariablenPublic.WebURL.Contains("/Example-News/tpxS"))
+            if (VariablenPublic.WebURL.Contains("/tpxS"))
             {
                 Filename = "RSSOfflineDB.db";
             }
@@ -782,12 +781,12 @@ namespace AlvaVel.Fragments
                 Filename = "KRSSOfflineDB.db";
             }
 
-            if (VariablenPublic.WebURL.Contains("blog.example-news"))
+            if (VariablenPublic.WebURL.Contains("blog.portal.example"))
             {
                 Filename = "BRSSOfflineDB.db";
             }
 
-            if (VariablenPublic.WebURL.Contains("medien.example-news"))
+            if (VariablenPublic.WebURL.Contains("medien.portal.example"))
             {
                 Filename = "MRSSOfflineDB.db";
             }
@@ -797,7 +796,7 @@ namespace AlvaVel.Fragments
                 Filename = "PRSSOfflineDB.db";
             }
 
-            if (VariablenPublic.WebURL.Contains("hilfe.example-news"))
+            if (VariablenPublic.WebURL.Contains("help.portal.example"))
             {
                 Filename = "HRSSOfflineDB.db";
             }
@@ -903,12 +902,12 @@ namespace AlvaVel.Fragments
             // RSSOfflineDB.db here.
             string Filename = "RSSOfflineDB.db";
 
-            if (VariablenPublic.WebURL.Contains("blog.example-news"))
+            if (VariablenPublic.WebURL.Contains("blog.portal.example"))
             {
                 Filename = "BRSSOfflineDB.db";
             }
 
-            if (VariablenPublic.WebURL.Contains("medien.example-news"))
+            if (VariablenPublic.WebURL.Contains("medien.portal.example"))
             {
                 Filename = "MRSSOfflineDB.db";
             }
@@ -918,7 +917,7 @@ namespace AlvaVel.Fragments
                 Filename = "PRSSOfflineDB.db";
             }
 
-            if (VariablenPublic.WebURL.Contains("hilfe.example-news"))
+            if (VariablenPublic.WebURL.Contains("help.portal.example"))
             {
                 Filename = "HRSSOfflineDB.db";
             }

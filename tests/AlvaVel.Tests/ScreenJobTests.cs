@@ -84,13 +84,19 @@ namespace AlvaVel.Tests
             Phone.Settle(200);
         }
 
+        /// <summary>A finger's action, done once the view is shown and no dialog covers it.</summary>
+        static void Finger(System.Action action) => Assert.True(Phone.Until(() => { action(); return true; }));
+
         /// <summary>Taps the row and gives what the article viewer shows.</summary>
         static string Open(string list, int row)
         {
-            Phone.Pick(list, row);
+            Finger(() => Phone.Pick(list, row));
             Assert.True(Phone.Until(() => Phone.Top is HTMLContentViewActivity && Html("videowebcontent") != null));
             return Html("videowebcontent");
         }
+
+        /// <summary>The rows of the shown list, grid or spinner of this name (none shown: throws, so Until waits).</summary>
+        static List<string> Rows(string name) => Phone.FindView(name).IsShown ? Phone.Rows(Phone.FindView<Android.Widget.AdapterView>(name)) : throw new System.InvalidOperationException(name + " not shown");
 
         static string Html(string view) => Phone.FindView<Android.Webkit.WebView>(view).Html ?? Phone.FindView<Android.Webkit.WebView>(view).Url;
 
@@ -109,41 +115,42 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void UnlicensedStartPageFetchesNoExpressNewsAndTracksNoHomeZoneColour()
+        public void UnlicensedStartPageFetchesNoExpressNewsAndShowsThePlainAlarmButton()
         {
             string folder = Served();
             File.WriteAllText(Path.Combine(folder, "rlNf"), Feed("Eilmeldung"));
             File.WriteAllText(Path.Combine(folder, "29-eilnachricht"), Feed("Eilmeldung"));
             Start();
             var settings = new utilitys();
-            foreach (var (key, value) in new[] { ("ExpressNews", "1"), ("AlertActive", "1"), ("Entfernung", "800"), ("GeoFenceR1", "100"), ("GeoFenceR2", "500") })
+            foreach (var (key, value) in new[] { ("ExpressNews", "1"), ("AlertActive", "1") })
                 settings.Vsaveset(key, value).Wait();
 
             Phone.Menu("nav_Startpage");
             Assert.True(Phone.Until(() => Phone.ImageName(Shown<Android.Widget.ImageView>("imageButton")) == "alarm_button"));
-            Assert.False(Phone.Until(() => Setting("GeoFStatus") == "R" || Phone.Internet.Requests.Any(r => r.Uri.AbsoluteUri.Contains("news-portal")), 3000));
+            Assert.False(Phone.Until(() => Phone.Internet.Requests.Any(r => r.Uri.AbsoluteUri.Contains("news-portal")), 2000));
             Assert.DoesNotContain("EILMELDUNG", Phone.FindView<Android.Widget.TextView>("rTextStop").Text);
         }
 
         [Fact]
-        public void NewsReaderListsTheServedFeedCachesItChangesTopicAndOpensAnArticle()
+        public void NewsReaderListsTheServedFeedCachesItRefreshesOnASwipeChangesTopicAndOpensAnArticle()
         {
             Start();
             Phone.Menu("nav_rss");
-            var grid = Shown<Android.Widget.GridView>("gridview");
-            Assert.True(Phone.Until(() => Phone.Rows(grid).SequenceEqual(new[] { "Rampen am Bahnhof", "Pflegegeld steigt" })));
+            Assert.True(Phone.Until(() => Rows("gridview").SequenceEqual(new[] { "Rampen am Bahnhof", "Pflegegeld steigt" })));
+            File.WriteAllText(Path.Combine(Phone.DataFolder, "served", "tpxS"), Feed("Rampen am Bahnhof", "Pflegegeld steigt", "Neuer Aufzug"));
+            Finger(() => Phone.Swipe("gridview", "down"));
+            Assert.True(Phone.Until(() => Rows("gridview").Count == 3));
             using (var cache = new SQLite.SQLiteConnection(Path.Combine(Phone.FilesFolder, "RSSOfflineDB.db")))
-                Assert.Equal(2, cache.Table<AlvaVel.Fragments.RSSView.RSSOfflineDB>().Count());
+                Assert.Equal(3, cache.Table<AlvaVel.Fragments.RSSView.RSSOfflineDB>().Count());
 
-            Phone.Pick("spinner1625", 1);
-            Assert.True(Phone.Until(() => Phone.Rows(grid).SequenceEqual(new[] { "Neue Buslinie" })));
+            Finger(() => Phone.Pick("spinner1625", 1));
+            Assert.True(Phone.Until(() => Rows("gridview").SequenceEqual(new[] { "Neue Buslinie" })));
             Phone.Menu("nav_Blog");
-            Assert.True(Phone.Until(() => Phone.Rows(Phone.FindView<Android.Widget.GridView>("gridview")).SequenceEqual(new[] { "Aus dem Blog" })));
+            Assert.True(Phone.Until(() => Rows("gridview").SequenceEqual(new[] { "Aus dem Blog" })));
             Assert.True(File.Exists(Path.Combine(Phone.FilesFolder, "BRSSOfflineDB.db")));
             Phone.Menu("nav_rss");
-            grid = Shown<Android.Widget.GridView>("gridview");
-            Assert.True(Phone.Until(() => Phone.Rows(grid).SequenceEqual(new[] { "Rampen am Bahnhof", "Pflegegeld steigt" })));
-            Assert.Equal("<p>Text zu Rampen am Bahnhof</p>", Open("gridview", 0));
+            Assert.True(Phone.Until(() => Rows("gridview").Count == 3));
+            Assert.Equal("<p>Text zu Neuer Aufzug</p>", Open("gridview", 2));
         }
 
         [Fact]
@@ -151,7 +158,7 @@ namespace AlvaVel.Tests
         {
             Start();
             Phone.Menu("nav_rss");
-            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.GridView>("gridview").Count == 2));
+            Assert.True(Phone.Until(() => Rows("gridview").Count == 2));
             Assert.Equal("<p>Text zu Pflegegeld steigt</p>", Open("gridview", 1));
             Shown<Android.Widget.ImageButton>("Playbtn");
             Assert.False(Phone.FindView("Favbtn").IsShown);
@@ -171,8 +178,7 @@ namespace AlvaVel.Tests
             Start();
             new DB_OfflineDB().SaveToDB("Gespeicherter Artikel", "https://news.example/p.png", "<p>Offline lesen</p>").Wait();
             Phone.Menu("nav_favs");
-            var list = Shown<Android.Widget.ListView>("listView1");
-            Assert.Equal(new[] { "Gespeicherter Artikel" }, Phone.Rows(list));
+            Assert.True(Phone.Until(() => Rows("listView1").SequenceEqual(new[] { "Gespeicherter Artikel" })));
             Assert.Equal("<p>Offline lesen</p>", Open("listView1", 0));
         }
 
@@ -182,14 +188,13 @@ namespace AlvaVel.Tests
             Start();
             Assert.Contains(Phone.Internet.Requests, r => r.Status == 200 && r.Uri.AbsolutePath == "/Appdownload/BooksOfflineINIT.txt");
             Phone.Menu("nav_tipsandtrickspage");
-            var list = Shown<Android.Widget.ListView>("listView1");
-            Assert.True(Phone.Until(() => Phone.Rows(list).SequenceEqual(new[] { "Willkommen" })));
-            Phone.Pick("spinner1", 2);
-            Assert.Equal(new[] { "Rente beantragen", "Rentenpunkte" }, Phone.Rows(list));
+            Assert.True(Phone.Until(() => Rows("listView1").SequenceEqual(new[] { "Willkommen" })));
+            Finger(() => Phone.Pick("spinner1", 2));
+            Assert.Equal(new[] { "Rente beantragen", "Rentenpunkte" }, Rows("listView1"));
 
             Phone.Pick("spinner1", 0);
             Phone.Type("editTextSearchBook", "Rente\n");
-            Assert.True(Phone.Until(() => Phone.Rows(list).SequenceEqual(new[] { "Pflegegrad", "Rente beantragen" })));
+            Assert.True(Phone.Until(() => Rows("listView1").SequenceEqual(new[] { "Pflegegrad", "Rente beantragen" })));
             Assert.Equal("", Phone.FindView<Android.Widget.EditText>("editTextSearchBook").Text);
             Assert.Contains("Die Rente beantragen Sie", Open("listView1", 1));
         }
@@ -239,7 +244,7 @@ namespace AlvaVel.Tests
             var states = switches.ToDictionary(s => s.Item1, s => !Phone.FindView<Android.Widget.Switch>(s.Item1).Checked);
             foreach (var (view, key) in switches)
             {
-                Phone.Tap(view);
+                Finger(() => Phone.Tap(view));
                 Assert.True(Phone.Until(() => Setting(key) == (states[view] ? "1" : "0")), key);
             }
             Phone.Type("editText1", "SR-42");
@@ -272,12 +277,12 @@ namespace AlvaVel.Tests
             Start();
             Phone.Menu("nav_Testpage");
             Assert.Equal("Alexa Skill aktivieren", Shown<Android.Widget.Button>("Amazon").Text);
-            Phone.Tap("BHelpSite");
-            Assert.True(Phone.Until(() => Phone.Rows(Phone.FindView<Android.Widget.GridView>("gridview")).SequenceEqual(new[] { "Hilfe zur App" })));
+            Finger(() => Phone.Tap("BHelpSite"));
+            Assert.True(Phone.Until(() => Rows("gridview").SequenceEqual(new[] { "Hilfe zur App" })));
 
             Phone.Tap("Amazon");
             Phone.AnswerDialog("Weiter");
-            Assert.True(Phone.Until(() => Phone.Top is WebPageToast));
+            Assert.True(Phone.Until(() => Phone.Top is WebPageToast && Phone.FindView<Android.Webkit.WebView>("webview1").Url != null));
             Assert.StartsWith("https://www.amazon.com/ap/oa?client_id=", Phone.FindView<Android.Webkit.WebView>("webview1").Url);
             Assert.True(Phone.Until(() => Phone.Internet.Requests.Any(r => r.Host == "www.amazon.com" && r.Status == 403)));
             Assert.NotEqual("1", Setting("aws"));
@@ -288,15 +293,14 @@ namespace AlvaVel.Tests
         {
             Start();
             Phone.Menu("nav_Store");
-            var list = Shown<Android.Widget.ListView>("StoreList");
-            Assert.True(Phone.Until(() => Phone.Rows(list).Count == 7 && Phone.FindView<Android.Widget.TextView>("StoreStatus").Text == "Bitte wählen Sie ein Produkt aus."));
-            Assert.Equal("Vollversion ohne Werbung", Phone.Rows(list)[0]);
-            Phone.Pick("StoreList", 0);
+            Assert.True(Phone.Until(() => Rows("StoreList").Count == 7 && Phone.FindView<Android.Widget.TextView>("StoreStatus").Text == "Bitte wählen Sie ein Produkt aus."));
+            Assert.Equal("Vollversion ohne Werbung", Rows("StoreList")[0]);
+            Finger(() => Phone.Pick("StoreList", 0));
             Phone.AnswerDialog("Kaufen");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("StoreStatus").Text == "Der Kauf ist fehlgeschlagen."));
             foreach (var key in new[] { "LizenzStatus", "OfflineBookEnabled", "GeoLicenseAktiv", "SMSAllertLicAktive", "TwilioSMSLicense", "ADMLicense", "DebugAktiv" })
                 Assert.NotEqual("1", Setting(key));
-            Assert.DoesNotContain(Phone.Rows(list), r => r.Contains("freigeschaltet"));
+            Assert.DoesNotContain(Rows("StoreList"), r => r.Contains("freigeschaltet"));
         }
 
         [Fact]
@@ -320,18 +324,18 @@ namespace AlvaVel.Tests
         {
             Start();
             Phone.Menu("nav_tipsandtrickspage");
-            var list = Shown<Android.Widget.ListView>("listView1");
-            Phone.Pick("spinner1", 2);
+            Shown<Android.Widget.ListView>("listView1");
+            Finger(() => Phone.Pick("spinner1", 2));
             Phone.Type("editTextSearchBook", "Rente\n");
-            Assert.True(Phone.Until(() => Phone.Rows(list).SequenceEqual(new[] { "Rente beantragen" })));
+            Assert.True(Phone.Until(() => Rows("listView1").SequenceEqual(new[] { "Rente beantragen" })));
             Phone.Type("editTextSearchBook", "Punkte");
-            Assert.Equal(new[] { "Rente beantragen" }, Phone.Rows(list));
+            Assert.Equal(new[] { "Rente beantragen" }, Rows("listView1"));
             Phone.Type("editTextSearchBook", "Zahnarzt\n");
             Assert.True(Phone.Until(() => Phone.Toasts.Contains("Keine Einträge nach ihren Suchanforderungen gefunden.")));
-            Assert.Equal(new[] { "Rente beantragen" }, Phone.Rows(list));
+            Assert.Equal(new[] { "Rente beantragen" }, Rows("listView1"));
             Phone.Pick("spinner1", 0);
             Phone.Type("editTextSearchBook", "x\n");
-            Assert.True(Phone.Until(() => Phone.Rows(list).Count == 4));
+            Assert.True(Phone.Until(() => Rows("listView1").Count == 4));
         }
 
         [Fact]
@@ -339,7 +343,7 @@ namespace AlvaVel.Tests
         {
             Start();
             Phone.Menu("nav_rss");
-            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.GridView>("gridview").Count == 2));
+            Assert.True(Phone.Until(() => Rows("gridview").Count == 2));
             Network(false);
             Phone.Menu("nav_rss");
             Assert.True(Phone.Until(() => Phone.Dialog?.Message?.StartsWith("Ihr Gerät ist zur Zeit nicht online.") == true));

@@ -14,7 +14,7 @@ namespace StandIn
         {
             if (direction != "up" && direction != "down" && direction != "left" && direction != "right")
                 throw new ArgumentException("No direction " + direction);
-            var view = FindView(name);
+            var view = Shown<View>(name);
             Act(() =>
             {
                 var list = view as AbsListView;

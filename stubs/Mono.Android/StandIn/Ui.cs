@@ -111,39 +111,42 @@ namespace StandIn
 
         public static void Tap(string name)
         {
-            var view = Shown(name);
+            var view = Shown<View>(name);
             Act(() => view.PerformClick());
         }
 
         public static void LongTap(string name)
         {
-            var view = Shown(name);
+            var view = Shown<View>(name);
             Act(() => view.PerformLongClick());
         }
 
-        /// <summary>A finger reaches only a view that is shown.</summary>
-        static View Shown(string name)
+        /// <summary>A finger reaches only a view that is shown, and behind an open dialog none.</summary>
+        static T Shown<T>(string name) where T : View
         {
-            var view = FindView(name);
-            return view.IsShown ? view : throw new InvalidOperationException(name + " is not shown");
+            var view = FindView<T>(name);
+            if (!view.IsShown)
+                throw new InvalidOperationException(name + " is not shown");
+            var dialog = Dialog;
+            return dialog == null || view.RootView == dialog.ContentView ? view : throw new InvalidOperationException("A dialog covers " + name);
         }
 
         public static void Type(string name, string text)
         {
-            var view = FindView<TextView>(name);
+            var view = Shown<TextView>(name);
             Act(() => view.Text = text);
         }
 
         public static void Check(string name, bool on)
         {
-            var view = FindView<CompoundButton>(name);
+            var view = Shown<CompoundButton>(name);
             Act(() => view.Checked = on);
         }
 
         /// <summary>Selects a spinner's entry, or taps a list's or grid's row.</summary>
         public static void Pick(string name, int index)
         {
-            var view = FindView<AdapterView>(name);
+            var view = Shown<AdapterView>(name);
             if (index < 0 || index >= view.Count)
                 throw new ArgumentException(name + " has no entry " + index);
             Act(() =>
@@ -157,7 +160,7 @@ namespace StandIn
 
         public static void Seek(string name, int value)
         {
-            var view = FindView<SeekBar>(name);
+            var view = Shown<SeekBar>(name);
             Act(() => view.Slide(value));
         }
 

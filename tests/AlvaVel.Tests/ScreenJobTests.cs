@@ -41,9 +41,10 @@ namespace AlvaVel.Tests
         }
 
         /// <summary>The first start with the folder served: the AGB accepted, the start page shown.</summary>
-        protected void Start()
+        protected void Start(System.Action<string> serving = null)
         {
-            Served();
+            string folder = Served();
+            serving?.Invoke(folder);
             Phone.Launch("MainActivity");
             Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Count() == 2, 20000), "no AGB dialog");
             Phone.AnswerDialog("positive");
@@ -186,7 +187,7 @@ namespace AlvaVel.Tests
         public void BookDownloadedOnFirstOpenFiltersByCategorySearchesOnEnterAndOpensAnArticle()
         {
             Start();
-            Assert.Contains(Phone.Internet.Requests, r => r.Status == 200 && r.Uri.AbsolutePath == "/Appdownload/BooksOfflineINIT.txt");
+            Assert.True(Phone.Until(() => Phone.Internet.Requests.Any(r => r.Status == 200 && r.Uri.AbsolutePath == "/Appdownload/BooksOfflineINIT.txt")));
             Phone.Menu("nav_tipsandtrickspage");
             Assert.True(Phone.Until(() => Rows("listView1").SequenceEqual(new[] { "Willkommen" })));
             Finger(() => Phone.Pick("spinner1", 2));
@@ -320,10 +321,16 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void BookSearchStaysInTheCategoryNeedsEnterAndKeepsTheListWhenNothingMatches()
+        public void BookFailedAtFirstOpenDownloadsAtTheNextAndItsSearchStaysInTheCategoryNeedsEnterAndKeepsTheList()
         {
-            Start();
+            string urls = null;
+            Start(folder => { urls = File.ReadAllText(Path.Combine(folder, "urls.txt")); File.Delete(Path.Combine(folder, "urls.txt")); });
+            Assert.Contains("Die Datenbank kann nicht geöffnet werden.", Phone.Toasts);
+            Assert.False(File.Exists(Path.Combine(Phone.FilesFolder, "BooksOffline.db")));
+            File.WriteAllText(Path.Combine(DataFolder, "served", "urls.txt"), urls);
+
             Phone.Menu("nav_tipsandtrickspage");
+            Assert.True(Phone.Until(() => Rows("listView1").SequenceEqual(new[] { "Willkommen" })));
             Shown<Android.Widget.ListView>("listView1");
             Finger(() => Phone.Pick("spinner1", 2));
             Phone.Type("editTextSearchBook", "Rente\n");

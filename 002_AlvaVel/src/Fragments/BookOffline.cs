@@ -120,15 +120,15 @@ namespace AlvaVel.Fragments
                 listView.Adapter = adapter;
                 listView.ItemClick += listView_ItemClick;
                 editView.TextChanged += editView_Changed;
+                spinner1.ItemSelected += spinner_ItemSelected;
             }
             else
             {
                 Toast.MakeText(Context, res.GetString(Resource.String.error_dbopen), ToastLength.Long).Show();
             }
 
-            // This is wired even when loading failed. Android normally reports the initial
-            // selection, so spinner_ItemSelected also runs once at startup for position 0.
-            spinner1.ItemSelected += spinner_ItemSelected;
+            // Android normally reports the initial selection, so spinner_ItemSelected also runs
+            // once at startup for position 0.
             var ad = ArrayAdapter.CreateFromResource(this.Context, Resource.Array.Book_Options, Android.Resource.Layout.SimpleSpinnerItem);
             ad.SetDropDownViewResource(Android.Resource.Layout.SimpleSpinnerDropDownItem);
             spinner1.Adapter = ad;

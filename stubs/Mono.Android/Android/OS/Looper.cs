@@ -23,7 +23,7 @@ namespace Android.OS
                 foreach (var action in queue.GetConsumingEnumerable())
                 {
                     try { action(); }
-                    catch (Exception e) { Android.Util.Log.Error("AndroidRuntime", e.ToString()); }
+                    catch (Exception e) { Android.Util.Log.Error("AndroidRuntime", e.ToString()); StandIn.Phone.Crashed(e); }
                 }
             }) { IsBackground = true, Name = name };
             Thread.Start();
@@ -49,7 +49,7 @@ namespace Android.OS
             if (current == this) { action(); return; }
             Exception error = null;
             using var done = new ManualResetEventSlim();
-            Post(() => { try { action(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            Post(() => { try { action(); } catch (Exception e) { error = e; StandIn.Phone.Crashed(e); } finally { done.Set(); } });
             done.Wait();
             if (error != null) throw new AggregateException(error);
         }

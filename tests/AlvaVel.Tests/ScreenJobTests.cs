@@ -7,19 +7,19 @@ using Xunit;
 
 namespace AlvaVel.Tests
 {
-    /// <summary>Jobs 5 to 16, 18 and 19: the news, book, web, settings and store screens, driven from the start.</summary>
+    /// <summary>Jobs 5 to 16 and 19: the news, book, web, settings, about and store screens, driven from the start (job 18 stops at its gate: StartTests).</summary>
     public class ScreenJobTests : PhoneTest
     {
-        protected static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
+        static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
 
-        protected static string Feed(params string[] titles) =>
+        static string Feed(params string[] titles) =>
             "<rss xmlns:dc='http://purl.org/dc/elements/1.1/' xmlns:content='http://purl.org/rss/1.0/modules/content/'><channel>"
-            + string.Concat(titles.Select(t => "<item><title>" + t + "</title><link>https://news.example/" + t.Length + "</link><description>&lt;img src='https://news.example/p.png'&gt;</description>"
+            + string.Concat(titles.Select(t => "<item><title>" + t + "</title><link>https://news.example/" + t.Replace(' ', '-') + "</link><description>&lt;img src='https://news.example/p.png'&gt;</description>"
                 + "<content:encoded>&lt;p&gt;Text zu " + t + "&lt;/p&gt;</content:encoded></item>"))
             + "</channel></rss>";
 
         /// <summary>The folder the stand-in internet serves: the news feed, its pictures, the book database and the help feed.</summary>
-        protected string Served()
+        string Served()
         {
             string folder = Directory.CreateDirectory(Path.Combine(DataFolder, "served")).FullName;
             File.WriteAllText(Path.Combine(folder, "tpxS"), Feed("Rampen am Bahnhof", "Pflegegeld steigt"));
@@ -41,7 +41,7 @@ namespace AlvaVel.Tests
         }
 
         /// <summary>The first start with the folder served: the AGB accepted, the start page shown.</summary>
-        protected void Start(System.Action<string> serving = null)
+        void Start(System.Action<string> serving = null)
         {
             string folder = Served();
             serving?.Invoke(folder);
@@ -51,34 +51,14 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Setting("AGB") == "1" && Phone.FindView("webViewStart").IsShown));
         }
 
-        protected static T Shown<T>(string name) where T : Android.Views.View
+        static T Shown<T>(string name) where T : Android.Views.View
         {
             Assert.True(Phone.Until(() => Phone.FindView(name).IsShown), name + " not shown");
             return Phone.FindView<T>(name);
         }
 
-        [Fact]
-        public void CrashReportSentWithDebugSwitchOnUploadsFatalLogAndDump()
-        {
-            Start();
-            Phone.Push(new Dictionary<string, string> { ["message"] = "DEBUG:" + Setting("DeviceID") + ":ON" });
-            Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1"));
-            File.WriteAllText(Path.Combine(Phone.FilesFolder, "Fatal.log"), "Time: now\r\nError: Unhandled Exception\r\nSystem.Exception: Absturz");
-
-            Phone.Launch("MainActivity");
-            Assert.True(Phone.Until(() => Phone.Dialog?.Title == "Crash Report", 20000));
-            Phone.AnswerDialog("senden");
-
-            const string upload = "https://www.portal.example/AppSender/upload/upload.aspx";
-            Assert.True(Phone.Until(() => Phone.Internet.Requests.Count(r => r.Method == "POST" && r.Uri.AbsoluteUri == upload) == 2, 20000));
-            var uploads = Phone.Internet.Requests.Where(r => r.Uri.AbsoluteUri == upload).Select(r => r.Text).ToList();
-            Assert.Contains("System.Exception: Absturz", uploads[0]);
-            Assert.Contains("DebugSwitch = 1", uploads[1]);
-            Assert.Contains(Phone.Internet.Messages, m => m.Text.Contains("ErrorReport: Time: now"));
-        }
-
         /// <summary>The phone without any network: no Wi-Fi, no data and no mobile signal (as the shell's network off).</summary>
-        protected static void Network(bool on)
+        static void Network(bool on)
         {
             Phone.Signal(on ? 4 : 0);
             Phone.Network(on);
@@ -100,6 +80,26 @@ namespace AlvaVel.Tests
         static List<string> Rows(string name) => Phone.FindView(name).IsShown ? Phone.Rows(Phone.FindView<Android.Widget.AdapterView>(name)) : throw new System.InvalidOperationException(name + " not shown");
 
         static string Html(string view) => Phone.FindView<Android.Webkit.WebView>(view).Html ?? Phone.FindView<Android.Webkit.WebView>(view).Url;
+
+        [Fact]
+        public void CrashReportSentWithDebugSwitchOnUploadsFatalLogAndDump()
+        {
+            Start();
+            Phone.Push(new Dictionary<string, string> { ["message"] = "DEBUG:" + Setting("DeviceID") + ":ON" });
+            Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1"));
+            File.WriteAllText(Path.Combine(Phone.FilesFolder, "Fatal.log"), "Time: now\r\nError: Unhandled Exception\r\nSystem.Exception: Absturz");
+
+            Phone.Launch("MainActivity");
+            Assert.True(Phone.Until(() => Phone.Dialog?.Title == "Crash Report", 20000));
+            Phone.AnswerDialog("senden");
+
+            const string upload = "https://www.portal.example/AppSender/upload/upload.aspx";
+            Assert.True(Phone.Until(() => Phone.Internet.Requests.Count(r => r.Method == "POST" && r.Uri.AbsoluteUri == upload) == 2, 20000));
+            var uploads = Phone.Internet.Requests.Where(r => r.Uri.AbsoluteUri == upload).Select(r => r.Text).ToList();
+            Assert.Contains("System.Exception: Absturz", uploads[0]);
+            Assert.Contains("DebugSwitch = 1", uploads[1]);
+            Assert.Contains(Phone.Internet.Messages, m => m.Text.Contains("ErrorReport: Time: now"));
+        }
 
         [Fact]
         public void StartPageShowsTheInboxAssetAndWithTheNetworkOffTheBanner()
@@ -170,7 +170,7 @@ namespace AlvaVel.Tests
             var chooser = Assert.Single(Phone.ExternalActivities, i => i.Action == "android.intent.action.CHOOSER");
             var send = (Android.Content.Intent)chooser.GetParcelableExtra("android.intent.extra.INTENT");
             Assert.Equal("android.intent.action.SEND", send.Action);
-            Assert.EndsWith("Pflegegeld steigt unter https://news.example/17", send.GetStringExtra(Android.Content.Intent.ExtraText));
+            Assert.EndsWith("Pflegegeld steigt unter https://news.example/Pflegegeld-steigt", send.GetStringExtra(Android.Content.Intent.ExtraText));
         }
 
         [Fact]

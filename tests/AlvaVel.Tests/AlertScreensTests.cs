@@ -70,7 +70,7 @@ namespace AlvaVel.Tests
             Phone.Screen(false);
             Phone.Lock(true);
             Phone.Launch("MainActivity");
-            Assert.True(Phone.Until(() => Phone.FindView("Button").IsShown));
+            Assert.True(Phone.Until(() => Phone.FindView("Button").IsShown && Phone.Dialog == null, 20000));
 
             Phone.Tap("Button");
             AssertPipelineSent();

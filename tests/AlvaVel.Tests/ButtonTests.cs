@@ -69,6 +69,7 @@ namespace AlvaVel.Tests
             // The screen takes taps once its wait for the background location grant (11 s) is over.
             Assert.True(Phone.Until(() => Phone.Dialog?.Message == Text(Resource.String.Menu_C_11), 30000));
             Phone.AnswerDialog("positive");
+            Phone.AnswerDialog(Text(Resource.String.Continue)); // the location notice
 
             Phone.Tap("tgbtnFlicButton");
             Assert.True(Phone.Until(() => Toasted(Resource.String.button_no_paired)));

@@ -10,10 +10,15 @@ namespace StandIn
         /// <summary>The dialogs shown and not yet closed, the top one last.</summary>
         public static readonly List<Android.App.Dialog> Dialogs = new List<Android.App.Dialog>();
 
-        /// <summary>The last dialog shown and not yet closed (null when none is open).</summary>
+        /// <summary>The dialog on the screen: the last one shown and not yet closed whose window is
+        /// the top activity's (one of an activity underneath stays behind it); null when none.</summary>
         public static Android.App.Dialog Dialog
         {
-            get { lock (Dialogs) return Dialogs.LastOrDefault(); }
+            get
+            {
+                var top = Top;
+                lock (Dialogs) return Dialogs.LastOrDefault(d => d.Context is not Android.App.Activity a || a == top);
+            }
         }
 
         /// <summary>The texts of the dialog's buttons, and of its items.</summary>

@@ -551,9 +551,7 @@ namespace AlvaVel
             webView.LayoutParameters.Height = (height / 2) - 250;
             webView.LayoutParameters.Width = width - 250;
 
-            // This local shadows the static isOnline property. Only
-            // Connectivity_ConnectivityChanged writes the static one.
-            var isOnline = false;
+            isOnline = false;
             
      
             var current = Connectivity.NetworkAccess;

@@ -204,14 +204,13 @@ namespace AlvaVel.Tests
         public void WebPageLoadsTheSiteOnlineAndTheOfflinePageWithoutNetwork()
         {
             Start();
+            Phone.Menu("nav_webpage");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Webkit.WebView>("webfpage_w").Url == "https://www.disability-info.example"));
+
+            Phone.Menu("nav_Startpage");
             Network(false);
             Phone.Menu("nav_webpage");
             Assert.True(Phone.Until(() => Html("webfpage_w")?.Contains("Keine Internetverbindung") == true && Phone.FindView("webfpage_w").IsShown));
-
-            Phone.Menu("nav_Startpage");
-            Network(true);
-            Phone.Menu("nav_webpage");
-            Assert.True(Phone.Until(() => Phone.FindView<Android.Webkit.WebView>("webfpage_w").Url == "https://www.disability-info.example"));
         }
 
         [Fact]

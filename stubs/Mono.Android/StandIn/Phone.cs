@@ -25,6 +25,8 @@ namespace StandIn
             Directory.CreateDirectory(FilesFolder);
             // .NET on Linux reads Personal and MyDocuments from XDG_DOCUMENTS_DIR at each call.
             System.Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FilesFolder);
+            // LocalApplicationData, as Xamarin.Android gives it: files/.local/share.
+            System.Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(FilesFolder, ".local", "share")).FullName);
             Android.Content.SharedPreferences.Reset();
             activities.Clear();
             Broadcasts.Clear();

@@ -48,7 +48,7 @@ namespace StandIn
         /// TileService, which starts listening, gets the click, and stops listening as the shade closes.</summary>
         public static void TileClick()
         {
-            var type = Android.Content.Res.ResourceTable.AppAssembly.GetTypes().FirstOrDefault(t => typeof(Android.Service.QuickSettings.TileService).IsAssignableFrom(t) && !t.IsAbstract)
+            var type = AppTypes.FirstOrDefault(t => typeof(Android.Service.QuickSettings.TileService).IsAssignableFrom(t) && !t.IsAbstract)
                 ?? throw new InvalidOperationException("The app has no quick-settings tile");
             var intent = new Intent("android.service.quicksettings.action.QS_TILE") { ComponentType = type };
             OnMain(() =>

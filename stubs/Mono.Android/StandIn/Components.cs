@@ -81,9 +81,7 @@ namespace StandIn
             lock (registered) live = registered.Where(r => r.Filter.Actions.Contains(intent.Action)).Select(r => r.Receiver).ToList();
             foreach (var receiver in live)
                 OnMain(() => receiver.OnReceive(Application.Context, intent));
-            var receivers = AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => !a.IsDynamic)
-                .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+            var receivers = AppTypes
                 .Where(t => !t.IsAbstract && typeof(BroadcastReceiver).IsAssignableFrom(t)
                     && t.IsDefined(typeof(BroadcastReceiverAttribute), false)
                     && t.GetCustomAttributes(typeof(IntentFilterAttribute), false).Cast<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));

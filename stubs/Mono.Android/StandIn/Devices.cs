@@ -190,10 +190,8 @@ namespace StandIn
 
         static IEnumerable<Type> MessagingServices()
         {
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => !a.IsDynamic)
-                .SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-                .Where(t => !t.IsAbstract && t != typeof(Firebase.Messaging.FirebaseMessagingService) && typeof(Firebase.Messaging.FirebaseMessagingService).IsAssignableFrom(t));
+            return AppTypes
+                .Where(t => !t.IsAbstract && typeof(Firebase.Messaging.FirebaseMessagingService).IsAssignableFrom(t));
         }
 
         /// <summary>A push with these data pairs (and an optional notification): each messaging service of the app gets it.</summary>

@@ -19,12 +19,20 @@ namespace StandIn
         /// <summary>Activities started for a result that no activity of the app answers (the credential prompt), oldest first.</summary>
         static readonly List<(Intent Intent, Activity Caller, int RequestCode)> externalRequests = new List<(Intent, Activity, int)>();
 
+        /// <summary>The action of the phone's screen that asks for the lock's credential.</summary>
+        internal const string ConfirmCredentialAction = "android.app.action.CONFIRM_DEVICE_CREDENTIAL";
+
+        static Type[] appTypes;
+
+        /// <summary>The classes of the installed app (its activities, services, receivers).</summary>
+        internal static Type[] AppTypes => appTypes ??= ResourceTable.AppAssembly.GetTypes();
+
         /// <summary>The activity on the screen.</summary>
         public static Activity Top => activities.LastOrDefault();
 
         /// <summary>The app's activity class of this name (simple or full).</summary>
         public static Type ActivityType(string name) =>
-            ResourceTable.AppAssembly.GetTypes().FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && (t.Name == name || t.FullName == name))
+            AppTypes.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && (t.Name == name || t.FullName == name))
             ?? throw new ArgumentException("The app has no activity " + name);
 
         /// <summary>Opens the activity as its launcher icon does, and lets the main thread settle.</summary>
@@ -62,25 +70,19 @@ namespace StandIn
             return rows;
         }
 
-        static IEnumerable<View> WithId(View view, int id)
+        /// <summary>The view and every view below it, depth first.</summary>
+        static IEnumerable<View> Descendants(View view)
         {
-            if (view.Id == id)
-                yield return view;
+            yield return view;
             if (view is ViewGroup g)
                 for (int i = 0; i < g.ChildCount; i++)
-                    foreach (var v in WithId(g.GetChildAt(i), id))
+                    foreach (var v in Descendants(g.GetChildAt(i)))
                         yield return v;
         }
 
-        static IEnumerable<string> Texts(View view)
-        {
-            if (view is TextView t)
-                yield return t.Text;
-            if (view is ViewGroup g)
-                for (int i = 0; i < g.ChildCount; i++)
-                    foreach (var s in Texts(g.GetChildAt(i)))
-                        yield return s;
-        }
+        static IEnumerable<View> WithId(View view, int id) => Descendants(view).Where(v => v.Id == id);
+
+        static IEnumerable<string> Texts(View view) => Descendants(view).OfType<TextView>().Select(t => t.Text);
 
         /// <summary>The view with this id name: in the open dialog first, else on the screen.</summary>
         public static View FindView(string name)
@@ -173,24 +175,12 @@ namespace StandIn
             var top = Top ?? throw new InvalidOperationException("No activity on the screen");
             Act(() =>
             {
-                var nav = NavigationViews(top.ContentRoot).FirstOrDefault(n => n.Menu.FindItem(id) != null);
+                var nav = Descendants(top.ContentRoot).OfType<Google.Android.Material.Navigation.NavigationView>().FirstOrDefault(n => n.Menu.FindItem(id) != null);
                 if (nav != null)
                     nav.SelectItem(id);
                 else
                     top.SelectOptionsItem(id);
             });
-        }
-
-        static IEnumerable<Google.Android.Material.Navigation.NavigationView> NavigationViews(View view)
-        {
-            if (view is Google.Android.Material.Navigation.NavigationView nav)
-                yield return nav;
-            if (view is ViewGroup group)
-            {
-                for (int i = 0; i < group.ChildCount; i++)
-                    foreach (var n in NavigationViews(group.GetChildAt(i)))
-                        yield return n;
-            }
         }
 
         /// <summary>The phone's back key (closes a cancelable dialog first).</summary>
@@ -206,7 +196,7 @@ namespace StandIn
             (Intent Intent, Activity Caller, int RequestCode) request;
             lock (externalRequests)
             {
-                request = externalRequests.LastOrDefault(r => r.Intent.Action == "android.app.action.CONFIRM_DEVICE_CREDENTIAL");
+                request = externalRequests.LastOrDefault(r => r.Intent.Action == ConfirmCredentialAction);
                 if (request.Intent == null)
                     throw new InvalidOperationException("No credential prompt is open");
                 externalRequests.Remove(request);
@@ -217,7 +207,7 @@ namespace StandIn
         /// <summary>A credential prompt is waiting for an answer.</summary>
         public static bool CredentialAsked
         {
-            get { lock (externalRequests) return externalRequests.Any(r => r.Intent.Action == "android.app.action.CONFIRM_DEVICE_CREDENTIAL"); }
+            get { lock (externalRequests) return externalRequests.Any(r => r.Intent.Action == ConfirmCredentialAction); }
         }
 
         internal static void ExternalRequest(Intent intent, Activity caller, int requestCode)

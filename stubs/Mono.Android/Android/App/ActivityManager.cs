@@ -30,6 +30,6 @@ namespace Android.App
 
         /// <summary>The phone's screen that asks the person for the lock's credential.</summary>
         public Intent CreateConfirmDeviceCredentialIntent(string title, string description) =>
-            StandIn.Phone.LockSecure ? new Intent("android.app.action.CONFIRM_DEVICE_CREDENTIAL") : null;
+            StandIn.Phone.LockSecure ? new Intent(StandIn.Phone.ConfirmCredentialAction) : null;
     }
 }

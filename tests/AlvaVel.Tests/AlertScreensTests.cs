@@ -4,7 +4,6 @@ using System.Linq;
 using AlvaVel.Helpers;
 using StandIn;
 using Xunit;
-using static AlvaVel.Tests.StartTests;
 
 namespace AlvaVel.Tests
 {
@@ -12,8 +11,6 @@ namespace AlvaVel.Tests
     public class AlertScreensTests : PhoneTest
     {
         const string Contact = "+491701234567";
-
-        static void Save(string key, string value) => new utilitys().Vsaveset(key, value).Wait();
 
         static bool Sent(string number, string part = "") => Phone.SmsSent.ToList().Any(s => s.Number == number && s.Text.Contains(part));
 
@@ -44,7 +41,7 @@ namespace AlvaVel.Tests
         public void StartPageAlarmSendsAfterTheCountdownSetInVoiceCallSettings()
         {
             FirstStart();
-            Save("AlertSMS1", Contact);
+            Store("AlertSMS1", Contact);
             Phone.Location(48.1, 11.5, 520);
             OpenEmergencySettings();
             Phone.Tap("button4");
@@ -56,7 +53,7 @@ namespace AlvaVel.Tests
             Phone.Menu("nav_Startpage");
             Phone.Tap("imageButton");
             AssertPipelineSent();
-            Assert.Contains(Phone.Notifications.ToList(), n => n.Id == 2 && n.Title == Phone.Top.Resources.GetString(Resource.String.NOTI_TimerScharf));
+            Assert.Contains(Phone.Notifications.ToList(), n => n.Id == 2 && n.Title == Text(Resource.String.NOTI_TimerScharf));
             Assert.Equal("2", Setting("StoppResult"));
         }
 
@@ -64,8 +61,8 @@ namespace AlvaVel.Tests
         public void LockScreenButtonSendsThroughAlertButtonWithTheScreenOffAndLocked()
         {
             FirstStart();
-            Save("AppSec", "0");
-            Save("AlertSMS1", Contact);
+            Store("AppSec", "0");
+            Store("AlertSMS1", Contact);
             Phone.Location(48.1, 11.5, 520);
             Phone.Screen(false);
             Phone.Lock(true);
@@ -80,9 +77,9 @@ namespace AlvaVel.Tests
         public void AlertButtonSendsTheHelpTextToTheChosenServiceAndTheAlertToTheContacts()
         {
             FirstStart();
-            Save("AppSec", "0");
-            Save("AlertSMS1", Contact);
-            Save("PolizeiSMS", "110");
+            Store("AppSec", "0");
+            Store("AlertSMS1", Contact);
+            Store("PolizeiSMS", "110");
             Phone.Location(48.1, 11.5, 520);
             Phone.Launch("AlertButton");
             Phone.Tap("toggle_PD");
@@ -99,8 +96,8 @@ namespace AlvaVel.Tests
         public void CancelInTheCountdownSendsNothing()
         {
             FirstStart();
-            Save("AppSec", "3");
-            Save("AlertSMS1", Contact);
+            Store("AppSec", "3");
+            Store("AlertSMS1", Contact);
             Phone.Launch("AlertButton");
             Phone.Tap("imageView1");
             Assert.True(Phone.Until(() => On("AlertWaiter")));
@@ -112,11 +109,11 @@ namespace AlvaVel.Tests
         [Fact]
         public void WithSaveGuardOnlyTheStoredPinOfFiveDigitsCancels()
         {
-            Save("SaveGuard", "1");
-            Save("AccuraryWWaiter", "30");
+            Store("SaveGuard", "1");
+            Store("AccuraryWWaiter", "30");
             foreach (var (pin, typed, cancels) in new[] { ("12345", "99999", false), ("1234", "1234", false), ("12345", "12345", true) })
             {
-                Save("UserPin", pin);
+                Store("UserPin", pin);
                 Phone.Launch("AlertWaiter");
                 Phone.Tap("button1");
                 Phone.Type("-", typed);
@@ -180,7 +177,7 @@ namespace AlvaVel.Tests
                 Phone.Type("editpoltext", "110");
                 Assert.Equal("", Setting("PolizeiSMS"));
                 Assert.Equal("", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
-                Assert.Contains(Phone.Top.Resources.GetString(Resource.String.smsandnoerr), Phone.Toasts);
+                Assert.Contains(Text(Resource.String.smsandnoerr), Phone.Toasts);
 
                 Phone.Type("editfeutext", "112");
                 Assert.Null(Setting("FeuerwehrSMS"));
@@ -198,7 +195,7 @@ namespace AlvaVel.Tests
         [Fact]
         public void VoiceCallSettingsAreStoredAndAShortPinSwitchesSaveGuardOff()
         {
-            Save("SaveGuard", "1");
+            Store("SaveGuard", "1");
             Phone.Launch("VoiceCallSettings");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("AppSec").Text.Length > 0));
             Phone.Tap("toggleVoiceALPage");
@@ -223,7 +220,7 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.Switch>("tglAlarm").Checked));
             Phone.Type("sms1", "01701234567");
             Assert.Null(Setting("AlertSMS1"));
-            Assert.Contains(Phone.Top.Resources.GetString(Resource.String.txt_missingPhoneTag), Phone.Toasts);
+            Assert.Contains(Text(Resource.String.txt_missingPhoneTag), Phone.Toasts);
             Phone.Type("sms1", Contact);
             Assert.Equal(Contact, Setting("AlertSMS1"));
 
@@ -240,7 +237,7 @@ namespace AlvaVel.Tests
         [Fact]
         public void SettingLocationStopsTheSensorServiceBehindItsLicenceGate()
         {
-            Save("SensorState", "1");
+            Store("SensorState", "1");
             Phone.Launch("SettingLocation");
             Assert.True(Phone.Until(() => Setting("SensorState") == "0"));
             Assert.Contains(Phone.ServiceCalls, c => c.What == "stop" && c.Intent.ComponentType?.Name == "SensorService");
@@ -269,15 +266,15 @@ namespace AlvaVel.Tests
         [Fact]
         public void AfterTheFifthUnansweredRequestPartnersAreRefusedForADay()
         {
-            Save("PARTNERDEVCount", "5");
-            Save("PARTNERDEVTime", DateTime.UtcNow.AddHours(-1).Ticks.ToString());
+            Store("PARTNERDEVCount", "5");
+            Store("PARTNERDEVTime", DateTime.UtcNow.AddHours(-1).Ticks.ToString());
             Phone.Launch("Partneredit");
             Assert.True(Phone.Until(() => Phone.Dialog?.Message?.Contains("23,00") == true || Phone.Dialog?.Message?.Contains("23.00") == true));
             Assert.False(Phone.FindView("addpartbtn").Enabled);
 
             Phone.AnswerDialog("positive");
             Phone.OnMainThread(() => Phone.Top.Finish());
-            Save("PARTNERDEVTime", DateTime.UtcNow.AddHours(-25).Ticks.ToString());
+            Store("PARTNERDEVTime", DateTime.UtcNow.AddHours(-25).Ticks.ToString());
             Phone.Launch("Partneredit");
             Assert.True(Phone.Until(() => Setting("PARTNERDEVCount") == "0" && Setting("PARTNERDEVTime") == "0"));
             Assert.True(Phone.FindView("addpartbtn").Enabled);

@@ -13,9 +13,6 @@ namespace AlvaVel.Tests
     /// <summary>Jobs 32 to 35 and 39 to 48: the background parts, set going by the phone's inputs and broadcasts.</summary>
     public class BackgroundTests : PhoneTest
     {
-        static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
-
-        static void Store(string key, string value) => new utilitys().Vsaveset(key, value).Wait();
 
         static bool Running(string service) => Phone.Services.Any(s => s.GetType().Name == service);
 
@@ -27,13 +24,12 @@ namespace AlvaVel.Tests
 
         static void Push(string message) => Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = message });
 
-        static string Text(int id) => Phone.Top.Resources.GetString(id);
 
         /// <summary>The first start, then the phone restarts: BOOT_COMPLETED brings up the location service,
         /// which registers its receivers last.</summary>
         static void StartedAndBooted()
         {
-            StartTests.FirstStart();
+            FirstStart();
             Phone.BootCompleted();
             Assert.True(Phone.Until(() => Phone.Registered(Intent.ActionScreenOn) > 0));
         }
@@ -41,7 +37,7 @@ namespace AlvaVel.Tests
         [Fact]
         public async Task BootSchedulesTheJobsAndAlarmsAndTheyRunWhenDue()
         {
-            StartTests.FirstStart();
+            FirstStart();
             var partners = new DB_Partner();
             await partners.CreateDB();
             await partners.SaveToDB("Anna", "DEV-42", "+4917055");
@@ -79,7 +75,7 @@ namespace AlvaVel.Tests
         [Fact]
         public void SensorServiceRestartedRunsOnTheSensorsButAFallStopsAtTheLicence()
         {
-            StartTests.FirstStart();
+            FirstStart();
             Phone.Power(false);
             Assert.True(Phone.Until(() => Setting("PowerState") == "0"));
             Assert.False(Phone.Until(() => Started("SensorService"), 1000)); // SensorState is off without the licences
@@ -157,7 +153,7 @@ namespace AlvaVel.Tests
         [Fact]
         public void StopActionOfTheCountdownEndsItUnlessSaveGuardAsksAPin()
         {
-            StartTests.FirstStart();
+            FirstStart();
             Store("BlueSec", "30");
             Store("SaveGuard", "1");
             Store("UserPin", "12345");
@@ -177,7 +173,7 @@ namespace AlvaVel.Tests
         [Fact]
         public void PushRegistrationAndThePartnerHandshake()
         {
-            StartTests.FirstStart();
+            FirstStart();
             Assert.True(Phone.Until(() => Phone.HubRegistrations.Any(r => r.Tags.Contains("EUSP"))));
             string me = Setting("DeviceID");
 

@@ -5,7 +5,6 @@ using Android.Content;
 using IO.Telrivo.Lib;
 using StandIn;
 using Xunit;
-using static AlvaVel.Tests.StartTests;
 
 namespace AlvaVel.Tests
 {
@@ -13,8 +12,6 @@ namespace AlvaVel.Tests
     public class ButtonTests : PhoneTest
     {
         const string Contact = "+4917012345678", FlicV1 = "02:00:00:00:FA:01";
-
-        static string Text(int id) => Android.App.Application.Context.Resources.GetString(id);
 
         static bool Notified(int id)
         {

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using AlvaVel.Helpers;
+using StandIn;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -15,6 +18,21 @@ namespace AlvaVel.Tests
         {
             _ = typeof(Resource).Assembly; // the app, installed on the phone
             StandIn.Phone.Boot(DataFolder);
+        }
+
+        protected static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
+
+        protected static void Store(string key, string value) => new utilitys().Vsaveset(key, value).Wait();
+
+        protected static string Text(int id) => Android.App.Application.Context.Resources.GetString(id);
+
+        /// <summary>Launches MainActivity on the fresh phone and accepts the AGB dialog.</summary>
+        protected static void FirstStart()
+        {
+            Phone.Launch("MainActivity");
+            Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Count() == 2, 20000), "no AGB dialog");
+            Phone.AnswerDialog("positive");
+            Assert.True(Phone.Until(() => Setting("AGB") == "1" && Phone.FindView("webViewStart").IsShown));
         }
 
         public void Dispose()

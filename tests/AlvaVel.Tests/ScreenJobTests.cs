@@ -10,7 +10,6 @@ namespace AlvaVel.Tests
     /// <summary>Jobs 5 to 16 and 19: the news, book, web, settings, about and store screens, driven from the start (job 18 stops at its gate: StartTests).</summary>
     public class ScreenJobTests : PhoneTest
     {
-        static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
 
         static string Feed(params string[] titles) =>
             "<rss xmlns:dc='http://purl.org/dc/elements/1.1/' xmlns:content='http://purl.org/rss/1.0/modules/content/'><channel>"
@@ -45,10 +44,7 @@ namespace AlvaVel.Tests
         {
             string folder = Served();
             serving?.Invoke(folder);
-            Phone.Launch("MainActivity");
-            Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Count() == 2, 20000), "no AGB dialog");
-            Phone.AnswerDialog("positive");
-            Assert.True(Phone.Until(() => Setting("AGB") == "1" && Phone.FindView("webViewStart").IsShown));
+            FirstStart();
         }
 
         static T Shown<T>(string name) where T : Android.Views.View
@@ -165,7 +161,7 @@ namespace AlvaVel.Tests
             Assert.False(Phone.FindView("Favbtn").IsShown);
 
             Phone.Tap("Playbtn");
-            Assert.Contains(Phone.Spoken, s => s.Text == Phone.Top.Resources.GetString(Resource.String.VOICETRIAL));
+            Assert.Contains(Phone.Spoken, s => s.Text == Text(Resource.String.VOICETRIAL));
             Phone.Tap("ShareButton");
             var chooser = Assert.Single(Phone.ExternalActivities, i => i.Action == "android.intent.action.CHOOSER");
             var send = (Android.Content.Intent)chooser.GetParcelableExtra("android.intent.extra.INTENT");

@@ -1,5 +1,4 @@
 using System.Linq;
-using AlvaVel.Helpers;
 using StandIn;
 using Xunit;
 
@@ -8,17 +7,6 @@ namespace AlvaVel.Tests
     /// <summary>Jobs 1 and 4: the first start and the drawer, driven as the start (stubs/Device) drives them.</summary>
     public class StartTests : PhoneTest
     {
-        internal static string Setting(string key) => new utilitys().Vretrieveset(key).Result;
-
-        /// <summary>Launches MainActivity on the fresh phone and accepts the AGB dialog.</summary>
-        internal static void FirstStart()
-        {
-            Phone.Launch("MainActivity");
-            Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Count() == 2, 20000), "no AGB dialog");
-            Phone.AnswerDialog("positive");
-            Assert.True(Phone.Until(() => Setting("AGB") == "1" && Phone.FindView("webViewStart").IsShown));
-        }
-
         [Fact]
         public void FirstStartAcceptedStoresAgbSeedsTheSettingsAndShowsTheStartPage()
         {
@@ -84,9 +72,9 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Phone.Dialog?.Message == "Ihr Gerät hat nicht alle nötigen Sensoren."));
             Phone.AnswerDialog("OK");
 
-            new utilitys().Vsaveset("SensorState", "1").Wait();
+            Store("SensorState", "1");
             Phone.Menu("nav_movsetting");
-            Assert.True(Phone.Until(() => Phone.Dialog?.Message == Phone.Top.Resources.GetString(Resource.String.ActWarningGPSLic)));
+            Assert.True(Phone.Until(() => Phone.Dialog?.Message == Text(Resource.String.ActWarningGPSLic)));
             Assert.False(Phone.CredentialAsked);
         }
 

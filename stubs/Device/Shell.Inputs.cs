@@ -45,6 +45,15 @@ namespace StandIn.Device
             Phone.Settle();
         }
 
+        /// <summary>A code held in front of the camera: the app's next barcode scan reads it.</summary>
+        [Command("barcode TEXT")]
+        void Barcode(string[] args)
+        {
+            Need(args, 1, int.MaxValue);
+            lock (Phone.BarcodesToScan)
+                Phone.BarcodesToScan.Enqueue(string.Join(" ", args));
+        }
+
         [Command("screen on|off")]
         void Screen(string[] args)
         {

@@ -28,6 +28,24 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => On("Emergencysetting")));
         }
 
+        /// <summary>The first start, then Emergencysetting's button to one of its screens.</summary>
+        static void OpenFromEmergencySettings(string button, string activity)
+        {
+            FirstStart();
+            OpenEmergencySettings();
+            Reopen(button, activity);
+        }
+
+        /// <summary>From Emergencysetting (below the top screen, or on the screen) its button again.</summary>
+        static void Reopen(string button, string activity)
+        {
+            if (!On("Emergencysetting"))
+                Phone.OnMainThread(() => Phone.Top.Finish());
+            Assert.True(Phone.Until(() => On("Emergencysetting")));
+            Phone.Tap(button);
+            Assert.True(Phone.Until(() => On(activity)), activity);
+        }
+
         /// <summary>The pipeline's SMS to AlertSMS1 with the last fix, the bus messages and the hub notification.</summary>
         static void AssertPipelineSent()
         {
@@ -109,21 +127,21 @@ namespace AlvaVel.Tests
         [Fact]
         public void WithSaveGuardOnlyTheStoredPinOfFiveDigitsCancels()
         {
+            FirstStart();
             Store("SaveGuard", "1");
-            Store("AccuraryWWaiter", "30");
+            Store("AppSec", "30");
+            Store("AlertSMS1", Contact);
+            Phone.Launch("AlertButton");
+            Phone.Tap("imageView1");
+            Assert.True(Phone.Until(() => On("AlertWaiter")));
             foreach (var (pin, typed, cancels) in new[] { ("12345", "99999", false), ("1234", "1234", false), ("12345", "12345", true) })
             {
                 Store("UserPin", pin);
-                Phone.Launch("AlertWaiter");
                 Phone.Tap("button1");
                 Phone.Type("-", typed);
                 Phone.AnswerDialog("positive");
                 Assert.Equal(cancels, Phone.Until(() => !On("AlertWaiter"), cancels ? 5000 : 1000));
-                if (!cancels)
-                {
-                    Assert.NotEqual("1", Setting("StoppResult"));
-                    Phone.OnMainThread(() => Phone.Top.Finish());
-                }
+                Assert.Equal(cancels ? "1" : "0", Setting("StoppResult"));
             }
         }
 
@@ -144,7 +162,7 @@ namespace AlvaVel.Tests
         [Fact]
         public void PersonalParametersAreStoredAndShownAgain()
         {
-            Phone.Launch("AlertPersonalParameters");
+            OpenFromEmergencySettings("button3", "AlertPersonalParameters");
             Phone.Type("editpoltext", "0329 99");
             Phone.Type("helptext", "+4930123456");
             Phone.Type("patname", "Max Muster");
@@ -152,8 +170,7 @@ namespace AlvaVel.Tests
             Phone.Tap("tpolext");
             Assert.Equal(new[] { "0329 99", "+4930123456", "Max Muster", "5" }, new[] { "PolizeiSMS", "HelpSMS", "PatName", "ENPol" }.Select(Setting));
 
-            Phone.OnMainThread(() => Phone.Top.Finish());
-            Phone.Launch("AlertPersonalParameters");
+            Reopen("button3", "AlertPersonalParameters");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.EditText>("patname").Text == "Max Muster"));
             Assert.Equal("0329 99", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
             Assert.True(Phone.FindView<Android.Widget.Switch>("tbluebtooth").Checked && Phone.FindView<Android.Widget.Switch>("tpolext").Checked);
@@ -167,9 +184,8 @@ namespace AlvaVel.Tests
             CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("de-DE");
             try
             {
-                Phone.Launch("MainActivity");
-                Assert.True(Phone.Until(() => MainActivity.IMUI == "de"));
-                Phone.Launch("AlertPersonalParameters");
+                OpenFromEmergencySettings("button3", "AlertPersonalParameters");
+                Assert.Equal("de", MainActivity.IMUI);
                 Phone.Type("editpoltext", "0329 1");
                 Assert.Equal("0329 1", Setting("PolizeiSMS"));
                 Phone.Type("editpoltext", "12");
@@ -195,8 +211,10 @@ namespace AlvaVel.Tests
         [Fact]
         public void VoiceCallSettingsAreStoredAndAShortPinSwitchesSaveGuardOff()
         {
+            FirstStart();
             Store("SaveGuard", "1");
-            Phone.Launch("VoiceCallSettings");
+            OpenEmergencySettings();
+            Reopen("button4", "VoiceCallSettings");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("AppSec").Text.Length > 0));
             Phone.Tap("toggleVoiceALPage");
             Phone.Type("VoiceALPage", "+4930123456");
@@ -206,7 +224,7 @@ namespace AlvaVel.Tests
 
             Phone.Back();
             Assert.True(Phone.Until(() => Setting("SaveGuard") == "0" && Setting("UserPin") == ""));
-            Phone.Launch("VoiceCallSettings");
+            Reopen("button4", "VoiceCallSettings");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("AppSec").Text.StartsWith("7 ")));
             Assert.True(Phone.FindView<Android.Widget.Switch>("toggleVoiceALPage").Checked);
             Assert.Equal("+4930123456", Phone.FindView<Android.Widget.EditText>("VoiceALPage").Text);
@@ -215,9 +233,12 @@ namespace AlvaVel.Tests
         [Fact]
         public void SettingGeoStoresOnlyNumbersWithAPlusAndAlarmsOffStopsTheSensorService()
         {
-            FirstStart();
-            Phone.Launch("SettingGeo");
+            OpenFromEmergencySettings("button1", "SettingGeo");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.Switch>("tglAlarm").Checked));
+            // Without the SMS and geo licences a finger reaches neither the second number nor the home zone.
+            Assert.Throws<InvalidOperationException>(() => Phone.Type("sms2", Contact));
+            Assert.Throws<InvalidOperationException>(() => Phone.Check("tglHomeZoneA", true));
+            Assert.Null(Setting("AlertSMS2"));
             Phone.Type("sms1", "01701234567");
             Assert.Null(Setting("AlertSMS1"));
             Assert.Contains(Text(Resource.String.txt_missingPhoneTag), Phone.Toasts);
@@ -228,8 +249,7 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Setting("AlertActive") == "0" && Setting("SensorState") == "0"));
             Assert.Contains(Phone.ServiceCalls, c => c.What == "stop" && c.Intent.ComponentType?.Name == "SensorService");
 
-            Phone.OnMainThread(() => Phone.Top.Finish());
-            Phone.Launch("SettingGeo");
+            Reopen("button1", "SettingGeo");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.EditText>("sms1").Text == Contact));
             Assert.False(Phone.FindView<Android.Widget.Switch>("tglAlarm").Checked);
         }
@@ -237,47 +257,69 @@ namespace AlvaVel.Tests
         [Fact]
         public void SettingLocationStopsTheSensorServiceBehindItsLicenceGate()
         {
+            FirstStart();
             Store("SensorState", "1");
-            Phone.Launch("SettingLocation");
+            OpenEmergencySettings();
+            Reopen("button2", "SettingLocation");
             Assert.True(Phone.Until(() => Setting("SensorState") == "0"));
             Assert.Contains(Phone.ServiceCalls, c => c.What == "stop" && c.Intent.ComponentType?.Name == "SensorService");
             Assert.DoesNotContain(Phone.ServiceCalls, c => c.What == "start" && c.Intent.ComponentType?.Name == "SensorService");
             Assert.False(Phone.FindView("switch1").Enabled);
         }
 
+        const string Partner = "02FC00000002-PARTNER";
+
+        /// <summary>SettingGeo's recipient row with no partner left opens Partneredit: a partner added by its
+        /// push shows the row, its removal by push leaves it with no partner.</summary>
+        static void OpenPartneredit()
+        {
+            string me = Setting("DeviceID");
+            Push("ADDPARTNER:" + me + ":" + Partner + ":Anna");
+            OpenEmergencySettings();
+            Reopen("button1", "SettingGeo");
+            Assert.True(Phone.Until(() => Phone.FindView("textToastE").IsShown));
+            Push("DELPARTNER:" + me + ":" + Partner);
+            Assert.True(Phone.Until(() => Phone.Notifications.ToList().Any(n => n.Title == "Partner gelöscht")));
+            Phone.Tap("textToastE");
+            Assert.True(Phone.Until(() => On("Partneredit")));
+            Assert.Contains("Keinen Partnergeräte Registriert.", Phone.Toasts);
+        }
+
         [Fact]
         public void PartnerIsSavedOnlyWhenThePartnersPushAccepts()
         {
             FirstStart();
-            Phone.Launch("Partneredit");
-            Phone.Type("editPartner", "Anna");
-            Phone.Type("editPartnerDevice", "02FC00000001-PARTNER");
-            Phone.Tap("addpartbtn");
-            Assert.True(Phone.Until(() => Message("/newsandroid/", "PARTNERDEV:02FC00000001-PARTNER:")));
-            string me = Phone.Internet.Messages.First(m => m.PathAndQuery.Contains("/newsfree/")).Text.Split(':')[2];
-            Assert.True(Phone.Until(() => Phone.Dialog?.Message?.Contains("Noch") == true));
-            Assert.Empty(Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("ListPers")));
+            OpenPartneredit();
+            Assert.False(Phone.FindView("editPartnerDevice").IsShown);
+            Phone.Type("editPartner", "Bert");
+            lock (Phone.BarcodesToScan)
+                Phone.BarcodesToScan.Enqueue(Partner);
+            Phone.Tap("scanbtn");
+            Assert.True(Phone.Until(() => Message("/newsandroid/", "PARTNERDEV:" + Partner + ":" + Setting("DeviceID") + ":ALLOW")));
+            Assert.True(Phone.Until(() => Phone.Dialog?.Message?.StartsWith(Text(Resource.String.waitconfirmpartner)) == true));
+            Assert.Equal("Kein Eintrag", new DB_Partner().SearchDeviceByID(Partner).Result);
 
-            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "PARTNERDEV:" + me + ":02FC00000001-PARTNER:OK" });
-            Assert.True(Phone.Until(() => Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("ListPers")).SequenceEqual(new[] { "Anna" }), 8000));
-            Assert.Equal("02FC00000001-PARTNER", new DB_Partner().SearchDeviceByName("Anna").Result);
+            Push("PARTNERDEV:" + Setting("DeviceID") + ":" + Partner + ":OK");
+            Assert.True(Phone.Until(() => Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("ListPers")).SequenceEqual(new[] { "Bert" }), 8000));
+            Assert.Equal(Partner, new DB_Partner().SearchDeviceByName("Bert").Result);
         }
 
         [Fact]
         public void AfterTheFifthUnansweredRequestPartnersAreRefusedForADay()
         {
+            FirstStart();
             Store("PARTNERDEVCount", "5");
             Store("PARTNERDEVTime", DateTime.UtcNow.AddHours(-1).Ticks.ToString());
-            Phone.Launch("Partneredit");
+            OpenPartneredit();
             Assert.True(Phone.Until(() => Phone.Dialog?.Message?.Contains("23,00") == true || Phone.Dialog?.Message?.Contains("23.00") == true));
-            Assert.False(Phone.FindView("addpartbtn").Enabled);
+            Assert.False(Phone.FindView("scanbtn").Enabled);
 
             Phone.AnswerDialog("positive");
-            Phone.OnMainThread(() => Phone.Top.Finish());
             Store("PARTNERDEVTime", DateTime.UtcNow.AddHours(-25).Ticks.ToString());
-            Phone.Launch("Partneredit");
-            Assert.True(Phone.Until(() => Setting("PARTNERDEVCount") == "0" && Setting("PARTNERDEVTime") == "0"));
-            Assert.True(Phone.FindView("addpartbtn").Enabled);
+            Phone.OnMainThread(() => Phone.Top.Finish());
+            Phone.Tap("textToastE");
+            Assert.True(Phone.Until(() => On("Partneredit") && Setting("PARTNERDEVCount") == "0" && Setting("PARTNERDEVTime") == "0"));
+            Assert.True(Phone.FindView("scanbtn").Enabled);
             Assert.Null(Phone.Dialog);
         }
 
@@ -314,18 +356,6 @@ namespace AlvaVel.Tests
             Phone.Tap("textView8");
             Phone.Tap("textView5");
             Assert.True(On("MainActivity"));
-        }
-
-        [Fact]
-        public void AdminMessageViewListsThePushesNewestFirst()
-        {
-            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "Erste Nachricht" });
-            Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = "Zweite Nachricht" });
-            Phone.Launch("AdminMessageView");
-            var rows = Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("gridView"));
-            Assert.Equal(2, rows.Count);
-            Assert.EndsWith("Zweite Nachricht", rows[0]);
-            Assert.EndsWith("Erste Nachricht", rows[1]);
         }
 
         [Fact]

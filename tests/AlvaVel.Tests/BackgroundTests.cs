@@ -22,8 +22,6 @@ namespace AlvaVel.Tests
 
         static bool Posted(string title) => Phone.Notifications.ToList().Any(n => n.Title == title);
 
-        static void Push(string message) => Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = message });
-
 
         /// <summary>The first start, then the phone restarts: BOOT_COMPLETED brings up the location service,
         /// which registers its receivers last.</summary>

@@ -24,6 +24,9 @@ namespace AlvaVel.Tests
 
         protected static void Store(string key, string value) => new utilitys().Vsaveset(key, value).Wait();
 
+        /// <summary>A push to the app's messaging service, its text in the data key "message".</summary>
+        protected static void Push(string message) => Phone.Push(new System.Collections.Generic.Dictionary<string, string> { ["message"] = message });
+
         protected static string Text(int id) => Android.App.Application.Context.Resources.GetString(id);
 
         /// <summary>Launches MainActivity on the fresh phone and accepts the AGB dialog.</summary>

@@ -240,7 +240,7 @@ namespace AlvaVel.Tests
             var states = switches.ToDictionary(s => s.Item1, s => !Phone.FindView<Android.Widget.Switch>(s.Item1).Checked);
             foreach (var (view, key) in switches)
             {
-                Finger(() => Phone.Tap(view));
+                Finger(() => Phone.Check(view, states[view]));
                 Assert.True(Phone.Until(() => Setting(key) == (states[view] ? "1" : "0")), key);
             }
             Phone.Type("editText1", "SR-42");

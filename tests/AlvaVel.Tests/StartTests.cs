@@ -33,7 +33,7 @@ namespace AlvaVel.Tests
             foreach (var (item, view) in fragments)
             {
                 Phone.Menu(item);
-                Assert.True(Phone.Until(() => Phone.FindView(view).IsShown), item);
+                Assert.True(Phone.Until(() => Phone.FindView(view).IsShown && Phone.Dialog == null), item); // the book's download dialog closes
             }
             foreach (var (item, activity) in new[] { ("nav_geo", "AlertButton"), ("nav_SenderSMSUser", "SendSMS"), ("nav_BT", "BluetoothActivity") })
             {

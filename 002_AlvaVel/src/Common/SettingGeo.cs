@@ -424,6 +424,7 @@ namespace AlvaVel.Common
                         Toast.MakeText(this, "Keinen Partnergeräte Registriert.", ToastLength.Long).Show();
                     }
                     catch { }
+                    StartActivity(new Intent(this, typeof(Partneredit)));
                     if (SpeachOn)
                     {
                         var newSpeach = new TextToSpeechImplementation();

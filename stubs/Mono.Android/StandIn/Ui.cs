@@ -35,10 +35,13 @@ namespace StandIn
             AppTypes.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && (t.Name == name || t.FullName == name))
             ?? throw new ArgumentException("The app has no activity " + name);
 
-        /// <summary>Opens the activity as its launcher icon does, and lets the main thread settle.</summary>
+        /// <summary>Opens one of the app's launcher activities (MainLauncher) as its icon does, and lets the main thread settle.</summary>
         public static Activity Launch(string name)
         {
-            var intent = new Intent(Application.Context, ActivityType(name));
+            var type = ActivityType(name);
+            if (!type.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher))
+                throw new ArgumentException(name + " has no launcher icon");
+            var intent = new Intent(Application.Context, type);
             intent.SetAction("android.intent.action.MAIN");
             intent.AddFlags(ActivityFlags.NewTask);
             StartActivity(intent, null, -1);
@@ -125,12 +128,12 @@ namespace StandIn
             Act(() => view.PerformLongClick());
         }
 
-        /// <summary>A finger reaches only a view that is shown, and behind an open dialog none.</summary>
+        /// <summary>A finger reaches only a view that is shown and enabled, and behind an open dialog none.</summary>
         static T Shown<T>(string name) where T : View
         {
             var view = FindView<T>(name);
-            if (!view.IsShown)
-                throw new InvalidOperationException(name + " is not shown");
+            if (!view.IsShown || !view.Enabled)
+                throw new InvalidOperationException(name + " is not shown and enabled");
             var dialog = Dialog;
             return dialog == null || view.RootView == dialog.ContentView ? view : throw new InvalidOperationException("A dialog covers " + name);
         }
@@ -141,10 +144,15 @@ namespace StandIn
             Act(() => view.Text = text);
         }
 
+        /// <summary>A finger on a switch, check box or radio button clicks it when its state is not the one asked for.</summary>
         public static void Check(string name, bool on)
         {
             var view = Shown<CompoundButton>(name);
-            Act(() => view.Checked = on);
+            Act(() =>
+            {
+                if (view.Checked != on)
+                    view.PerformClick();
+            });
         }
 
         /// <summary>Selects a spinner's entry, or taps a list's or grid's row.</summary>
@@ -173,6 +181,8 @@ namespace StandIn
         {
             int id = ViewId(name);
             var top = Top ?? throw new InvalidOperationException("No activity on the screen");
+            if (Dialog != null)
+                throw new InvalidOperationException("A dialog covers the menu");
             Act(() =>
             {
                 var nav = Descendants(top.ContentRoot).OfType<Google.Android.Material.Navigation.NavigationView>().FirstOrDefault(n => n.Menu.FindItem(id) != null);

@@ -52,6 +52,12 @@ namespace AlvaVel.Tests
             string me = Setting("DeviceID");
             Assert.True(Phone.Until(() => Phone.Internet.Requests.Any(r => r.Uri.ToString().Contains("requester.aspx?DeviceID=DEV-42"))
                 && Phone.Internet.Requests.Any(r => r.Uri.ToString().Contains("/AppSender/default.aspx?DeviceID=" + me))));
+
+            // A second boot sets the same two alarms again: each replaces its own, as on a phone.
+            Phone.BootCompleted();
+            Assert.True(Phone.Until(() => Phone.Scheduled().Contains("alarm BackgroundReceiver at 990 s every 1800 s")));
+            Assert.Single(Phone.Scheduled(), s => s.StartsWith("alarm BackgroundReceiver "));
+            Assert.Single(Phone.Scheduled(), s => s.StartsWith("alarm ProviderChangeReceiver "));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Stand-in of Android.App.PendingIntent: an intent kept to be sent later (by a notification,
-// an alarm); Send starts the activity or service, or sends the broadcast, it was made for.
+// an alarm); Send starts the activity or service, or sends the broadcast, it was made for. Two of
+// the same kind and request code, with intents equal by Intent.FilterEquals, are the same one.
 using System;
 using Android.Content;
 
@@ -18,20 +19,26 @@ namespace Android.App
         enum Kind { Activity, Service, Broadcast }
 
         readonly Kind kind;
+        readonly int requestCode;
 
-        PendingIntent(Kind kind, Intent intent)
+        PendingIntent(Kind kind, int requestCode, Intent intent)
         {
             this.kind = kind;
+            this.requestCode = requestCode;
             Intent = intent;
         }
 
         public Intent Intent { get; }
 
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Activity, intent);
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Activity, requestCode, intent);
 
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Service, intent);
+        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Service, requestCode, intent);
 
-        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Broadcast, intent);
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(Kind.Broadcast, requestCode, intent);
+
+        public override bool Equals(object obj) => obj is PendingIntent other && other.kind == kind && other.requestCode == requestCode && other.Intent.FilterEquals(Intent);
+
+        public override int GetHashCode() => HashCode.Combine(kind, requestCode, Intent.Action, Intent.ComponentType);
 
         public void Send() => Send(Application.Context, 0, null);
 

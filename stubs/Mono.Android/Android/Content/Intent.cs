@@ -71,6 +71,10 @@ namespace Android.Content
 
         public Bundle Extras { get; } = new Bundle();
 
+        /// <summary>Same action, data, type, component and categories; extras are not compared.</summary>
+        public bool FilterEquals(Intent other) => other != null && other.Action == Action && Equals(other.Data, Data) && other.Type == Type
+            && other.ComponentType == ComponentType && new System.Collections.Generic.HashSet<string>(other.Categories).SetEquals(Categories);
+
         Intent Put(string name, object value)
         {
             Extras.Values[name] = value;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AlvaVel.Common;
 using AlvaVel.Helpers;
 using StandIn;
 using Xunit;
@@ -285,7 +286,7 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void StoreListsTheProductsAndAnUnpaidPurchaseSwitchesNoLicenceOn()
+        public void StoreListsTheProductsAndNeitherAnUnpaidNorAnUnverifiedPurchaseSwitchesALicenceOn()
         {
             Start();
             Phone.Menu("nav_Store");
@@ -294,8 +295,18 @@ namespace AlvaVel.Tests
             Finger(() => Phone.Pick("StoreList", 0));
             Phone.AnswerDialog("Kaufen");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("StoreStatus").Text == "Der Kauf ist fehlgeschlagen."));
+
+            // The test's own purchases of every product: Verify refuses them when bought and when the store reopens.
+            foreach (var product in new[] { VariablenPublic.StoreID_Advertising, VariablenPublic.StoreID_OfflineBook, VariablenPublic.StoreID_GeoFence,
+                VariablenPublic.StoreID_SMSAllert, VariablenPublic.StoreID_TwilioSMS, VariablenPublic.StoreID_Administration, VariablenPublic.StoreID_Debug })
+                Phone.Purchase(product);
+            Finger(() => Phone.Pick("StoreList", 0));
+            Phone.AnswerDialog("Kaufen");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.TextView>("StoreStatus").Text == "Der Kauf wurde nicht abgeschlossen."));
+            Phone.Menu("nav_Store");
+            Assert.True(Phone.Until(() => Rows("StoreList").Count == 7 && Phone.FindView<Android.Widget.TextView>("StoreStatus").Text == "Bitte wählen Sie ein Produkt aus."));
             foreach (var key in new[] { "LizenzStatus", "OfflineBookEnabled", "GeoLicenseAktiv", "SMSAllertLicAktive", "TwilioSMSLicense", "ADMLicense", "DebugAktiv" })
-                Assert.NotEqual("1", Setting(key));
+                Assert.Equal("0", Setting(key) ?? "0"); // the first start stores no DebugAktiv
             Assert.DoesNotContain(Rows("StoreList"), r => r.Contains("freigeschaltet"));
         }
 

@@ -215,17 +215,21 @@ namespace StandIn
         /// <summary>The purchases the store reports: none unless a test sets one (Purchase).</summary>
         public static readonly List<(Plugin.InAppBilling.ItemType Type, Plugin.InAppBilling.InAppBillingPurchase Purchase)> Purchases = new List<(Plugin.InAppBilling.ItemType, Plugin.InAppBilling.InAppBillingPurchase)>();
 
-        /// <summary>A test's own purchase: the store reports it from then on.</summary>
+        /// <summary>A test's own purchase: the store reports it from then on, with its signed data (the
+        /// purchase as JSON) and a signature. No Play signing key is here, so the signature is random bytes.</summary>
         public static void Purchase(string productId, Plugin.InAppBilling.ItemType type = Plugin.InAppBilling.ItemType.InAppPurchase)
         {
+            string id = Guid.NewGuid().ToString("N"), token = Guid.NewGuid().ToString("N");
             lock (Purchases)
                 Purchases.Add((type, new Plugin.InAppBilling.InAppBillingPurchase
                 {
-                    Id = Guid.NewGuid().ToString("N"),
+                    Id = id,
                     ProductId = productId,
                     TransactionDateUtc = DateTime.UtcNow,
-                    PurchaseToken = Guid.NewGuid().ToString("N"),
+                    PurchaseToken = token,
                     State = Plugin.InAppBilling.PurchaseState.Purchased,
+                    OriginalJson = System.Text.Json.JsonSerializer.Serialize(new { orderId = id, productId, purchaseState = 0, purchaseToken = token }),
+                    Signature = Convert.ToBase64String(System.Security.Cryptography.RandomNumberGenerator.GetBytes(256)),
                 }));
         }
 

@@ -1,5 +1,7 @@
 // Stand-in of Plugin.InAppBilling: the store answers unpaid. Connecting works; the purchases are
-// only those a test set through the phone (StandIn.Phone.Purchase), none otherwise.
+// only those a test set through the phone (StandIn.Phone.Purchase), none otherwise. As the plugin
+// does, a purchase is given back only when the app's IInAppBillingVerifyPurchase accepts its
+// signed data and signature.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -36,6 +38,8 @@ namespace Plugin.InAppBilling
         public string PurchaseToken { get; set; }
         public PurchaseState State { get; set; }
         public string Payload { get; set; }
+        public string OriginalJson { get; set; }
+        public string Signature { get; set; }
     }
 
     public interface IInAppBillingVerifyPurchase
@@ -104,13 +108,23 @@ namespace Plugin.InAppBilling.InAppBillingImplementation
             return Task.FromResult(purchases);
         }
 
-        public Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase) => GetPurchasesAsync(itemType);
+        /// <summary>The purchases that verifyPurchase accepts.</summary>
+        public async Task<IEnumerable<InAppBillingPurchase>> GetPurchasesAsync(ItemType itemType, IInAppBillingVerifyPurchase verifyPurchase)
+        {
+            var verified = new List<InAppBillingPurchase>();
+            foreach (var purchase in await GetPurchasesAsync(itemType))
+                if (verifyPurchase == null || await verifyPurchase.VerifyPurchase(purchase.OriginalJson, purchase.Signature))
+                    verified.Add(purchase);
+            return verified;
+        }
 
-        /// <summary>Unpaid: a purchase fails as the product is not for sale, unless a test set it (StandIn.Phone.Purchase).</summary>
+        /// <summary>Unpaid: a purchase fails as the product is not for sale, unless a test set it (StandIn.Phone.Purchase);
+        /// one that verifyPurchase refuses gives null.</summary>
         public async Task<InAppBillingPurchase> PurchaseAsync(string productId, ItemType itemType, string payload, IInAppBillingVerifyPurchase verifyPurchase = null)
         {
-            var bought = (await GetPurchasesAsync(itemType)).FirstOrDefault(p => p.ProductId == productId);
-            return bought ?? throw new InAppBillingPurchaseException(PurchaseError.ItemUnavailable);
+            var bought = (await GetPurchasesAsync(itemType)).FirstOrDefault(p => p.ProductId == productId)
+                ?? throw new InAppBillingPurchaseException(PurchaseError.ItemUnavailable);
+            return verifyPurchase == null || await verifyPurchase.VerifyPurchase(bought.OriginalJson, bought.Signature, productId, bought.Id) ? bought : null;
         }
     }
 }

@@ -1,6 +1,7 @@
 // The start's button commands: a Bluetooth LE panic button (V.ALRT or iTAG), a Flic 2 button and
 // the Flic v1 button that the Flic app lends to the app, each near the phone, in a person's hand.
 using System;
+using System.Globalization;
 
 namespace StandIn.Device
 {
@@ -36,12 +37,15 @@ namespace StandIn.Device
             Phone.Settle();
         }
 
-        [Command("flic2 find|connect|press MS|disconnect")]
+        /// <summary>battery: its voltage, as the app's next read gets it (full: 3.0 V).</summary>
+        [Command("flic2 find|connect|press MS|battery VOLTS|disconnect")]
         void Flic2(string[] args)
         {
             Need(args, 1, 2);
             if (args[0] == "press" && args.Length == 2 && Number(args[1]) >= 0)
                 Phone.Flic2.Press(Number(args[1]));
+            else if (args[0] == "battery" && args.Length == 2 && float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float volts) && volts >= 0)
+                Phone.Flic2.Battery(volts);
             else if (args.Length == 2)
                 throw new UsageException();
             else if (args[0] == "find")

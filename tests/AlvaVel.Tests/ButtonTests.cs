@@ -165,6 +165,10 @@ namespace AlvaVel.Tests
             // Flic 2, 2 to 4.8 s: the battery from LastKnownBatteryLevel (3.0 V is 100 %).
             Phone.Flic2.Press(3000);
             Assert.True(Phone.Until(() => Said(Text(Resource.String.BTLowVal) + "100 " + Text(Resource.String.BTLowLevelper))));
+            // At 2.4 V (2100 to 2440 mV) the battery is nearly empty.
+            Phone.Flic2.Battery(2.4f);
+            Phone.Flic2.Press(3000);
+            Assert.True(Phone.Until(() => { lock (Phone.Spoken) return Phone.Spoken.Any(s => s.Text.EndsWith(Text(Resource.String.BTLowMat))); }));
             // Flic v1, 0.6 to 3 s: the press counter.
             FlicApp.Press(FlicV1, 1000);
             Assert.True(Phone.Until(() => Notified(Resource.String.RemoteButtonPressed)));

@@ -1,7 +1,7 @@
 // Stand-in phone: the Flic buttons near it, which the stand-in Java sides of flic2lib (Flic 2
 // buttons, Phone.Flic2) and poiclib (Flic v1 buttons, Phone.FlicV1) find and talk to. The tests
-// and the shell (flic2 find|connect|press MS|disconnect) add a button, bring it in or out of
-// range, and press it for some milliseconds.
+// and the shell (flic2 find|connect|press MS|battery VOLTS|disconnect) add a button, bring it in or
+// out of range, press it for some milliseconds, and set its battery voltage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,6 +48,9 @@ namespace StandIn
         /// <summary>Presses the button (by default the last found) for ms milliseconds.</summary>
         public void Press(int ms, string address = null) => Get(address).Press(ms);
 
+        /// <summary>The button's (by default the last found) battery voltage, as the library reports it next.</summary>
+        public void Battery(float volts, string address = null) => Get(address).Voltage = volts;
+
         NearbyFlicButton Get(string address) => address == null ? buttons.Last() : buttons.Single(b => b.Address == address);
     }
 
@@ -65,6 +68,8 @@ namespace StandIn
         internal string Address { get; }
         internal bool InRange { get; private set; } = true;
         internal bool Paired { get; set; }
+        /// <summary>The battery's voltage: a full coin cell by default.</summary>
+        internal float Voltage { get; set; } = 3.0f;
         protected bool Connected { get; private set; }
 
         protected abstract void OnConnected();

@@ -23,7 +23,7 @@ namespace JavaLibs.alvavel.telrivio.eu.flic2lib
 
         public long getReadyTimestamp() => readyTimestamp;
 
-        public BatteryLevel getLastKnownBatteryLevel() => new BatteryLevel(3.0f);
+        public BatteryLevel getLastKnownBatteryLevel() => new BatteryLevel(Voltage);
 
         public void addListener(object listener) => Listeners.Add(listener);
 

@@ -1,6 +1,7 @@
 // The start's view of the phone's recorded outputs: each call to New gives what was added to
 // them since the last call (SMS, calls and other activities outside the app, notifications,
-// toasts, speech, sounds, vibration, web pages, services, broadcasts, the stand-in internet).
+// toasts, speech, sounds, vibration, web pages, services, broadcasts, push hub registrations with
+// their tags and push topics, the stand-in internet).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +26,8 @@ namespace StandIn.Device
             ("web page", () => Snapshot(Phone.WebPages, p => p.Length > 160 ? p.Substring(0, 160) + "..." : p)),
             ("service", () => Snapshot(Phone.ServiceCalls, c => c.What + " " + Describe(c.Intent))),
             ("broadcast", () => Snapshot(Phone.Broadcasts, Describe)),
+            ("hub registration", () => Snapshot(Phone.HubRegistrations, r => r.ToString())),
+            ("push topic", () => Snapshot(Phone.PushTopics, t => t)),
             ("ble write", () => Snapshot(Phone.BleWrites, w => w.Address + " " + (w.Descriptor ?? w.Characteristic) + ": " + BitConverter.ToString(w.Value ?? new byte[0]))),
             ("internet", () => Phone.Internet.Requests.Select(r => r.Status + " " + r.Method + " " + r.Uri).ToList()),
             ("bus message", () => Phone.Internet.Messages.Select(m => m.Host + m.PathAndQuery + ": " + m.Text).ToList()),

@@ -137,7 +137,7 @@ namespace AlvaVel
         }
 
         //*********************************************
-        //Befehle
+        //Commands
         //*********************************************
 
         async Task RegisterDevice(string[] fields)
@@ -520,7 +520,7 @@ namespace AlvaVel
         }
 
         //*********************************************
-        //Hilfen
+        //Helpers
         //*********************************************
 
         static string Field(string[] fields, int index)

@@ -8,9 +8,9 @@ using SmsRetApi.Models;
 namespace AlvaVel
 {
     /// <summary>
-    /// Empfänger der SMS-Retriever-API (SMS_RETRIEVED, von MainActivity registriert). Eine
-    /// erkannte Nachricht wird als Events.SmsRecieved über Utilitys.Notify weitergegeben; eine
-    /// abgelaufene Wartezeit bleibt ohne Folgen.
+    /// Receiver of the SMS Retriever API (SMS_RETRIEVED, registered by MainActivity). A
+    /// recognised message is passed on as Events.SmsRecieved through Utilitys.Notify; an
+    /// expired wait has no effect.
     /// </summary>
     [BroadcastReceiver(Enabled = true, Exported = true)]
     public class SmsReceivers : BroadcastReceiver

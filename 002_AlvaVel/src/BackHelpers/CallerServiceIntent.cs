@@ -25,7 +25,7 @@ namespace AlvaVel.BackHelpers
             }
 
             string number = intent.GetStringExtra("CallNumber");
-            // Wie in den Alarmabläufen: eine Nummer braucht mindestens zwei Zeichen.
+            // As in the alarm flows: a number needs at least two characters.
             if (number == null || number.Trim().Length < 2)
             {
                 return;
@@ -44,7 +44,7 @@ namespace AlvaVel.BackHelpers
             }
             catch (Exception ex)
             {
-                // ACTION_CALL braucht die Berechtigung CALL_PHONE.
+                // ACTION_CALL needs the CALL_PHONE permission.
                 Android.Util.Log.Info(Tag, ex.Message);
                 await _Azure.CreateServiceBusMSG("CallerServiceIntent: FEHLER beim Wählen: " + ex.Message, "debug");
             }

@@ -3,8 +3,8 @@ using SQLite;
 namespace AlvaVel.BackHelpers
 {
     /// <summary>
-    /// Eine Zeile in Moving.db: ein Bewegungswert des Sensordienstes. Die Werte sind Text, wie
-    /// SensorService sie formatiert; TimeStamp sind UTC-Ticks.
+    /// A row in Moving.db: a motion value of the sensor service. The values are text, as
+    /// SensorService formats them; TimeStamp is UTC ticks.
     /// </summary>
     public class MovingDBB
     {

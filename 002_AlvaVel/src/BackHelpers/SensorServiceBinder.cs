@@ -3,8 +3,8 @@ using Android.OS;
 namespace AlvaVel.BackHelpers
 {
     /// <summary>
-    /// Gibt einem gebundenen Client im selben Prozess die laufende SensorService-Instanz; IsBound
-    /// wird nur hier abgelegt, die Aufrufer setzen und lesen es.
+    /// Gives a bound client in the same process the running SensorService instance; IsBound
+    /// is only stored here, the callers set and read it.
     /// </summary>
     public class SensorServiceBinder : Binder
     {

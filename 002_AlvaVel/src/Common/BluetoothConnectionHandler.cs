@@ -13,12 +13,12 @@ using AlvaVel.Services;
 namespace AlvaVel.Common
 {
     /// <summary>
-    /// Vordergrunddienst für den Bluetooth-Notruftaster (V.ALRT, iTAG). Er verbindet den Taster über
-    /// GATT (Rückrufe an GattClientObserver.Instance), schaltet nach der Dienstsuche die
-    /// Tastenmeldungen ein und liest die Batterie. Alle 30 s schreibt er BTSTimer (daran erkennen
-    /// BluetoothActivity und LocationUpdate2020, dass er läuft) und sucht den gekoppelten Taster
-    /// (BTDeviceName) neu, solange keine Verbindung besteht. Eine getrennte Verbindung wird in BTDeviceDisconnect vermerkt.
-    /// Ohne laufenden Dienst (new BluetoothConnectionHandler()) taugen nur die Schreibbefehle.
+    /// Foreground service for the Bluetooth emergency button (V.ALRT, iTAG). It connects the button over
+    /// GATT (callbacks to GattClientObserver.Instance), switches on the button notifications after the
+    /// service discovery and reads the battery. Every 30 s it writes BTSTimer (by which
+    /// BluetoothActivity and LocationUpdate2020 tell that it is running) and searches for the paired button
+    /// (BTDeviceName) again as long as there is no connection. A lost connection is noted in BTDeviceDisconnect.
+    /// Without the running service (new BluetoothConnectionHandler()) only the write commands are of use.
     /// </summary>
     [Service(Name = "eu.telrivio.AlvaVel.Common.BluetoothConnectionHandler", Exported = false)]
     public class BluetoothConnectionHandler : Service
@@ -26,7 +26,7 @@ namespace AlvaVel.Common
         private const string TAG = "BluetoothConnectionHandler";
         private const int NotifyID = 11;
         private const int TickMilliseconds = 30000;
-        // Ein Verbindungsversuch ohne Antwort des Tasters gilt nach dieser Zeit als gescheitert.
+        // A connection attempt without an answer from the button counts as failed after this time.
         private static readonly TimeSpan ConnectTimeout = TimeSpan.FromSeconds(60);
 
         private IBinder binder;
@@ -76,7 +76,7 @@ namespace AlvaVel.Common
         }
 
         /// <summary>
-        /// Startet einmal den 30-s-Zeitgeber; weitere Aufrufe (Start und Bindung) ändern nichts.
+        /// Starts the 30 s timer once; further calls (start and bind) change nothing.
         /// </summary>
         public async Task<bool> ServiceBinderStartServices()
         {
@@ -116,12 +116,12 @@ namespace AlvaVel.Common
                         _state = ProfileState.Disconnected;
                         ForgetGatt();
                     }
-                    // Auch eine Verbindung, die vor dem Dienst ohne ihn aufgebaut wurde, zählt.
+                    // A connection that was set up before the service, without it, counts too.
                     connected = (_gatt != null && _state != ProfileState.Disconnected) || GattClientObserver.gatt != null;
                 }
                 stale?.Close();
 
-                // Neu gesucht wird nur ein schon gekoppelter Taster; das erste Koppeln läuft über
+                // Only an already paired button is searched for again; the first pairing goes through
                 // BluetoothActivity.
                 string BTDeviceName = await _Utils.Vretrieveset("BTDeviceName");
                 bool paired = !string.IsNullOrEmpty(BTDeviceName) && !BTDeviceName.Contains("***NO DEVICE***");
@@ -166,9 +166,9 @@ namespace AlvaVel.Common
         }
 
         /// <summary>
-        /// Verbindet den Taster. Die Suche meldet ein Gerät mit jeder Werbung; solange dieses Gerät
-        /// schon verbunden ist oder verbunden wird, bleibt der Aufruf ohne Wirkung.
-        /// onConnectionChanged erhält jeden neuen Verbindungszustand.
+        /// Connects the button. The scan reports a device with every advertisement; as long as this device
+        /// is already connected or being connected, the call has no effect.
+        /// onConnectionChanged receives every new connection state.
         /// </summary>
         public void Connect(BluetoothDevice device, Action<ProfileState> onConnectionChanged)
         {
@@ -192,8 +192,8 @@ namespace AlvaVel.Common
             }
         }
 
-        // Unter _syncLock aufzurufen. Die Verbindung ist beendet: auch ProcessQueueExecutor soll sie
-        // nicht mehr verwenden.
+        // To be called under _syncLock. The connection has ended: ProcessQueueExecutor must not use it
+        // any more either.
         private void ForgetGatt()
         {
             if (GattClientObserver.gatt == _gatt)
@@ -235,10 +235,10 @@ namespace AlvaVel.Common
         }
 
         /// <summary>
-        /// Schaltet die Meldungen aller meldefähigen Merkmale ein (beim V.ALRT die Tastenmeldungen,
-        /// beim iTAG dessen Tastenmerkmal), außer der Batterie, und liest dann die Batterie. Die
-        /// Aufträge laufen nacheinander über ProcessQueueExecutor, weil Android je Verbindung nur
-        /// einen offenen GATT-Auftrag annimmt.
+        /// Switches on the notifications of all characteristics that can notify (on the V.ALRT the button
+        /// notifications, on the iTAG its button characteristic), except the battery, and then reads the battery. The
+        /// requests run one after another through ProcessQueueExecutor, because Android accepts only
+        /// one open GATT request per connection.
         /// </summary>
         private void OnServicesDiscovered(BluetoothGatt gatt, GattStatus status)
         {
@@ -272,8 +272,8 @@ namespace AlvaVel.Common
             BluetoothGattCharacteristic level = battery?.GetCharacteristic(VALRTConstants.CHAR_BATTERY_LEVEL);
             if (level != null)
             {
-                // Als Java.Lang.Object übergeben: die Überladung für Merkmale füllt die Felder nicht,
-                // die der Ausführer liest.
+                // Passed as Java.Lang.Object: the overload for characteristics does not fill the fields
+                // that the executor reads.
                 ProcessQueueExecutor.addProcess(new ReadWriteCharacteristic(ProcessQueueExecutor.REQUEST_TYPE_READ_CHAR, gatt, (Java.Lang.Object)level));
             }
 
@@ -284,8 +284,8 @@ namespace AlvaVel.Common
         }
 
         /// <summary>
-        /// Schreibt value sofort in das Merkmal. Gibt false zurück, wenn Verbindung oder Merkmal
-        /// fehlen oder der Bluetooth-Stapel den Auftrag ablehnt.
+        /// Writes value to the characteristic at once. Returns false when the connection or the characteristic
+        /// is missing or the Bluetooth stack refuses the request.
         /// </summary>
         public bool writeCharacteristic(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, byte[] value)
         {
@@ -298,8 +298,8 @@ namespace AlvaVel.Common
         }
 
         /// <summary>
-        /// Schreibt einen Wert in das App-Verifikationsmerkmal des Tasters, z. B.
-        /// RESET_TURN_OFF_VALUE, um einen laufenden Gerätealarm zurückzusetzen.
+        /// Writes a value to the button's app verification characteristic, e.g.
+        /// RESET_TURN_OFF_VALUE to reset a running device alarm.
         /// </summary>
         public bool AppVerification(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, byte[] value)
         {
@@ -308,8 +308,8 @@ namespace AlvaVel.Common
     }
 
     /// <summary>
-    /// Zugang zum Verbindungsdienst: solange BluetoothConnectionHandler läuft, ist es dessen Instanz,
-    /// sonst eine eigene, die ohne Dienst verbindet.
+    /// Access to the connection service: while BluetoothConnectionHandler runs, it is its instance,
+    /// otherwise an own one that connects without the service.
     /// </summary>
     public class BluetoothClient
     {

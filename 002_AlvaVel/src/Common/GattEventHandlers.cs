@@ -2,7 +2,7 @@ using Android.Bluetooth;
 
 namespace AlvaVel.Common
 {
-    // Die Ereignisse von GattClientObserver: jeder GATT-Rückruf wird so an Abonnenten weitergegeben.
+    // The events of GattClientObserver: this is how each GATT callback is passed on to subscribers.
     public delegate void ServicesDiscoveredEventHandler(BluetoothGatt gatt, GattStatus status);
     public delegate void ConnectionStateChangedEventHandler(BluetoothGatt gatt, GattStatus status, ProfileState newState);
     public delegate void CharacteristicValueChangedEventHandler(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic);

@@ -3,8 +3,8 @@ using SQLite;
 namespace AlvaVel.Common
 {
     /// <summary>
-    /// Eine Zeile der Tabelle in TrackDatabase.db: ein gespeicherter Trackpunkt. SQLite vergibt Id
-    /// beim Einfügen.
+    /// A row of the table in TrackDatabase.db: a stored track point. SQLite assigns Id
+    /// on insert.
     /// </summary>
     public class GpsLogData
     {
@@ -21,8 +21,8 @@ namespace AlvaVel.Common
     }
 
     /// <summary>
-    /// Ein Trackpunkt im Speicher, bevor er in die Datenbank geschrieben wird; dazu Distance, der
-    /// Abstand zum vorigen Punkt in Metern.
+    /// A track point in memory before it is written to the database; with it Distance, the
+    /// distance to the previous point in metres.
     /// </summary>
     public class GpsList : GpsLogData
     {

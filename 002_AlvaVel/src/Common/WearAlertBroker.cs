@@ -52,8 +52,8 @@ namespace AlvaVel.Common
             bool authenticated = true;
             if (SaveGuard)
             {
-                // Gleiche Regel wie in AlertWaiter: die PIN muss länger als vier Zeichen sein
-                // und genau übereinstimmen.
+                // Same rule as in AlertWaiter: the PIN must be longer than four characters
+                // and match exactly.
                 authenticated = false;
                 var UserPin = "";
                 var JLog = await prog.Vretrieveset("UserPin"); if (JLog != null) { UserPin = JLog; }

@@ -5,11 +5,11 @@ using System.Text;
 namespace AlvaVel.Helpers
 {
     /// <summary>
-    /// Symmetrische Verschlüsselung für die SMS zwischen Partnern: AES-256 (CBC, PKCS7). Schlüssel
-    /// und IV werden mit PBKDF2 aus dem Schlüsseltext abgeleitet, daher liefert derselbe Text mit
-    /// demselben Schlüssel immer dasselbe Ergebnis; Sender und Empfänger leiten so den gleichen
-    /// Schlüssel ab (SendSMS verschlüsselt den Schlüssel mit sich selbst). Das Ergebnis ist Base64,
-    /// damit es als SMS-Text verschickt werden kann.
+    /// Symmetric encryption for the SMS between partners: AES-256 (CBC, PKCS7). Key
+    /// and IV are derived from the key text with PBKDF2, so the same text with
+    /// the same key always gives the same result; that way sender and receiver derive the same
+    /// key (SendSMS encrypts the key with itself). The result is Base64,
+    /// so that it can be sent as SMS text.
     /// </summary>
     public static class Crypto
     {
@@ -27,8 +27,8 @@ namespace AlvaVel.Helpers
         }
 
         /// <summary>
-        /// Wirft bei falschem Schlüssel oder beschädigtem Text (FormatException oder
-        /// CryptographicException); die Aufrufer fangen das ab.
+        /// Throws on a wrong key or a damaged text (FormatException or
+        /// CryptographicException); the callers catch that.
         /// </summary>
         public static string Decrypt(string text, string key)
         {

@@ -11,11 +11,11 @@ using SQLite;
 namespace AlvaVel.Helpers
 {
     /// <summary>
-    /// Baut die Diagramme der Kalibrierung (MovSetting) aus den Bewegungswerten in Moving.db. Jede
-    /// Chart-Methode liest eine Spalte, setzt in MovSetting den Spitzenwert (Peak...) und die obere
-    /// Grenze der üblichen Bewegungen (Max..., das 90-%-Quantil) und liefert zwei Diagramme mit den
-    /// letzten Werten: [0] als Balken, [1] als Linie. Werte über der gespeicherten Schwelle
-    /// (Accelermin, Magnetmin, GyroMinrad) sind rot, die übrigen grün.
+    /// Builds the charts of the calibration (MovSetting) from the motion values in Moving.db. Each
+    /// Chart method reads one column, sets in MovSetting the peak value (Peak...) and the upper
+    /// limit of the usual movements (Max..., the 90 % quantile) and returns two charts of the
+    /// latest values: [0] as bars, [1] as a line. Values above the stored threshold
+    /// (Accelermin, Magnetmin, GyroMinrad) are red, the others green.
     /// </summary>
     public static class Data
     {
@@ -23,7 +23,7 @@ namespace AlvaVel.Helpers
         public static double Magnetmin { get; set; }
         public static double GyroMinrad { get; set; }
 
-        // So viele der neuesten Werte zeigt ein Diagramm; Peak und Max gelten für alle Werte.
+        // A chart shows this many of the newest values; Peak and Max apply to all values.
         const int ChartEntries = 50;
 
         public static Chart[] ChartMooveSpeed()
@@ -50,8 +50,8 @@ namespace AlvaVel.Helpers
             return BuildCharts(values, GyroMinrad);
         }
 
-        // Liest die Spalte aller Zeilen in Einfügereihenfolge, aus derselben Datei wie MovSetting.
-        // "NA" (kein Gyroskopwert) zählt wie dort als 0.
+        // Reads the column of all rows in insertion order, from the same file as MovSetting.
+        // "NA" (no gyroscope value) counts as 0, as it does there.
         static List<KeyValuePair<long, double>> ReadColumn(Func<MovingDBB, string> column)
         {
             var values = new List<KeyValuePair<long, double>>();
@@ -102,8 +102,8 @@ namespace AlvaVel.Helpers
             return sorted[Math.Max(index, 0)];
         }
 
-        // Text in der Schreibweise der aktuellen Kultur, wie SensorService die Werte speichert und
-        // MovSetting sie wieder liest.
+        // Text in the notation of the current culture, as SensorService stores the values and
+        // MovSetting reads them back.
         static string Format(double value)
         {
             return value.ToString("0.00");

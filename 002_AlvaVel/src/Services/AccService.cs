@@ -5,8 +5,8 @@ using Android.OS;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Von MainActivity.StartAllServices gestartet. Aus ihrem einzigen Aufrufer geht keine Aufgabe
-    /// hervor und kein anderer Teil der App liest etwas von ihr; sie beendet sich nach dem Start.
+    /// Started by MainActivity.StartAllServices. Its only caller shows no task for it
+    /// and no other part of the app reads anything from it; it stops itself after the start.
     /// </summary>
     [Service(Name = "eu.telrivio.AlvaVel.Services.AccService", Exported = false)]
     public class AccService : Service

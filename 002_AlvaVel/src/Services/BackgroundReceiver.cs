@@ -6,9 +6,9 @@ using AlvaVel.Helpers;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Halbstündliche Prüfung (AlarmManager, von StartReceiver und MainActivity gestellt): plant
-    /// ServiceJob und WebJob neu ein, falls keiner ansteht, und startet ServiceBinderListner, wenn
-    /// dessen SBSTick älter als 5 Minuten ist und SBS nicht "0" enthält.
+    /// Half-hourly check (AlarmManager, set by StartReceiver and MainActivity): schedules
+    /// ServiceJob and WebJob again where none is pending, and starts ServiceBinderListner when
+    /// its SBSTick is older than 5 minutes and SBS does not hold "0".
     /// </summary>
     [BroadcastReceiver(Enabled = true, Exported = false)]
     public class BackgroundReceiver : BroadcastReceiver

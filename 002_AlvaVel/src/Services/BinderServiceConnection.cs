@@ -5,21 +5,21 @@ using Android.OS;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Gemeinsamer Ablauf der Verbindungen, über die App seine Dienste bindet: die Unterklasse
-    /// übernimmt den Binder, wenn er vom erwarteten Typ ist; dann wird ServiceConnected ausgelöst.
-    /// Ein Binder anderen Typs wird nicht beachtet.
+    /// Common flow of the connections through which App binds its services: the subclass
+    /// takes the binder when it is of the expected type; then ServiceConnected is raised.
+    /// A binder of another type is ignored.
     /// </summary>
     public abstract class BinderServiceConnection : Java.Lang.Object, IServiceConnection
     {
         /// <summary>
-        /// Der leere Delegat hält das Ereignis ungleich null, es kann ohne Prüfung ausgelöst werden.
+        /// The empty delegate keeps the event non-null, so it can be raised without a check.
         /// </summary>
         public event EventHandler<ServiceConnectedEventArgs> ServiceConnected = delegate { };
 
-        // Nimmt service als Binder an und setzt dessen IsBound; false bei einem fremden Binder.
+        // Takes service as the binder and sets its IsBound; false for a foreign binder.
         protected abstract bool TakeBinder(IBinder service);
 
-        // Setzt IsBound des gehaltenen Binders zurück.
+        // Resets IsBound of the held binder.
         protected abstract void ReleaseBinder();
 
         public void OnServiceConnected(ComponentName name, IBinder service)

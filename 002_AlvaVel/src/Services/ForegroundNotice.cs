@@ -4,8 +4,8 @@ using Android.OS;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Die dauerhafte Benachrichtigung, mit der die eigenen Hintergrunddienste in den Vordergrund
-    /// gehen (Kanal Service_channel_01, wie Flic2StartupService).
+    /// The ongoing notification with which the app's own background services go to the foreground
+    /// (channel Service_channel_01, like Flic2StartupService).
     /// </summary>
     internal static class ForegroundNotice
     {

@@ -3,7 +3,7 @@ using Android.OS;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Bindet LocationUpdate2020 und meldet die Bindung über ServiceConnected.
+    /// Binds LocationUpdate2020 and reports the binding through ServiceConnected.
     /// </summary>
     public class LocationUpdate2020Connection : BinderServiceConnection
     {

@@ -7,16 +7,16 @@ using AlvaVel.Helpers;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Prüft alle 30 s (AlarmManager, von StartReceiver und MainActivity gestellt) und bei
-    /// PROVIDERS_CHANGED, ob ein Standortanbieter (GPS oder Netz) eingeschaltet ist. Wird
-    /// der Standort wieder eingeschaltet, startet er LocationUpdate2020 neu, damit der Dienst seine
-    /// Standortanfrage erneuert; LCS "0" oder AllowFineLocation "0" schalten das ab.
+    /// Checks every 30 s (AlarmManager, set by StartReceiver and MainActivity) and on
+    /// PROVIDERS_CHANGED whether a location provider (GPS or network) is on. When
+    /// location is switched on again, it restarts LocationUpdate2020 so that the service renews its
+    /// location request; LCS "0" or AllowFineLocation "0" switch this off.
     /// </summary>
     [BroadcastReceiver(Enabled = true, Exported = false)]
     [IntentFilter(new[] { LocationManager.ProvidersChangedAction })]
     public class ProviderChangeReceiver : BroadcastReceiver
     {
-        // Zustand bei der letzten Prüfung; null bis zur ersten.
+        // State at the last check; null until the first.
         private static bool? lastEnabled;
 
         public override async void OnReceive(Context context, Intent intent)

@@ -7,9 +7,9 @@ using Android.Util;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Gemeinsamer Ablauf von ServiceJob und WebJob: die Arbeit läuft im Hintergrund, danach meldet
-    /// der Job sein Ende und plant sich selbst wieder ein, so wird aus dem einmaligen Job ein
-    /// wiederkehrender.
+    /// Common flow of ServiceJob and WebJob: the work runs in the background, then the job reports
+    /// its end and schedules itself again; this turns the one-off job into a
+    /// repeating one.
     /// </summary>
     public abstract class RepeatingJob : JobService
     {
@@ -32,19 +32,19 @@ namespace AlvaVel.Services
                 JobFinished(@params, false);
                 ScheduleNext();
             });
-            // true: die Arbeit läuft weiter, JobFinished meldet ihr Ende.
+            // true: the work goes on, JobFinished reports its end.
             return true;
         }
 
         public override bool OnStopJob(JobParameters @params)
         {
-            // Ein abgebrochener Lauf wird mit der Rückzugsstrategie des Jobs wiederholt.
+            // A stopped run is retried with the job's backoff policy.
             return true;
         }
 
         /// <summary>
-        /// Plant den Job jobType unter jobId ein, sofern er nicht schon ansteht (ein erneutes
-        /// Einplanen würde seine Wartezeit neu beginnen); settings legt Zeiten und Wiederholung fest.
+        /// Schedules the job jobType under jobId unless it is already pending (scheduling it
+        /// again would restart its waiting time); settings sets the times and the repetition.
         /// </summary>
         protected static void ScheduleUnlessPending(Context context, int jobId, Type jobType, Func<JobInfo.Builder, JobInfo.Builder> settings)
         {

@@ -11,17 +11,17 @@ using SQLite;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Empfängt eingehende SMS (SMS_RECEIVED; MainActivity, LocationUpdate2020 und SettingLocation
-    /// registrieren ihn, solange SMSReceiver "1" enthält). Verschlüsselte Partner-SMS ("EUSCrypt:")
-    /// werden entschlüsselt und für dieses Gerät neu verschlüsselt in SMSDatabase.db abgelegt, so wie
-    /// SendSMS sie liest: mit dem Schlüssel der App plus der DeviceID. Mit AllowRemoteCallTrigger ruft
-    /// eine SMS "ANRUF" oder "CALL" von einer der Alarm-SMS-Nummern (AlertSMS1..5) diese Nummer an.
+    /// Receives incoming SMS (SMS_RECEIVED; MainActivity, LocationUpdate2020 and SettingLocation
+    /// register it while SMSReceiver holds "1"). Encrypted partner SMS ("EUSCrypt:")
+    /// are decrypted and stored in SMSDatabase.db, encrypted anew for this device, the way
+    /// SendSMS reads them: with the app's key plus the DeviceID. With AllowRemoteCallTrigger an
+    /// SMS "ANRUF" or "CALL" from one of the alarm SMS numbers (AlertSMS1..5) calls that number.
     /// </summary>
     [BroadcastReceiver(Enabled = true, Exported = true)]
     public class SMSBroadcastReceiver : BroadcastReceiver
     {
         private const string CryptPrefix = "EUSCrypt:";
-        // Derselbe Schlüssel wie in SendSMS.
+        // The same key as in SendSMS.
         private const string CryptoKey = "YOUR_CRYPTO_KEY";
 
         public override async void OnReceive(Context context, Intent intent)
@@ -44,7 +44,7 @@ namespace AlvaVel.Services
                 return;
             }
 
-            // Eine lange SMS kommt in mehreren Teilen; sie werden je Absender zusammengesetzt.
+            // A long SMS comes in several parts; they are joined per sender.
             foreach (var group in messages.Where(m => m != null).GroupBy(m => m.OriginatingAddress))
             {
                 string sender = group.Key ?? "";
@@ -62,9 +62,9 @@ namespace AlvaVel.Services
         }
 
         /// <summary>
-        /// Legt die Nachricht in SMSDatabase.db ab. Lässt sie sich mit dem Schlüssel der App nicht
-        /// entschlüsseln, wird sie unverändert gespeichert; die Liste zeigt sie dann als nicht
-        /// lesbar an.
+        /// Stores the message in SMSDatabase.db. If it cannot be decrypted with the app's key,
+        /// it is stored unchanged; the list then shows it as not
+        /// readable.
         /// </summary>
         private async System.Threading.Tasks.Task StoreCryptoSMS(string sender, string payload)
         {
@@ -77,8 +77,8 @@ namespace AlvaVel.Services
                 string key2 = outer.Substring(0, 7);
                 string message = Crypto.Decrypt(outer.Substring(7), key2 + Encrypt_Key);
 
-                // Schlüssel des Posteingangs: wie in SendSMS.DecryptMSG die DeviceID, wenn sie länger
-                // als 5 Zeichen ist.
+                // The inbox's key: as in SendSMS.DecryptMSG, the DeviceID when it is longer
+                // than 5 characters.
                 string deviceKey = "YOUR_DEFAULT_KEY";
                 string DeviceID = await _Utils.Vretrieveset("DeviceID");
                 if (DeviceID != null && DeviceID.Trim().Length > 5)
@@ -140,7 +140,7 @@ namespace AlvaVel.Services
             Application.Context.StartService(callIntent);
         }
 
-        // Vergleicht die letzten 9 Ziffern, so dass "+49 170 1234567" und "01701234567" gleich sind.
+        // Compares the last 9 digits, so that "+49 170 1234567" and "01701234567" are equal.
         private static bool SameNumber(string a, string b)
         {
             string da = new string(a.Where(char.IsDigit).ToArray());

@@ -4,7 +4,7 @@ using AlvaVel.BackHelpers;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Bindet SensorService und meldet die Bindung über ServiceConnected.
+    /// Binds SensorService and reports the binding through ServiceConnected.
     /// </summary>
     public class SensorServiceConnection : BinderServiceConnection
     {

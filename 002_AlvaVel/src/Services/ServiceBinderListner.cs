@@ -10,11 +10,11 @@ using AlvaVel.Helpers;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Der "Service Binder"-Dienst (Schalter SBS in den Einstellungen): ein Vordergrunddienst, den App
-    /// startet und bindet. Jede Minute schreibt er SBSTick und prüft den Standortdienst an dessen
-    /// LCSTick: ist der älter als zwei Abfrageintervalle (mindestens 5 Minuten), startet er
-    /// LocationUpdate2020 neu; bleibt der Dienst auch danach still, setzt er LCSError auf "1", was die
-    /// Einstellungen als Fehler der Geo-Dienste melden. SBS "0" beendet den Dienst.
+    /// The "Service Binder" service (switch SBS in the settings): a foreground service that App
+    /// starts and binds. Every minute it writes SBSTick and checks the location service by its
+    /// LCSTick: if that is older than two query intervals (at least 5 minutes), it restarts
+    /// LocationUpdate2020; if the service stays silent after that too, it sets LCSError to "1", which the
+    /// settings report as a fault of the geo services. SBS "0" stops the service.
     /// </summary>
     [Service(Name = "eu.telrivio.AlvaVel.Services.ServiceBinderListner", Exported = false)]
     public class ServiceBinderListner : Service
@@ -109,7 +109,7 @@ namespace AlvaVel.Services
     }
 
     /// <summary>
-    /// Gibt einem gebundenen Client im selben Prozess die laufende ServiceBinderListner-Instanz.
+    /// Gives a bound client in the same process the running ServiceBinderListner instance.
     /// </summary>
     public class ServiceBinderListnerBinder : Binder
     {

@@ -3,7 +3,7 @@ using Android.OS;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Bindet ServiceBinderListner und meldet die Bindung über ServiceConnected.
+    /// Binds ServiceBinderListner and reports the binding through ServiceConnected.
     /// </summary>
     public class ServiceBinderListnerConnection : BinderServiceConnection
     {

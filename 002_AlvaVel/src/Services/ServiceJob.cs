@@ -8,9 +8,9 @@ using AlvaVel.Helpers;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Geplanter Dienstjob (Job 376768, von StartReceiver und MainActivity eingeplant; Schalter SJ).
-    /// Er schreibt SJTick und fragt für jeden Partner aus LocationDB.db dessen letzte Position beim
-    /// Server ab (GeoUtils.SearchingGeoClient). Danach plant er sich selbst neu ein (RepeatingJob).
+    /// Scheduled service job (job 376768, scheduled by StartReceiver and MainActivity; switch SJ).
+    /// It writes SJTick and asks the server for the last position of each partner in LocationDB.db
+    /// (GeoUtils.SearchingGeoClient). Then it schedules itself again (RepeatingJob).
     /// </summary>
     [Service(Name = "eu.telrivio.AlvaVel.Services.ServiceJob", Permission = "android.permission.BIND_JOB_SERVICE", Exported = true)]
     public class ServiceJob : RepeatingJob
@@ -44,8 +44,8 @@ namespace AlvaVel.Services
         }
 
         /// <summary>
-        /// Plant den Job wie StartReceiver ein (frühestens nach 15 min, spätestens nach 15,5 min),
-        /// sofern er nicht schon ansteht.
+        /// Schedules the job as StartReceiver does (after 15 min at the earliest, 15.5 min at the latest),
+        /// unless it is already pending.
         /// </summary>
         public static void Schedule(Context context)
         {

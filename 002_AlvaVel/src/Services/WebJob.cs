@@ -8,10 +8,10 @@ using AlvaVel.Helpers;
 namespace AlvaVel.Services
 {
     /// <summary>
-    /// Geplanter Web-Push-Job (Job 376967, von StartReceiver und MainActivity eingeplant). Er meldet
-    /// die eigene Position mit der Freigabe GeoSearchMe an den Server und nach "geo1": mit
-    /// Standortfreigabe die aktuelle (FBExternalPush), sonst die zuletzt gespeicherte (GeoUtils).
-    /// Beide schreiben WebJobTick. Danach plant er sich selbst neu ein (RepeatingJob).
+    /// Scheduled web push job (job 376967, scheduled by StartReceiver and MainActivity). It reports
+    /// the device's own position, shared as GeoSearchMe allows, to the server and to "geo1": with
+    /// location permission the current one (FBExternalPush), otherwise the last stored one (GeoUtils).
+    /// Both write WebJobTick. Then it schedules itself again (RepeatingJob).
     /// </summary>
     [Service(Name = "eu.telrivio.AlvaVel.Services.WebJob", Permission = "android.permission.BIND_JOB_SERVICE", Exported = true)]
     public class WebJob : RepeatingJob
@@ -43,7 +43,7 @@ namespace AlvaVel.Services
         }
 
         /// <summary>
-        /// Plant den Job wie StartReceiver ein (nach 5 bis 15 min), sofern er nicht schon ansteht.
+        /// Schedules the job as StartReceiver does (after 5 to 15 min), unless it is already pending.
         /// </summary>
         public static void Schedule(Context context)
         {

@@ -1,7 +1,7 @@
 namespace SmsRetApi.Models
 {
     /// <summary>
-    /// Die Nachrichten, die Utilitys.Subscribe und Utilitys.Notify austauschen.
+    /// The messages that Utilitys.Subscribe and Utilitys.Notify exchange.
     /// </summary>
     public enum Events
     {

@@ -1,7 +1,7 @@
 namespace SmsRetApi.Services
 {
     /// <summary>
-    /// Startet den SMS-Retriever; die Plattform registriert ihre Umsetzung beim DependencyService.
+    /// Starts the SMS Retriever; the platform registers its implementation with the DependencyService.
     /// </summary>
     public interface IListenToSmsRetriever
     {

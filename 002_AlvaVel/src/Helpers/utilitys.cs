@@ -860,12 +860,12 @@ namespace AlvaVel.Helpers
             
             // Throws if GeoSearchMe is missing, and only first init is guaranteed to have set it.
             VariablenPublic.GeoSearchMe=(await Vretrieveset("GeoSearchMe")).ToString();
-            VariablenPublic.GeoLalitude=await Vretrieveset("GeoLalitude");
-            VariablenPublic.GeoLongitude=await Vretrieveset("GeoLongitude");
-            VariablenPublic.GeoLastRun = Convert.ToDateTime(await Vretrieveset("GeoLastRun"));
-            VariablenPublic.GeoLastStore = Convert.ToDateTime(await Vretrieveset("GeoLastStore"));
-            VariablenPublic.GeoStoreCount = Convert.ToInt32(await Vretrieveset("GeoStoreCount"));
-            VariablenPublic.GeoStoreCountSum = Convert.ToInt32(await Vretrieveset("GeoStoreCountSum"));
+            VariablenPublic.GeoLalitude=Vretrieveset("GeoLalitude").ToString();
+            VariablenPublic.GeoLongitude=Vretrieveset("GeoLongitude").ToString();
+            VariablenPublic.GeoLastRun = Convert.ToDateTime(Vretrieveset("GeoLastRun"));
+            VariablenPublic.GeoLastStore = Convert.ToDateTime(Vretrieveset("GeoLastStore"));
+            VariablenPublic.GeoStoreCount = Convert.ToInt32(Vretrieveset("GeoStoreCount").ToString());
+            VariablenPublic.GeoStoreCountSum = Convert.ToInt32(Vretrieveset("GeoStoreCountSum").ToString());
             await Task.Delay(1);
            
             return true;

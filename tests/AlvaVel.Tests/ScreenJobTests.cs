@@ -256,7 +256,7 @@ namespace AlvaVel.Tests
 
             Phone.Tap("tbDelbutton");
             Phone.AnswerDialog("negative");
-            Assert.True(Phone.Until(() => Phone.Dialog?.Title == "Favorit löschen"));
+            Assert.True(Phone.Until(() => Phone.Dialog?.Title == "Artikel oder Favoriten löschen"));
             Phone.AnswerDialog("Artikel");
             Assert.True(Phone.Until(() => Phone.Toasts.Contains("Löschen abgeschlossen.")));
             Assert.False(File.Exists(Path.Combine(Phone.FilesFolder, "config.xml")));

@@ -53,7 +53,7 @@ namespace AlvaVel.Tests
             Phone.AnswerDialog("OK");
             Assert.True(Phone.Until(() => Phone.CredentialAsked));
             Phone.Credential(false);
-            Assert.True(Phone.Until(() => Phone.Dialog?.Message == "Die Anmeldung ist fehlgeschlagen."));
+            Assert.True(Phone.Until(() => Phone.Dialog?.Message == "Die Bestätigung ist fehlgeschlagen."));
             Assert.Equal("MainActivity", Phone.Top.GetType().Name);
 
             Phone.AnswerDialog("OK");
@@ -69,7 +69,7 @@ namespace AlvaVel.Tests
         {
             FirstStart();
             Phone.Menu("nav_movsetting");
-            Assert.True(Phone.Until(() => Phone.Dialog?.Message == "Ihr Gerät hat nicht alle nötigen Sensoren."));
+            Assert.True(Phone.Until(() => Phone.Dialog?.Message == "Die Sensoren sind ausgeschaltet. Diese Funktion ist nicht freigeschaltet."));
             Phone.AnswerDialog("OK");
 
             Store("SensorState", "1");

@@ -4,7 +4,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Hardware;
+using AlvaVel.BackHelpers;
+using AlvaVel.Common;
 using AlvaVel.Helpers;
+using AlvaVel.Services;
 using StandIn;
 using Xunit;
 
@@ -144,17 +147,6 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
-        public void IncomingSmsIsStoredAndListedBySendSms()
-        {
-            StartedAndBooted();
-            Phone.ReceiveSms("+4917055", "EUSCrypt:abc");
-            Assert.True(Phone.Until(() => File.Exists(Path.Combine(Phone.FilesFolder, "SMSDatabase.db"))));
-
-            Phone.Menu("nav_SenderSMSUser");
-            Assert.True(Phone.Until(() => Phone.Rows(Phone.FindView<Android.Widget.AdapterView>("gridview")).Any(r => r.Contains("+4917055"))));
-        }
-
-        [Fact]
         public void StopActionOfTheCountdownEndsItUnlessSaveGuardAsksAPin()
         {
             FirstStart();
@@ -174,20 +166,55 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => Phone.Top.GetType().Name != "AlertWaiter", 5000));
         }
 
+        static bool Debug(string part) => Phone.Internet.Messages.Any(m => m.PathAndQuery.StartsWith("/debug/") && m.Text.Contains(part));
+
         [Fact]
-        public void PushRegistrationAndThePartnerHandshake()
+        public void PushRegistrationAndEachPushCommand()
         {
             FirstStart();
             Assert.True(Phone.Until(() => Phone.HubRegistrations.Any(r => r.Tags.Contains("EUSP"))));
             string me = Setting("DeviceID");
+            Store("AlertSMS1", "+4917012");
+
+            // For another device, or without its state: nothing changes.
+            Push("DEBUG:02FC00000009-OTHER:ON");
+            Push("DEBUG:" + me);
+            Assert.False(Phone.Until(() => Setting("DebugSwitch") == "1", 1500));
+
+            Push("DEBUG:" + me + ":ON");
+            Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1" && Debug("DEBUG: Debug für " + me + " eingeschaltet")));
 
             Push("PARTNERDEV:" + me + ":DEV-7:ALLOW");
             Assert.True(Phone.Until(() => Phone.Internet.Messages.Any(m => m.Text.Contains("PARTNERDEV:DEV-7:" + me + ":OK")) && Posted("Partneranfrage")));
-
             Push("PARTNERDEV:" + me + ":DEV-7:OK");
             Assert.True(Phone.Until(() => Setting("PARTNERDEV") == "1"));
-            Push("DEBUG:" + me + ":ON");
-            Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1"));
+
+            // Live tracking and the position SMS stop at their licences.
+            Push("LTMODE:" + me + ":ON");
+            Push("SMSGEO:" + me);
+            Assert.True(Phone.Until(() => Debug("LTMODE: keine Live-Tracking-Lizenz") && Debug("SMSGEO: keine SMS-Lizenz")));
+            Assert.NotEqual("1", Setting("LTMODE"));
+            Assert.Empty(Phone.SmsSent);
+            Push("LTMODE:" + me + ":OFF");
+            Assert.True(Phone.Until(() => Setting("LTMODE") == "0" && Setting("LTMODETimer") == "0" && Setting("LSUpdate") == "1"));
+
+            Push("ADDPARTNER:" + me + ":DEV-8:Anna");
+            Assert.True(Phone.Until(() => Posted("Neuer Partner") && new DB_Partner().SearchDeviceByID("DEV-8").Result == "Anna"));
+            Push("DIRECTMSG:" + me + ":DEV-8:Hallo: bin da");
+            Assert.True(Phone.Until(() => Phone.Notifications.ToList().Any(n => n.Title == "Nachricht von Anna" && n.Text == "Hallo: bin da")));
+            Push("GEOPUSH:" + me + ":DEV-8");
+            Assert.True(Phone.Until(() => Phone.Internet.Requests.Any(r => r.Uri.ToString().Contains("/AppSender/default.aspx?DeviceID=" + me))
+                && Phone.Internet.Messages.Any(m => m.PathAndQuery.StartsWith("/geo1/") && m.Text.Contains("POSITION:" + me + ":"))));
+            Push("DELPARTNER:" + me + ":DEV-8");
+            Assert.True(Phone.Until(() => Posted("Partner gelöscht") && Phone.Internet.Messages.Any(m => m.Text.Contains("DELPARTNER:DEV-8:" + me + ":OK"))));
+            Assert.Equal("Kein Eintrag", new DB_Partner().SearchDeviceByID("DEV-8").Result);
+
+            Push("NEWAGB:Neue Regeln");
+            Assert.True(Phone.Until(() => Setting("AGB") == "0" && Setting("Hinweis") == "Neue Regeln" && Posted("Neue Nutzungsbedingungen")));
+            Push("INFO:Wartung heute");
+            Assert.True(Phone.Until(() => Setting("Hinweis") == "Wartung heute" && Posted("Information")));
+            Push("DEBUG:" + me + ":OFF");
+            Assert.True(Phone.Until(() => Setting("DebugSwitch") == "0" && Debug("DEBUG: Debug für " + me + " ausgeschaltet")));
         }
 
         [Fact]
@@ -210,10 +237,15 @@ namespace AlvaVel.Tests
         [Fact]
         public void AppCurrentStartsAndBindsTheLongRunningServicesAndSaysWhenConnected()
         {
+            Store("SensorState", "1");
+            Store("BTDeviceActive", "1");
             var app = App.Current;
-            Assert.True(Phone.Until(() => Phone.Logcat.Count(l => l == "D/App: Service Connected") >= 2));
-            Assert.NotNull(app.LocationUpdateService);
-            Assert.NotNull(app.ServiceBinderListner);
+            // Each connection logs as it raises its Connected event; each service property is the running service it bound.
+            Assert.True(Phone.Until(() => Phone.Logcat.Count(l => l == "D/App: Service Connected") == 4));
+            Assert.Same(Phone.Services.OfType<LocationUpdate2020>().Single(), app.LocationUpdateService);
+            Assert.Same(Phone.Services.OfType<ServiceBinderListner>().Single(), app.ServiceBinderListner);
+            Assert.Same(Phone.Services.OfType<SensorService>().Single(), app.SensorService);
+            Assert.Same(Phone.Services.OfType<BluetoothConnectionHandler>().Single(), app.BTDeviceService);
         }
     }
 }

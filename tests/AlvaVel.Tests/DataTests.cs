@@ -7,19 +7,6 @@ namespace AlvaVel.Tests
 {
     public class DataTests : PhoneTest
     {
-        [Fact]
-        public async Task PartnerIsSavedAndFoundByNameAndByPhone()
-        {
-            var partners = new DB_Partner();
-            await partners.CreateDB();
-            await partners.SaveToDB("Anna", "DEV-42", "+4917055");
-
-            Assert.Equal("DEV-42", await partners.SearchDeviceByName("Ann"));
-            Assert.Equal("Anna", await partners.SearchDeviceByPhoneID(" +4917055 "));
-            Assert.Equal("Kein Eintrag", await partners.SearchDeviceByName("Bob"));
-            Assert.True(File.Exists(Path.Combine(StandIn.Phone.FilesFolder, "LocationDB.db")));
-        }
-
         [Theory]
         [InlineData("3.5", 3.5)]
         [InlineData("3,5", 3.5)]

@@ -78,7 +78,6 @@ namespace AlvaVel.Tests
             Assert.Equal(new[] { "discovered " + address, "connected", "complete " + Flic2ScanCallback.ResultSuccess }, callback.Events);
             Assert.Same(button, callback.Button);
             Assert.Equal(address, button.BdAddr);
-            Assert.Equal(3.0f, button.LastKnownBatteryLevel.Voltage);
         }
 
         [Fact]

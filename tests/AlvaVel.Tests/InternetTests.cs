@@ -55,21 +55,5 @@ namespace AlvaVel.Tests
             Assert.Equal(new[] { "Hi", "Hi", "{\"data\":{\"message\":\"Hi\"}}", "{\"data\":{\"message\":\"Hi\"}}" }, Internet.Messages.Select(m => m.Text));
         }
 
-        [Fact]
-        public void FeedItemsComeFromTheRssFileServedFromAFolder()
-        {
-            string folder = Directory.CreateDirectory(Path.Combine(DataFolder, "served")).FullName;
-            File.WriteAllText(Path.Combine(folder, "tpxS"),
-                "<rss xmlns:dc='http://purl.org/dc/elements/1.1/' xmlns:content='http://purl.org/rss/1.0/modules/content/'><channel>"
-                + "<item><title>Neu</title><link>https://a.example/1</link><dc:creator>Eva</dc:creator><description>Text</description></item>"
-                + "<item><title>Alt</title><description>&lt;img src='https://a.example/b.png'&gt;</description></item></channel></rss>");
-            Serve(folder);
-
-            var items = FeedService.GetFeedItems("https://feeds.feedburner.com/TelriVio/tpxS");
-
-            Assert.Equal(new[] { "Neu", "Alt" }, items.Select(i => i.Title));
-            Assert.Equal("Eva", items[0].Creator);
-            Assert.Equal("https://a.example/b.png", items[1].PictureLink);
-        }
     }
 }

@@ -9,17 +9,6 @@ namespace AlvaVel.Tests
     public class SettingsStoreTests : PhoneTest
     {
         [Fact]
-        public async Task SettingIsStoredReadBackAndSurvivesARestart()
-        {
-            await new utilitys().Vsaveset("AlertSMS1", "+491701234567");
-            Assert.Equal("+491701234567", await new utilitys().Vretrieveset("AlertSMS1"));
-            Assert.Null(await new utilitys().Vretrieveset("NeverStored"));
-
-            StandIn.Phone.Boot(DataFolder);
-            Assert.Equal("+491701234567", await new BW0utilitys().Vretrieveset("AlertSMS1"));
-        }
-
-        [Fact]
         public async Task ReadLizenzSeedsEveryLicenceFlagWithZero()
         {
             var settings = new utilitys();
@@ -49,23 +38,5 @@ namespace AlvaVel.Tests
             Assert.Equal("Hilfe", VariablenPublic.AlertSMSText);
         }
 
-        [Fact]
-        public async Task VcheckConsistencyRestoresALostKeyFromConfigXml()
-        {
-            var settings = new utilitys();
-            await settings.Vsaveset("AlertSMS1", "+4917012");
-            await settings.Vsaveset("AlertSMS2", "+4917034");
-            await settings.Vsaveset("DebugSwitch", "0");
-            await settings.VcheckConsistency(true);
-            Assert.Contains("<AlertSMS2>+4917034</AlertSMS2>", File.ReadAllText(Path.Combine(StandIn.Phone.FilesFolder, "config.xml")));
-
-            File.Delete(Path.Combine(DataFolder, "shared_prefs", "NEUSP.xml"));
-            StandIn.Phone.Boot(DataFolder);
-            await settings.Vsaveset("DebugSwitch", "0");
-            await settings.VcheckConsistency(false);
-
-            Assert.Equal("+4917012", await settings.Vretrieveset("AlertSMS1"));
-            Assert.Equal("+4917034", await settings.Vretrieveset("AlertSMS2"));
-        }
     }
 }

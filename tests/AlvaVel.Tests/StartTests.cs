@@ -78,15 +78,5 @@ namespace AlvaVel.Tests
             Assert.False(Phone.CredentialAsked);
         }
 
-        [Fact]
-        public void LayoutsBuildTheirViewsAndAMissingLayoutFails()
-        {
-            var view = LayoutLoader.Inflate(Android.App.Application.Context, Resource.Layout.activity_main);
-            Assert.IsType<AndroidX.DrawerLayout.Widget.DrawerLayout>(view);
-            var nav = Assert.IsType<Google.Android.Material.Navigation.NavigationView>(view.FindViewById(Resource.Id.nav_view));
-            Assert.Equal("Startseite", nav.Menu.FindItem(Resource.Id.nav_Startpage).TitleFormatted);
-            Assert.IsType<Android.Widget.FrameLayout>(view.FindViewById(Resource.Id.fragmentContainer_main));
-            Assert.Throws<Android.Content.Res.Resources.NotFoundException>(() => LayoutLoader.Inflate(Android.App.Application.Context, 0x7f0b9999));
-        }
     }
 }

@@ -8,15 +8,6 @@ namespace Firebase
     {
         static readonly List<FirebaseApp> apps = new List<FirebaseApp>();
 
-        public static FirebaseApp Instance
-        {
-            get
-            {
-                lock (apps)
-                    return apps.Count > 0 ? apps[0] : throw new Java.Lang.Exception("Default FirebaseApp is not initialized in this process. Make sure to call FirebaseApp.initializeApp(Context) first.");
-            }
-        }
-
         public static FirebaseApp InitializeApp(Context context)
         {
             lock (apps)

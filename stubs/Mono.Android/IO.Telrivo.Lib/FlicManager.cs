@@ -70,9 +70,7 @@ namespace IO.Telrivo.Lib
     public static class FlicBroadcastFlags
     {
         public const int UpOrDown = 1;
-        public const int ClickOrHold = 2;
         public const int SingleOrDoubleClick = 4;
-        public const int SingleOrDoubleClickOrHold = 8;
         public const int Removed = 16;
     }
 }

@@ -3,7 +3,5 @@ namespace PCLStorage
 {
     public enum FileAccess
     {
-        Read,
-        ReadAndWrite,
     }
 }

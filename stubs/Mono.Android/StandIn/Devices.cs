@@ -93,12 +93,6 @@ namespace StandIn
                 Spoken.Add(new SpokenText { Text = text, Language = language });
         }
 
-        internal static void RecordVibration(long milliseconds)
-        {
-            lock (Vibrations)
-                Vibrations.Add(milliseconds);
-        }
-
         internal static void RecordBleWrite(BluetoothDevice device, Java.Util.UUID characteristic, Java.Util.UUID descriptor, byte[] value)
         {
             lock (BleWrites)
@@ -126,8 +120,6 @@ namespace StandIn
             PushToken = NewToken();
             BluetoothAdapter.Instance = new BluetoothAdapter();
             Android.Media.AudioManager.Reset();
-            lock (Android.Locations.LocationManager.Listeners) Android.Locations.LocationManager.Listeners.Clear();
-            Android.Locations.LocationManager.Last = null;
             lock (Android.Gms.Location.FusedLocationProviderClient.Requests) Android.Gms.Location.FusedLocationProviderClient.Requests.Clear();
             Android.Gms.Location.FusedLocationProviderClient.Last = null;
             lock (Android.Hardware.SensorManager.Registered) Android.Hardware.SensorManager.Registered.Clear();
@@ -202,14 +194,6 @@ namespace StandIn
                 ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type, true)).OnMessageReceived(message);
         }
 
-        /// <summary>The push token rotates: each messaging service of the app hears the new one.</summary>
-        public static void NewPushToken()
-        {
-            PushToken = NewToken();
-            foreach (var type in MessagingServices())
-                ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type, true)).OnNewToken(PushToken);
-        }
-
         // ---- Store, browser, device ----
 
         /// <summary>The purchases the store reports: none unless a test sets one (Purchase).</summary>
@@ -270,7 +254,7 @@ namespace StandIn
 
         // ---- Location ----
 
-        /// <summary>A location fix: reaches the LocationManager listeners and the fused location clients.</summary>
+        /// <summary>A location fix: reaches the fused location clients.</summary>
         public static void Location(double latitude, double longitude, double altitude = 0, string provider = "gps")
         {
             var location = new Android.Locations.Location(provider)
@@ -281,7 +265,6 @@ namespace StandIn
                 Accuracy = 5,
                 Time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
             };
-            Android.Locations.LocationManager.Deliver(location);
             Android.Gms.Location.FusedLocationProviderClient.Deliver(location);
         }
 
@@ -305,13 +288,6 @@ namespace StandIn
         public static void Signal(int level)
         {
             Android.Telephony.TelephonyManager.SetSignal(level);
-        }
-
-        /// <summary>The state of a SIM slot (slot 0 is Ready, the others Absent at first).</summary>
-        public static void Sim(int slot, Android.Telephony.SimState state)
-        {
-            lock (Android.Telephony.TelephonyManager.Sims)
-                Android.Telephony.TelephonyManager.Sims[slot] = state;
         }
 
         /// <summary>An incoming SMS: broadcast as android.provider.Telephony.SMS_RECEIVED.</summary>
@@ -388,15 +364,6 @@ namespace StandIn
                 connections = device.Connections.ToList();
             foreach (var gatt in connections)
                 gatt.SetState(ProfileState.Disconnected, GattStatus.Failure);
-        }
-
-        /// <summary>Turns Bluetooth on or off.</summary>
-        public static void Bluetooth(bool on)
-        {
-            if (on)
-                BluetoothAdapter.Instance.Enable();
-            else
-                BluetoothAdapter.Instance.Disable();
         }
 
         static BluetoothDevice FindBle(string address)

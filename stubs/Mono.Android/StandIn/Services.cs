@@ -88,11 +88,6 @@ namespace StandIn
             }
         }
 
-        internal static void Unschedule(object key)
-        {
-            lock (alarms) alarms.RemoveAll(a => Equals(a.Key, key));
-        }
-
         internal static void ScheduleJob(JobInfo job)
         {
             lock (jobs) jobs[job.Id] = (job, Clock + job.MinLatencyMillis);
@@ -101,11 +96,6 @@ namespace StandIn
         internal static JobInfo PendingJob(int id)
         {
             lock (jobs) return jobs.TryGetValue(id, out var j) ? j.Job : null;
-        }
-
-        internal static void CancelJob(int id)
-        {
-            lock (jobs) jobs.Remove(id);
         }
 
         /// <summary>Moves the phone's clock on; alarms and jobs that fall due run, in time order.</summary>

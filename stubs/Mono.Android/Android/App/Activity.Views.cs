@@ -1,5 +1,5 @@
 // Stand-in of Android.App.Activity's view side: content view, FindViewById over the activity's
-// views, options menu, window, inflaters, action bar, back key.
+// views, options menu, window, layout inflater, action bar, back key.
 using System.Collections.Generic;
 using Android.Views;
 using Android.Widget;
@@ -18,7 +18,6 @@ namespace Android.App
 
         public Window Window => window ??= new Window { DecorView = ContentRoot };
         public LayoutInflater LayoutInflater => new LayoutInflater(this);
-        public virtual MenuInflater MenuInflater => new MenuInflater(this);
         public ActionBar ActionBar { get; } = new ActionBar();
 
         public void SetContentView(int layoutResID) => SetContentView(LayoutInflater.Inflate(layoutResID, null));
@@ -27,16 +26,6 @@ namespace Android.App
         {
             ContentRoot.RemoveAllViews();
             ContentRoot.AddView(view);
-        }
-
-        /// <summary>Registers view under id for FindViewById (the layout loader's entry), and puts it
-        /// on the screen when it is in no view group yet.</summary>
-        internal void AddView(int id, View view)
-        {
-            view.Id = id;
-            viewsById[id] = view;
-            if (view.Parent == null)
-                ContentRoot.AddView(view);
         }
 
         public View FindViewById(int id)
@@ -50,7 +39,6 @@ namespace Android.App
 
         public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
         public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
-        public virtual void InvalidateOptionsMenu() { optionsMenu = null; }
 
         /// <summary>The options menu, made by the activity's OnCreateOptionsMenu on first use.</summary>
         internal StandIn.Menu OptionsMenu
@@ -90,7 +78,6 @@ namespace Android.App
         public virtual void OnDetachedFromWindow() { }
         public virtual void OnAttachedToWindow() { }
         public virtual void OnActionModeStarted(ActionMode mode) { }
-        public virtual void OnActionModeFinished(ActionMode mode) { }
         public IWindowManager WindowManager { get; } = new WindowManager();
 
         /// <summary>The phone's back key.</summary>
@@ -108,17 +95,8 @@ namespace Android.App
 
     public class ActionBar : Java.Lang.Object
     {
-        public string Title { get; set; }
-        public string Subtitle { get; set; }
-        public bool IsShowing { get; private set; } = true;
-        public bool DisplayHomeAsUpEnabled { get; private set; }
         public bool HomeButtonEnabled { get; private set; }
 
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) { DisplayHomeAsUpEnabled = showHomeAsUp; }
         public void SetHomeButtonEnabled(bool enabled) { HomeButtonEnabled = enabled; }
-        public void SetDisplayShowTitleEnabled(bool showTitle) { }
-        public void SetIcon(int resId) { }
-        public void Hide() { IsShowing = false; }
-        public void Show() { IsShowing = true; }
     }
 }

@@ -4,8 +4,6 @@ namespace Android.App
 {
     public enum AlarmType
     {
-        RtcWakeup = 0,
-        Rtc = 1,
         ElapsedRealtimeWakeup = 2,
         ElapsedRealtime = 3,
     }
@@ -14,10 +12,5 @@ namespace Android.App
     {
         public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) =>
             StandIn.Phone.Schedule(operation, triggerAtMillis, intervalMillis, operation.Send);
-
-        public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) =>
-            StandIn.Phone.Schedule(operation, triggerAtMillis, 0, operation.Send);
-
-        public void Cancel(PendingIntent operation) => StandIn.Phone.Unschedule(operation);
     }
 }

@@ -60,7 +60,6 @@ namespace Android.App
             public Builder SetStyle(Style style) => this;
             public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
             public Builder SetFullScreenIntent(PendingIntent intent, bool highPriority) { n.FullScreenIntent = intent; return this; }
-            public Builder AddAction(Action action) { n.Actions.Add(action); return this; }
             public Builder Extend(WearableExtender extender) { n.Actions.AddRange(extender.Actions); return this; }
             public Notification Build() => n;
         }
@@ -83,7 +82,6 @@ namespace Android.App
                     a.Intent = intent;
                 }
 
-                public Builder AddRemoteInput(RemoteInput remoteInput) { a.RemoteInputs.Add(remoteInput); return this; }
                 public Action Build() => a;
             }
         }
@@ -140,10 +138,6 @@ namespace Android.App
         public void CreateNotificationChannel(NotificationChannel channel) => StandIn.Phone.Channels[channel.Id] = channel;
 
         public void Notify(int id, Notification notification) => StandIn.Phone.PostNotification(id, notification);
-
-        public void Cancel(int id) => StandIn.Phone.CancelNotification(id);
-
-        public void CancelAll() => StandIn.Phone.CancelNotification(null);
     }
 
     /// <summary>A free-text answer a notification action asks for (e.g. on a watch).</summary>

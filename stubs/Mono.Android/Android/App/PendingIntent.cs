@@ -11,7 +11,6 @@ namespace Android.App
     {
         OneShot = 1073741824,
         UpdateCurrent = 134217728,
-        Immutable = 67108864,
     }
 
     public class PendingIntent : Java.Lang.Object

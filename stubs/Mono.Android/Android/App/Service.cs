@@ -11,14 +11,11 @@ namespace Android.App
     {
         NotSticky = 2,
         Sticky = 1,
-        RedeliverIntent = 3,
     }
 
     [Flags]
     public enum StartCommandFlags
     {
-        Redelivery = 1,
-        Retry = 2,
     }
 
     public abstract class Service : ContextWrapper
@@ -53,8 +50,6 @@ namespace Android.App
 
         protected IntentService() { }
 
-        protected IntentService(string name) { }
-
         protected abstract void OnHandleIntent(Intent intent);
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
@@ -68,13 +63,5 @@ namespace Android.App
         }
 
         public override IBinder OnBind(Intent intent) => null;
-
-        /// <summary>Waits until the intents handed to it so far are handled.</summary>
-        internal void Drain()
-        {
-            Task t;
-            lock (this) t = queue;
-            t.Wait();
-        }
     }
 }

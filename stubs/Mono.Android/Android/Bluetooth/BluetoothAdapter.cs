@@ -19,19 +19,9 @@ namespace Android.Bluetooth
 
         public bool IsEnabled { get; internal set; } = true;
 
-        public LE.BluetoothLeScanner BluetoothLeScanner => IsEnabled ? new LE.BluetoothLeScanner() : null;
-
         public bool Enable()
         {
             IsEnabled = true;
-            return true;
-        }
-
-        public bool Disable()
-        {
-            IsEnabled = false;
-            lock (scans)
-                scans.Clear();
             return true;
         }
 

@@ -25,8 +25,6 @@ namespace Android.Bluetooth
 
         public BluetoothGattService Service { get; internal set; }
 
-        public IList<BluetoothGattDescriptor> Descriptors => descriptors.ToList();
-
         public bool AddDescriptor(BluetoothGattDescriptor descriptor)
         {
             descriptor.Characteristic = this;
@@ -44,12 +42,6 @@ namespace Android.Bluetooth
         public bool SetValue(byte[] value)
         {
             this.value = value;
-            return true;
-        }
-
-        public bool SetValue(string value)
-        {
-            this.value = System.Text.Encoding.UTF8.GetBytes(value);
             return true;
         }
 

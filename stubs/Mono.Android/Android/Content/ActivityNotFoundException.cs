@@ -3,6 +3,5 @@ namespace Android.Content
 {
     public class ActivityNotFoundException : Java.Lang.RuntimeException
     {
-        public ActivityNotFoundException(string message) : base(message) { }
     }
 }

@@ -19,8 +19,6 @@ namespace Android.Content
 
         internal Type Type { get; }
 
-        public string ClassName => Type.FullName;
-
         /// <summary>The Java class name (the [Service]/[Activity] Name, else Xamarin's generated one)
         /// without the package part when it starts with the app's package.</summary>
         public string ShortClassName

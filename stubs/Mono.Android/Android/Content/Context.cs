@@ -5,9 +5,6 @@ namespace Android.Content
     public enum FileCreationMode
     {
         Private = 0,
-        WorldReadable = 1,
-        WorldWriteable = 2,
-        Append = 32768,
         MultiProcess = 4,
     }
 
@@ -64,8 +61,6 @@ namespace Android.Content
         public virtual bool StopService(Intent service) => StandIn.Phone.StopService(service);
 
         public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => StandIn.Phone.BindService(service, conn);
-
-        public virtual void UnbindService(IServiceConnection conn) { }
 
         public virtual string PackageName => "eu.telrivio.AlvaVel";
 

@@ -14,8 +14,6 @@ namespace Android.Content
             Actions.Add(action);
         }
 
-        public int Priority { get; set; }
-
         public void AddAction(string action) => Actions.Add(action);
     }
 }

@@ -15,9 +15,7 @@ namespace Android.Graphics
 
         public enum CompressFormat
         {
-            Jpeg,
             Png,
-            Webp,
         }
 
         internal byte[] Data { get; }

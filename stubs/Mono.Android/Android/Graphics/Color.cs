@@ -11,7 +11,6 @@ namespace Android.Graphics
         public Color(int argb) { this.argb = argb; }
         public Color(int r, int g, int b) : this(r, g, b, 255) { }
         public Color(int r, int g, int b, int a) { argb = (a & 255) << 24 | (r & 255) << 16 | (g & 255) << 8 | (b & 255); }
-        public Color(byte r, byte g, byte b, byte a) : this((int)r, g, b, a) { }
 
         public byte A => (byte)(argb >> 24);
         public byte R => (byte)(argb >> 16);
@@ -19,7 +18,6 @@ namespace Android.Graphics
         public byte B => (byte)argb;
         public int ToArgb() => argb;
 
-        public static Color Argb(int a, int r, int g, int b) => new Color(r, g, b, a);
         public static Color Rgb(int r, int g, int b) => new Color(r, g, b);
 
         public static Color ParseColor(string colorString)
@@ -40,8 +38,6 @@ namespace Android.Graphics
         public bool Equals(Color other) => argb == other.argb;
         public override bool Equals(object obj) => obj is Color c && Equals(c);
         public override int GetHashCode() => argb;
-        public static bool operator ==(Color a, Color b) => a.argb == b.argb;
-        public static bool operator !=(Color a, Color b) => a.argb != b.argb;
         public override string ToString() => "#" + ((uint)argb).ToString("X8");
 
         public static Color Transparent => new Color(0);
@@ -49,18 +45,8 @@ namespace Android.Graphics
         public static Color White => new Color(unchecked((int)0xFFFFFFFF));
         public static Color Red => new Color(unchecked((int)0xFFFF0000));
         public static Color Green => new Color(unchecked((int)0xFF008000));
-        public static Color Blue => new Color(unchecked((int)0xFF0000FF));
         public static Color Yellow => new Color(unchecked((int)0xFFFFFF00));
-        public static Color Orange => new Color(unchecked((int)0xFFFFA500));
-        public static Color Gray => new Color(unchecked((int)0xFF808080));
-        public static Color DarkGray => new Color(unchecked((int)0xFFA9A9A9));
         public static Color LightGray => new Color(unchecked((int)0xFFD3D3D3));
-        public static Color DarkRed => new Color(unchecked((int)0xFF8B0000));
-        public static Color DarkGreen => new Color(unchecked((int)0xFF006400));
-        public static Color LightGreen => new Color(unchecked((int)0xFF90EE90));
-        public static Color LightBlue => new Color(unchecked((int)0xFFADD8E6));
-        public static Color DarkBlue => new Color(unchecked((int)0xFF00008B));
         public static Color IndianRed => new Color(unchecked((int)0xFFCD5C5C));
-        public static Color Purple => new Color(unchecked((int)0xFF800080));
     }
 }

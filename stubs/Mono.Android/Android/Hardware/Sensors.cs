@@ -25,19 +25,11 @@ namespace Android.Hardware
 
     public enum SensorDelay
     {
-        Fastest = 0,
-        Game = 1,
-        Ui = 2,
         Normal = 3,
     }
 
     public enum SensorStatus
     {
-        NoContact = -1,
-        Unreliable = 0,
-        AccuracyLow = 1,
-        AccuracyMedium = 2,
-        AccuracyHigh = 3,
     }
 
     public class Sensor : Java.Lang.Object
@@ -82,8 +74,6 @@ namespace Android.Hardware
         public IList<float> Values { get; }
 
         public long Timestamp { get; }
-
-        public SensorStatus Accuracy { get; } = SensorStatus.AccuracyHigh;
     }
 
     public interface ISensorEventListener

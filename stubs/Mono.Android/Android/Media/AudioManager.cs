@@ -4,12 +4,8 @@ namespace Android.Media
 {
     public enum Mode
     {
-        Invalid = -2,
-        Current = -1,
         Normal = 0,
-        Ringtone = 1,
         InCall = 2,
-        InCommunication = 3,
     }
 
     public class AudioManager : Java.Lang.Object

@@ -1,7 +1,6 @@
 // Stand-in of Android.Media.MediaPlayer: plays nothing audible; each Start of a prepared source is
 // recorded as a sound played (StandIn.Phone.SoundsPlayed), with its source and volume.
 using System;
-using Android.Content;
 
 namespace Android.Media
 {
@@ -20,11 +19,6 @@ namespace Android.Media
         {
             source = path;
             prepared = false;
-        }
-
-        public void SetDataSource(Context context, Android.Net.Uri uri)
-        {
-            SetDataSource(uri?.ToString());
         }
 
         /// <summary>For an asset file descriptor: the asset's name is the source.</summary>

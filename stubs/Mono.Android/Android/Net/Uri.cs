@@ -1,4 +1,4 @@
-// Stand-in of Android.Net.Uri: a parsed URI string (scheme, scheme-specific part).
+// Stand-in of Android.Net.Uri: a URI string, equal to another of the same text.
 namespace Android.Net
 {
     public class Uri : Java.Lang.Object
@@ -11,17 +11,6 @@ namespace Android.Net
         }
 
         public static Uri Parse(string uriString) => new Uri(uriString);
-
-        public string Scheme
-        {
-            get
-            {
-                int i = text.IndexOf(':');
-                return i > 0 ? text.Substring(0, i) : null;
-            }
-        }
-
-        public string Path => System.Uri.TryCreate(text, System.UriKind.Absolute, out var u) ? u.AbsolutePath : text;
 
         public override string ToString() => text;
 

@@ -8,8 +8,6 @@ namespace Android.OS
     {
         internal readonly Dictionary<string, object> Values = new Dictionary<string, object>();
 
-        public bool ContainsKey(string key) => Values.ContainsKey(key);
-
         public string GetString(string key) => Values.TryGetValue(key, out var v) ? v as string : null;
 
         public void PutString(string key, string value) => Values[key] = value;

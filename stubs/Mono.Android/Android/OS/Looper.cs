@@ -89,8 +89,6 @@ namespace Android.OS
             this.looper = looper;
         }
 
-        public Looper Looper => looper;
-
         public bool Post(Action action)
         {
             looper.Post(action);

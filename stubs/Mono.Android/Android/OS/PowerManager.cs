@@ -1,4 +1,4 @@
-// Stand-in of Android.OS.PowerManager: wake locks are held and released; the app is not
+// Stand-in of Android.OS.PowerManager: a wake lock is held once acquired; the app is not
 // exempt from battery optimisation until the person says so.
 namespace Android.OS
 {
@@ -21,10 +21,6 @@ namespace Android.OS
             public bool IsHeld { get; private set; }
 
             public void Acquire() => IsHeld = true;
-
-            public void Acquire(long timeout) => IsHeld = true;
-
-            public void Release() => IsHeld = false;
 
             public void SetReferenceCounted(bool value) { }
         }

@@ -3,6 +3,5 @@ namespace Android.Provider
 {
     public static class ContactsContract
     {
-        public const string Authority = "com.android.contacts";
     }
 }

@@ -11,7 +11,6 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.All)]
     public sealed class PreserveAttribute : Attribute
     {
-        public bool AllMembers { get; set; }
         public bool Conditional { get; set; }
     }
 }

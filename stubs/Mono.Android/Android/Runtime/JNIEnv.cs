@@ -13,12 +13,10 @@ namespace Android.Runtime
     {
         [FieldOffset(0)] bool z;
         [FieldOffset(0)] int i;
-        [FieldOffset(0)] long j;
         [FieldOffset(0)] IntPtr l;
 
         public JValue(bool value) : this() { z = value; }
         public JValue(int value) : this() { i = value; }
-        public JValue(long value) : this() { j = value; }
         public JValue(IntPtr value) : this() { l = value; }
         public JValue(IJavaObject value) : this() { l = value == null ? IntPtr.Zero : value.Handle; }
     }

@@ -36,15 +36,6 @@ namespace Android.Telephony
             return parts;
         }
 
-        public void SendTextMessage(string destinationAddress, string scAddress, string text, Java.Lang.Object sentIntent, Java.Lang.Object deliveryIntent)
-        {
-            if (string.IsNullOrEmpty(destinationAddress))
-                throw new System.ArgumentException("Invalid destinationAddress");
-            if (string.IsNullOrEmpty(text))
-                throw new System.ArgumentException("Invalid message body");
-            StandIn.Phone.RecordSms(destinationAddress, text, SubscriptionId);
-        }
-
         public void SendMultipartTextMessage(string destinationAddress, string scAddress, IList<string> parts, IList<Java.Lang.Object> sentIntents, IList<Java.Lang.Object> deliveryIntents)
         {
             if (string.IsNullOrEmpty(destinationAddress))

@@ -18,8 +18,6 @@ namespace Android.Telephony
 
         public string OriginatingAddress { get; }
 
-        public string DisplayOriginatingAddress => OriginatingAddress;
-
         public string MessageBody { get; }
 
         public long TimestampMillis { get; }

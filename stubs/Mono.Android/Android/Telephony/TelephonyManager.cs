@@ -25,8 +25,6 @@ namespace Android.Telephony
     {
         None = 0,
         SignalStrength = 2,
-        CallState = 32,
-        DataConnectionState = 64,
         SignalStrengths = 256,
     }
 
@@ -55,8 +53,6 @@ namespace Android.Telephony
         internal static readonly Dictionary<int, SimState> Sims = new Dictionary<int, SimState> { { 0, SimState.Ready } };
         internal static int Level = 4;
         internal static string Number;
-
-        public SimState SimState => GetSimState(0);
 
         public SimState GetSimState(int slotIndex)
         {

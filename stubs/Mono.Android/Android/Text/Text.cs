@@ -32,28 +32,13 @@ namespace Android.Text
     [Flags]
     public enum InputTypes
     {
-        Null = 0,
-        ClassText = 1,
         ClassNumber = 2,
-        ClassPhone = 3,
-        ClassDatetime = 4,
-        NumberFlagSigned = 4096,
         NumberFlagDecimal = 8192,
-        NumberVariationPassword = 16,
-        TextVariationUri = 16,
-        TextVariationEmailAddress = 32,
-        TextVariationPersonName = 96,
-        TextVariationPassword = 128,
-        TextVariationVisiblePassword = 144,
-        TextFlagCapSentences = 16384,
-        TextFlagMultiLine = 131072,
-        TextFlagNoSuggestions = 524288,
     }
 
     public enum FromHtmlOptions
     {
         ModeLegacy = 0,
-        ModeCompact = 63,
     }
 
     public interface ISpanned

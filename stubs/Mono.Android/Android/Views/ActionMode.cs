@@ -5,10 +5,6 @@ namespace Android.Views
 {
     public abstract class ActionMode : Java.Lang.Object
     {
-        public string Title { get; set; }
-        public string Subtitle { get; set; }
-        public abstract IMenu Menu { get; }
-        public abstract void Finish();
     }
 
     /// <summary>A context that carries a theme over another context.</summary>

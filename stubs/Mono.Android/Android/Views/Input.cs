@@ -1,35 +1,14 @@
 // Stand-in of Android.Views.MotionEvent, KeyEvent and Keycode: the events the phone hands to views and activities.
 namespace Android.Views
 {
-    public enum MotionEventActions
-    {
-        Down = 0,
-        Up = 1,
-        Move = 2,
-        Cancel = 3,
-    }
-
     public class MotionEvent : Java.Lang.Object
     {
-        public MotionEvent(MotionEventActions action, float x, float y)
-        {
-            Action = action;
-            X = x;
-            Y = y;
-        }
-
-        public MotionEventActions Action { get; }
-        public float X { get; }
-        public float Y { get; }
-        public float GetX() => X;
-        public float GetY() => Y;
     }
 
     public enum KeyEventActions
     {
         Down = 0,
         Up = 1,
-        Multiple = 2,
     }
 
     public enum Keycode
@@ -69,6 +48,5 @@ namespace Android.Views
 
         public KeyEventActions Action { get; }
         public Keycode KeyCode { get; }
-        public int RepeatCount { get; set; }
     }
 }

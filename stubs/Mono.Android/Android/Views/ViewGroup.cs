@@ -10,8 +10,6 @@ namespace Android.Views
 
         public ViewGroup(Context context) : base(context) { }
 
-        IViewParent IViewParent.Parent => Parent;
-
         public bool DisallowInterceptTouchEvent { get; private set; }
 
         public int ChildCount => children.Count;
@@ -73,7 +71,6 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)

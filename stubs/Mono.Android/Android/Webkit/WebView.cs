@@ -21,7 +21,6 @@ namespace Android.Webkit
         public WebViewClient WebViewClient { get; private set; }
         public WebChromeClient WebChromeClient { get; private set; }
         public string Url { get; private set; }
-        public string Title { get; private set; }
         /// <summary>The HTML given by LoadData/LoadDataWithBaseURL (null after LoadUrl).</summary>
         public string Html { get; private set; }
         public int Progress { get; private set; }
@@ -30,9 +29,7 @@ namespace Android.Webkit
         public void SetWebChromeClient(WebChromeClient client) { WebChromeClient = client; }
 
         public void LoadUrl(string url) => Load(url, null);
-        public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders) => Load(url, null);
         public void LoadData(string data, string mimeType, string encoding) => Load("data:" + mimeType + "," , data ?? "");
-        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) => Load(baseUrl ?? "about:blank", data ?? "");
 
         public void Reload()
         {
@@ -40,7 +37,6 @@ namespace Android.Webkit
                 Load(Url, Html, false);
         }
 
-        public void StopLoading() { }
         public bool CanGoBack() => history.Count > 1;
 
         public void GoBack()
@@ -50,19 +46,6 @@ namespace Android.Webkit
             history.RemoveAt(history.Count - 1);
             var url = history[history.Count - 1];
             history.RemoveAt(history.Count - 1);
-            Load(url, null);
-        }
-
-        public void ClearCache(bool includeDiskFiles) { }
-        public void ClearHistory() { history.Clear(); }
-        public void AddJavascriptInterface(Java.Lang.Object obj, string name) { }
-        public void EvaluateJavascript(string script, IValueCallback resultCallback) { }
-
-        /// <summary>The phone following a link on the page: the client may take it (ShouldOverrideUrlLoading).</summary>
-        internal void Navigate(string url)
-        {
-            if (WebViewClient != null && WebViewClient.ShouldOverrideUrlLoading(this, new WebResourceRequest(url)))
-                return;
             Load(url, null);
         }
 
@@ -98,53 +81,28 @@ namespace Android.Webkit
         }
     }
 
-    public interface IValueCallback
-    {
-        void OnReceiveValue(Java.Lang.Object value);
-    }
-
     public enum CacheModes
     {
         Default = -1,
         Normal = 0,
-        CacheElseNetwork = 1,
-        NoCache = 2,
-        CacheOnly = 3,
     }
 
     public enum ForceDarkMode
     {
-        Off = 0,
         Auto = 1,
         On = 2,
-    }
-
-    public enum MixedContentHandling
-    {
-        AlwaysAllow = 0,
-        NeverAllow = 1,
-        CompatibilityMode = 2,
     }
 
     public class WebSettings : Java.Lang.Object
     {
         public bool JavaScriptEnabled { get; set; }
         public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
-        public bool DomStorageEnabled { get; set; }
-        public bool DatabaseEnabled { get; set; }
         public bool AllowContentAccess { get; set; } = true;
-        public bool AllowFileAccess { get; set; }
         public bool BuiltInZoomControls { get; set; }
         public bool DisplayZoomControls { get; set; } = true;
         public bool UseWideViewPort { get; set; }
-        public bool LoadWithOverviewMode { get; set; }
-        public bool LoadsImagesAutomatically { get; set; } = true;
-        public bool MediaPlaybackRequiresUserGesture { get; set; } = true;
         public CacheModes CacheMode { get; set; } = CacheModes.Default;
         public ForceDarkMode ForceDark { get; set; } = ForceDarkMode.Auto;
-        public MixedContentHandling MixedContentMode { get; set; } = MixedContentHandling.NeverAllow;
-        public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android) AppleWebKit/537.36 (KHTML, like Gecko) Chrome Mobile Safari/537.36";
-        public int TextZoom { get; set; } = 100;
         public bool SupportZoom { get; private set; } = true;
         public bool GeolocationEnabled { get; private set; } = true;
         public bool AppCacheEnabled { get; private set; }
@@ -152,36 +110,12 @@ namespace Android.Webkit
         public void SetSupportZoom(bool support) { SupportZoom = support; }
         public void SetGeolocationEnabled(bool flag) { GeolocationEnabled = flag; }
         public void SetAppCacheEnabled(bool flag) { AppCacheEnabled = flag; }
-        public void SetAppCachePath(string path) { }
-        public void SetRenderPriority(RenderPriority priority) { }
-
-        public enum RenderPriority
-        {
-            Normal = 0,
-            High = 1,
-            Low = 2,
-        }
     }
 
     public interface IWebResourceRequest
     {
         /// <summary>The requested URL (Android.Net.Uri on a phone; here System.Uri, which gives the same ToString()).</summary>
         Uri Url { get; }
-        string Method { get; }
-        bool IsForMainFrame { get; }
-        bool HasGesture { get; }
-        IDictionary<string, string> RequestHeaders { get; }
-    }
-
-    internal class WebResourceRequest : Java.Lang.Object, IWebResourceRequest
-    {
-        public WebResourceRequest(string url) { Url = new Uri(url, UriKind.RelativeOrAbsolute); }
-
-        public Uri Url { get; }
-        public string Method => "GET";
-        public bool IsForMainFrame => true;
-        public bool HasGesture => true;
-        public IDictionary<string, string> RequestHeaders { get; } = new Dictionary<string, string>();
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -191,15 +125,12 @@ namespace Android.Webkit
         public virtual bool ShouldOverrideKeyEvent(WebView view, KeyEvent e) => false;
         public virtual void OnPageStarted(WebView view, string url, Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
-        public virtual void OnLoadResource(WebView view, string url) { }
     }
 
     public class WebChromeClient : Java.Lang.Object
     {
         public virtual void OnProgressChanged(WebView view, int newProgress) { }
-        public virtual void OnReceivedTitle(WebView view, string title) { }
         public virtual void OnGeolocationPermissionsShowPrompt(string origin, GeolocationPermissions.ICallback callback) { }
-        public virtual void OnGeolocationPermissionsHidePrompt() { }
     }
 
     public class GeolocationPermissions : Java.Lang.Object
@@ -220,7 +151,6 @@ namespace Android.Webkit
         public bool AcceptCookie { get; private set; } = true;
 
         public void SetAcceptCookie(bool accept) { AcceptCookie = accept; }
-        public void SetAcceptThirdPartyCookies(WebView webview, bool accept) { }
 
         public void SetCookie(string url, string value)
         {
@@ -241,8 +171,5 @@ namespace Android.Webkit
                 return null;
             }
         }
-
-        public void RemoveAllCookie() { cookies = new System.Net.CookieContainer(); }
-        public void Flush() { }
     }
 }

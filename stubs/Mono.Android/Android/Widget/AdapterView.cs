@@ -1,5 +1,5 @@
 // Stand-in of Android.Widget.AdapterView, AbsListView, ListView, GridView, Spinner: they show an
-// adapter's items; ItemClick/ItemLongClick/ItemSelected fire when the phone picks a row.
+// adapter's items; ItemClick/ItemSelected fire when the phone picks a row.
 using System;
 using Android.Content;
 using Android.Views;
@@ -16,15 +16,11 @@ namespace Android.Widget
 
         public int Count => RawAdapter?.Count ?? 0;
         public int SelectedItemPosition { get; private set; } = InvalidPosition;
-        public Java.Lang.Object SelectedItem => SelectedItemPosition >= 0 && SelectedItemPosition < Count ? RawAdapter.GetItem(SelectedItemPosition) : null;
-        public long SelectedItemId => SelectedItemPosition >= 0 && SelectedItemPosition < Count ? RawAdapter.GetItemId(SelectedItemPosition) : long.MinValue;
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
-        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
         public event EventHandler<NothingSelectedEventArgs> NothingSelected;
 
-        public Java.Lang.Object GetItemAtPosition(int position) => RawAdapter?.GetItem(position);
         public long GetItemIdAtPosition(int position) => RawAdapter?.GetItemId(position) ?? long.MinValue;
 
         /// <summary>The row's view as the adapter builds it.</summary>
@@ -40,15 +36,6 @@ namespace Android.Widget
 
         /// <summary>The phone tapping row position.</summary>
         internal void ClickItem(int position) => PerformItemClick(null, position, GetItemIdAtPosition(position));
-
-        internal bool LongClickItem(int position)
-        {
-            if (ItemLongClick == null)
-                return false;
-            var e = new ItemLongClickEventArgs(true, this, RowView(position), position, GetItemIdAtPosition(position));
-            ItemLongClick(this, e);
-            return e.Handled;
-        }
 
         public virtual void SetSelection(int position)
         {
@@ -99,24 +86,6 @@ namespace Android.Widget
             public long Id { get; }
         }
 
-        public class ItemLongClickEventArgs : EventArgs
-        {
-            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id)
-            {
-                Handled = handled;
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
-
-            public bool Handled { get; set; }
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
-        }
-
         public class ItemSelectedEventArgs : EventArgs
         {
             public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
@@ -149,11 +118,6 @@ namespace Android.Widget
             get => (IListAdapter)RawAdapter;
             set { RawAdapter = value; AdapterChanged(); }
         }
-
-        public bool FastScrollEnabled { get; set; }
-        public ChoiceMode ChoiceMode { get; set; }
-        public int FirstVisiblePosition => 0;
-        public int LastVisiblePosition => Count - 1;
 
         public event EventHandler<ScrollEventArgs> Scroll;
         public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
@@ -209,23 +173,14 @@ namespace Android.Widget
         Fling = 2,
     }
 
-    public enum ChoiceMode
-    {
-        None = 0,
-        Single = 1,
-        Multiple = 2,
-    }
-
     public class ListView : AbsListView
     {
         public ListView(Context context) : base(context) { }
-        public int DividerHeight { get; set; }
     }
 
     public class GridView : AbsListView
     {
         public GridView(Context context) : base(context) { }
-        public int NumColumns { get; set; }
     }
 
     public abstract class AbsSpinner : AdapterView
@@ -242,6 +197,5 @@ namespace Android.Widget
     public class Spinner : AbsSpinner
     {
         public Spinner(Context context) : base(context) { }
-        public string Prompt { get; set; }
     }
 }

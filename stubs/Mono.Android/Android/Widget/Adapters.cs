@@ -1,4 +1,4 @@
-// Stand-in of Android.Widget's adapters: IAdapter, BaseAdapter(<T>), ArrayAdapter(<T>): they
+// Stand-in of Android.Widget's adapters: IAdapter, BaseAdapter, ArrayAdapter(<T>): they
 // hold the items a list shows and build each row's view (GetView) when the list asks for it.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ namespace Android.Widget
     public interface IAdapter
     {
         int Count { get; }
-        Java.Lang.Object GetItem(int position);
         long GetItemId(int position);
         View GetView(int position, View convertView, ViewGroup parent);
     }
@@ -38,13 +37,6 @@ namespace Android.Widget
         public virtual void NotifyDataSetChanged() => DataSetChanged?.Invoke(this, EventArgs.Empty);
     }
 
-    public abstract class BaseAdapter<T> : BaseAdapter
-    {
-        public abstract T this[int position] { get; }
-
-        public override Java.Lang.Object GetItem(int position) => StandIn.JavaValue.Wrap(this[position]);
-    }
-
     public class ArrayAdapter : BaseAdapter
     {
         protected readonly List<object> items;
@@ -59,7 +51,6 @@ namespace Android.Widget
 
         public int Resource { get; }
         public int DropDownViewResource { get; private set; }
-        public Context Context => context;
 
         public static ArrayAdapter CreateFromResource(Context context, int textArrayResId, int textViewResId)
             => new ArrayAdapter(context, textViewResId, StandIn.UiResources.StringArray?.Invoke(context, textArrayResId) ?? new string[0]);
@@ -76,24 +67,11 @@ namespace Android.Widget
             tv.Text = items[position]?.ToString() ?? "";
             return tv;
         }
-
-        internal object ItemAt(int position) => items[position];
     }
 
     public class ArrayAdapter<T> : ArrayAdapter
     {
-        public ArrayAdapter(Context context, int resource) : base(context, resource, new List<T>()) { }
         public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource, objects) { }
-        public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource, objects) { }
-
-        public new T GetItem(int position) => (T)items[position];
-
-        public void Add(T item) { items.Add(item); NotifyDataSetChanged(); }
-        public void AddAll(ICollection<T> collection) { items.AddRange(collection.Cast<object>()); NotifyDataSetChanged(); }
-        public void Insert(T item, int index) { items.Insert(index, item); NotifyDataSetChanged(); }
-        public void Remove(T item) { items.Remove(item); NotifyDataSetChanged(); }
-        public void Clear() { items.Clear(); NotifyDataSetChanged(); }
-        public int GetPosition(T item) => items.IndexOf(item);
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in of Android.Widget.CompoundButton, Switch, CheckBox, RadioButton, ToggleButton and RadioGroup:
+// Stand-in of Android.Widget.CompoundButton, Switch, CheckBox, RadioButton and RadioGroup:
 // keep their checked state; CheckedChange fires when it changes (a tap toggles it).
 using System;
 using Android.Content;
@@ -40,18 +40,11 @@ namespace Android.Widget
     public class Switch : CompoundButton
     {
         public Switch(Context context) : base(context) { }
-        public string TextOn { get; set; }
-        public string TextOff { get; set; }
     }
 
     public class CheckBox : CompoundButton
     {
         public CheckBox(Context context) : base(context) { }
-    }
-
-    public class ToggleButton : CompoundButton
-    {
-        public ToggleButton(Context context) : base(context) { }
     }
 
     public class RadioButton : CompoundButton
@@ -72,22 +65,6 @@ namespace Android.Widget
         public int CheckedRadioButtonId { get; private set; } = NoId;
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-
-        public void Check(int id)
-        {
-            if (FindViewById(id) is RadioButton rb)
-                rb.Checked = true;
-            else if (id == NoId)
-                ClearCheck();
-        }
-
-        public void ClearCheck()
-        {
-            for (int i = 0; i < ChildCount; i++)
-                if (GetChildAt(i) is RadioButton rb)
-                    rb.Checked = false;
-            SetChecked(NoId);
-        }
 
         internal void ChildChecked(CompoundButton button)
         {

@@ -13,24 +13,9 @@ namespace Android.Widget
         public int ImageResource { get; private set; }
         public Bitmap ImageBitmap { get; private set; }
         public Drawable Drawable { get; private set; }
-        public ScaleType CurrentScaleType { get; private set; }
 
         public void SetImageResource(int resId) { ImageResource = resId; ImageBitmap = null; Drawable = null; }
         public void SetImageBitmap(Bitmap bm) { ImageBitmap = bm; ImageResource = 0; Drawable = null; }
-        public void SetImageDrawable(Drawable drawable) { Drawable = drawable; ImageResource = 0; ImageBitmap = null; }
-        public void SetScaleType(ScaleType scaleType) { CurrentScaleType = scaleType; }
-
-        public enum ScaleType
-        {
-            Matrix = 0,
-            FitXy = 1,
-            FitStart = 2,
-            FitCenter = 3,
-            FitEnd = 4,
-            Center = 5,
-            CenterCrop = 6,
-            CenterInside = 7,
-        }
     }
 
     public class ImageButton : ImageView

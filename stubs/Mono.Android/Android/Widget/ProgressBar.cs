@@ -32,8 +32,6 @@ namespace Android.Widget
         }
 
         internal virtual void OnProgressChanged(bool fromUser) { }
-
-        public void IncrementProgressBy(int diff) => Progress = progress + diff;
     }
 
     public class AbsSeekBar : ProgressBar
@@ -84,11 +82,5 @@ namespace Android.Widget
             public StopTrackingTouchEventArgs(SeekBar seekBar) { SeekBar = seekBar; }
             public SeekBar SeekBar { get; }
         }
-    }
-
-    public class RatingBar : AbsSeekBar
-    {
-        public RatingBar(Context context) : base(context) { }
-        public float Rating { get; set; }
     }
 }

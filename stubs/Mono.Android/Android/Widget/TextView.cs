@@ -29,12 +29,8 @@ namespace Android.Widget
         public string Hint { get; set; }
         public float TextSize { get; set; } = 14;
         public Color CurrentTextColor { get; private set; } = Color.Black;
-        public GravityFlags Gravity { get; set; }
         public InputTypes InputType { get; set; }
         public Android.Text.Method.IMovementMethod MovementMethod { get; set; }
-        public int MaxLines { get; set; } = int.MaxValue;
-        public string Error { get; set; }
-        public int Length() => text.Length;
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
@@ -50,33 +46,17 @@ namespace Android.Widget
             AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(value));
         }
 
-        public void SetText(string value, BufferType type) => Text = value;
-        public void SetText(int resid) => Text = StandIn.UiResources.String?.Invoke(Context, resid) ?? "";
-        public void Append(string value) => Text = text + value;
         public void SetTextColor(Color color) { CurrentTextColor = color; }
         public Typeface Typeface { get; private set; }
         public void SetTypeface(Typeface tf, TypefaceStyle style) { Typeface = tf; }
         public void SetTextSize(Android.Util.ComplexUnitType unit, float size) { TextSize = size; }
-        public void SetLines(int lines) { MaxLines = lines; }
-        public void SetMaxLines(int lines) { MaxLines = lines; }
 
         public override string ToString() => text;
-
-        public enum BufferType
-        {
-            Normal = 0,
-            Spannable = 1,
-            Editable = 2,
-        }
     }
 
     public class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
-
-        public void SetSelection(int index) { SelectionStart = index; }
-        public int SelectionStart { get; private set; }
-        public void SelectAll() { }
     }
 
     public class Button : TextView
@@ -87,28 +67,5 @@ namespace Android.Widget
     public class MultiAutoCompleteTextView : EditText
     {
         public MultiAutoCompleteTextView(Context context) : base(context) { }
-
-        public IListAdapter Adapter { get; private set; }
-        public int Threshold { get; set; } = 2;
-        public void SetAdapter(IListAdapter adapter) { Adapter = adapter; }
-        public void SetTokenizer(ITokenizer tokenizer) { Tokenizer = tokenizer; }
-        public ITokenizer Tokenizer { get; private set; }
-
-        public interface ITokenizer
-        {
-        }
-
-        public class CommaTokenizer : Java.Lang.Object, ITokenizer
-        {
-        }
-    }
-
-    public class AutoCompleteTextView : EditText
-    {
-        public AutoCompleteTextView(Context context) : base(context) { }
-
-        public IListAdapter Adapter { get; private set; }
-        public int Threshold { get; set; } = 2;
-        public void SetAdapter(IListAdapter adapter) { Adapter = adapter; }
     }
 }

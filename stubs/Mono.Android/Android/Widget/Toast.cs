@@ -18,23 +18,14 @@ namespace Android.Widget
         public string Text { get; private set; }
         public ToastLength Duration { get; set; }
         public View View { get; set; }
-        public GravityFlags Gravity { get; private set; }
 
         public static Toast MakeText(Context context, string text, ToastLength duration)
             => new Toast(context) { Text = text, Duration = duration };
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration)
-            => MakeText(context, StandIn.UiResources.String?.Invoke(context, resId) ?? "", duration);
-
-        public void SetText(string text) { Text = text; }
-        public void SetGravity(GravityFlags gravity, int xOffset, int yOffset) { Gravity = gravity; }
 
         public void Show()
         {
             lock (StandIn.Phone.Toasts)
                 StandIn.Phone.Toasts.Add(Text ?? (View as TextView)?.Text ?? "");
         }
-
-        public void Cancel() { }
     }
 }

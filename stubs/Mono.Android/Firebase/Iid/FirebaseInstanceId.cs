@@ -6,7 +6,5 @@ namespace Firebase.Iid
         public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
 
         public string Token => StandIn.Phone.PushToken;
-
-        public string Id => StandIn.Phone.PushToken;
     }
 }

@@ -13,12 +13,6 @@ namespace Firebase.Messaging
             StandIn.Phone.SubscribeTopic(topic, true);
             return Android.Gms.Tasks.Task.FromResult(null);
         }
-
-        public Android.Gms.Tasks.Task UnsubscribeFromTopic(string topic)
-        {
-            StandIn.Phone.SubscribeTopic(topic, false);
-            return Android.Gms.Tasks.Task.FromResult(null);
-        }
     }
 
     public class RemoteMessage : Java.Lang.Object
@@ -69,10 +63,6 @@ namespace Firebase.Messaging
         }
 
         public virtual void OnNewToken(string token)
-        {
-        }
-
-        public virtual void OnDeletedMessages()
         {
         }
     }

@@ -111,6 +111,5 @@ namespace Java.Lang
 
     public interface IRunnable : IJavaObject
     {
-        void Run();
     }
 }

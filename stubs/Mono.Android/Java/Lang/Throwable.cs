@@ -25,7 +25,6 @@ namespace Java.Lang
     public class SecurityException : RuntimeException
     {
         public SecurityException() { }
-        public SecurityException(string message) : base(message) { }
     }
 }
 
@@ -42,6 +41,5 @@ namespace Java.Net
 {
     public class ConnectException : Java.IO.IOException
     {
-        public ConnectException(string message) : base(message) { }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in of Plugin.CurrentActivity: the activity on top of the phone's stack.
-using System.Linq;
+// Stand-in of Plugin.CurrentActivity: the app calls Init and reads nothing back, so it keeps nothing.
 using Android.App;
 using Android.OS;
 
@@ -7,8 +6,6 @@ namespace Plugin.CurrentActivity
 {
     public interface ICurrentActivity
     {
-        Activity Activity { get; set; }
-        Android.Content.Context AppContext { get; }
         void Init(Activity activity, Bundle bundle);
     }
 
@@ -19,19 +16,8 @@ namespace Plugin.CurrentActivity
 
     class CurrentActivityImplementation : ICurrentActivity
     {
-        Activity set;
-
-        public Activity Activity
-        {
-            get => StandIn.Phone.Activities.LastOrDefault() ?? set;
-            set => set = value;
-        }
-
-        public Android.Content.Context AppContext => Application.Context;
-
         public void Init(Activity activity, Bundle bundle)
         {
-            set = activity;
         }
     }
 }

@@ -1,11 +1,9 @@
-// Stand-in of Plugin.DeviceInfo: the phone's device id (StandIn.Phone.DeviceId) and model.
+// Stand-in of Plugin.DeviceInfo: the phone's device id (StandIn.Phone.DeviceId).
 namespace Plugin.DeviceInfo
 {
     public interface IDeviceInfo
     {
         string Id { get; }
-        string Model { get; }
-        string Version { get; }
     }
 
     public static class CrossDeviceInfo
@@ -16,7 +14,5 @@ namespace Plugin.DeviceInfo
     class DeviceInfoImplementation : IDeviceInfo
     {
         public string Id => StandIn.Phone.DeviceId;
-        public string Model => "StandIn";
-        public string Version => "10";
     }
 }

@@ -11,22 +11,11 @@ namespace Plugin.InAppBilling
     public enum ItemType
     {
         InAppPurchase,
-        Subscription,
     }
 
     public enum PurchaseState
     {
         Purchased,
-        Canceled,
-        Refunded,
-        Purchasing,
-        Failed,
-        Restored,
-        Deferred,
-        FreeTrial,
-        PaymentPending,
-        Pending,
-        Unknown,
     }
 
     public class InAppBillingPurchase
@@ -34,10 +23,8 @@ namespace Plugin.InAppBilling
         public string Id { get; set; }
         public string ProductId { get; set; }
         public System.DateTime TransactionDateUtc { get; set; }
-        public bool AutoRenewing { get; set; }
         public string PurchaseToken { get; set; }
         public PurchaseState State { get; set; }
-        public string Payload { get; set; }
         public string OriginalJson { get; set; }
         public string Signature { get; set; }
     }
@@ -70,7 +57,6 @@ namespace Plugin.InAppBilling
     public class InAppBillingProduct
     {
         public string ProductId { get; set; }
-        public string Name { get; set; }
         public string LocalizedPrice { get; set; }
     }
 

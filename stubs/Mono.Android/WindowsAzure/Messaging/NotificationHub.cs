@@ -14,11 +14,6 @@ namespace WindowsAzure.Messaging
             return CreateUsingSharedAccessKey(endPoint, "DefaultListenSharedAccessSignature", accessSecret);
         }
 
-        public static string CreateUsingSharedAccessKeyWithFullAccess(Java.Lang.Object endPoint, string fullAccessSecret)
-        {
-            return CreateUsingSharedAccessKey(endPoint, "DefaultFullSharedAccessSignature", fullAccessSecret);
-        }
-
         /// <summary>"Endpoint=...;SharedAccessKeyName=...;SharedAccessKey=..." as the library builds it.</summary>
         public static string CreateUsingSharedAccessKey(Java.Lang.Object endPoint, string keyName, string accessSecret)
         {

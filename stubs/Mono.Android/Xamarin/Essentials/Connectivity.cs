@@ -7,19 +7,13 @@ namespace Xamarin.Essentials
 {
     public enum NetworkAccess
     {
-        Unknown = 0,
         None = 1,
-        Local = 2,
-        ConstrainedInternet = 3,
         Internet = 4,
     }
 
     public enum ConnectionProfile
     {
-        Unknown = 0,
-        Bluetooth = 1,
         Cellular = 2,
-        Ethernet = 3,
         WiFi = 4,
     }
 

@@ -10,16 +10,8 @@ namespace ZXing.Mobile
     public class MobileBarcodeScanningOptions
     {
         public bool? AutoRotate { get; set; }
-        public bool? TryHarder { get; set; }
-        public bool? PureBarcode { get; set; }
-        public bool? UseFrontCameraIfAvailable { get; set; }
-        public bool DisableAutofocus { get; set; }
         public int InitialDelayBeforeAnalyzingFrames { get; set; }
-        public int DelayBetweenAnalyzingFrames { get; set; }
-        public int DelayBetweenContinuousScans { get; set; }
         public List<BarcodeFormat> PossibleFormats { get; set; } = new List<BarcodeFormat>();
-
-        public static MobileBarcodeScanningOptions Default => new MobileBarcodeScanningOptions();
     }
 
     public class MobileBarcodeScanner
@@ -28,11 +20,6 @@ namespace ZXing.Mobile
 
         public string TopText { get; set; }
         public string BottomText { get; set; }
-        public string CancelButtonText { get; set; }
-        public bool UseCustomOverlay { get; set; }
-        public bool IsTorchOn { get; private set; }
-
-        public Task<Result> Scan() => Scan(MobileBarcodeScanningOptions.Default);
 
         public Task<Result> Scan(MobileBarcodeScanningOptions options)
         {
@@ -44,17 +31,10 @@ namespace ZXing.Mobile
         }
 
         public void Cancel() { }
-        public void Torch(bool on) { IsTorchOn = on; }
-        public void ToggleTorch() { IsTorchOn = !IsTorchOn; }
     }
 
     public class ZXingScannerFragment : AndroidX.Fragment.App.Fragment
     {
-        public MobileBarcodeScanningOptions ScanningOptions { get; set; } = MobileBarcodeScanningOptions.Default;
-        public string TopText { get; set; }
-        public string BottomText { get; set; }
-
-        public void StopScanning() { }
     }
 }
 

@@ -33,13 +33,10 @@ namespace Android.App
         public event EventHandler ShowEvent;
 
         public virtual void SetTitle(string title) { Title = title; }
-        public virtual void SetTitle(int titleId) { Title = StandIn.UiResources.String?.Invoke(Context, titleId) ?? ""; }
         public void SetContentView(View view) { ContentView = view; }
         public void SetContentView(int layoutResId) { ContentView = LayoutInflater.From(Context).Inflate(layoutResId, null); }
         public void SetCancelable(bool flag) { Cancelable = flag; }
-        public void SetCanceledOnTouchOutside(bool cancel) { }
         public View FindViewById(int id) => ContentView?.FindViewById(id);
-        public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
 
         public virtual void Show()
         {
@@ -62,8 +59,6 @@ namespace Android.App
             CancelEvent?.Invoke(this, EventArgs.Empty);
             Dismiss();
         }
-
-        public void Hide() => Dismiss();
 
         /// <summary>The phone pressing a button: DialogButtonType number, "positive"/"negative"/"neutral",
         /// the button's text, or an item's text or index. Returns false when the dialog has no such answer.</summary>
@@ -103,33 +98,5 @@ namespace Android.App
             Buttons.RemoveAll(b => b.Which == which);
             Buttons.Add((which, text, handler));
         }
-    }
-
-    public class ProgressDialog : AlertDialog
-    {
-        public ProgressDialog(Context context) : base(context) { }
-
-        public int Progress { get; set; }
-        public int Max { get; set; } = 100;
-        public bool Indeterminate { get; set; }
-        public ProgressDialogStyle ProgressStyle { get; private set; }
-
-        public void SetMessage(int messageId) => SetMessage(StandIn.UiResources.String?.Invoke(Context, messageId) ?? "");
-        public void SetProgressStyle(ProgressDialogStyle style) { ProgressStyle = style; }
-
-        public static ProgressDialog Show(Context context, string title, string message)
-        {
-            var d = new ProgressDialog(context);
-            d.SetTitle(title);
-            d.SetMessage(message);
-            d.Show();
-            return d;
-        }
-    }
-
-    public enum ProgressDialogStyle
-    {
-        Spinner = 0,
-        Horizontal = 1,
     }
 }

@@ -8,7 +8,6 @@ namespace Android.App.Job
     public enum BackoffPolicy
     {
         Linear = 0,
-        Exponential = 1,
     }
 
     public class JobInfo : Java.Lang.Object
@@ -71,8 +70,6 @@ namespace Android.App.Job
         public int Enqueue(JobInfo job, JobWorkItem work) => Schedule(job);
 
         public JobInfo GetPendingJob(int jobId) => StandIn.Phone.PendingJob(jobId);
-
-        public void Cancel(int jobId) => StandIn.Phone.CancelJob(jobId);
     }
 
     public abstract class JobService : Service

@@ -7,9 +7,5 @@ namespace Android.Bluetooth.LE
 
     public enum ScanSettingsPhy
     {
-        Le1m = 1,
-        Le2m = 2,
-        LeCoded = 3,
-        AllSupported = 255,
     }
 }

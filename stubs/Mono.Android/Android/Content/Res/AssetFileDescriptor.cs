@@ -1,7 +1,5 @@
 // Stand-in of Android.Content.Res.AssetFileDescriptor: names one file of the app's Assets/ and
-// its length; a player reads it through OpenStream.
-using System.IO;
-
+// its length; a player reads the file by that name (MediaPlayer.SetDataSource).
 namespace Android.Content.Res
 {
     public class AssetFileDescriptor : Java.Lang.Object
@@ -15,7 +13,5 @@ namespace Android.Content.Res
         internal string AssetName { get; }
 
         public long Length { get; }
-
-        internal Stream OpenStream() => ResourceTable.OpenAsset(AssetName);
     }
 }

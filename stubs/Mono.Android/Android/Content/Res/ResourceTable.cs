@@ -19,7 +19,6 @@ namespace Android.Content.Res
         static Dictionary<(string, string), int> ids;
         static Dictionary<string, string> strings;
         static Dictionary<string, string[]> arrays;
-        static Dictionary<string, string> colors;
 
         internal static Assembly AppAssembly
         {
@@ -85,7 +84,6 @@ namespace Android.Content.Res
                 }
                 var s = new Dictionary<string, string>();
                 var a = new Dictionary<string, string[]>();
-                var c = new Dictionary<string, string>();
                 foreach (var res in asm.GetManifestResourceNames().Where(n => n.StartsWith("Resources/values/") && n.EndsWith(".xml")))
                 {
                     XDocument doc;
@@ -104,9 +102,6 @@ namespace Android.Content.Res
                             case "string-array":
                                 a[name] = e.Elements("item").Select(i => Unescape(i.Value)).ToArray();
                                 break;
-                            case "color":
-                                c[name] = e.Value.Trim();
-                                break;
                         }
                     }
                 }
@@ -114,7 +109,6 @@ namespace Android.Content.Res
                 ids = byName;
                 strings = s;
                 arrays = a;
-                colors = c;
                 appAssembly = asm;
             }
         }
@@ -180,14 +174,6 @@ namespace Android.Content.Res
             return null;
         }
 
-        internal static string EntryName(int id)
-        {
-            Load();
-            if (names.TryGetValue(id, out var list))
-                return list[0].Name;
-            throw new Resources.NotFoundException("Unable to find resource ID #0x" + id.ToString("x"));
-        }
-
         // The id of a name, given the type as Android names it ("id", "string", "layout", ...); 0 if none.
         internal static int IdOf(string type, string name)
         {
@@ -215,15 +201,6 @@ namespace Android.Content.Res
             if (name == null || !arrays.TryGetValue(name, out var items))
                 throw new Resources.NotFoundException(NotFound("Array", id));
             return (string[])items.Clone();
-        }
-
-        // "#RRGGBB" or "#AARRGGBB" of a color resource.
-        internal static string GetColor(int id)
-        {
-            var name = NameOf("Color", id);
-            if (name == null || !colors.TryGetValue(name, out var value))
-                throw new Resources.NotFoundException(NotFound("Color", id));
-            return value;
         }
 
         // "@string/x" becomes the string's text; any other attribute value stays as it is.

@@ -11,8 +11,6 @@ namespace Android.Gms.Location
     {
         public const int GeofenceTransitionEnter = 1;
         public const int GeofenceTransitionExit = 2;
-        public const int GeofenceTransitionDwell = 4;
-        public const long NeverExpire = -1;
     }
 
     public static class GeofenceStatusCodes

@@ -27,8 +27,6 @@ namespace Android.Gms.Tasks
 
         public bool IsSuccessful { get; private set; }
 
-        public bool IsCanceled => false;
-
         public Java.Lang.Object Result { get; private set; }
 
         public Java.Lang.Exception Exception { get; private set; }
@@ -37,13 +35,6 @@ namespace Android.Gms.Tasks
         {
             var task = new Task();
             task.Complete(result, null);
-            return task;
-        }
-
-        internal static Task FromException(Java.Lang.Exception exception)
-        {
-            var task = new Task();
-            task.Complete(null, exception);
             return task;
         }
 

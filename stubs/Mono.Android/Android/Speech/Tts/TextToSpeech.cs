@@ -8,24 +8,17 @@ namespace Android.Speech.Tts
 {
     public enum OperationResult
     {
-        Error = -1,
         Success = 0,
-        Stopped = -2,
     }
 
     public enum QueueMode
     {
         Flush = 0,
-        Add = 1,
     }
 
     public enum LanguageAvailableResult
     {
-        MissingData = -1,
-        NotSupported = -2,
         Available = 0,
-        CountryAvailable = 1,
-        CountryVarAvailable = 2,
     }
 
     public class TextToSpeech : Java.Lang.Object
@@ -33,12 +26,6 @@ namespace Android.Speech.Tts
         public interface IOnInitListener
         {
             void OnInit(OperationResult status);
-        }
-
-        bool shutdown;
-
-        public TextToSpeech(Context context, IOnInitListener listener) : this(context, listener, null)
-        {
         }
 
         public TextToSpeech(Context context, IOnInitListener listener, string engine)
@@ -60,17 +47,10 @@ namespace Android.Speech.Tts
 
         public OperationResult Speak(string text, QueueMode queueMode, Bundle @params, string utteranceId)
         {
-            if (shutdown)
-                return OperationResult.Error;
             StandIn.Phone.RecordSpeech(text, Language?.ToString());
             return OperationResult.Success;
         }
 
-        public OperationResult Stop() => shutdown ? OperationResult.Error : OperationResult.Success;
-
-        public void Shutdown()
-        {
-            shutdown = true;
-        }
+        public OperationResult Stop() => OperationResult.Success;
     }
 }

@@ -15,17 +15,11 @@ namespace AndroidX.AppCompat.App
     {
         public AlertDialog(Context context) : base(context) { }
 
-        public void SetMessage(string message) => SetMessageText(message);
-        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => base.SetButton(whichButton, text, handler);
-        public void SetView(View view) => SetContentView(view);
-        public void SetIcon(int iconId) { }
-
         public class Builder : Java.Lang.Object
         {
             readonly StandIn.DialogSpec spec = new StandIn.DialogSpec();
 
             public Builder(Context context) { Context = context; }
-            public Builder(Context context, int themeResId) : this(context) { }
 
             public Context Context { get; }
 
@@ -35,17 +29,14 @@ namespace AndroidX.AppCompat.App
             public Builder SetTitle(int titleId) => SetTitle(Str(titleId));
             public Builder SetMessage(string message) { spec.Message = message; return this; }
             public Builder SetMessage(int messageId) => SetMessage(Str(messageId));
-            public Builder SetIcon(int iconId) { return this; }
             public Builder SetCancelable(bool cancelable) { spec.Cancelable = cancelable; return this; }
             public Builder SetView(View view) { spec.View = view; return this; }
-            public Builder SetView(int layoutResId) { spec.View = LayoutInflater.From(Context).Inflate(layoutResId, null); return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { spec.Button(DialogButtonType.Positive, text, handler); return this; }
             public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetPositiveButton(Str(textId), handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { spec.Button(DialogButtonType.Negative, text, handler); return this; }
             public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(Str(textId), handler);
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { spec.Button(DialogButtonType.Neutral, text, handler); return this; }
             public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(Str(textId), handler);
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { spec.Items = items; spec.ItemHandler = handler; return this; }
 
             public AlertDialog Create()
             {

@@ -7,19 +7,4 @@ namespace AndroidX.AppCompat.Widget
     {
         public AppCompatTextView(Context context) : base(context) { }
     }
-
-    public class AppCompatButton : Android.Widget.Button
-    {
-        public AppCompatButton(Context context) : base(context) { }
-    }
-
-    public class AppCompatEditText : Android.Widget.EditText
-    {
-        public AppCompatEditText(Context context) : base(context) { }
-    }
-
-    public class SwitchCompat : Android.Widget.CompoundButton
-    {
-        public SwitchCompat(Context context) : base(context) { }
-    }
 }

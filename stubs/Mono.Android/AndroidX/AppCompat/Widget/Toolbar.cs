@@ -1,4 +1,4 @@
-// Stand-in of AndroidX.AppCompat.Widget.Toolbar: a view group with a title.
+// Stand-in of AndroidX.AppCompat.Widget.Toolbar: a view group (the app's action bar).
 using Android.Content;
 
 namespace AndroidX.AppCompat.Widget
@@ -6,8 +6,5 @@ namespace AndroidX.AppCompat.Widget
     public class Toolbar : Android.Views.ViewGroup
     {
         public Toolbar(Context context) : base(context) { }
-
-        public string Title { get; set; }
-        public string Subtitle { get; set; }
     }
 }

@@ -17,28 +17,19 @@ namespace AndroidX.Fragment.App
         public int Id { get; internal set; }
         public Bundle Arguments { get; set; }
         public FragmentManager FragmentManager { get; internal set; }
-        public FragmentManager ParentFragmentManager => FragmentManager;
         public bool IsAdded { get; internal set; }
         public bool IsDetached { get; internal set; }
         public bool IsHidden { get; internal set; }
         public bool IsResumed { get; internal set; }
         public bool IsRemoving { get; internal set; }
         public bool IsVisible => IsAdded && !IsHidden && View != null && View.Visibility == ViewStates.Visible;
-        public bool RetainInstance { get; set; }
-        public bool HasOptionsMenu { get; private set; }
-        public LayoutInflater LayoutInflater => Activity == null ? null : LayoutInflater.From(Activity);
-
-        internal FragmentManager child;
-        public FragmentManager ChildFragmentManager => child ??= new FragmentManager(Activity, this);
 
         public FragmentActivity RequireActivity() => Activity ?? throw new System.InvalidOperationException("Fragment " + this + " not attached to an activity.");
         public Context RequireContext() => RequireActivity();
         public Android.Content.Res.Resources Resources => RequireContext().Resources;
 
         public string GetString(int resId) => StandIn.UiResources.String?.Invoke(RequireContext(), resId) ?? "";
-        public void SetHasOptionsMenu(bool hasMenu) { HasOptionsMenu = hasMenu; }
         public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
-        public void StartActivityForResult(Intent intent, int requestCode) => RequireActivity().StartActivityForResult(intent, requestCode);
 
         public virtual void OnAttach(Context context) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
@@ -54,9 +45,6 @@ namespace AndroidX.Fragment.App
         public virtual void OnDetach() { }
         public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void OnSaveInstanceState(Bundle outState) { }
-        public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
-        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
         public override string ToString() => GetType().Name + "{" + (Tag ?? Id.ToString()) + "}";
     }

@@ -1,8 +1,8 @@
 // Stand-in of AndroidX.Fragment.App.FragmentManager and FragmentTransaction: a transaction's
 // operations run in order at Commit, and then, as in AndroidX, each fragment they name moves once
 // to the state they leave it in (added and attached: its view is created inside the container view
-// id; removed or detached: its view is destroyed); Hide/Show change its visibility; AddToBackStack
-// keeps the transaction so that back (PopBackStack) undoes it.
+// id; removed or detached: its view is destroyed); Hide/Show change its visibility. The app adds no
+// transaction to the back stack, so it stays empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +15,6 @@ namespace AndroidX.Fragment.App
         readonly FragmentActivity activity;
         readonly Fragment parent;
         readonly List<Fragment> added = new List<Fragment>();
-        readonly List<FragmentTransaction> backStack = new List<FragmentTransaction>();
 
         internal FragmentManager(FragmentActivity activity, Fragment parent = null)
         {
@@ -24,15 +23,12 @@ namespace AndroidX.Fragment.App
         }
 
         public IList<Fragment> Fragments => added.ToList();
-        public int BackStackEntryCount => backStack.Count;
+        public int BackStackEntryCount => 0;
         public bool IsDestroyed { get; internal set; }
 
         public event EventHandler BackStackChanged;
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
-
-        public Fragment FindFragmentById(int id) => added.LastOrDefault(f => f.Id == id);
-        public Fragment FindFragmentByTag(string tag) => added.LastOrDefault(f => f.Tag == tag);
 
         readonly List<FragmentTransaction> pending = new List<FragmentTransaction>();
 
@@ -54,24 +50,7 @@ namespace AndroidX.Fragment.App
             return any;
         }
 
-        public void PopBackStack() => PopBackStackImmediate();
-
-        public bool PopBackStackImmediate()
-        {
-            if (backStack.Count == 0)
-                return false;
-            var t = backStack[backStack.Count - 1];
-            backStack.RemoveAt(backStack.Count - 1);
-            t.Undo();
-            BackStackChanged?.Invoke(this, EventArgs.Empty);
-            return true;
-        }
-
-        internal void Pushed(FragmentTransaction t)
-        {
-            backStack.Add(t);
-            BackStackChanged?.Invoke(this, EventArgs.Empty);
-        }
+        public bool PopBackStackImmediate() => false;
 
         ViewGroup Container(int id)
         {
@@ -200,8 +179,6 @@ namespace AndroidX.Fragment.App
             f.OnHiddenChanged(hidden);
         }
 
-        internal IEnumerable<Fragment> InContainer(int containerId) => added.Where(f => f.Id == containerId).ToList();
-
         /// <summary>The activity going through its lifecycle: the fragments follow.</summary>
         internal void DispatchPause() { foreach (var f in added.Where(f => f.IsResumed).ToList()) { f.OnPause(); f.IsResumed = false; } }
         internal void DispatchResume() { foreach (var f in added.Where(f => !f.IsResumed && f.View != null).ToList()) { f.OnResume(); f.IsResumed = true; } }
@@ -212,25 +189,16 @@ namespace AndroidX.Fragment.App
     {
         readonly FragmentManager manager;
         readonly List<(string Op, Fragment Fragment, int Container, string Tag)> ops = new List<(string, Fragment, int, string)>();
-        readonly List<Action> undo = new List<Action>();
         bool committed;
-        bool toBackStack;
 
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
 
         public FragmentTransaction Add(int containerViewId, Fragment fragment) => Op("add", fragment, containerViewId, null);
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Op("add", fragment, containerViewId, tag);
-        public FragmentTransaction Add(Fragment fragment, string tag) => Op("add", fragment, 0, tag);
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Op("replace", fragment, containerViewId, null);
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) => Op("replace", fragment, containerViewId, tag);
         public FragmentTransaction Remove(Fragment fragment) => Op("remove", fragment, 0, null);
         public FragmentTransaction Hide(Fragment fragment) => Op("hide", fragment, 0, null);
         public FragmentTransaction Show(Fragment fragment) => Op("show", fragment, 0, null);
         public FragmentTransaction Detach(Fragment fragment) => Op("detach", fragment, 0, null);
         public FragmentTransaction Attach(Fragment fragment) => Op("attach", fragment, 0, null);
-        public FragmentTransaction AddToBackStack(string name) { toBackStack = true; return this; }
-        public FragmentTransaction SetTransition(int transit) => this;
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
         public FragmentTransaction SetReorderingAllowed(bool reorderingAllowed) => this;
 
         FragmentTransaction Op(string op, Fragment f, int container, string tag)
@@ -254,16 +222,6 @@ namespace AndroidX.Fragment.App
 
         public int CommitAllowingStateLoss() => Commit();
 
-        public void CommitNow()
-        {
-            if (committed)
-                throw new System.InvalidOperationException("commit already called");
-            committed = true;
-            Execute();
-        }
-
-        public void CommitNowAllowingStateLoss() => CommitNow();
-
         internal void Execute()
         {
             manager.Deferring = true;
@@ -277,8 +235,6 @@ namespace AndroidX.Fragment.App
                 manager.Deferring = false;
             }
             manager.MoveToExpectedState(ops.Select(o => o.Fragment));
-            if (toBackStack)
-                manager.Pushed(this);
         }
 
         void Run(string op, Fragment f, int container, string tag)
@@ -287,53 +243,23 @@ namespace AndroidX.Fragment.App
             {
                 case "add":
                     manager.DoAdd(f, container, tag);
-                    undo.Add(() => manager.DoRemove(f));
-                    break;
-                case "replace":
-                    foreach (var old in manager.InContainer(container))
-                    {
-                        if (old == f)
-                            continue;
-                        manager.DoRemove(old);
-                        var o = old;
-                        undo.Add(() => manager.DoAdd(o, container, o.Tag));
-                    }
-                    if (!manager.Fragments.Contains(f))
-                    {
-                        manager.DoAdd(f, container, tag);
-                        undo.Add(() => manager.DoRemove(f));
-                    }
                     break;
                 case "remove":
-                    {
-                        int c = f.Id;
-                        manager.DoRemove(f);
-                        undo.Add(() => manager.DoAdd(f, c, f.Tag));
-                    }
+                    manager.DoRemove(f);
                     break;
                 case "hide":
                     manager.DoHide(f, true);
-                    undo.Add(() => manager.DoHide(f, false));
                     break;
                 case "show":
                     manager.DoHide(f, false);
-                    undo.Add(() => manager.DoHide(f, true));
                     break;
                 case "detach":
                     manager.DoDetach(f);
-                    undo.Add(() => manager.DoAttach(f));
                     break;
                 case "attach":
                     manager.DoAttach(f);
-                    undo.Add(() => manager.DoDetach(f));
                     break;
             }
-        }
-
-        internal void Undo()
-        {
-            for (int i = undo.Count - 1; i >= 0; i--)
-                undo[i]();
         }
     }
 }

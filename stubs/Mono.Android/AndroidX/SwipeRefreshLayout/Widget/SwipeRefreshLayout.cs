@@ -14,8 +14,6 @@ namespace AndroidX.SwipeRefreshLayout.Widget
         public event EventHandler Refresh;
 
         public void SetColorSchemeResources(params int[] colorResIds) { }
-        public void SetColorSchemeColors(params int[] colors) { }
-        public void SetProgressBackgroundColorSchemeResource(int colorRes) { }
 
         /// <summary>The phone's pull-to-refresh gesture.</summary>
         internal void Pull()

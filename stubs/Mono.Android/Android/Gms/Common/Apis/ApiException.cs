@@ -4,28 +4,17 @@ namespace Android.Gms.Common.Apis
 {
     public class ApiException : Java.Lang.Exception
     {
-        public ApiException(int statusCode, string message) : base(statusCode + ": " + message)
-        {
-            StatusCode = statusCode;
-        }
-
         public int StatusCode { get; }
     }
 
     public class Statuses : Java.Lang.Object
     {
-        public Statuses(int statusCode)
-        {
-            StatusCode = statusCode;
-        }
-
         public int StatusCode { get; }
     }
 
     public static class CommonStatusCodes
     {
         public const int Success = 0;
-        public const int Timeout = 15;
     }
 
     public class Api : Java.Lang.Object

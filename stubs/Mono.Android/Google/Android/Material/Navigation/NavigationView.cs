@@ -17,7 +17,6 @@ namespace Google.Android.Material.Navigation
         public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
 
         public void InflateMenu(int resId) => StandIn.UiResources.Menu?.Invoke(Context, resId, menu);
-        public void SetCheckedItem(int id) { foreach (var i in menu.Items) i.SetChecked(i.ItemId == id); }
 
         /// <summary>The phone tapping the menu item with id.</summary>
         internal bool SelectItem(int id)

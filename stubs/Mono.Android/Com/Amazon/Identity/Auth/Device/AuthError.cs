@@ -3,8 +3,5 @@ namespace Com.Amazon.Identity.Auth.Device
 {
     public class AuthError : Java.Lang.Exception
     {
-        public AuthError(string message) : base(message)
-        {
-        }
     }
 }

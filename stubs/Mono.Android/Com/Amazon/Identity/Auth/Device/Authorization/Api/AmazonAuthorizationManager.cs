@@ -1,21 +1,9 @@
-// Stand-in of Com.Amazon.Identity.Auth.Device.Authorization.Api: no Amazon sign-in server here,
-// every authorization is refused (the listener gets OnError).
-using Android.Content;
-using Android.OS;
-using Com.Amazon.Identity.Auth.Device.Shared;
-
+// Stand-in of Com.Amazon.Identity.Auth.Device.Authorization.Api: the app declares a manager and
+// reads the token key; no call asks for an authorization (no Amazon sign-in server here).
 namespace Com.Amazon.Identity.Auth.Device.Authorization.Api
 {
     public class AmazonAuthorizationManager : Java.Lang.Object
     {
-        public AmazonAuthorizationManager(Context context, Bundle options)
-        {
-        }
-
-        public void Authorize(string[] scopes, Bundle options, IAPIListener listener)
-        {
-            StandIn.Phone.Post(() => listener?.OnError(new AuthError("Login with Amazon refused")));
-        }
     }
 
     public static class AuthzConstants

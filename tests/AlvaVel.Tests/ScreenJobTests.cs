@@ -82,7 +82,7 @@ namespace AlvaVel.Tests
         public void CrashReportSentWithDebugSwitchOnUploadsFatalLogAndDump()
         {
             Start();
-            Phone.Push(new Dictionary<string, string> { ["message"] = "DEBUG:" + Setting("DeviceID") + ":ON" });
+            Push("DEBUG:" + Setting("DeviceID") + ":ON");
             Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1"));
             File.WriteAllText(Path.Combine(Phone.FilesFolder, "Fatal.log"), "Time: now\r\nError: Unhandled Exception\r\nSystem.Exception: Absturz");
 
@@ -234,7 +234,7 @@ namespace AlvaVel.Tests
         public void SettingsStoreEachSwitchAndTextShowThemAgainDeleteArticlesAndColourTheServices()
         {
             Start();
-            Phone.Push(new Dictionary<string, string> { ["message"] = "DEBUG:" + Setting("DeviceID") + ":ON" });
+            Push("DEBUG:" + Setting("DeviceID") + ":ON");
             Assert.True(Phone.Until(() => Setting("DebugSwitch") == "1"));
             Phone.Menu("nav_about");
             Shown<Android.Widget.EditText>("editText1");

@@ -26,8 +26,8 @@ namespace AlvaVel
 
 		/// <summary>
 		/// Posts one toast to four notification hubs in turn: two as WNS raw and two as FCM data.
-		/// Each hub has its own try, so one failure does not stop the rest. Returns false only if a
-		/// send threw. An HTTP error status does not change the result.
+		/// Each hub has its own try, so one failure does not stop the rest. Returns false if a send
+		/// threw or a hub answered with an error status.
 		/// </summary>
 		public async Task<bool> SendRawNotificationAsync(String toast)
 		{
@@ -82,7 +82,7 @@ namespace AlvaVel
 					message.Headers.Add("X-WNS-Type", "wns/raw");
 					var response = await httpClient.SendAsync(message);
 					var result = await response.Content.ReadAsStringAsync();
-					if (response == null)
+					if (response == null || !response.IsSuccessStatusCode)
 					{
 						errFlag = true;
 					}
@@ -115,7 +115,7 @@ namespace AlvaVel
 					message.Headers.Add("X-WNS-Type", "wns/raw");
 					var response = await httpClient.SendAsync(message);
 					var result = await response.Content.ReadAsStringAsync();
-					if (response == null)
+					if (response == null || !response.IsSuccessStatusCode)
 					{
 						errFlag = true;
 					}
@@ -143,12 +143,12 @@ namespace AlvaVel
 
 					// FCM
 					//to identify the message from the toast
-					var l_sJsonMsg = "{\"data\":{\"message\":\"" + toast + "\"}}";
+					var l_sJsonMsg = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
 					// FCM
 					var message = new HttpRequestMessage(HttpMethod.Post, AndroidURI);
-					// The toast is inserted into the JSON unescaped. A toast with double quotes,
-					// backslashes or line breaks makes the payload invalid. Example: toast Hi
+					// The toast is JSON-escaped before insertion, so double quotes, backslashes
+					// or line breaks keep the payload valid. Example: toast Hi
 					// gives {"data":{"message":"Hi"}}.
 					message.Content = new StringContent(l_sJsonMsg);
 					message.Headers.Add("Authorization", userSasToken);
@@ -161,7 +161,7 @@ namespace AlvaVel
 					var response = await httpClient.SendAsync(message);
 					var result = await response.Content.ReadAsStringAsync();
 
-					if (response == null)
+					if (response == null || !response.IsSuccessStatusCode)
 					{
 						errFlag = true;
 					}
@@ -188,7 +188,7 @@ namespace AlvaVel
 
 					// FCM
 					//to identify the message from the toast
-					var l_sJsonMsg = "{\"data\":{\"message\":\"" + toast + "\"}}";
+					var l_sJsonMsg = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
 					// FCM
 					var message = new HttpRequestMessage(HttpMethod.Post, AndroidFreeURI);
@@ -202,7 +202,7 @@ namespace AlvaVel
 					var response = await httpClient.SendAsync(message);
 					var result = await response.Content.ReadAsStringAsync();
 
-					if (response == null)
+					if (response == null || !response.IsSuccessStatusCode)
 					{
 						errFlag = true;
 					}
@@ -266,7 +266,7 @@ namespace AlvaVel
 					message.Headers.Add("X-WNS-Type", "wns/raw");
 					var response = await httpClient.SendAsync(message);
 					var result = await response.Content.ReadAsStringAsync();
-					if (response == null)
+					if (response == null || !response.IsSuccessStatusCode)
 					{
 						errFlag = true;
 					}
@@ -294,11 +294,11 @@ namespace AlvaVel
 
 					// FCM
 					//to identify the message from the toast
-					var l_sJsonMsg = "{\"data\":{\"message\":\"" + toast + "\"}}";
+					var l_sJsonMsg = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
 					// FCM
 					var message = new HttpRequestMessage(HttpMethod.Post, AndroidURI);
-					// Same unescaped insertion of the toast as in SendRawNotificationAsync.
+					// The toast is escaped the same way as in SendRawNotificationAsync.
 					message.Content = new StringContent(l_sJsonMsg);
 					message.Headers.Add("Authorization", userSasToken);
 					message.Headers.Add("ServiceBusNotification-Format", "gcm");
@@ -309,7 +309,7 @@ namespace AlvaVel
 					var response = await httpClient.SendAsync(message);
 					var result = await response.Content.ReadAsStringAsync();
 
-					if (response == null)
+					if (response == null || !response.IsSuccessStatusCode)
 					{
 						errFlag = true;
 					}
@@ -333,8 +333,8 @@ namespace AlvaVel
 
 
 		/// <summary>
-		/// Posts one message to a Service Bus queue over REST. Always returns true, and send
-		/// failures are swallowed.
+		/// Posts one message to a Service Bus queue over REST. Returns false when the post fails or
+		/// the service rejects it, and true otherwise, including for a suppressed debug message.
 		/// </summary>
 		public async Task<bool> CreateServiceBusMSG(String IncommingMSG, String QueueName)
 		{
@@ -345,9 +345,8 @@ namespace AlvaVel
 			String SRNummer = await _utils.Vretrieveset("SRNummer");
 			String IDebugSwitch = await _utils.Vretrieveset("DebugSwitch");
 
-			// A queue name containing "debug" is sent only when DebugSwitch contains "1". If
-			// SRNummer or DebugSwitch is unset, SendSwitch stays true and the message goes out
-			// with whatever namespace and connection string the instance currently holds.
+			// A queue name containing "debug" is sent only when SRNummer is stored and DebugSwitch
+			// contains "1".
 			if (QueueName.Contains("debug"))
 			{
 				if (SRNummer != null && IDebugSwitch != null)
@@ -369,6 +368,10 @@ namespace AlvaVel
 					{
 						SendSwitch = false;
 					}
+				}
+				else
+				{
+					SendSwitch = false;
 				}
 			}
 			else
@@ -424,14 +427,20 @@ namespace AlvaVel
 					// POST
 					var result = await httpClient.PostAsync(geoTargetUrl, multiContent);
 					var Rresult = await result.Content.ReadAsStringAsync();
+					if (!result.IsSuccessStatusCode)
+					{
+						return false;
+					}
 
 				}
 				catch (HttpRequestException e)
 				{
+					return false;
 				}
 
 				catch
 				{
+					return false;
 				}
 			}
 			return true;
@@ -497,6 +506,20 @@ namespace AlvaVel
 				//Base64 encode the signature
 				return Convert.ToBase64String(hmac.ComputeHash(valueBytes));
 			}
+		}
+
+		private static string JsonEscape(string value)
+		{
+			if (value == null) return null;
+			var sb = new StringBuilder();
+			foreach (var c in value)
+			{
+				if (c == '"') sb.Append("\\\"");
+				else if (c == '\\') sb.Append("\\\\");
+				else if (c < ' ') sb.Append("\\u" + ((int)c).ToString("x4"));
+				else sb.Append(c);
+			}
+			return sb.ToString();
 		}
 	}
 }

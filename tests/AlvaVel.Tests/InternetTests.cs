@@ -53,6 +53,11 @@ namespace AlvaVel.Tests
                 Internet.Messages.Select(m => m.Uri.AbsoluteUri));
             Assert.Equal(new[] { "windows", "windows", "gcm", "gcm" }, Internet.Messages.Select(m => m.Headers["ServiceBusNotification-Format"]));
             Assert.Equal(new[] { "Hi", "Hi", "{\"data\":{\"message\":\"Hi\"}}", "{\"data\":{\"message\":\"Hi\"}}" }, Internet.Messages.Select(m => m.Text));
+
+            // A quote in the text stays part of the FCM data message.
+            Assert.True(await new BW0AzureServices().SendRawNotificationAsync("Bin bei \"Anna\""));
+            Assert.All(Internet.Messages.Skip(6), m => Assert.Equal("Bin bei \"Anna\"",
+                System.Text.Json.JsonDocument.Parse(m.Text).RootElement.GetProperty("data").GetProperty("message").GetString()));
         }
 
     }

@@ -71,13 +71,16 @@ namespace AlvaVel
 			}
 
 			// read based on system Locales
-			Double trimResult = Convert.ToDouble(InputString);
+			Double trimResult;
+			Double.TryParse(InputString, out trimResult);
 
 			// read based on Comma as Divider
-			Double commaResult = Convert.ToDouble(InputString.Replace(".", ","));
+			Double commaResult;
+			Double.TryParse(InputString.Replace(".", ","), out commaResult);
 
 			// read based on Point as Divider
-			Double pointResult = Convert.ToDouble(InputString.Replace(",", "."));
+			Double pointResult;
+			Double.TryParse(InputString.Replace(",", "."), out pointResult);
 
 			// 1000
 			// 1000,00000
@@ -130,8 +133,9 @@ namespace AlvaVel
 				}
 			}
 
-			// Handle failure situation - Garbage Values
-			return 0;
+			// No parse shows a fraction, e.g. "3,0" or "05": read the separator as the culture's
+			// decimal separator. Garbage values give 0.
+			return System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator == "," ? commaResult : pointResult;
 		}
 
 		/// <summary>

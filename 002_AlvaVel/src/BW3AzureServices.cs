@@ -50,6 +50,8 @@ namespace AlvaVel
                     else
                         SendSwitch = false;
                 }
+                else
+                    SendSwitch = false;
             }
             else
             {
@@ -84,12 +86,16 @@ namespace AlvaVel
 
                     HttpResponseMessage response = await httpClient.PostAsync(uri, content);
                     string result = await response.Content.ReadAsStringAsync();
+                    if (!response.IsSuccessStatusCode)
+                        return false;
                 }
                 catch (HttpRequestException ex)
                 {
+                    return false;
                 }
                 catch (Exception ex2)
                 {
+                    return false;
                 }
             }
 
@@ -125,6 +131,25 @@ namespace AlvaVel
                 var hash = hmacSha256.ComputeHash(messageBytes);
                 return Convert.ToBase64String(hash);
             }
+        }
+
+        private static string JsonEscape(string s)
+        {
+            if (s == null)
+                return null;
+            var sb = new StringBuilder();
+            foreach (char c in s)
+            {
+                if (c == '"')
+                    sb.Append("\\\"");
+                else if (c == '\\')
+                    sb.Append("\\\\");
+                else if (c < ' ')
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
         public async Task<bool> SendRawNotificationAsync(string toast)
@@ -169,7 +194,7 @@ namespace AlvaVel
                     var response = await httpClient.SendAsync(request);
                     await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -205,7 +230,7 @@ namespace AlvaVel
                     var response = await httpClient.SendAsync(request);
                     await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -231,7 +256,7 @@ namespace AlvaVel
                     serviceNameSpace = origServiceNameSpace;
                     connectionString = origConnStr;
 
-                    string json = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    string json = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Auri);
                     request.Content = new StringContent(json);
@@ -242,7 +267,7 @@ namespace AlvaVel
                     var response = await httpClient.SendAsync(request);
                     await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag =  true;
                     }
@@ -267,7 +292,7 @@ namespace AlvaVel
                     serviceNameSpace = origServiceNameSpace;
                     connectionString = origConnStr;
 
-                    string json = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    string json = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Aurif);
                     request.Content = new StringContent(json);
@@ -278,7 +303,7 @@ namespace AlvaVel
                     var response = await httpClient.SendAsync(request);
                     await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }

@@ -46,9 +46,9 @@ namespace AlvaVel
             if (InputString.Contains(".") || InputString.Contains(","))
                 test = true;
 
-            double FirstValue = Convert.ToDouble(InputString);
-            double SecondValue = Convert.ToDouble(InputString.Replace(".", ","));
-            double ThirdValue = Convert.ToDouble(InputString.Replace(",", "."));
+            double FirstValue; double.TryParse(InputString, out FirstValue);
+            double SecondValue; double.TryParse(InputString.Replace(".", ","), out SecondValue);
+            double ThirdValue; double.TryParse(InputString.Replace(",", "."), out ThirdValue);
 
             if (FirstValue.ToString() == InputString)
                 return Convert.ToDouble(InputString);
@@ -68,7 +68,7 @@ namespace AlvaVel
                 if (ThirdValue.ToString().Contains(".") || ThirdValue.ToString().Contains(","))
                     return ThirdValue;
 
-            return 0;
+            return System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator == "," ? SecondValue : ThirdValue;
         }
     }
 }

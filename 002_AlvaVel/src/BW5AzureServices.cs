@@ -28,7 +28,7 @@ namespace AlvaVel
         HttpClient httpClient;
 
         /// <summary>
-        /// Always returns true: send failures are swallowed and the response is not inspected.
+        /// Returns false when the post fails or the service rejects it, and true otherwise.
         /// Queue names containing "emergency" are checked last, so that connection wins even if the
         /// name also contains "debug".
         /// </summary>
@@ -43,8 +43,7 @@ namespace AlvaVel
             {
 
 
-                // If either setting is missing, SendSwitch stays true. The message then goes out
-                // unprefixed, using whatever connection the fields already hold.
+                // If either setting is missing, nothing is sent.
                 if (SRNummer != null && Debug != null)
                 {
                     if (Debug.ToString().Contains("1"))
@@ -59,6 +58,10 @@ namespace AlvaVel
                     {
                         SendSwitch = false;
                     }
+                }
+                else
+                {
+                    SendSwitch = false;
                 }
             }
             else
@@ -103,14 +106,19 @@ namespace AlvaVel
                     var content = new StringContent(messageBody, Encoding.UTF8);
                     HttpResponseMessage response = await httpClient.PostAsync(SendEndpointURL, content);
                     var error = await response.Content.ReadAsStringAsync();
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        return false;
+                    }
 
                 }
                 catch (HttpRequestException e)
                 {
+                    return false;
                 }
                 catch (Exception ex)
                 {
-
+                    return false;
                 }
             }
             return true;
@@ -156,10 +164,31 @@ namespace AlvaVel
             using (var hmac = new System.Security.Cryptography.HMACSHA256(keyBytes))
                 return Convert.ToBase64String(hmac.ComputeHash(hashBytes));
         }
+        private static string JsonEscape(string s)
+        {
+            if (s == null)
+                return s;
+            var sb = new StringBuilder();
+            foreach (char c in s)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    default:
+                        if (c < ' ')
+                            sb.Append("\\u").Append(((int)c).ToString("x4"));
+                        else
+                            sb.Append(c);
+                        break;
+                }
+            }
+            return sb.ToString();
+        }
         /// <summary>
         /// Posts the same text to four hubs: two as raw Windows payloads and two as GCM data
         /// messages. Each hub has its own try, so one failure does not stop the rest. Returns false
-        /// if any send threw; HTTP error statuses do not count as failure.
+        /// if any send threw or a hub answered with an error status.
         /// </summary>
         public async Task<bool> SendRawNotificationAsync(string toast)
         {
@@ -201,7 +230,7 @@ namespace AlvaVel
                     request.Headers.Add("X-WNS-Type", "wns/raw");
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -235,7 +264,7 @@ namespace AlvaVel
                     request.Headers.Add("X-WNS-Type", "wns/raw");
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -262,9 +291,8 @@ namespace AlvaVel
                     connectionString = OriginalConnectionString;
 
 
-                    // toast is inserted without escaping, so it must not contain quotes or
-                    // backslashes, or the JSON becomes invalid.
-                    string jsonddata = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    // toast is escaped as a JSON string before it is inserted.
+                    string jsonddata = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Auri);
@@ -275,7 +303,7 @@ namespace AlvaVel
 
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -300,7 +328,7 @@ namespace AlvaVel
                     serviceNameSpace = OriginalServiceNameSpace;
                     connectionString = OriginalConnectionString;
 
-                    string jsonddata = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    string jsonddata = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Aurif);
@@ -313,7 +341,7 @@ namespace AlvaVel
 
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }

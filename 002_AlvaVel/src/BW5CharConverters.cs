@@ -64,10 +64,10 @@ namespace AlvaVel
                 OrigionalContainsPoint = true;
             }
             // All three parses use the current culture and run before any check. Input that any of
-            // them rejects throws FormatException instead of reaching the fallbacks.
-            double trydoubleWithNormal = Convert.ToDouble(InputString);
-            double trydoubleWithEuro = Convert.ToDouble(InputString.Replace(".", ","));
-            double trydoubleWithUSD = Convert.ToDouble(InputString.Replace(",", "."));
+            // them rejects leaves that value at 0, and the checks below move on to the others.
+            double trydoubleWithNormal; double.TryParse(InputString, out trydoubleWithNormal);
+            double trydoubleWithEuro; double.TryParse(InputString.Replace(".", ","), out trydoubleWithEuro);
+            double trydoubleWithUSD; double.TryParse(InputString.Replace(",", "."), out trydoubleWithUSD);
 
             // if the original string DOES NOT Contain either a comma or a decimal  then just return a valid conversion
             // but if the original Contained a comma or a decimal Point, then We need to perform an additonal check
@@ -111,9 +111,9 @@ namespace AlvaVel
                 }
             }
 
-                // Reached when the input had a separator but no parse kept one. For example, under
-                // a German culture "3,0" gives 3, 3 and 30, so it returns 0.
-                return 0;
+                // Reached when no parse kept a separator. For example, under a German culture "3,0"
+                // gives 3, 3 and 30, and "3.0" gives 30, 3 and 30; both return the comma copy 3.
+                return System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator == "," ? trydoubleWithEuro : trydoubleWithUSD;
         }
     }
 }

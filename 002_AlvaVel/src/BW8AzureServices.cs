@@ -30,9 +30,8 @@ namespace AlvaVel
         /// <summary>
         /// QueueName doubles as the entity path in both the URI and the token. For "debug", it
         /// sends only when SRNummer and DebugSwitch are stored and DebugSwitch contains "1",
-        /// prefixing the message with SRNummer. If either value is missing, it sends unprefixed to
-        /// whatever target the instance currently holds. Always returns true, even when nothing was
-        /// sent or the post failed.
+        /// prefixing the message with SRNummer. Returns false when the post fails or the service
+        /// rejects it, and true otherwise, also when nothing was sent.
         /// </summary>
         public async Task<bool> CreateServiceBusMSG(string IncommingMSG, string QueueName)
         {
@@ -60,6 +59,10 @@ namespace AlvaVel
                     {
                         SendSwitch = false;
                     }
+                }
+                else
+                {
+                    SendSwitch = false;
                 }
             }
             else
@@ -112,15 +115,20 @@ namespace AlvaVel
                     // reading the response.  
 
                     string result = await responseContent.ReadAsStringAsync();
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        return false;
+                    }
                 }
 
                 catch(HttpRequestException ex)
                 {
+                    return false;
                 }
 
                 catch
                 {
-
+                    return false;
                 }
             }
             return true;
@@ -180,6 +188,25 @@ namespace AlvaVel
                 }
             }
 
+        private static string JsonEscape(string s)
+        {
+            if (s == null)
+                return null;
+            var sb = new StringBuilder();
+            foreach (char c in s)
+            {
+                if (c == '"')
+                    sb.Append("\\\"");
+                else if (c == '\\')
+                    sb.Append("\\\\");
+                else if (c < ' ')
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
+        }
+
         /// <summary>
         /// Posts the same toast to four hubs: Windows raw format to hubone and hubthree, and GCM
         /// JSON to hubtwo and hubfour. Each hub has its own try block, so a failure in one does not
@@ -232,7 +259,7 @@ namespace AlvaVel
 
                     string content1 = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -271,7 +298,7 @@ namespace AlvaVel
 
                     string content1 = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -295,9 +322,8 @@ namespace AlvaVel
 
                     serviceNameSpace = _serviceNameSpace;
                     connectionString = _connectionString;
-                    // toast is inserted as is, so it must not contain quotes, backslashes or
-                    // control characters, or the JSON body becomes invalid.
-                    var content = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    // toast is JSON-escaped before it is inserted.
+                    var content = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Auri)
                     {
@@ -312,7 +338,7 @@ namespace AlvaVel
 
                     string content1 = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -336,7 +362,7 @@ namespace AlvaVel
 
                     serviceNameSpace = _serviceNameSpace;
                     connectionString = _connectionString;
-                    var content = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    var content = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Aurif)
                     {
@@ -351,7 +377,7 @@ namespace AlvaVel
 
                     string content1 = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }

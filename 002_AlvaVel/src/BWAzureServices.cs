@@ -36,8 +36,8 @@ namespace AlvaVel
         /// QueueName picks the settings and is also the entity path in the URI. Names containing
         /// "debug" send only when SRNummer and DebugSwitch are both stored and DebugSwitch contains
         /// "1"; the text is then prefixed with SRNummer. Other names use the topicbus namespace.
-        /// Only HttpRequestException returns false. Other exceptions, a skipped send and any HTTP
-        /// status all return true.
+        /// Returns false when the post fails or the service rejects it, and true otherwise, also
+        /// for a skipped send.
         /// </summary>
         public async Task<bool> CreateServiceBusMSG(String IncommingMSG, String QueueName)
         {
@@ -65,6 +65,10 @@ namespace AlvaVel
                         SendSwitch = false;
                     }
             }
+                else
+                {
+                    SendSwitch = false;
+                }
             }
 
             else
@@ -119,6 +123,10 @@ namespace AlvaVel
                     var response = await httpClient.PostAsync(uri, httpContent);
 
                     var result = await response.Content.ReadAsStringAsync();
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        return (false);
+                    }
 
                 }
                 catch (HttpRequestException ex)
@@ -127,6 +135,7 @@ namespace AlvaVel
                 }
                 catch
                 {
+                    return (false);
                 }
             }
             return true;
@@ -181,9 +190,28 @@ namespace AlvaVel
             }
         }
 
+        private static string JsonEscape(string s)
+        {
+            if (s == null) return null;
+            var sb = new StringBuilder();
+            foreach (char c in s)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    default:
+                        if (c < 0x20) sb.Append("\\u").Append(((int)c).ToString("x4"));
+                        else sb.Append(c);
+                        break;
+                }
+            }
+            return sb.ToString();
+        }
+
         /// <summary>
         /// Sends the toast to four hubs in turn, each in its own try, so one failure does not stop
-        /// the rest. Returns false if any attempt threw. The HTTP status is never checked.
+        /// the rest. Returns false if any attempt threw or a hub answered with an error status.
         /// </summary>
         public async Task<bool> SendRawNotificationAsync(string toast)
         {
@@ -247,7 +275,7 @@ namespace AlvaVel
 
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -282,7 +310,7 @@ namespace AlvaVel
 
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -309,9 +337,8 @@ namespace AlvaVel
                     serviceNameSpace = serviceNameSpace_orig;
 
 
-                    // The toast is inserted without JSON escaping. A quote or backslash in it
-                    // makes the payload invalid JSON.
-                    string payload = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    // The toast is JSON-escaped before it is inserted into the payload.
+                    string payload = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
                     var request = new HttpRequestMessage(HttpMethod.Post, Auri);
                     request.Content = new StringContent(payload);
                     request.Headers.Add("Authorization", token);
@@ -325,7 +352,7 @@ namespace AlvaVel
 
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -352,7 +379,7 @@ namespace AlvaVel
                     serviceNameSpace = serviceNameSpace_orig;
 
 
-                    string payload = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    string payload = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
                     var request = new HttpRequestMessage(HttpMethod.Post, Aurif);
                     request.Content = new StringContent(payload);
                     request.Headers.Add("Authorization", token);
@@ -364,7 +391,7 @@ namespace AlvaVel
 
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
-                    if (response == null)
+                    if (response == null || !response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }

@@ -81,6 +81,7 @@ namespace AlvaVel.BackHelpers
         int wakelockcount = 0;
 
         private bool ServiceStart = true;
+        private int checkRunning = 0;
 
         private FusedLocationProviderClient fusedLocationProviderClient;
 
@@ -167,7 +168,17 @@ namespace AlvaVel.BackHelpers
                 // Moves the next tick 50 s out before the check starts. The finally block puts the
                 // 15 s period back, so the 50 s value never persists.
                 tmrBackgroundInitializer.Change(50000, 50000);
-                GeofenceUpdatesCheck(intent);
+                if (System.Threading.Interlocked.CompareExchange(ref checkRunning, 1, 0) == 0)
+                {
+                    try
+                    {
+                        await GeofenceUpdatesCheck(intent);
+                    }
+                    finally
+                    {
+                        System.Threading.Interlocked.Exchange(ref checkRunning, 0);
+                    }
+                }
                 if (ServiceStart)
                 {
                     await CheckDespedencyServices();
@@ -180,7 +191,7 @@ namespace AlvaVel.BackHelpers
             }
             finally
             {
-                tmrBackgroundInitializer.Change(TotalMillisecondsTmrForBackground, TotalMillisecondsTmrForBackground);
+                tmrBackgroundInitializer?.Change(TotalMillisecondsTmrForBackground, TotalMillisecondsTmrForBackground);
             }
         }
 
@@ -281,7 +292,7 @@ namespace AlvaVel.BackHelpers
         /// from preferences each time, except the zone settings, which are re-read only while
         /// SRRestRead is set.
         /// </summary>
-        public async void GeofenceUpdatesCheck(Intent intent)
+        public async Task GeofenceUpdatesCheck(Intent intent)
         {
             bool Entered = false;
             bool Exited = false;
@@ -502,10 +513,12 @@ namespace AlvaVel.BackHelpers
             // next departure raises a fresh alarm.
             if (_GEntfernung <= _R1)
             {
+                PowerManager.WakeLock homeLock = null;
                 try
                 {
                     PowerManager _powerManager = (PowerManager)GetSystemService(Android.Content.Context.PowerService);
-                    _powerManager.NewWakeLock(WakeLockFlags.Partial, "GeofenceService").Acquire();
+                    homeLock = _powerManager.NewWakeLock(WakeLockFlags.Partial, "GeofenceService");
+                    homeLock.Acquire();
                 }
                 catch
                 {
@@ -520,7 +533,10 @@ namespace AlvaVel.BackHelpers
 
                 try
                 {
-                    wakelock.Dispose();
+                    if (homeLock != null && homeLock.IsHeld)
+                        homeLock.Release();
+                    if (wakelock.IsHeld)
+                        wakelock.Release();
                 }
                 catch
                 {
@@ -591,9 +607,16 @@ namespace AlvaVel.BackHelpers
 
                     Task.Delay(1000);
 
-                    await AlertSender();
-                    await SetAlertStatus();
-                    wl2.Dispose();
+                    try
+                    {
+                        await AlertSender();
+                        await SetAlertStatus();
+                    }
+                    finally
+                    {
+                        wl2.Release();
+                        wl2.Dispose();
+                    }
 
                 }
 
@@ -762,6 +785,9 @@ namespace AlvaVel.BackHelpers
         public override void OnDestroy()
         {
             base.OnDestroy();
+            var timer = tmrBackgroundInitializer;
+            tmrBackgroundInitializer = null;
+            timer?.Dispose();
             var _Azure = new BW5AzureServices();
             Intent broadcastIntent = new Intent("eu.telrivio.AlvaVel.RestartGeofenceService");
             this.SendBroadcast(broadcastIntent);
@@ -924,6 +950,7 @@ namespace AlvaVel.BackHelpers
                 }
             }
 
+            wakelock.Release();
             wakelock.Dispose();
         }
 
@@ -1307,7 +1334,7 @@ namespace AlvaVel.BackHelpers
 
             bool AlertActive = false;
             string VarXS = await _Utils.Vretrieveset("AlertActive");
-            if (VarXS != null)
+            if (VarXS != null && VarXS.Contains("1"))
             {
                 AlertActive = true;
             }
@@ -1645,9 +1672,11 @@ namespace AlvaVel.BackHelpers
 
                 if (SIM == 1)
                 {
-                    // Subscription ID 1 is used for the second card. Index 0 sends through the
+                    // The subscription in slot index 1 is used for the second card, or the
+                    // default SMS manager while that slot has none. Index 0 sends through the
                     // default SMS manager.
-                    var smsManager = SmsManager.GetSmsManagerForSubscriptionId(1);
+                    var subInfo = SubscriptionManager.From(Android.App.Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
+                    var smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
                     var parts = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, parts, null, null);
                 }

@@ -89,6 +89,7 @@ namespace AlvaVel.Tests
 
             Phone.SendBroadcast(new Intent("eu.telrivio.AlvaVel.RestartSensorService"));
             Assert.True(Phone.Until(() => Running("SensorService") && Setting("SensorServiceStarted") == "1"));
+            Assert.Equal("15", Setting("SensorAccelermin")); // the built-in threshold is stored for later starts
             Assert.Equal(1, Phone.SensorListeners(SensorType.Accelerometer));
             Assert.Equal(1, Phone.SensorListeners(SensorType.MagneticField));
 

@@ -75,6 +75,7 @@ namespace AlvaVel.BackHelpers
         private bool Alert1;
         private bool Alert2;
         private bool Alert3;
+        private bool AlertSenderRunning;
         private string showms = "";
         private string Gshowms = "";
         private string showmw = "";
@@ -204,9 +205,9 @@ namespace AlvaVel.BackHelpers
             }
             else
             {
-                // When the key is missing, this run keeps its built-in value, but "1" is stored,
-                // so later starts read 1. The same applies to the three settings below.
-                await _Utils.Vsaveset("SensorAccelermin", "1");
+                // When the key is missing, this run keeps its built-in value, and that value is
+                // stored for later starts. The same applies to the three settings below.
+                await _Utils.Vsaveset("SensorAccelermin", Accelermin.ToString());
             }
             string c_Magnetmin = await _Utils.Vretrieveset("SensorMagnetmin");
             if (c_Magnetmin != null)
@@ -215,7 +216,7 @@ namespace AlvaVel.BackHelpers
             }
             else
             {
-                await _Utils.Vsaveset("SensorMagnetmin", "1");
+                await _Utils.Vsaveset("SensorMagnetmin", Magnetmin.ToString());
             }
             string c_Magnetmax = await _Utils.Vretrieveset("SensorMagnetmax");
             if (c_Magnetmax != null)
@@ -224,7 +225,7 @@ namespace AlvaVel.BackHelpers
             }
             else
             {
-                await _Utils.Vsaveset("SensorMagnetmax", "1");
+                await _Utils.Vsaveset("SensorMagnetmax", Magnetmax.ToString());
             }
             string c_TimeDifSec = await _Utils.Vretrieveset("SensorTimeDifSec");
             if (c_TimeDifSec != null)
@@ -233,7 +234,7 @@ namespace AlvaVel.BackHelpers
             }
             else
             {
-                await _Utils.Vsaveset("SensorTimeDifSec", "1");
+                await _Utils.Vsaveset("SensorTimeDifSec", TimeDifSec.ToString());
             }
           
             await _Utils.Vsaveset("SensorConfigChange", "1");
@@ -747,8 +748,8 @@ namespace AlvaVel.BackHelpers
             // are cleared afterwards, so each pair is evaluated only once.
             if (MTimeDifSec > 0 && ATimeDifSec > 0)
             {
-                TimeDifSec = Math.Abs(ATimeDifSec - MTimeDifSec);
-                var ttt = new TimeSpan(Convert.ToInt64(TimeDifSec));
+                double PairDifTicks = Math.Abs(ATimeDifSec - MTimeDifSec);
+                var ttt = new TimeSpan(Convert.ToInt64(PairDifTicks));
                 if (ttt.TotalMinutes < TimeDifSec) { AlertGo = true; };
                 ATimeDifSec = 0;
                 MTimeDifSec = 0;
@@ -851,7 +852,11 @@ namespace AlvaVel.BackHelpers
                     // Awaits the whole countdown, plus the call and SMS sending when not
                     // cancelled. That can take several minutes while further sensor events keep
                     // arriving.
-                    await AlertSender();
+                    if (!AlertSenderRunning)
+                    {
+                        AlertSenderRunning = true;
+                        try { await AlertSender(); } finally { AlertSenderRunning = false; }
+                    }
                     if (Counter > 100000) { Counter = 20; }
                      
                 }
@@ -1450,9 +1455,8 @@ namespace AlvaVel.BackHelpers
             
             bool AlertActive = false;
             string c_AlertActive = await _Utils.Vretrieveset("AlertActive");
-            // Here any stored value, including "0", counts as active; only a missing key leaves it
-            // false.
-            if (c_AlertActive != null) { AlertActive = true; };
+            // Here AlertActive needs a "1" in the stored value.
+            if ((c_AlertActive != null) && c_AlertActive.Contains("1")) { AlertActive = true; };
 
             double lat1 = _Conv.ConvertToDouble(GeoFenceLali1);
             double lon1 = _Conv.ConvertToDouble(GeoFenceLong1);
@@ -2211,8 +2215,9 @@ namespace AlvaVel.BackHelpers
 
             try
             {
-                // SIM 0 uses the default manager and SIM 1 uses subscription id 1. Any other value
-                // sends nothing but still stores smsSend "1".
+                // SIM 0 uses the default manager and SIM 1 the subscription in slot index 1 (the
+                // default manager while that slot has none). Any other value sends nothing but
+                // still stores smsSend "1".
                 if (SIM == 0)
                 {
 #pragma warning disable CS0618 // "SmsManager.Default" ist veraltet.
@@ -2224,7 +2229,8 @@ namespace AlvaVel.BackHelpers
 
                 if (SIM == 1)
                 {
-                    var smsManager = SmsManager.GetSmsManagerForSubscriptionId(1);
+                    var subInfo = SubscriptionManager.From(Android.App.Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
+                    var smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
 #pragma warning restore CS0618 // "SmsManager.Default" ist veraltet.
                     var partsList = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, partsList, null, null);
@@ -2271,7 +2277,7 @@ namespace AlvaVel.BackHelpers
             {
                 int simKey;
                 string c_SM1SM = await _Utils.Vretrieveset("SMS1SIM");
-                // A "1" in the SIM setting selects the manager for subscription id 1; any other
+                // A "1" in the SIM setting selects the manager for SIM slot index 1; any other
                 // value uses the default manager.
                 if (c_SM1SM != null && c_SM1SM.Contains("1")) { simKey = 1; } else { simKey = 0; }
                 await SendSMS(AlertSMS1, Message, simKey);

@@ -94,9 +94,12 @@ namespace AlvaVel.Tests
         [Fact]
         public void AlertButtonSendsTheHelpTextToTheChosenServiceAndTheAlertToTheContacts()
         {
+            Phone.Sim(1, Android.Telephony.SimState.Ready);
             FirstStart();
             Store("AppSec", "0");
             Store("AlertSMS1", Contact);
+            Store("AlertSMS2", "+491709876543");
+            Store("SMS2SIM", "1");
             Store("PolizeiSMS", "110");
             Phone.Location(48.1, 11.5, 520);
             Phone.Launch("AlertButton");
@@ -108,6 +111,8 @@ namespace AlvaVel.Tests
             AssertPipelineSent();
             Assert.True(Sent("110", "Notruf: Polizei") && Sent("110", "Bin gestürzt"));
             Assert.False(Sent("112"));
+            // SIM 1 is the SIM in slot 1, whose subscription id is 2 on this phone.
+            Assert.Contains(Phone.SmsSent.ToList(), s => s.Number == "+491709876543" && s.SubscriptionId == 2);
         }
 
         [Fact]

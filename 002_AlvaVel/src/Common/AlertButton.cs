@@ -1236,9 +1236,9 @@ namespace AlvaVel.Common
                 // Not awaited. The SMS is sent whether or not this debug message goes through.
                 _Azure.CreateServiceBusMSG("SMS Aalrm über intern ausgelöst. Empfänger: " + ReceiverID, "debug");
 
-                // SIM 0 sends on the default manager. SIM 1 uses subscription ID 1 literally,
-                // which is a subscription ID and not a slot index. Any other value sends nothing
-                // and still returns true.
+                // SIM 0 sends on the default manager. SIM 1 uses the subscription active in slot
+                // index 1, or the default manager while that slot has none. Any other value sends
+                // nothing and still returns true.
                 if (SIM == 0)
                 {
                     var sManager = SmsManager.Default;
@@ -1247,7 +1247,8 @@ namespace AlvaVel.Common
                 }
                 if (SIM == 1)
                 {
-                    SmsManager smsManager = SmsManager.GetSmsManagerForSubscriptionId(1);
+                    SubscriptionInfo subInfo = SubscriptionManager.From(Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
+                    SmsManager smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
                     var subMsgs = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, subMsgs, null, null);
                 }

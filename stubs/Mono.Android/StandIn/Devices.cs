@@ -290,6 +290,13 @@ namespace StandIn
             Android.Telephony.TelephonyManager.SetSignal(level);
         }
 
+        /// <summary>The state of a SIM slot (slot 0 is Ready, the others Absent at first).</summary>
+        public static void Sim(int slot, Android.Telephony.SimState state)
+        {
+            lock (Android.Telephony.TelephonyManager.Sims)
+                Android.Telephony.TelephonyManager.Sims[slot] = state;
+        }
+
         /// <summary>An incoming SMS: broadcast as android.provider.Telephony.SMS_RECEIVED.</summary>
         public static void ReceiveSms(string from, string text)
         {

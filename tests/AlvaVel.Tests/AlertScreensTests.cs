@@ -191,18 +191,23 @@ namespace AlvaVel.Tests
             {
                 OpenFromEmergencySettings("button3", "AlertPersonalParameters");
                 Assert.Equal("de", MainActivity.IMUI);
+                // A number is typed a digit at a time: its start stays while the field has the focus.
+                Phone.Type("editpoltext", "032");
+                Assert.Equal("032", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
+                Assert.DoesNotContain(Text(Resource.String.smsandnoerr), Phone.Toasts);
                 Phone.Type("editpoltext", "0329 1");
                 Assert.Equal("0329 1", Setting("PolizeiSMS"));
                 Phone.Type("editpoltext", "12");
                 Assert.Equal("0329 1", Setting("PolizeiSMS"));
                 Phone.Type("editpoltext", "110");
+                Phone.Type("editfeutext", "112");
                 Assert.Equal("", Setting("PolizeiSMS"));
                 Assert.Equal("", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
                 Assert.Contains(Text(Resource.String.smsandnoerr), Phone.Toasts);
 
-                Phone.Type("editfeutext", "112");
                 Assert.Null(Setting("FeuerwehrSMS"));
                 Phone.Type("editfeutext", "1120");
+                Phone.Type("editpoltext", "0329 99");
                 Assert.Equal("", Setting("FeuerwehrSMS"));
                 Phone.Type("editfeutext", "0199 7");
                 Assert.Equal("0199 7", Setting("FeuerwehrSMS"));

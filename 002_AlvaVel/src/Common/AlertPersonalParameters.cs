@@ -207,7 +207,9 @@ namespace AlvaVel.Common
             // which runs them once with the stored values.
             SetToggle();
             PolizeiSMS.TextChanged += PolizeiSMS_Changed;
+            PolizeiSMS.FocusChange += (s, fe) => { if (!fe.HasFocus) PolizeiSMS_Changed(s, null); };
             FeuerwehrSMS.TextChanged += FeuerwehrSMS_Changed;
+            FeuerwehrSMS.FocusChange += (s, fe) => { if (!fe.HasFocus) FeuerwehrSMS_Changed(s, null); };
             HelpSMS.TextChanged += HelpSMS_Changed;
 
             PatStatus.TextChanged += PatStatus_Changed;
@@ -251,7 +253,7 @@ namespace AlvaVel.Common
                 if (PolizeiSMS.Text.Length >= 3)
                 {
                     // A number is accepted if it contains "99" or "329" anywhere. Anything else is
-                    // cleared and an error is shown and spoken.
+                    // cleared and an error is shown and spoken once the field loses focus.
                     if (PolizeiSMS.Text.Contains("99"))
                     {
                         valid = true;
@@ -264,7 +266,7 @@ namespace AlvaVel.Common
                     {
                         await _util.Vsaveset("PolizeiSMS", PolizeiSMS.Text);
                     }
-                    else
+                    else if (!PolizeiSMS.HasFocus)
                     {
                         await _util.Vsaveset("PolizeiSMS", "");
                         // Clearing the field raises TextChanged again. The empty text fails the
@@ -320,7 +322,7 @@ namespace AlvaVel.Common
                     {
                         await _util.Vsaveset("FeuerwehrSMS", FeuerwehrSMS.Text);
                     }
-                    else
+                    else if (!FeuerwehrSMS.HasFocus)
                     {
                         FeuerwehrSMS.Text = "";
                         await _util.Vsaveset("FeuerwehrSMS", "");

@@ -141,7 +141,11 @@ namespace StandIn
         public static void Type(string name, string text)
         {
             var view = Shown<TextView>(name);
-            Act(() => view.Text = text);
+            Act(() =>
+            {
+                view.TakeFocus();
+                view.Text = text;
+            });
         }
 
         /// <summary>A finger on a switch, check box or radio button clicks it when its state is not the one asked for.</summary>

@@ -47,6 +47,21 @@ namespace Android.Views
         public event EventHandler<FocusChangeEventArgs> FocusChange;
         public event EventHandler<ScrollChangeEventArgs> ScrollChange;
 
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<View, View> focused = new();
+
+        public bool HasFocus => focused.TryGetValue(RootView, out var view) && view == this;
+
+        /// <summary>A finger in a text field gives it the focus, which the field before it in the same window loses.</summary>
+        internal void TakeFocus()
+        {
+            focused.TryGetValue(RootView, out var old);
+            if (old == this)
+                return;
+            focused.AddOrUpdate(RootView, this);
+            old?.FocusChange?.Invoke(old, new FocusChangeEventArgs(false));
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+        }
+
         public virtual bool PerformClick()
         {
             if (!Enabled)
@@ -117,6 +132,7 @@ namespace Android.Views
 
         public class FocusChangeEventArgs : EventArgs
         {
+            public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
             public bool HasFocus { get; }
         }
     }

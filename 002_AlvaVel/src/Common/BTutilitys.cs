@@ -36,7 +36,8 @@ namespace AlvaVel.Common
         /// <summary>
         /// Text settings overwrite VariablenPublic only when their key is stored. For the flags,
         /// any stored value containing "1" sets true (for example "1" or "10"), and a missing key
-        /// sets false.
+        /// sets false. Any other stored value sets AlertSendPos and AlertSendID false but leaves
+        /// AlertActive as it is, which the alert pipelines force true without fine location.
         /// </summary>
         public async Task<bool> ReadAlertParameters()
         {
@@ -62,10 +63,7 @@ namespace AlvaVel.Common
             var v7 = await Vretrieveset("AlertSendPos");
             if (v7!=null)
             {
-                if (v7.ToString().Contains("1"))
-                {
-                    VariablenPublic.AlertSendPos = true;
-                }
+                VariablenPublic.AlertSendPos = v7.ToString().Contains("1");
             }
             else
             {
@@ -75,10 +73,7 @@ namespace AlvaVel.Common
             var v8 = await Vretrieveset("AlertSendID");
             if (v8!=null)
             {
-                if (v8.ToString().Contains("1"))
-                {
-                    VariablenPublic.AlertSendID = true;
-                }
+                VariablenPublic.AlertSendID = v8.ToString().Contains("1");
             }
             else
             {

@@ -310,8 +310,8 @@ namespace AlvaVel.Common
                 TGatt = device.ConnectGatt(Android.App.Application.Context, false, GattClientObserver.Instance);
                 BlueToothDeviceManager DM = new BlueToothDeviceManager();
                 GattClientObserver GC = new GattClientObserver();
-                // Uses the context field, which only InitAdapter sets on this instance.
-                var _manager = (Android.Bluetooth.BluetoothManager)context.GetSystemService(Android.Content.Context.BluetoothService);
+                // Uses the application context, so it does not depend on InitAdapter.
+                var _manager = (Android.Bluetooth.BluetoothManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.BluetoothService);
                 var _characteristc = VALRTConstants.CHAR_DETECTION_CONFIG;
                 Android.Bluetooth.BluetoothGattService gattService = new Android.Bluetooth.BluetoothGattService(Java.Util.UUID.FromString("fffffff0-00f7-4000-b000-000000000000"), Android.Bluetooth.GattServiceType.Primary);
             }

@@ -13,8 +13,8 @@ namespace AlvaVel.Common
     public static class DialogView
     {
         /// <summary>
-        /// Only the most recently shown dialog is kept. Showing another one replaces this
-        /// reference, so CloseDialog dismisses only the latest.
+        /// Only the most recently shown dialog is kept. Showing another one dismisses the
+        /// previous dialog and replaces this reference, so CloseDialog dismisses the latest.
         /// </summary>
         private static Android.App.Dialog _currentDialog;
         public static void ShowDialog(string message, Context context)
@@ -28,10 +28,12 @@ namespace AlvaVel.Common
         }
         private static void LocalShowDialog(string message, Android.App.Activity currentActivity)
         {
+            if (_currentDialog != null && _currentDialog.IsShowing)
+                _currentDialog.Dismiss();
             _currentDialog = new Dialog(currentActivity, Resource.Style.AppTheme_Dialog);
             _currentDialog.RequestWindowFeature((int)Android.Views.WindowFeatures.NoTitle);
             // Back presses and outside taps do not close the dialog. It stays open until
-            // CloseDialog is called.
+            // CloseDialog is called or another dialog is shown.
             _currentDialog.SetCancelable(false);
             _currentDialog.SetContentView(Resource.Layout.activity_dialogview);
 

@@ -40,6 +40,7 @@ namespace AlvaVel.Common
             string SRNummer = "UNKNOWN";
             string DebugSwitch = "0";
             Boolean SendSwitch = true;
+            Boolean sent = true;
 
             // Settings that were never saved keep the defaults above, so an unset DebugSwitch
             // ("0") suppresses every debug message.
@@ -129,23 +130,27 @@ namespace AlvaVel.Common
 
                     var response = await httpClient.PostAsync(uri, mymessage);
                     var result = await response.Content.ReadAsStringAsync();
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        sent = false;
+                    }
 
                 }
 
                 catch (HttpRequestException)
                 {
-
+                    sent = false;
                 }
                 // Other execptions that you may need to handle depending on your scenario.
                 catch (Exception ex)
                 {
-
+                    sent = false;
                 }
 
             }
-            // Returns true on every path. That includes a suppressed debug message and a failed
-            // post, whose exceptions are caught and dropped above.
-            return true;
+            // Returns false when the post fails or the service rejects it, and true otherwise,
+            // including for a suppressed debug message.
+            return sent;
         }
 
 
@@ -194,6 +199,21 @@ namespace AlvaVel.Common
             {
                 return Convert.ToBase64String(hmac.ComputeHash(dataBytes));
             }
+        }
+
+        private static string EscapeJsonString(string value)
+        {
+            var sb = new StringBuilder();
+            foreach (char c in value ?? string.Empty)
+            {
+                if (c == '"' || c == '\\')
+                    sb.Append('\\').Append(c);
+                else if (c < ' ')
+                    sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else
+                    sb.Append(c);
+            }
+            return sb.ToString();
         }
 
 
@@ -248,7 +268,7 @@ namespace AlvaVel.Common
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (!response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -281,7 +301,7 @@ namespace AlvaVel.Common
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (!response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -304,9 +324,9 @@ namespace AlvaVel.Common
 
                     serviceNameSpace = serviceNameSpace1;
                     connectionString = connectionString1;
-                    // The toast is placed into the JSON string unchanged, so a quote or backslash
-                    // in it alters the structure of the body.
-                    string message = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    // Quotes, backslashes and control characters in the toast are escaped before it
+                    // is placed into the JSON string.
+                    string message = "{\"data\":{\"message\":\"" + EscapeJsonString(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Auri);
                     request.Content = new StringContent(message);
@@ -317,7 +337,7 @@ namespace AlvaVel.Common
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (!response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -340,7 +360,7 @@ namespace AlvaVel.Common
 
                     serviceNameSpace = serviceNameSpace1;
                     connectionString = connectionString1;
-                    string message = "{\"data\":{\"message\":\"" + toast + "\"}}";
+                    string message = "{\"data\":{\"message\":\"" + EscapeJsonString(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Aurif);
                     request.Content = new StringContent(message);
@@ -351,7 +371,7 @@ namespace AlvaVel.Common
                     var response = await httpClient.SendAsync(request);
                     var result = await response.Content.ReadAsStringAsync();
 
-                    if (response == null)
+                    if (!response.IsSuccessStatusCode)
                     {
                         errFlag = true;
                     }
@@ -362,8 +382,7 @@ namespace AlvaVel.Common
                 errFlag = true;
             }
 
-            // Only an exception sets errFlag. A hub that answers with an error status still counts
-            // as sent.
+            // errFlag is set by an exception or by a hub that answers with an error status.
             if (errFlag)
             {
                 return false;

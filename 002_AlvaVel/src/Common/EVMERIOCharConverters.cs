@@ -45,8 +45,8 @@ namespace AlvaVel.Common
 
         /// <summary>
         /// Parses under the current culture three ways: as given, with '.' replaced by ',', and
-        /// with ',' replaced by '.'. Empty input returns 0. Null throws, and any of the three
-        /// parses can throw FormatException.
+        /// with ',' replaced by '.'. Empty input returns 0 and null throws. A parse that fails
+        /// leaves its value at 0.
         /// </summary>
         public double ConvertToDouble(string InputString)
         {
@@ -59,9 +59,9 @@ namespace AlvaVel.Common
             Boolean katka = false;
             if (InputString.Contains(".") || InputString.Contains(",")) { katka = true; }
 
-            double def = Convert.ToDouble(InputString);
-            double def1 = Convert.ToDouble(InputString.Replace(".", ","));
-            double def2 = Convert.ToDouble(InputString.Replace(",", "."));
+            double def; double.TryParse(InputString, out def);
+            double def1; double.TryParse(InputString.Replace(".", ","), out def1);
+            double def2; double.TryParse(InputString.Replace(",", "."), out def2);
             if (def.ToString() == InputString) { return Convert.ToDouble(InputString); }
             if (def1.ToString() == InputString) { return Convert.ToDouble(InputString); }
             if (def2.ToString() == InputString) { return Convert.ToDouble(InputString); }
@@ -93,9 +93,9 @@ namespace AlvaVel.Common
             }
 
 
-            // Reached for input without a separator whose round trip differs. For example, "05"
-            // parses to 5, whose text "5" does not match, so the result is 0.
-            return 0;
+            // Reached when no round trip matches and no parse shows a fraction. For example, "05"
+            // parses to 5, and "1.0" or "1,0" parse to 1 with the culture's decimal separator.
+            return System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator == "," ? def1 : def2;
         }
 
     }

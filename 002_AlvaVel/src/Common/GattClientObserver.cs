@@ -80,6 +80,13 @@ namespace AlvaVel.Common
         int battReadCount = 0;
         string batteryValue = null;
         string ITAGBattery = null;
+        TaskCompletionSource<bool> _gattOpDone;
+
+        private Task<bool> GattOp(Func<bool> start)
+        {
+            _gattOpDone = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            return start() ? _gattOpDone.Task : Task.FromResult(false);
+        }
 
         public override void OnCharacteristicRead(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic,
                                               [GeneratedEnum] GattStatus status)
@@ -87,6 +94,10 @@ namespace AlvaVel.Common
             var handler = CharacteristicRead;
             handler?.Invoke(gatt, characteristic, status);
 
+            if (status != GattStatus.Success)
+            {
+                _gattOpDone?.TrySetResult(false);
+            }
             if (status == GattStatus.Success)
             {
                 if (VALRTConstants.CHAR_BATTERY_LEVEL.Equals(characteristic.Uuid))
@@ -101,7 +112,10 @@ namespace AlvaVel.Common
                     {
                         battReadCount++;
                         BluetoothGattCharacteristic batteryLevelCharacteristic = gatt.GetService(VALRTConstants.SERVICE_BATTERY_LEVEL).GetCharacteristic(VALRTConstants.CHAR_BATTERY_LEVEL);
-                        gatt.ReadCharacteristic(batteryLevelCharacteristic);
+                        if (!gatt.ReadCharacteristic(batteryLevelCharacteristic))
+                        {
+                            _gattOpDone?.TrySetResult(false);
+                        }
                     }
                     else
                     {
@@ -116,6 +130,7 @@ namespace AlvaVel.Common
                         {
                             ITAGBattery = batteryLevel.ToString();
                         }
+                        _gattOpDone?.TrySetResult(true);
                     }
                 }
             }
@@ -260,6 +275,7 @@ namespace AlvaVel.Common
                     {
                         pressValue = "single release";
                         bool BTPressLast = false;
+                        Task<bool> batteryRead = Task.FromResult(true);
                         string BTPressC = await cc.Vretrieveset("BTPress");
                         if (BTPressC != null)
                         {
@@ -277,7 +293,7 @@ namespace AlvaVel.Common
                                 {
                                     //kurz: Batterieprüfung mit Sprachausgabe
                                     BluetoothGattCharacteristic batteryLevelCharacteristic = gatt.GetService(VALRTConstants.SERVICE_BATTERY_LEVEL).GetCharacteristic(VALRTConstants.CHAR_BATTERY_LEVEL);
-                                    gatt.ReadCharacteristic(batteryLevelCharacteristic);
+                                    batteryRead = GattOp(() => gatt.ReadCharacteristic(batteryLevelCharacteristic));
 
                                     string batteryZahl = "unbekannt";
                                     if (batteryValue != null)
@@ -361,16 +377,17 @@ namespace AlvaVel.Common
                             BluetoothGattService BTConfigService = gatt.GetService(VALRTConstants.CYNOTOR_GATT_SERVICE);
 
                             BluetoothGattCharacteristic BTConfigChar = BTConfigService.GetCharacteristic(VALRTConstants.CHAR_DETECTION_CONFIG);
-                            gatt.WriteCharacteristic(BTConfigChar);
+                            await batteryRead;
+                            await GattOp(() => gatt.WriteCharacteristic(BTConfigChar));
                             BluetoothGattDescriptor ABTConfigChardesc = BTConfigService.GetCharacteristic(VALRTConstants.CHAR_DETECTION_NOTIFY)
                                .GetDescriptor(VALRTConstants.CLIENT_CHARACTERISTIC_CONFIG);
-                            gatt.WriteDescriptor(ABTConfigChardesc);
+                            await GattOp(() => gatt.WriteDescriptor(ABTConfigChardesc));
 
                             BluetoothGattCharacteristic BTConfigCharAcc = BTConfigService.GetCharacteristic(VALRTConstants.ACK_DETECT);
                             BTConfigCharAcc.SetValue(VALRTConstants.RECEIVED_ACK);
-                            gatt.WriteCharacteristic(BTConfigCharAcc);
+                            await GattOp(() => gatt.WriteCharacteristic(BTConfigCharAcc));
                             BTConfigCharAcc.SetValue(VALRTConstants.CANCEL_ACK);
-                            gatt.WriteCharacteristic(BTConfigCharAcc);
+                            await GattOp(() => gatt.WriteCharacteristic(BTConfigCharAcc));
                         }
                         catch
                         {
@@ -524,6 +541,7 @@ namespace AlvaVel.Common
                 NotificationManager notificationManager = NotificationManager.FromContext(Application.Context);
                 notificationManager.Notify(notifyID, notification);
             }
+            runner.Release();
             runner.Dispose();
         }
 
@@ -577,6 +595,7 @@ namespace AlvaVel.Common
         {
             var handler = CharacteristicWritten;
             handler?.Invoke(gatt, characteristic, status);
+            _gattOpDone?.TrySetResult(status == GattStatus.Success);
 
         }
 
@@ -586,6 +605,7 @@ namespace AlvaVel.Common
         {
             var handler = DescriptorWritten;
             handler?.Invoke(gatt, descriptor, status);
+            _gattOpDone?.TrySetResult(status == GattStatus.Success);
 
             if (status == GattStatus.Success)
             {
@@ -1450,7 +1470,7 @@ namespace AlvaVel.Common
 
             // An SMSnSIM value containing 1 selects SIM 1; anything else selects the default.
             string SIM1_1 = await _utilitys.Vretrieveset("SMS1SIM");
-            if (SIM1_1.Contains("1"))
+            if (SIM1_1 != null && SIM1_1.Contains("1"))
             {
                 TheSIM = 1;
             }
@@ -1467,7 +1487,7 @@ namespace AlvaVel.Common
             if ((VariablenPublic.AlertSMS2 != "") && (VariablenPublic.AlertSMS2 != null))
             {
                 string SIM1_2 = await _utilitys.Vretrieveset("SMS2SIM");
-                if (SIM1_2.Contains("1"))
+                if (SIM1_2 != null && SIM1_2.Contains("1"))
                 {
                     TheSIM = 1;
                 }
@@ -1482,7 +1502,7 @@ namespace AlvaVel.Common
             if ((VariablenPublic.AlertSMS3 != "") && (VariablenPublic.AlertSMS3 != null))
             {
                 string SIM1_3 = await _utilitys.Vretrieveset("SMS3SIM");
-                if (SIM1_3.Contains("1"))
+                if (SIM1_3 != null && SIM1_3.Contains("1"))
                 {
                     TheSIM = 1;
                 }
@@ -1496,7 +1516,7 @@ namespace AlvaVel.Common
             if ((VariablenPublic.AlertSMS4 != "") && (VariablenPublic.AlertSMS4 != null))
             {
                 string SIM1_4 = await _utilitys.Vretrieveset("SMS4SIM");
-                if (SIM1_4.Contains("1"))
+                if (SIM1_4 != null && SIM1_4.Contains("1"))
                 {
                     TheSIM = 1;
                 }
@@ -1511,7 +1531,7 @@ namespace AlvaVel.Common
             if ((VariablenPublic.AlertSMS5 != "") && (VariablenPublic.AlertSMS5 != null))
             {
                 string SIM1_5 = await _utilitys.Vretrieveset("SMS5SIM");
-                if (SIM1_5.Contains("1"))
+                if (SIM1_5 != null && SIM1_5.Contains("1"))
                 {
                     TheSIM = 1;
                 }
@@ -1527,8 +1547,9 @@ namespace AlvaVel.Common
         }
 
         /// <summary>
-        /// SIM 0 uses the default SmsManager and SIM 1 the manager for subscription id 1; any other
-        /// value sends nothing. Errors only show a toast, and the result is always true.
+        /// SIM 0 uses the default SmsManager and SIM 1 the manager for the subscription in slot
+        /// index 1 (the default one while that slot has none); any other value sends nothing.
+        /// Errors only show a toast, and the result is always true.
         /// </summary>
         public async Task<bool> SendSMS(string ReceiverID, string SMSMessage, int SIM)
         {
@@ -1549,8 +1570,8 @@ namespace AlvaVel.Common
 
                 if (SIM == 1)
                 {
-                    int dualSimSlot = 1;
-                    SmsManager smsManager = SmsManager.GetSmsManagerForSubscriptionId(dualSimSlot);
+                    SubscriptionInfo subInfo = SubscriptionManager.From(Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
+                    SmsManager smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
 
                     var parts = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, parts, null, null);

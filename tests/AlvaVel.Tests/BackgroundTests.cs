@@ -145,6 +145,13 @@ namespace AlvaVel.Tests
                 || Started("GeofenceTransitionsIntentService") || Posted(Text(Resource.String.alarm1)), 1500));
             using (var db = new SQLite.SQLiteConnection(Path.Combine(Phone.FilesFolder, "TrackDatabase.db")))
                 Assert.Equal(0, db.Table<AlvaVel.Common.GpsLogData>().Count());
+
+            // The next boot starts the running service again; it keeps its one screen and power receiver.
+            Phone.BootCompleted();
+            Phone.Wait(TimeSpan.FromSeconds(10));
+            Assert.True(Phone.Until(() => Started("LocationUpdate2020")));
+            Assert.False(Phone.Until(() => Phone.Registered(Intent.ActionScreenOn) > 1, 1500));
+            Assert.Equal(1, Phone.Registered(Intent.ActionPowerConnected));
         }
 
         [Fact]

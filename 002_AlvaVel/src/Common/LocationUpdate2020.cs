@@ -78,6 +78,10 @@ namespace AlvaVel.Common
 
         private Notification notification;
 
+        private StartAlertActivityS screenReceiver;
+        private AlvaVel.Services.UserPowerService powerReceiver;
+        private AlvaVel.Services.SMSBroadcastReceiver smsReceiver;
+
         // The static backing fields are shared by every instance in the process. The throwaway
         // instances created in the callback and in OnLocationChanged therefore see the same
         // request, counters and power state as the running service.
@@ -204,7 +208,7 @@ namespace AlvaVel.Common
                 try {
                     LocationUpdate2020 LU = new LocationUpdate2020();
                     LU.StartFlic2Service();
-                    LU.CheckPowerState();
+                    Service.CheckPowerState();
                 }
                 catch
                 {
@@ -245,22 +249,24 @@ namespace AlvaVel.Common
             }
 
             // intialize BroadcastReceiver
-            if (IsServiceRunning(typeof(StartAlertActivityS)) == false)
+            if (screenReceiver == null)
             {
                 IntentFilter filter = new IntentFilter(Intent.ActionScreenOff);
                 filter.AddAction(Intent.ActionScreenOn);
                 filter.AddAction(Intent.ActionUserPresent);
                 StartAlertActivityS listener = new StartAlertActivityS();
                 IntPtr intPtr = listener.Handle;
+                screenReceiver = listener;
                 RegisterReceiver(listener, filter);
             }
 
             // intialize BroadcastReceiver
-            if (IsServiceRunning(typeof(AlvaVel.Services.UserPowerService)) == false)
+            if (powerReceiver == null)
             {
                 IntentFilter filter = new IntentFilter(Android.Content.Intent.ActionPowerConnected);
                 filter.AddAction(Android.Content.Intent.ActionPowerDisconnected);
                 AlvaVel.Services.UserPowerService listener = new AlvaVel.Services.UserPowerService();
+                powerReceiver = listener;
                 RegisterReceiver(listener, filter);
             }
 
@@ -330,6 +336,7 @@ namespace AlvaVel.Common
                 return true;
             }
 
+            bool PowerStateBefore = LowPowerEnabled;
             // Each branch also tests LowPowerEnabled, so a switch happens only on a change of
             // state and repeated calls do not rebuild the request.
             if (LowPowerEnabled==false && GPSLowPower==false) { 
@@ -339,6 +346,11 @@ namespace AlvaVel.Common
             if (LowPowerEnabled == true && GPSLowPower == true)
             {
                await PowerFallBack();
+            }
+
+            if (LowPowerEnabled != PowerStateBefore)
+            {
+                RequestLocationUpdates();
             }
 
 
@@ -406,11 +418,12 @@ namespace AlvaVel.Common
 
             await StartForeGroundNotify();
             // Start ChargeCurrentService
-            if (IsServiceRunning(typeof(AlvaVel.Services.UserPowerService)) == false)
+            if (powerReceiver == null)
             {
                 IntentFilter filter = new IntentFilter(Android.Content.Intent.ActionPowerConnected);
                 filter.AddAction(Android.Content.Intent.ActionPowerDisconnected);
                 AlvaVel.Services.UserPowerService listener = new AlvaVel.Services.UserPowerService();
+                powerReceiver = listener;
                 RegisterReceiver(listener, filter);
             }
 
@@ -574,6 +587,7 @@ namespace AlvaVel.Common
                     // A receiver registered on a Context must later be unregistered on the same
                     // Context, or Android reports a leaked receiver when the service is destroyed.
                     RegisterReceiver(SMSReceiver2Ignore, new IntentFilter("android.provider.Telephony.SMS_RECEIVED"));
+                    smsReceiver = SMSReceiver2Ignore;
                     SMSStartetByLocation = true;
 
                 }
@@ -586,7 +600,11 @@ namespace AlvaVel.Common
             StartAlertActivityS screenlistener = new StartAlertActivityS();
             IntPtr screenintPtr = screenlistener.Handle;
 
-            RegisterReceiver(screenlistener, screenfilter);
+            if (screenReceiver == null)
+            {
+                screenReceiver = screenlistener;
+                RegisterReceiver(screenlistener, screenfilter);
+            }
 
 
         }
@@ -617,7 +635,7 @@ namespace AlvaVel.Common
                 appIntent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
                 appIntent.AddFlags(ActivityFlags.IncludeStoppedPackages);
                 NotificationManager EmnotificationManager = NotificationManager.FromContext(Android.App.Application.Context);
-                PendingIntent ActionPendingIntent = PendingIntent.GetService(Android.App.Application.Context, 1, appIntent, PendingIntentFlags.UpdateCurrent);
+                PendingIntent ActionPendingIntent = PendingIntent.GetActivity(Android.App.Application.Context, 1, appIntent, PendingIntentFlags.UpdateCurrent);
 
                 // Setting Notification
                 string Echannel_name = @"ServiceChannel";
@@ -1071,6 +1089,7 @@ namespace AlvaVel.Common
 
                     await _Azure.CreateServiceBusMSG("LocationService: Bearing " + location.Bearing.ToString(), "debug");
                     await _Azure.CreateServiceBusMSG("LocationService: Distance " + location.DistanceTo(lastLocation).ToString(), "debug");
+                    lastLocation = location;
 
                     // If distance is greater than zero it's not an absolut clone of the same position
                     // We just store all important gps date as List in gpslist
@@ -1656,7 +1675,7 @@ namespace AlvaVel.Common
                 }
             }
 
-            return 0;
+            return System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator == "," ? coma : dot;
         }
 
         // Minutes elapsed since a UTC tick stamp, at 600,000,000 ticks per minute. A stamp in the
@@ -2137,6 +2156,20 @@ namespace AlvaVel.Common
 
             }
 
+            try
+            {
+                FusedLocationClient.RemoveLocationUpdates(LocationCallback);
+            }
+            catch
+            {
+            }
+            ReleaseReceiver(screenReceiver);
+            ReleaseReceiver(powerReceiver);
+            ReleaseReceiver(smsReceiver);
+            screenReceiver = null;
+            powerReceiver = null;
+            smsReceiver = null;
+
             bool AutoRestart = false;
             string Aar = await Vretrieveset("AutoRestart");
             if (Aar != null && Aar.Contains("1"))
@@ -2182,6 +2215,18 @@ namespace AlvaVel.Common
             
         }
         public string Tag = "LocationUpdate2020";
+
+        private void ReleaseReceiver(BroadcastReceiver receiver)
+        {
+            if (receiver == null) { return; }
+            try
+            {
+                UnregisterReceiver(receiver);
+            }
+            catch
+            {
+            }
+        }
 
         public void OnProviderDisabled(string provider)
         {

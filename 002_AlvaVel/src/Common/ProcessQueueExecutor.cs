@@ -36,7 +36,7 @@ namespace AlvaVel.Common
 
         public static void addProcess(ReadWriteCharacteristic readWriteCharacteristic)
         {
-            processList.Add(readWriteCharacteristic);
+            lock (processList) processList.Add(readWriteCharacteristic);
         }
 
         public static void RunTimer()
@@ -100,6 +100,7 @@ namespace AlvaVel.Common
         /// </summary>
         static void Timerexecute(Object state)
         {
+            lock (processList)
             if (processList != null && processList.Count > 0)
             {
                 var process = processList[0];
@@ -168,7 +169,7 @@ namespace AlvaVel.Common
         {
             try
             {
-                processList.Remove(readWriteCharacteristic);
+                lock (processList) processList.Remove(readWriteCharacteristic);
             }
             catch
             {
@@ -215,6 +216,7 @@ namespace AlvaVel.Common
         /// </summary>
         public void executeProecess()
         {
+            lock (processList)
             if (processList != null && processList.Count > 0)
             {
                 // Process of the first element

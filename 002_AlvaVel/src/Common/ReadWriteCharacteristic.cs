@@ -39,6 +39,9 @@ namespace AlvaVel.Common
             this.rEQUEST_TYPE_WRITE_CHAR = rEQUEST_TYPE_WRITE_CHAR;
             this.mGatt = mGatt;
             this.characteristic = characteristic;
+            this.requestType = rEQUEST_TYPE_WRITE_CHAR;
+            this.bluetoothGatt = mGatt;
+            this._object = characteristic;
         }
 
         public int getRequestType()

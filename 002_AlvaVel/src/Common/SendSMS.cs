@@ -614,8 +614,8 @@ class SendSMS : Activity
 
     private async void Button_Click(object sender, System.EventArgs e)
     {
-        await SendCryptoSMS(MessageBox.Text, EmpfaengerBox.Text);
-        Finish();
+        if (await SendCryptoSMS(MessageBox.Text, EmpfaengerBox.Text))
+            Finish();
     }
 
     public int SIM { get; private set; }
@@ -672,12 +672,13 @@ class SendSMS : Activity
             }
             if (SIM == 1)
             {
-                SmsManager sms = SmsManager.GetSmsManagerForSubscriptionId(1);
+                SubscriptionInfo simInfo = SubscriptionManager.From(this).GetActiveSubscriptionInfoForSimSlotIndex(1);
+                SmsManager sms = simInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(simInfo.SubscriptionId);
                 var parts = sms.DivideMessage(SMSContent);
                 sms.SendMultipartTextMessage(Recipient, null, parts, null, null);
             }
         }
-        catch { }
+        catch { return false; }
 
         return true;
     }

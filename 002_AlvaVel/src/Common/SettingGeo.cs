@@ -350,9 +350,9 @@ namespace AlvaVel.Common
             ToastEmpf.Text = ClickLabel;
 
             await _util.Vsaveset("GeoMSGID", PosValue);
-            // Tested on the label text, not on the ID. Any entry with a non-empty label stores
+            // Tested on the ID, not on the label text. Any entry with a non-empty ID stores
             // GeoFenceToast "1".
-            if (ToastEmpf.Text.Length > 0)
+            if (PosValue.Length > 0)
             {
                 await _util.Vsaveset("GeoFenceToast", "1");
                 try
@@ -373,7 +373,7 @@ namespace AlvaVel.Common
 
             if (SpeachOn)
             {
-                if (ToastEmpf.Text.Length > 0)
+                if (PosValue.Length > 0)
                 {
                     var newSpeach = new TextToSpeechImplementation();
                     newSpeach.Speak(this,
@@ -501,6 +501,7 @@ namespace AlvaVel.Common
 
         private async void KeyPress(object sender, View.KeyEventArgs e)
         {
+            e.Handled = false;
             // Matches any key code whose name contains "Back". It stores GeoFenceSet "1" before
             // closing.
             if (e.KeyCode.ToString().Contains("Back"))

@@ -123,6 +123,8 @@ namespace Android.Views
         public class KeyEventArgs : EventArgs
         {
             public Keycode KeyCode { get; }
+            /// <summary>True unless the handler says otherwise, as in Xamarin.Android.</summary>
+            public bool Handled { get; set; } = true;
         }
 
         public class ScrollChangeEventArgs : EventArgs

@@ -1010,13 +1010,14 @@ namespace AlvaVel.Common
                 SMSLicense = true;
             }
             bool AccessFineLocation = false;
+            List<String> MissingPermissions = new List<String>();
             // AccessFineLocation here is set from the CallPhone permission. ReceiveSms is checked
             // only after CallPhone is granted; without CallPhone the remote call trigger is forced
             // off.
             if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.CallPhone) != Android.Content.PM.Permission.Granted)
             {                
                 // Every permission request in this method uses request code 0x1.
-                ActivityCompat.RequestPermissions(this, new String[] { Manifest.Permission.CallPhone }, 0x1);
+                MissingPermissions.Add(Manifest.Permission.CallPhone);
             }
             else
             {
@@ -1027,7 +1028,7 @@ namespace AlvaVel.Common
             {
                 if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReceiveSms) != Android.Content.PM.Permission.Granted)
                 {
-                    ActivityCompat.RequestPermissions(this, new String[] { Manifest.Permission.ReceiveSms }, 0x1);
+                    MissingPermissions.Add(Manifest.Permission.ReceiveSms);
                 }
                 else
                 {
@@ -1045,7 +1046,7 @@ namespace AlvaVel.Common
             if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.BodySensors) != Android.Content.PM.Permission.Granted)
             {
                 //Permission einholen
-                ActivityCompat.RequestPermissions(this, new String[] { Manifest.Permission.BodySensors }, 0x1);
+                MissingPermissions.Add(Manifest.Permission.BodySensors);
             }
             else
             {
@@ -1056,11 +1057,16 @@ namespace AlvaVel.Common
             if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.SendSms) != Android.Content.PM.Permission.Granted)
             {
                 //Permission einholen
-                ActivityCompat.RequestPermissions(this, new String[] { Manifest.Permission.SendSms }, 0x1);
+                MissingPermissions.Add(Manifest.Permission.SendSms);
             }
             else
             {
                 SMSAllow = true;
+            }
+
+            if (MissingPermissions.Count > 0)
+            {
+                ActivityCompat.RequestPermissions(this, MissingPermissions.ToArray(), 0x1);
             }
 
             if (GeoLicense && BodySensorsAllow)
@@ -1399,6 +1405,7 @@ namespace AlvaVel.Common
                     TextToSpeechImplementation tTS = new TextToSpeechImplementation();
                     tTS.Speak(this, res.GetString(Resource.String.SensorNoResult));
                 }
+                return;
             }
 
             MainActivity.Csetting = true;

@@ -11,6 +11,7 @@ namespace AlvaVel.Common
     {
         Android.Speech.Tts.TextToSpeech speaker;
         string toSpeak;
+        Java.Util.Locale language;
 
         public void Speak(Context c, string text)
         {
@@ -21,10 +22,9 @@ namespace AlvaVel.Common
                 // is ready.
                 if (speaker == null)
                 {
-                    Java.Util.Locale l = new Java.Util.Locale("de_DE", "DEU");
+                    language = new Java.Util.Locale("de", "DE");
                     VariablenPublic.TextToSpeak = new Android.Speech.Tts.TextToSpeech(c, this, "com.google.android.tts");
-                    speaker = new Android.Speech.Tts.TextToSpeech(c, this, "com.google.android.tts");
-                    speaker.SetLanguage(l);
+                    speaker = VariablenPublic.TextToSpeak;
                 }
                 else
                 {
@@ -57,6 +57,7 @@ namespace AlvaVel.Common
             // Any other status speaks nothing and shows no message.
             if (status.Equals(OperationResult.Success))
             {
+                VariablenPublic.TextToSpeak.SetLanguage(language);
                 VariablenPublic.TextToSpeak.Speak(toSpeak,QueueMode.Flush,null,null);
             }
         }

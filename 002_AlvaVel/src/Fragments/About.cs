@@ -362,8 +362,8 @@ namespace AlvaVel.Fragments
 					wrGETURL.Headers.Add(System.Net.HttpRequestHeader.Authorization, string.Format(CultureInfo.InvariantCulture, "Bearer {0}", access_token));
 					wrGETURL.PreAuthenticate = true;
 
-					StreamReader objReader = new StreamReader(wrGETURL.GetResponse().GetResponseStream());
-					string linesfromsite = objReader.ReadToEnd();
+					StreamReader objReader = new StreamReader((await wrGETURL.GetResponseAsync()).GetResponseStream());
+					string linesfromsite = await objReader.ReadToEndAsync();
 					datapure = linesfromsite.Split(new Char[] { ',' });
 					bool EmailExist = false;
 					int idEmail = 0;

@@ -593,7 +593,7 @@ namespace AlvaVel.Fragments
         {
             utilitys _utils = new utilitys();
 
-            await _utils.Vsaveset("BTStartup", "0");
+            await _utils.Vsaveset("BTStartup", "1");
             
         }
         public async void SaveToggleBoundOff()

@@ -312,8 +312,8 @@ namespace AlvaVel.Fragments
             // e.Position indexes itemlist, which must hold the same entries the current adapter
             // shows.
             var item = itemlist[e.Position];
-            // Matches labels by substring and uses the first row returned.
-            var items = db.Query<Books>("select * from Books where Label Like ?", "%" + item + "%");
+            // Matches the label exactly and uses the first row returned.
+            var items = db.Query<Books>("select * from Books where Label = ?", item);
             if (items.Count > 0)
             {
                 // The viewer reads its content from VariablenPublic, so these values must be set

@@ -89,8 +89,8 @@ namespace AlvaVel.Fragments
             var db = new SQLiteConnection(dbPath, true);
             var res = this.Resources;
             var item = itemlist[e.Position];
-            // Matches labels by substring and uses the first row returned.
-            var items = db.Query<OfflineDB>("select * from OfflineDB where Label Like ?", "%" + item + "%");
+            // Matches the label exactly and uses the first row returned.
+            var items = db.Query<OfflineDB>("select * from OfflineDB where Label = ?", item);
             if (items.Count > 0)
             {
                 VariablenPublic.HttpContent = items[0].Content;

@@ -476,14 +476,17 @@ namespace AlvaVel.Fragments
                             bitmapImage2 = ImageBitmap;
                         }
 
-                        byte[] bitmapImage;
+                        byte[] bitmapImage = null;
 
-                        using (MemoryStream stream = new MemoryStream())
+                        if (bitmapImage2 != null)
                         {
-                            // PNG is lossless, so the quality argument 0 is ignored and the image
-                            // is not degraded.
-                            bitmapImage2.Compress(Bitmap.CompressFormat.Png, 0, stream);
-                            bitmapImage = stream.ToArray();
+                            using (MemoryStream stream = new MemoryStream())
+                            {
+                                // PNG is lossless, so the quality argument 0 is ignored and the image
+                                // is not degraded.
+                                bitmapImage2.Compress(Bitmap.CompressFormat.Png, 0, stream);
+                                bitmapImage = stream.ToArray();
+                            }
                         }
 
                         var NewItem = new RSSOfflineDB

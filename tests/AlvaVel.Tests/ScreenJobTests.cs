@@ -267,6 +267,25 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => status.All(v => Phone.ImageName(Phone.FindView<Android.Widget.ImageView>(v)) != "StatusGray"), 15000));
             Phone.Tap("SettingLCSImageButton");
             Assert.DoesNotContain(Phone.Toasts, t => t.StartsWith("Location Service"));
+
+            // The safeguard goes off with the right PIN, on again, and then stays on with a wrong PIN.
+            Store("UserPin", "12345");
+            Store("SaveGuard", "1");
+            Phone.Menu("nav_Startpage");
+            Phone.Menu("nav_about");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.Switch>("SettingSafeGuardOnOff").Checked));
+            Finger(() => Phone.Check("SettingSafeGuardOnOff", false));
+            Finger(() => Phone.Type("-", "12345"));
+            Phone.AnswerDialog("positive");
+            Assert.True(Phone.Until(() => Setting("SaveGuard") == "0"));
+            Finger(() => Phone.Check("SettingSafeGuardOnOff", true));
+            Assert.True(Phone.Until(() => Setting("SaveGuard") == "1"));
+            Finger(() => Phone.Check("SettingSafeGuardOnOff", false));
+            Finger(() => Phone.Type("-", "54321"));
+            Phone.AnswerDialog("positive");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.Switch>("SettingSafeGuardOnOff").Checked));
+            Phone.Settle(500);
+            Assert.Equal("1", Setting("SaveGuard"));
         }
 
         [Fact]

@@ -444,6 +444,7 @@ namespace AlvaVel.Fragments
             utilitys Util = new utilitys();
             Resources res = Resources;
             userInput = new EditText(base.Activity);
+            authenticated = false;
             bool SaveGuard = false;
 
             string checkSaveGuard = await Util.Vretrieveset("SaveGuard");

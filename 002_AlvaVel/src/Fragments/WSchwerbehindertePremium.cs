@@ -38,8 +38,8 @@ namespace AlvaVel.Fragments
         }
 
         /// <summary>
-        /// Gate for pull-to-refresh. It is set when the page reaches the top and cleared when a
-        /// refresh starts.
+        /// Gate for pull-to-refresh. It is set when the page is set up and when it reaches the
+        /// top, and cleared when a refresh starts.
         /// </summary>
         private static bool v_WebScrollAllow;
 
@@ -159,6 +159,7 @@ namespace AlvaVel.Fragments
 
             // Enabled at first so the layout accepts a pull before any scroll event has arrived.
             WebswipeContainer.Post(() => { WebswipeContainer.Enabled = true; });
+            WebScrollAllow = true;
 
             webView.ScrollChange += WebViewScrollChange;
 
@@ -276,6 +277,10 @@ namespace AlvaVel.Fragments
                 WebScrollAllow = false;
                 WebswipeContainer.Post(() => { WebswipeContainer.Refreshing = true; });
                 webView.Reload();
+            }
+            else
+            {
+                WebswipeContainer.Post(() => { WebswipeContainer.Refreshing = false; });
             }
         }
 

@@ -221,9 +221,10 @@ namespace AlvaVel.Tests
             settings.Vsaveset("StoreLongitude", "13,41").Wait();
             Phone.Menu("nav_wheelmap");
             Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Contains("Zustimmen")));
-            Assert.Equal("https://wheelmap.org/search?accessibility=yes&toilet=yes&lat=52.52&lon=13.41", Phone.FindView<Android.Webkit.WebView>("web_view").Url);
+            Assert.False(Phone.Until(() => Phone.FindView<Android.Webkit.WebView>("web_view").Url != null, 2000)); // no map before the consent
             Phone.AnswerDialog("Zustimmen");
             Assert.True(Phone.Until(() => Setting("WheelAGB") == "1"));
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Webkit.WebView>("web_view").Url == "https://wheelmap.org/search?accessibility=yes&toilet=yes&lat=52.52&lon=13.41"));
 
             Phone.Menu("nav_wheelmap");
             Assert.True(Phone.Until(() => Phone.WebPages.Count(p => p.Contains("wheelmap.org/search")) == 2));

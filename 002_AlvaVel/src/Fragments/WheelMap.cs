@@ -15,6 +15,7 @@ namespace AlvaVel.Fragments
 	public class WheelMap : AndroidX.Fragment.App.Fragment
 	{
         private FusedLocationProviderClient fusedLocationProviderClient;
+		private System.Threading.Tasks.TaskCompletionSource<bool> agbConsent;
 		private static bool v_UserCall;
 		public static bool UserCall { get => v_UserCall; set => v_UserCall = value; }
 
@@ -94,6 +95,7 @@ namespace AlvaVel.Fragments
 				adb.SetCancelable(false);
 				adb.SetPositiveButton(res.GetString(Resource.String.AGBZustimmen), AGB_True);
 				adb.SetNegativeButton(res.GetString(Resource.String.AGBAblehnen), AGB_False);
+				agbConsent = new System.Threading.Tasks.TaskCompletionSource<bool>();
 				adb.Show();
 
 				if (MainActivity.SpeachOn)
@@ -101,6 +103,7 @@ namespace AlvaVel.Fragments
 					Common.TextToSpeechImplementation tt = new Common.TextToSpeechImplementation();
 					tt.Speak(Android.App.Application.Context, "Sie werden jetzt zu einem Angebot von Wheelmap.org weitergeleitet und müssen der Datenschutzrichtlinie von Wheel Map zustimmen, um Wheel Map nutzen zu können.");
 				}
+				if (!await agbConsent.Task) { return; }
 			}
 
 			var webView = View.FindViewById<WebView>(Resource.Id.web_view);
@@ -175,11 +178,13 @@ namespace AlvaVel.Fragments
 
 		private async void AGB_True(object sender, Android.Content.DialogClickEventArgs e) // Click auf AGB akzeptiert
 		{
+			agbConsent?.TrySetResult(true);
 			utilitys _utils = new utilitys();
 			await _utils.Vsaveset("WheelAGB", "1");
 		}
 		private async void AGB_False(object sender, Android.Content.DialogClickEventArgs e) // Click auf AGB abgelehnt
 		{
+			agbConsent?.TrySetResult(false);
 			await System.Threading.Tasks.Task.Delay(100);
 			var trans1 = FragmentManager.BeginTransaction();
 			trans1.Attach(MainActivity.Xstartpage);

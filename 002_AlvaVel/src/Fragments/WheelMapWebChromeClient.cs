@@ -13,12 +13,15 @@ namespace AlvaVel.Fragments
         {
             base.OnGeolocationPermissionsShowPrompt(origin, callback);
 
-            // Location is granted only if the app already holds fine location permission. The
-            // grant is retained, so the origin is not asked again. Without the permission the
-            // callback is not invoked here.
-            if (AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Android.App.Application.Context, Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted)
+            // Location is granted only to the sites the app itself opens with location (the Wheelmap
+            // map and the information site), and only if the app already holds fine location
+            // permission. The grant is not retained, so the origin is asked again on each request.
+            // Otherwise the callback is not invoked here.
+            var site = origin?.TrimEnd('/');
+            if ((site == "https://wheelmap.org" || site == "https://www.disability-info.example")
+                && AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Android.App.Application.Context, Android.Manifest.Permission.AccessFineLocation) == Android.Content.PM.Permission.Granted)
             {
-                callback.Invoke(origin, true, true);
+                callback.Invoke(origin, true, false);
             }
         }
 

@@ -159,7 +159,7 @@ namespace AlvaVel
             // it in place.
             VariablenPublic.HttpContent = VariablenPublic.HttpContent.Replace("position: relative; top: 0px; box-shadow: 8px 8px 18px 1px rgba(0, 0, 0, 0.5); z-index: 500px; border: 10px solid #206dc5; border-radius: 5px; background-image: linear-gradient(#206dc5, rgba(32, 109, 197, 0)), linear-gradient(35deg, #206dc5, #013a5b);", string.Empty);
 
-            wwb.LoadData(VariablenPublic.HttpContent, "text/html", "utf-8");
+            wwb.LoadDataWithBaseURL(null, VariablenPublic.HttpContent, "text/html", "utf-8", null);
 
             // Database Artikel Exist?
             bool bol = await _OfflineDB.ArtikelExist(ArtHeader);

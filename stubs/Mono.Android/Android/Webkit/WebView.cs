@@ -30,6 +30,7 @@ namespace Android.Webkit
 
         public void LoadUrl(string url) => Load(url, null);
         public void LoadData(string data, string mimeType, string encoding) => Load("data:" + mimeType + "," , data ?? "");
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) => Load(baseUrl ?? "about:blank", data ?? "");
 
         public void Reload()
         {

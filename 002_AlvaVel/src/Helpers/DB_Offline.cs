@@ -50,7 +50,7 @@ namespace AlvaVel.Helpers
                 catch { }
             }
             //DB prüfen
-            List<OfflineDB> returnDB = db.Query<OfflineDB>("select * from OfflineDB where Label Like ?", "%" + Artikel + "%");
+            List<OfflineDB> returnDB = db.Query<OfflineDB>("select * from OfflineDB where Label = ?", Artikel);
             db.Close();
             if (returnDB.Count > 0)
             {

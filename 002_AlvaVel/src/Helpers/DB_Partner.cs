@@ -79,7 +79,7 @@ namespace AlvaVel.Helpers
                 catch { }
             }
             //DB prüfen
-            List<LocationDB> returnDB = db.Query<LocationDB>("select * from LocationDB where Name Like ?", "%" + Name + "%");
+            List<LocationDB> returnDB = db.Query<LocationDB>("select * from LocationDB where Name = ?", Name);
             db.Close();
             if (returnDB.Count > 0)
             {
@@ -217,7 +217,7 @@ namespace AlvaVel.Helpers
 
             if (ifExists)
             {
-                List<LocationDB> returnDB = db.Query<LocationDB>("select * from LocationDB where Name Like ?", "%" + Name + "%");
+                List<LocationDB> returnDB = db.Query<LocationDB>("select * from LocationDB where Name = ?", Name);
 
                 PDBitemlist = new List<string>();
                 if (returnDB.Count > 0)
@@ -254,7 +254,7 @@ namespace AlvaVel.Helpers
 
             if (ifExists)
             {
-                var returnDB = db.Query<LocationDB>("select * from LocationDB where Name Like ?", "%" + Name + "%").FirstOrDefault();
+                var returnDB = db.Query<LocationDB>("select * from LocationDB where Name = ?", Name).FirstOrDefault();
 
                 if (returnDB != null)
                 {
@@ -274,7 +274,7 @@ namespace AlvaVel.Helpers
                     }
                     var SMSdb = new SQLiteConnection(System.IO.Path.Combine(SMSdbPath, SMSdbName), true);
 
-                    var SMSreturnDB = SMSdb.Query<SMSDB>("select * from SMSDB where DeviceID Like ?", "%" + DeviceID + "%").FirstOrDefault();
+                    var SMSreturnDB = SMSdb.Query<SMSDB>("select * from SMSDB where DeviceID = ?", DeviceID).FirstOrDefault();
                     SMSdb.Close();
 
                     if (SMSreturnDB != null)

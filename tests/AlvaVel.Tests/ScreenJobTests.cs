@@ -345,6 +345,22 @@ namespace AlvaVel.Tests
             Assert.Equal(new[] { "Bild https://x.example/Foto.JPG hier", "ohne Bild", "Voll" }, items.Select(i => i.Content));
             Assert.Equal(new System.DateTime(2025, 6, 2, 10, 0, 0, System.DateTimeKind.Utc), items[0].PubDate.ToUniversalTime());
             Assert.Empty(FeedService.GetFeedItems("https://feeds.example/missing"));
+            File.WriteAllText(Path.Combine(DataFolder, "served", "gaps"), "<rss><channel><item><title>D</title></item>"
+                + "<item><title>E</title><description>\n  &lt;img src='https://x.example/e.jpg'&gt;</description></item>"
+                + "<item><title>F</title><description>&lt;img src='bilder/f.png'&gt;</description></item><item><title>G</title><description>Ende</description></item></channel></rss>");
+            const string none = "https://www.newsportal.example/images/NoPicture.png";
+            Assert.Equal(new[] { none, "https://x.example/e.jpg", none, none }, FeedService.GetFeedItems("https://feeds.example/gaps").Select(i => i.PictureLink));
+        }
+
+        [Fact]
+        public void NewsReaderCachesTheFeedWhenNoPictureCanBeFetched()
+        {
+            Start(folder => File.Delete(Path.Combine(folder, "p.png")));
+            Phone.Menu("nav_rss");
+            Assert.True(Phone.Until(() => Rows("gridview").Count == 2 && Phone.Dialog == null));
+            using (var cache = new SQLite.SQLiteConnection(Path.Combine(Phone.FilesFolder, "RSSOfflineDB.db")))
+                Assert.Equal(2, cache.Table<AlvaVel.Fragments.RSSView.RSSOfflineDB>().Count());
+            Assert.False(File.Exists(Path.Combine(Phone.FilesFolder, "Fatal.log")));
         }
 
         [Fact]

@@ -97,7 +97,7 @@ namespace AlvaVel.Helpers
                     //*****************************************
                     //Neues Bild für Artikel mit heraussuchen
                     //*****************************************
-                    var SourceText = item.Description;
+                    var SourceText = item.Description ?? "";
 
                     var countSlice = 0;
                     var https = "http";
@@ -142,7 +142,7 @@ namespace AlvaVel.Helpers
                         countSlice = SourceText.IndexOf(endString, 1) + 4;
 
                         //Slice jetzt den Teil aus string um den letzten Punkt zu removen
-                        ConvertString = SourceText.Substring(0, countSlice).Trim();
+                        ConvertString = SourceText.Substring(0, countSlice).TrimEnd();
 
                         //Suche ab den Punkt nach unten, wo die Bild URL beginnt
                         var index = ConvertString.IndexOf(https, 1);
@@ -154,7 +154,11 @@ namespace AlvaVel.Helpers
                             test = ConvertString.Substring(count, countSlice - count).Trim();
                             count--;
                         }
-                        while (!test.Contains(https));
+                        while (!test.Contains(https) && count >= 0);
+                        if (!test.Contains(https))
+                        {
+                            test = "https://www.newsportal.example/images/NoPicture.png";
+                        }
 
 
                         if (pic)

@@ -32,8 +32,8 @@ namespace AlvaVel.Helpers
 
         /// <summary>
         /// The patterns are regex. Braces are literal because no quantifier follows them, and "."
-        /// matches any character except newline. ".*" is greedy, so "{loadmoduleid .*}" removes
-        /// everything up to the last "}" on that line.
+        /// matches any character except newline. ".*?" is lazy, so "{loadmoduleid .*?}" removes
+        /// only up to the next "}" on that line.
         /// </summary>
         private string JoomlaRemoveDefault(string JoomlaRemDef) 
         {
@@ -44,16 +44,16 @@ namespace AlvaVel.Helpers
             JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{Play}", string.Empty);
             JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{KomentoLock}",string.Empty);
             JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{KomentoDisable}",string.Empty);
-            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "smartslider3.*]",string.Empty);
-            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{loadmoduleid .*}",string.Empty);
-            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{loadformmaker .*}",string.Empty);
-            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{mprestriction .*}",string.Empty);
+            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "smartslider3.*?]",string.Empty);
+            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{loadmoduleid .*?}",string.Empty);
+            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{loadformmaker .*?}",string.Empty);
+            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{mprestriction .*?}",string.Empty);
             JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{/mprestriction}",string.Empty);
-            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{membershipplans .*}",string.Empty);
+            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{membershipplans .*?}",string.Empty);
             JoomlaRemDef = Regex.Replace(JoomlaRemDef, "Artikel weiterlesen ... nur für Abonnementen ...", string.Empty);
             // Poll placeholders become a link to VariablenPublic.ArtLink, so it must be set for
             // the current article first.
-            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{advpoll id=.*}",
+            JoomlaRemDef = Regex.Replace(JoomlaRemDef, "{advpoll id=.*?}",
     "<b><a href='" + VariablenPublic.ArtLink +
     "' rel='nofollow'><span style='font - size: x - small; '>Dieser Artikel beinhaltet eine Abstimmung. Um diese durchführen zu können oder deren Ergebnisse zu sehen, bitte hier klicken.</span></a></b>");
             return JoomlaRemDef;

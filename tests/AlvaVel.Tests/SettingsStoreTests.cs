@@ -33,7 +33,7 @@ namespace AlvaVel.Tests
             await settings.ReadAlertParameters();
 
             Assert.True(VariablenPublic.AlertActive);
-            Assert.True(VariablenPublic.AlertSendPos); // a stored "0" leaves the flag as it was
+            Assert.False(VariablenPublic.AlertSendPos); // a stored "0" turns it off
             Assert.False(VariablenPublic.AlertSendID); // a missing key turns it off
             Assert.Equal("Hilfe", VariablenPublic.AlertSMSText);
         }

@@ -777,7 +777,8 @@ namespace AlvaVel.Helpers
             }
 
             // A flag becomes true when its value contains "1" and false when the key is missing. A
-            // value present without "1" leaves the current flag unchanged.
+            // value present without "1" sets AlertSendPos and AlertSendID false but leaves
+            // AlertActive unchanged, which the alert pipelines force true without fine location.
             var AlertActive = await Vretrieveset("AlertActive");
             if (AlertActive != null)
             {
@@ -791,20 +792,14 @@ namespace AlvaVel.Helpers
             var AlertSendPos = await Vretrieveset("AlertSendPos");
             if (AlertSendPos != null)
             {          
-                if (AlertSendPos.ToString().Contains("1"))
-                {
-                    VariablenPublic.AlertSendPos = true;
-                }
+                VariablenPublic.AlertSendPos = AlertSendPos.ToString().Contains("1");
             }else{
                 VariablenPublic.AlertSendPos = false;
             }
             var AlertSendID = await Vretrieveset("AlertSendID");
             if (AlertSendID != null)
             {           
-                if (AlertSendID.ToString().Contains("1"))
-                {
-                    VariablenPublic.AlertSendID = true;
-                }
+                VariablenPublic.AlertSendID = AlertSendID.ToString().Contains("1");
             }else{
                 VariablenPublic.AlertSendID = false;
             }
@@ -860,12 +855,12 @@ namespace AlvaVel.Helpers
             
             // Throws if GeoSearchMe is missing, and only first init is guaranteed to have set it.
             VariablenPublic.GeoSearchMe=(await Vretrieveset("GeoSearchMe")).ToString();
-            VariablenPublic.GeoLalitude=Vretrieveset("GeoLalitude").ToString();
-            VariablenPublic.GeoLongitude=Vretrieveset("GeoLongitude").ToString();
-            VariablenPublic.GeoLastRun = Convert.ToDateTime(Vretrieveset("GeoLastRun"));
-            VariablenPublic.GeoLastStore = Convert.ToDateTime(Vretrieveset("GeoLastStore"));
-            VariablenPublic.GeoStoreCount = Convert.ToInt32(Vretrieveset("GeoStoreCount").ToString());
-            VariablenPublic.GeoStoreCountSum = Convert.ToInt32(Vretrieveset("GeoStoreCountSum").ToString());
+            VariablenPublic.GeoLalitude=await Vretrieveset("GeoLalitude");
+            VariablenPublic.GeoLongitude=await Vretrieveset("GeoLongitude");
+            VariablenPublic.GeoLastRun = Convert.ToDateTime(await Vretrieveset("GeoLastRun"));
+            VariablenPublic.GeoLastStore = Convert.ToDateTime(await Vretrieveset("GeoLastStore"));
+            VariablenPublic.GeoStoreCount = Convert.ToInt32(await Vretrieveset("GeoStoreCount"));
+            VariablenPublic.GeoStoreCountSum = Convert.ToInt32(await Vretrieveset("GeoStoreCountSum"));
             await Task.Delay(1);
            
             return true;

@@ -1815,6 +1815,7 @@ namespace AlvaVel
                         transaction.Detach(Xfavoriten);
                         transaction.Remove(Xfavoriten);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xfavoriten = new Favoriten();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xfavoriten).Hide(Xfavoriten);
@@ -1831,6 +1832,7 @@ namespace AlvaVel
                         transaction.Detach(Xrsspage);
                         transaction.Remove(Xrsspage);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xrsspage = new RSSView();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xrsspage).Hide(Xrsspage);
@@ -1845,6 +1847,7 @@ namespace AlvaVel
                         transaction.Detach(Xrsspage);
                         transaction.Remove(Xrsspage);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xrsspage = new RSSView();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xrsspage).Hide(Xrsspage);
@@ -1859,6 +1862,7 @@ namespace AlvaVel
                         transaction.Detach(Xrsspage);
                         transaction.Remove(Xrsspage);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xrsspage = new RSSView();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xrsspage).Hide(Xrsspage);
@@ -1874,6 +1878,7 @@ namespace AlvaVel
                         transaction.Detach(Xwebpage);
                         transaction.Remove(Xwebpage);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xwebpage = new WebPage();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xwebpage).Hide(Xwebpage);
@@ -1906,6 +1911,7 @@ namespace AlvaVel
                             transaction.Detach(Xwheelmap);
                             transaction.Remove(Xwheelmap);
                             transaction.Commit();
+                            transaction = SupportFragmentManager.BeginTransaction();
                             Xwheelmap = new WheelMap();
                             //loads fragment into memory
                             transaction.Add(Resource.Id.fragmentContainer_main, Xwheelmap).Hide(Xwheelmap);
@@ -1921,6 +1927,7 @@ namespace AlvaVel
                         transaction.Detach(Xgeo);
                         transaction.Remove(Xgeo);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xgeo = new Geo();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xgeo).Hide(Xgeo);
@@ -1934,6 +1941,7 @@ namespace AlvaVel
                         transaction.Detach(Xabout);
                         transaction.Remove(Xabout);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xabout = new About();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xabout).Hide(Xabout);
@@ -1951,6 +1959,7 @@ namespace AlvaVel
                         transaction.Detach(Xsetting);
                         transaction.Remove(Xsetting);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xsetting = new Setting();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xsetting).Hide(Xsetting);
@@ -1964,6 +1973,7 @@ namespace AlvaVel
                         transaction.Detach(XMovSetting);
                         transaction.Remove(XMovSetting);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         XMovSetting = new MovSetting();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, XMovSetting).Hide(XMovSetting);
@@ -1981,6 +1991,7 @@ namespace AlvaVel
                         transaction.Detach(XBookOffline);
                         transaction.Remove(XBookOffline);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         XBookOffline = new BookOffline();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, XBookOffline).Hide(XBookOffline);
@@ -1995,6 +2006,7 @@ namespace AlvaVel
                         transaction.Detach(Xstore);
                         transaction.Remove(Xstore);
                         transaction.Commit();
+                        transaction = SupportFragmentManager.BeginTransaction();
                         Xstore = new Store();
                         //loads fragment into memory
                         transaction.Add(Resource.Id.fragmentContainer_main, Xstore).Hide(Xstore);

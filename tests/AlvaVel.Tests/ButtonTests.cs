@@ -139,6 +139,18 @@ namespace AlvaVel.Tests
         }
 
         [Fact]
+        public void WithoutTheSmsPermissionAFlicV1LongPressStillSendsThePosition()
+        {
+            Phone.Denied.Add(Android.Manifest.Permission.SendSms);
+            FlicApp.AddButton(FlicV1, FlicBroadcastFlags.UpOrDown);
+            Boot();
+
+            FlicApp.Press(FlicV1, 3500);
+            Assert.True(Phone.Until(() => Phone.Internet.Messages.ToList().Any(m => m.PathAndQuery.Contains("/emergency/") && m.Text.Contains("APOSITION:")), 30000));
+            Assert.Empty(Phone.SmsSent);
+        }
+
+        [Fact]
         public void WithAntiTheftOnAFlic2DisconnectCountsDownThenTextsAndLoopsTheSirenUntilItIsBack()
         {
             Boot(("Flic2Button", Phone.Flic2.Find(paired: true)), ("BTAntiTheftService", "1"), ("AppSec", "0"));

@@ -256,6 +256,7 @@ namespace AlvaVel.Services
                 var msgNotificationManager = NotificationManager.FromContext(AndroidApp.Context);
                 msgNotificationManager.Notify(msgNotificationID, msgNotification);
             }
+            wakeLock.Release();
             wakeLock.Dispose();
         }
 
@@ -588,10 +589,6 @@ namespace AlvaVel.Services
 
             //Send SMS
 
-            if (!PermNotSet1)
-            {
-                return;
-            }
             double myAltitude = 0;
             double myLalitude = 0;
             double myLongitude = 0;
@@ -633,7 +630,7 @@ namespace AlvaVel.Services
                 VariablenPublic.AlertActive = true;
             }
 
-            if (AlvaVel.Common.VariablenPublic.AllowFineLocation == true)
+            if (AlvaVel.Common.VariablenPublic.AllowFineLocation == true && PermNotSet1)
             {
                 var REQUEST_CODE = "keine Angabe/not set";
                 var EXTRA_ACTION_REPLY = "keine Angabe/not set";
@@ -779,7 +776,7 @@ namespace AlvaVel.Services
                                     + "Longitude : " + myLongitude.ToString();
                 }
 
-                if (AllowENPol)
+                if (AllowENPol && PWCHANNEL_ID.Length > 0)
                 {
                     ReceiverID = null;
                     RettID = await _utilitys.Vretrieveset("PolizeiSMS");
@@ -797,7 +794,7 @@ namespace AlvaVel.Services
                     ReceiverID = null;
                 }
 
-                if (AllowENFeu)
+                if (AllowENFeu && PWCHANNEL_ID.Length > 0)
                 {
                     ReceiverID = null;
                     RettID = await _utilitys.Vretrieveset("FeuerwehrSMS");
@@ -814,7 +811,7 @@ namespace AlvaVel.Services
                     }
                     ReceiverID = null;
                 }
-                if (AllowENHel)
+                if (AllowENHel && PWCHANNEL_ID.Length > 0)
                 {
                     ReceiverID = null;
                     RettID = await _utilitys.Vretrieveset("HelpSMS");
@@ -874,7 +871,7 @@ namespace AlvaVel.Services
                 var DualSim = GetValue1.Contains("1");
             }
 
-            if (VariablenPublic.AlertActive)
+            if (VariablenPublic.AlertActive && PermNotSet1)
             {
                 var smsMessage = AlvaVel.Common.VariablenPublic.AlertSMSText;
                 smsMessage += "\r\n";
@@ -939,6 +936,7 @@ namespace AlvaVel.Services
                     await Task.Delay(3500);
                     Android.Widget.Toast.MakeText(AndroidApp.Context, res.GetString(Resource.String.AlertTransferError), Android.Widget.ToastLength.Long).Show();
                 }
+                else
                 try
                 {
                     Android.Widget.Toast.MakeText(AndroidApp.Context, res.GetString(Resource.String.AlertTransfer), Android.Widget.ToastLength.Long).Show();
@@ -1048,7 +1046,8 @@ namespace AlvaVel.Services
                 }
                 if (SIM == 1)
                 {
-                    SmsManager manager = SmsManager.GetSmsManagerForSubscriptionId(1);
+                    SubscriptionInfo subInfo = SubscriptionManager.From(AndroidApp.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
+                    SmsManager manager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
                     IList<string> parts = manager.DivideMessage(SMSMessage);
                     manager.SendMultipartTextMessage(ReceiverID, null,
                             parts, null, null);

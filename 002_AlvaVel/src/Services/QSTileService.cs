@@ -9,6 +9,7 @@ using AlvaVel.BackHelpers;
 using AlvaVel.Common;
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace AlvaVel.Services
@@ -32,12 +33,16 @@ namespace AlvaVel.Services
         string GFSTick;
         double LCSMinutes;
         double GFSMinutes;
+        CancellationTokenSource blinkCts;
 
         // Runs each time the tile becomes visible. It blinks once, then checks how long ago the
         // last location tick was stored, and blinks for a longer stretch if updates are overdue.
         public override async void OnStartListening()
         {
             base.OnStartListening();
+            blinkCts?.Cancel();
+            blinkCts = new CancellationTokenSource();
+            var blinkToken = blinkCts.Token;
             bool PWCheck = true;    // check for power allow
             bool SMSCheck = true;   // check for SMS ini allow
             bool GFCheck = true;   // check for GeoFence ini need
@@ -91,6 +96,8 @@ namespace AlvaVel.Services
 
             bool GeoFenceAktiv = false;
             var GeoFenceAktivRaw = await Vretrieveset("GeoFenceAktiv");
+            if (GeoFenceAktivRaw != null && GeoFenceAktivRaw.Contains("1"))
+                GeoFenceAktiv = true;
             if (GeoFenceAktiv == true)
             {
                 var GFSTickRaw = await Vretrieveset("GFSTick");
@@ -115,36 +122,42 @@ namespace AlvaVel.Services
                 int counter = 0;
                 // One pass waits 10 × 1400 ms plus 4 × 700 ms = 16.8 s, so six passes blink for
                 // about 101 s.
-                do
+                try
                 {
-                    await Task.Delay(1400);
-                    await SetTitle(false);
-                    await Task.Delay(1400);
-                    await SetTitle(true);
-                    await Task.Delay(1400);
-                    await SetTitle(false);
-                    await Task.Delay(1400);
-                    await SetTitle(true);
-                    await Task.Delay(1400);
-                    await SetTitle(true);
-                    await Task.Delay(700);
-                    await SetTitle(true);
-                    await Task.Delay(700);
-                    await SetTitle(true);
-                    await Task.Delay(700);
-                    await SetTitle(true);
-                    await Task.Delay(700);
-                    await Task.Delay(1400);
-                    await SetTitle(false);
-                    await Task.Delay(1400);
-                    await SetTitle(true);
-                    await Task.Delay(1400);
-                    await SetTitle(false);
-                    await Task.Delay(1400);
-                    await SetTitle(true);
-                    await Task.Delay(1400);
-                    counter++;
-                } while (counter < 6);
+                    do
+                    {
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(false);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(false);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(700, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(700, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(700, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(700, blinkToken);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(false);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(false);
+                        await Task.Delay(1400, blinkToken);
+                        await SetTitle(true);
+                        await Task.Delay(1400, blinkToken);
+                        counter++;
+                    } while (counter < 6);
+                }
+                catch (OperationCanceledException)
+                {
+                }
             }
             else
             {
@@ -264,6 +277,7 @@ namespace AlvaVel.Services
         public override void OnStopListening()
         {
             base.OnStopListening();
+            blinkCts?.Cancel();
             try
             {
                 Tile qsTile = QsTile;

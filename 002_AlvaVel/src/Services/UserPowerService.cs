@@ -29,6 +29,7 @@ namespace AlvaVel.Services
             // A CHECK extra containing "QSCHECK" only stores PowerCheck as "PASSED" and returns. A
             // broadcast without CHECK clears PowerCheck, and any other CHECK value leaves it
             // unchanged.
+            var pendingResult = GoAsync();
             String ServiceCheck = intent.GetStringExtra("CHECK");
 
 
@@ -43,6 +44,7 @@ namespace AlvaVel.Services
                 if (ServiceCheck.Contains("QSCHECK"))
                 {
                     await Vsaveset("PowerCheck", "PASSED");
+                    pendingResult.Finish();
                     return;
                 }
 
@@ -101,6 +103,8 @@ namespace AlvaVel.Services
 
 
             }
+
+            pendingResult.Finish();
 
 
 

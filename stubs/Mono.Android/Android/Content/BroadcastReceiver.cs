@@ -5,5 +5,13 @@ namespace Android.Content
     public abstract class BroadcastReceiver : Java.Lang.Object
     {
         public abstract void OnReceive(Context context, Intent intent);
+
+        /// <summary>Keeps the broadcast going after OnReceive returns; the phone kills no process, so its Finish only ends it.</summary>
+        public PendingResult GoAsync() => new PendingResult();
+
+        public sealed class PendingResult : Java.Lang.Object
+        {
+            public void Finish() { }
+        }
     }
 }

@@ -44,6 +44,8 @@ namespace AlvaVel {
         #region Methods
         /// <inheritdoc />
         public override async void OnReceive(Context context, Intent intent) {
+            var pendingResult = GoAsync();
+            try {
 
             var _Azure = new BW8AzureServices();
             var _Utils = new BW8utilitys();
@@ -305,6 +307,10 @@ namespace AlvaVel {
             // Cleared last, so once a start block has fired, IntentLoop stays set for the whole
             // run.
             IntentLoop = false;
+            }
+            finally {
+                pendingResult.Finish();
+            }
         }
 
 

@@ -306,11 +306,11 @@ namespace AlvaVel
                             {
                                 // After a plain pause the first tick comes after 4 s, then every
                                 // 10 s.
-                                VariablenPublic.Timer.Change(4000, 10000);
+                                VariablenPublic.Timer = new Timer(new TimerCallback(CheckStatus), this, 4000, 10000);
                             }
                             if (VariablenPublic.Rtimer != null)
                             {
-                                VariablenPublic.Rtimer.Change(4000, 10000);
+                                VariablenPublic.Rtimer = new Timer(new TimerCallback(ReaderStatus), this, 4000, 10000);
                             }
                         }
                         catch (NullReferenceException)
@@ -513,10 +513,11 @@ namespace AlvaVel
             mywidget.Selected = true;
 
             // The setup below runs only when UserCall was set beforehand. It is reset here, so the
-            // next view creation stops at this point. The widgets above are then found, but no
-            // click handlers are attached.
+            // next view creation stops at this point. The widgets above are then found and the
+            // alarm button gets its click handler, but no other handlers are attached.
             if (UserCall == false)
             {
+                imageButton.Click += SendAlert;
                 return;
             }
             else
@@ -1800,7 +1801,8 @@ namespace AlvaVel
 
         /// <summary>
         /// Always returns true; a send error shows a toast instead. SIM 0 uses the default
-        /// SmsManager and SIM 1 the subscription with ID 1, so any other value sends nothing. The
+        /// SmsManager and SIM 1 the subscription in the second slot (the default SmsManager while that
+        /// slot has none), so any other value sends nothing. The
         /// debug messages are not awaited.
         /// </summary>
         public async System.Threading.Tasks.Task<bool> SendSMS(string ReceiverID, string SMSMessage, int SIM)
@@ -1820,7 +1822,8 @@ namespace AlvaVel
                 }
                 if (SIM == 1)
                 {
-                    SmsManager _SmsManager = SmsManager.GetSmsManagerForSubscriptionId(1);
+                    var subInfo = SubscriptionManager.From(Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
+                    SmsManager _SmsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
                     var messageParts = _SmsManager.DivideMessage(SMSMessage);
                     _SmsManager.SendMultipartTextMessage(ReceiverID, null, messageParts, null, null);
                 }

@@ -426,7 +426,8 @@ namespace AlvaVel
                 }
                 try
                 {
-                    SmsManager smsManager = SIM == 1 ? SmsManager.GetSmsManagerForSubscriptionId(1) : SmsManager.Default;
+                    SubscriptionInfo subInfo = SIM == 1 ? SubscriptionManager.From(Android.App.Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1) : null;
+                    SmsManager smsManager = subInfo != null ? SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId) : SmsManager.Default;
                     var Chunks = smsManager.DivideMessage(SMSText);
                     smsManager.SendMultipartTextMessage(number.Trim(), null, Chunks, null, null);
                     sent++;

@@ -10,6 +10,7 @@ namespace AlvaVel.Tests
         [Theory]
         [InlineData("3.5", 3.5)]
         [InlineData("3,5", 3.5)]
+        [InlineData("3,0", 3)]
         [InlineData("7", 7)]
         [InlineData("", 0)]
         public void ConvertToDoubleReadsPointCommaWholeAndEmpty(string text, double expected)

@@ -138,10 +138,11 @@ namespace AlvaVel.Helpers
                 }
             }
        
-            // Reached only when every attempt came out integral, and this parse may throw.
+            // Reached only when every attempt came out integral, e.g. "3,0" or "3.0": the separator
+            // is read as the culture's decimal separator.
             if (HasDoublePoint == true)
             {
-                return Convert.ToDouble(InputString);
+                return System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator == "," ? ConvDec2 : ConvDec3;
             }
 
             return 0;

@@ -94,9 +94,12 @@ namespace AlvaVel.Tests
         [Fact]
         public void AlertButtonSendsTheHelpTextToTheChosenServiceAndTheAlertToTheContacts()
         {
+            Phone.Sim(1, Android.Telephony.SimState.Ready);
             FirstStart();
             Store("AppSec", "0");
             Store("AlertSMS1", Contact);
+            Store("AlertSMS2", "+491709876543");
+            Store("SMS2SIM", "1");
             Store("PolizeiSMS", "110");
             Phone.Location(48.1, 11.5, 520);
             Phone.Launch("AlertButton");
@@ -108,6 +111,8 @@ namespace AlvaVel.Tests
             AssertPipelineSent();
             Assert.True(Sent("110", "Notruf: Polizei") && Sent("110", "Bin gestürzt"));
             Assert.False(Sent("112"));
+            // SIM 1 is the SIM in slot 1, whose subscription id is 2 on this phone.
+            Assert.Contains(Phone.SmsSent.ToList(), s => s.Number == "+491709876543" && s.SubscriptionId == 2);
         }
 
         [Fact]
@@ -186,18 +191,23 @@ namespace AlvaVel.Tests
             {
                 OpenFromEmergencySettings("button3", "AlertPersonalParameters");
                 Assert.Equal("de", MainActivity.IMUI);
+                // A number is typed a digit at a time: its start stays while the field has the focus.
+                Phone.Type("editpoltext", "032");
+                Assert.Equal("032", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
+                Assert.DoesNotContain(Text(Resource.String.smsandnoerr), Phone.Toasts);
                 Phone.Type("editpoltext", "0329 1");
                 Assert.Equal("0329 1", Setting("PolizeiSMS"));
                 Phone.Type("editpoltext", "12");
                 Assert.Equal("0329 1", Setting("PolizeiSMS"));
                 Phone.Type("editpoltext", "110");
+                Phone.Type("editfeutext", "112");
                 Assert.Equal("", Setting("PolizeiSMS"));
                 Assert.Equal("", Phone.FindView<Android.Widget.EditText>("editpoltext").Text);
                 Assert.Contains(Text(Resource.String.smsandnoerr), Phone.Toasts);
 
-                Phone.Type("editfeutext", "112");
                 Assert.Null(Setting("FeuerwehrSMS"));
                 Phone.Type("editfeutext", "1120");
+                Phone.Type("editpoltext", "0329 99");
                 Assert.Equal("", Setting("FeuerwehrSMS"));
                 Phone.Type("editfeutext", "0199 7");
                 Assert.Equal("0199 7", Setting("FeuerwehrSMS"));

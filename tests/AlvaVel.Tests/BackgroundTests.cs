@@ -89,6 +89,7 @@ namespace AlvaVel.Tests
 
             Phone.SendBroadcast(new Intent("eu.telrivio.AlvaVel.RestartSensorService"));
             Assert.True(Phone.Until(() => Running("SensorService") && Setting("SensorServiceStarted") == "1"));
+            Assert.Equal("15", Setting("SensorAccelermin")); // the built-in threshold is stored for later starts
             Assert.Equal(1, Phone.SensorListeners(SensorType.Accelerometer));
             Assert.Equal(1, Phone.SensorListeners(SensorType.MagneticField));
 
@@ -144,6 +145,13 @@ namespace AlvaVel.Tests
                 || Started("GeofenceTransitionsIntentService") || Posted(Text(Resource.String.alarm1)), 1500));
             using (var db = new SQLite.SQLiteConnection(Path.Combine(Phone.FilesFolder, "TrackDatabase.db")))
                 Assert.Equal(0, db.Table<AlvaVel.Common.GpsLogData>().Count());
+
+            // The next boot starts the running service again; it keeps its one screen and power receiver.
+            Phone.BootCompleted();
+            Phone.Wait(TimeSpan.FromSeconds(10));
+            Assert.True(Phone.Until(() => Started("LocationUpdate2020")));
+            Assert.False(Phone.Until(() => Phone.Registered(Intent.ActionScreenOn) > 1, 1500));
+            Assert.Equal(1, Phone.Registered(Intent.ActionPowerConnected));
         }
 
         [Fact]

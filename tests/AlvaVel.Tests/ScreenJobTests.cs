@@ -221,9 +221,10 @@ namespace AlvaVel.Tests
             settings.Vsaveset("StoreLongitude", "13,41").Wait();
             Phone.Menu("nav_wheelmap");
             Assert.True(Phone.Until(() => Phone.Dialog != null && Phone.DialogButtons(Phone.Dialog).Contains("Zustimmen")));
-            Assert.Equal("https://wheelmap.org/search?accessibility=yes&toilet=yes&lat=52.52&lon=13.41", Phone.FindView<Android.Webkit.WebView>("web_view").Url);
+            Assert.False(Phone.Until(() => Phone.FindView<Android.Webkit.WebView>("web_view").Url != null, 2000)); // no map before the consent
             Phone.AnswerDialog("Zustimmen");
             Assert.True(Phone.Until(() => Setting("WheelAGB") == "1"));
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Webkit.WebView>("web_view").Url == "https://wheelmap.org/search?accessibility=yes&toilet=yes&lat=52.52&lon=13.41"));
 
             Phone.Menu("nav_wheelmap");
             Assert.True(Phone.Until(() => Phone.WebPages.Count(p => p.Contains("wheelmap.org/search")) == 2));
@@ -267,6 +268,25 @@ namespace AlvaVel.Tests
             Assert.True(Phone.Until(() => status.All(v => Phone.ImageName(Phone.FindView<Android.Widget.ImageView>(v)) != "StatusGray"), 15000));
             Phone.Tap("SettingLCSImageButton");
             Assert.DoesNotContain(Phone.Toasts, t => t.StartsWith("Location Service"));
+
+            // The safeguard goes off with the right PIN, on again, and then stays on with a wrong PIN.
+            Store("UserPin", "12345");
+            Store("SaveGuard", "1");
+            Phone.Menu("nav_Startpage");
+            Phone.Menu("nav_about");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.Switch>("SettingSafeGuardOnOff").Checked));
+            Finger(() => Phone.Check("SettingSafeGuardOnOff", false));
+            Finger(() => Phone.Type("-", "12345"));
+            Phone.AnswerDialog("positive");
+            Assert.True(Phone.Until(() => Setting("SaveGuard") == "0"));
+            Finger(() => Phone.Check("SettingSafeGuardOnOff", true));
+            Assert.True(Phone.Until(() => Setting("SaveGuard") == "1"));
+            Finger(() => Phone.Check("SettingSafeGuardOnOff", false));
+            Finger(() => Phone.Type("-", "54321"));
+            Phone.AnswerDialog("positive");
+            Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.Switch>("SettingSafeGuardOnOff").Checked));
+            Phone.Settle(500);
+            Assert.Equal("1", Setting("SaveGuard"));
         }
 
         [Fact]
@@ -325,6 +345,22 @@ namespace AlvaVel.Tests
             Assert.Equal(new[] { "Bild https://x.example/Foto.JPG hier", "ohne Bild", "Voll" }, items.Select(i => i.Content));
             Assert.Equal(new System.DateTime(2025, 6, 2, 10, 0, 0, System.DateTimeKind.Utc), items[0].PubDate.ToUniversalTime());
             Assert.Empty(FeedService.GetFeedItems("https://feeds.example/missing"));
+            File.WriteAllText(Path.Combine(DataFolder, "served", "gaps"), "<rss><channel><item><title>D</title></item>"
+                + "<item><title>E</title><description>\n  &lt;img src='https://x.example/e.jpg'&gt;</description></item>"
+                + "<item><title>F</title><description>&lt;img src='bilder/f.png'&gt;</description></item><item><title>G</title><description>Ende</description></item></channel></rss>");
+            const string none = "https://www.newsportal.example/images/NoPicture.png";
+            Assert.Equal(new[] { none, "https://x.example/e.jpg", none, none }, FeedService.GetFeedItems("https://feeds.example/gaps").Select(i => i.PictureLink));
+        }
+
+        [Fact]
+        public void NewsReaderCachesTheFeedWhenNoPictureCanBeFetched()
+        {
+            Start(folder => File.Delete(Path.Combine(folder, "p.png")));
+            Phone.Menu("nav_rss");
+            Assert.True(Phone.Until(() => Rows("gridview").Count == 2 && Phone.Dialog == null));
+            using (var cache = new SQLite.SQLiteConnection(Path.Combine(Phone.FilesFolder, "RSSOfflineDB.db")))
+                Assert.Equal(2, cache.Table<AlvaVel.Fragments.RSSView.RSSOfflineDB>().Count());
+            Assert.False(File.Exists(Path.Combine(Phone.FilesFolder, "Fatal.log")));
         }
 
         [Fact]

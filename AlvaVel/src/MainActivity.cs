@@ -119,7 +119,7 @@ namespace AlvaVel
             {
                 if (requestCode == MainActivity.ConfirmRequestId)
                 {
-                    if ((int)resultCode == (int)-1)
+                    if (resultCode == Result.Ok)
                     { MainActivity.authenticated = true; }
                     MainActivity.ConfirmRequestId = 0;
                 }

@@ -669,7 +669,7 @@ namespace AlvaVel.BackHelpers
                 {
 
                     // Default threshold used when GyroMinrad isn't stored.
-                    double GyroMinrad = (double)1.35135135135135;
+                    double GyroMinrad = 1.35135135135135;
                     string c_GyroMinrad = await _Utils.Vretrieveset("GyroMinrad");
                     if (c_GyroMinrad != null)
                     {

@@ -31,7 +31,7 @@ namespace AlvaVel.Fragments
         public static Activity CurrActivity { get; set; } = null;
         Context appcontext;
         public static int requestCode { get; set; } = 0;
-        public static Result resultCode { get; set; } = (Result)0;
+        public static Result resultCode { get; set; } = Result.Canceled;
         public static Intent data { get; set; } = null;
 
         public static string BTDeviceName{ get; set; } =null;

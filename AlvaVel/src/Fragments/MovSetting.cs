@@ -425,7 +425,7 @@ namespace AlvaVel.Fragments
                     // MaxBeschleunigung, acceleration against MaxGKraft, angle against MaxWinkel.
                     var GPeakMin = Java.Lang.Float.ParseFloat(System.Text.RegularExpressions.Regex.Replace(MaxBeschleunigung, ",", "."));
                     var KraftMin = Java.Lang.Float.ParseFloat(System.Text.RegularExpressions.Regex.Replace(MaxGKraft, ",", "."));
-                    var Twink = (float)0.0;
+                    var Twink = 0.0f;
                     if (GyroScopeSensorState == true)
                     {
                         Twink = Java.Lang.Float.ParseFloat(System.Text.RegularExpressions.Regex.Replace(MaxWinkel, ",", "."));

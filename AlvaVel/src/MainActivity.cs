@@ -3269,7 +3269,7 @@ namespace AlvaVel
 
                 if (runsjb == null)
                 {
-                    if ((WJjobScheduler.Schedule(WJjobInfo) == 1) & ADMmsg == true)
+                    if ((WJjobScheduler.Schedule(WJjobInfo) == JobScheduler.ResultSuccess) & ADMmsg == true)
                     {
                         if (ADMmsg == true)
                         {
@@ -3324,7 +3324,7 @@ namespace AlvaVel
                 if (runsjb == null)
                 {
 
-                    if ((WJjobScheduler.Schedule(WJjobInfo) == 1) & ADMmsg == true)
+                    if ((WJjobScheduler.Schedule(WJjobInfo) == JobScheduler.ResultSuccess) & ADMmsg == true)
                     {
                         if (ADMmsg == true)
                         {

@@ -356,20 +356,20 @@ namespace AlvaVel.Common
             string PolizeiSMS = "";
             string FeuerwehrSMS = "";
             string HelpSMS = "";
-            string prefszoll7 = await prog.Vretrieveset("PolizeiSMS");
-            if (prefszoll7 != null)
+            string storedPolizeiSMS = await prog.Vretrieveset("PolizeiSMS");
+            if (storedPolizeiSMS != null)
             {
-                PolizeiSMS = prefszoll7.ToString();
+                PolizeiSMS = storedPolizeiSMS.ToString();
             }
-            string var22sms = await prog.Vretrieveset("FeuerwehrSMS");
-            if (var22sms != null)
+            string storedFeuerwehrSMS = await prog.Vretrieveset("FeuerwehrSMS");
+            if (storedFeuerwehrSMS != null)
             {
-                FeuerwehrSMS = var22sms.ToString();
+                FeuerwehrSMS = storedFeuerwehrSMS.ToString();
             }
-            string vatA913 = await prog.Vretrieveset("HelpSMS");
-            if (vatA913 != null)
+            string storedHelpSMS = await prog.Vretrieveset("HelpSMS");
+            if (storedHelpSMS != null)
             {
-                HelpSMS = vatA913.ToString();
+                HelpSMS = storedHelpSMS.ToString();
             }
             // The panel appears when any stored number has at least 2 characters. Each toggle is
             // enabled only above 2 characters. A stored "11", for example, shows the panel with
@@ -584,23 +584,23 @@ namespace AlvaVel.Common
             string mui = await _utilitys.Vretrieveset("MUI");
             if (mui != null)
             {
-                string GilitTest = mui.ToString();
+                string muiValue = mui.ToString();
             }
 
             // Only a warning: the countdown and the later steps still run on devices that cannot
             // send SMS.
             if (!MainActivity.HardwareSMSS)
             {
-                string crit102 = "";
-                string crit91 = ""; ;
-                string crit101 = ""; ;
-                crit102 = res.GetString(Resource.String.ALP15L);
-                crit91 = res.GetString(Resource.String.ALP15S);
-                crit101 = res.GetString(Resource.String.ALP15L_Speach);
-                new AlertDialog.Builder(this).SetPositiveButton(res.GetString(Resource.String.AB), OK_True).SetMessage(crit91).SetTitle(crit102).Show();
+                string dialogTitle = "";
+                string dialogMessage = ""; ;
+                string speechText = ""; ;
+                dialogTitle = res.GetString(Resource.String.ALP15L);
+                dialogMessage = res.GetString(Resource.String.ALP15S);
+                speechText = res.GetString(Resource.String.ALP15L_Speach);
+                new AlertDialog.Builder(this).SetPositiveButton(res.GetString(Resource.String.AB), OK_True).SetMessage(dialogMessage).SetTitle(dialogTitle).Show();
                 if (MainActivity.SpeachOn)
                 {
-                    Speach.Speak(this, crit101);
+                    Speach.Speak(this, speechText);
                 }
             }
             // Either missing SMS permission turns AssistRun off.
@@ -788,36 +788,36 @@ namespace AlvaVel.Common
                 string PatName = "keine Angabe/not set";
                 string HilfeArt = "Vom Sender nicht angegeben./No Information from sender.";
 
-                string prefszoll72 = await _utilitys.Vretrieveset("PolizeiSMS");
-                if (prefszoll72 != null)
+                string storedPolizeiSMS = await _utilitys.Vretrieveset("PolizeiSMS");
+                if (storedPolizeiSMS != null)
                 {
-                    string _polizeisms = prefszoll72.ToString();
+                    string _polizeisms = storedPolizeiSMS.ToString();
                 }
 
-                string var22sms2 = await _utilitys.Vretrieveset("FeuerwehrSMS");
-                if (var22sms2 != null)
+                string storedFeuerwehrSMS = await _utilitys.Vretrieveset("FeuerwehrSMS");
+                if (storedFeuerwehrSMS != null)
                 {
-                    string _feuerwehrsms = var22sms2.ToString();
+                    string _feuerwehrsms = storedFeuerwehrSMS.ToString();
                 }
-                string var222dw = await _utilitys.Vretrieveset("HelpSMS");
-                if (var222dw != null)
+                string storedHelpSMS = await _utilitys.Vretrieveset("HelpSMS");
+                if (storedHelpSMS != null)
                 {
-                    string _helpsms = var222dw.ToString();
+                    string _helpsms = storedHelpSMS.ToString();
                 }
-                string PippsKeyfa = await _utilitys.Vretrieveset("PatStatus");
-                if (PippsKeyfa != null)
+                string storedPatStatus = await _utilitys.Vretrieveset("PatStatus");
+                if (storedPatStatus != null)
                 {
-                    PatStatus = PippsKeyfa.ToString();
+                    PatStatus = storedPatStatus.ToString();
                 }
                 else
                 {
                     // Stores "n/a" for later alerts. This alert keeps the bilingual default text.
                     await _utilitys.Vsaveset("PatStatus", "n/a");
                 }
-                string var22dw12 = await _utilitys.Vretrieveset("PatName");
-                if (var22dw12 != null)
+                string storedPatName = await _utilitys.Vretrieveset("PatName");
+                if (storedPatName != null)
                 {
-                    PatName = var22dw12.ToString();
+                    PatName = storedPatName.ToString();
                 }
                 else
                 {
@@ -1013,38 +1013,38 @@ namespace AlvaVel.Common
             string GeoSearchMe = VariablenPublic.GeoSearchMe;
             string GeoMSGID = "";
             string Entfernung = "0";
-            string nameKey20 = await _utilitys.Vretrieveset("GeoMSGID");
-            if (nameKey20 != null)
+            string storedGeoMSGID = await _utilitys.Vretrieveset("GeoMSGID");
+            if (storedGeoMSGID != null)
             {
-                GeoMSGID = nameKey20.ToString();
+                GeoMSGID = storedGeoMSGID.ToString();
             }
-            string nameKey21 = await _utilitys.Vretrieveset("Entfernung");
-            if (nameKey21 != null)
+            string storedEntfernung = await _utilitys.Vretrieveset("Entfernung");
+            if (storedEntfernung != null)
             {
-                Entfernung = nameKey21.ToString();
+                Entfernung = storedEntfernung.ToString();
             }
-            string var223 = await _utilitys.Vretrieveset("DeviceID");
-            if (var223 != null)
+            string storedDeviceID = await _utilitys.Vretrieveset("DeviceID");
+            if (storedDeviceID != null)
             {
-                DeviceID = var223.ToString();
+                DeviceID = storedDeviceID.ToString();
             }
             else
             {
                 DeviceID = "0";
             }
-            string vatA95 = await _utilitys.Vretrieveset("GeoSearchMe");
-            if (vatA95 != null)
+            string storedGeoSearchMe = await _utilitys.Vretrieveset("GeoSearchMe");
+            if (storedGeoSearchMe != null)
             {
-                GeoSearchMe = vatA95.ToString();
+                GeoSearchMe = storedGeoSearchMe.ToString();
             }
             else
             {
                 GeoSearchMe = "0";
             }
-            string nameKey22 = await _utilitys.Vretrieveset("DualSIM");
-            if (nameKey22 != null)
+            string storedDualSIM = await _utilitys.Vretrieveset("DualSIM");
+            if (storedDualSIM != null)
             {
-                if (nameKey22.Contains("1"))
+                if (storedDualSIM.Contains("1"))
                 {
                     DualSIM = true;
                 }
@@ -1295,12 +1295,12 @@ namespace AlvaVel.Common
                 {
                     TextToSpeechImplementation Speach = new TextToSpeechImplementation();
 
-                    string jk1 = res.GetString(Resource.String.ALP30);
-                    string jk2 = res.GetString(Resource.String.ALP30);
-                    new AlertDialog.Builder(this).SetPositiveButton("OK", AVR_True).SetMessage(jk1).SetTitle("Warnung !").Show();
+                    string warningMessage = res.GetString(Resource.String.ALP30);
+                    string warningSpeech = res.GetString(Resource.String.ALP30);
+                    new AlertDialog.Builder(this).SetPositiveButton("OK", AVR_True).SetMessage(warningMessage).SetTitle("Warnung !").Show();
                     if (SpeachOn)
                     {
-                        Speach.Speak(this, jk2);
+                        Speach.Speak(this, warningSpeech);
                     }
 
                 }

@@ -2191,8 +2191,8 @@ namespace AlvaVel.Common
 
             if (IsServiceRunning(typeof(AlvaVel.Common.LocationUpdate2020)) == false)
             {
-                Intent in200start = new Intent(Android.App.Application.Context, typeof(AlvaVel.Common.LocationUpdate2020));
-                Android.App.Application.Context.StartForegroundService(in200start);
+                Intent locationServiceIntent = new Intent(Android.App.Application.Context, typeof(AlvaVel.Common.LocationUpdate2020));
+                Android.App.Application.Context.StartForegroundService(locationServiceIntent);
 
             } else
             {

@@ -660,7 +660,7 @@ namespace AlvaVel.Common
                 // converts to 0, which gives 40 steps, about 4 s.
                 rNtimer = (System.Convert.ToInt32(rTimer) * 10) + 40;
                 notificationIntent.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTask);
-                PendingIntent moC = PendingIntent.GetActivity(Application.Context, 0, notificationIntent, PendingIntentFlags.UpdateCurrent);
+                PendingIntent contentPendingIntent = PendingIntent.GetActivity(Application.Context, 0, notificationIntent, PendingIntentFlags.UpdateCurrent);
                 Color acolor = Color.Yellow;
                 Color acolorL = Color.Rgb(0, 255, 0);
                 string replyLabel = res.GetString(Resource.String.NotificationReply);
@@ -679,7 +679,7 @@ namespace AlvaVel.Common
                 .SetSmallIcon(Resource.Drawable.EUBinaryIcon)
                 .SetContentTitle(res.GetString(Resource.String.NotificationContent))
                 .SetContentText(res.GetString(Resource.String.PanicNotification))
-                .SetChannelId(PWCHANNEL_ID).SetContentIntent(moC)
+                .SetChannelId(PWCHANNEL_ID).SetContentIntent(contentPendingIntent)
                 .SetCategory(Notification.CategoryStatus).SetColor((int)acolor)
                 .Extend(extender)
                 .SetAutoCancel(true)
@@ -697,7 +697,7 @@ namespace AlvaVel.Common
                 notificationManager.Notify(notifyID, notification);
                 // AlertWaiter is started straight away, in addition to the notification being
                 // posted.
-                moC.Send(Application.Context, 0, notificationIntent);
+                contentPendingIntent.Send(Application.Context, 0, notificationIntent);
 
             }
             else
@@ -818,7 +818,7 @@ namespace AlvaVel.Common
                                 extender.SetHintContentIntentLaunchesActivity(true);
 
                             NotificationManager notificationManager = Android.App.NotificationManager.FromContext(Application.Context);
-                            PendingIntent moC = PendingIntent.GetService(Application.Context, notifyid, intentM, PendingIntentFlags.UpdateCurrent);
+                            PendingIntent contentPendingIntent = PendingIntent.GetService(Application.Context, notifyid, intentM, PendingIntentFlags.UpdateCurrent);
                             string CName = "PhoneChannel";
                             var VCCHANNEL_ID = "VC_Channel_01";
                             int notifyID = 0;
@@ -833,7 +833,7 @@ namespace AlvaVel.Common
                             .SetContentTitle(res.GetString(Resource.String.NotificationContentVoice))
                             .SetContentText(res.GetString(Resource.String.NotificationContentVoice2))
                             .SetChannelId(VCCHANNEL_ID)
-                            .SetContentIntent(moC)
+                            .SetContentIntent(contentPendingIntent)
                             .SetCategory(Notification.CategoryStatus)
                             .SetColorized(true)
                             .SetColor((int)Color.Yellow)
@@ -1002,11 +1002,11 @@ namespace AlvaVel.Common
                 }
                 // A missing PatStatus is stored as n/a for later alerts, but this alert keeps the
                 // ENStateInfo text.
-                string SAARLAND = await _utilitys.Vretrieveset("PatStatus");
+                string storedPatStatus = await _utilitys.Vretrieveset("PatStatus");
 
-                if (SAARLAND != null)
+                if (storedPatStatus != null)
                 {
-                    REQUEST_CODE = SAARLAND;
+                    REQUEST_CODE = storedPatStatus;
                 }
                 else
                 {

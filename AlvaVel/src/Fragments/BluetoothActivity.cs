@@ -1071,8 +1071,8 @@ namespace AlvaVel.Fragments
                 doit.Speak(this, "Bluetooth Funktion wurde abgeschaltet.");
             }
             //Stop Service
-            Intent ug = new Intent(this, typeof(BluetoothConnectionHandler));
-            this.StopService(ug);
+            Intent connectionHandlerIntent = new Intent(this, typeof(BluetoothConnectionHandler));
+            this.StopService(connectionHandlerIntent);
             tbflicv1.Enabled = true;
             tbflicv2.Enabled = true;
         }
@@ -1153,11 +1153,11 @@ namespace AlvaVel.Fragments
             {
                 bool BLETickB = false;
                 String DTime2;
-                var gainsplus = await Util.Vretrieveset("BTDeviceDisconnect");
+                var storedBTDeviceDisconnect = await Util.Vretrieveset("BTDeviceDisconnect");
                 
-                if (gainsplus != null)
+                if (storedBTDeviceDisconnect != null)
                 {
-                    DTime2 = gainsplus.ToString();
+                    DTime2 = storedBTDeviceDisconnect.ToString();
                 }
                 else
                 {

@@ -68,13 +68,13 @@ namespace AlvaVel
             utilitys UtilitysHelper = new utilitys();
             bool DarkModeEnabled = false;
 
-            string nmk = await UtilitysHelper.Vretrieveset("DarkModeEnabled");
+            string storedDarkMode = await UtilitysHelper.Vretrieveset("DarkModeEnabled");
 
-            if (nmk != null)
+            if (storedDarkMode != null)
             {
                 // Contains("1") accepts any stored value with a 1 in it. A null value means it was
                 // never stored, and dark mode stays off.
-                if (nmk.Contains("1"))
+                if (storedDarkMode.Contains("1"))
                 {
                     DarkModeEnabled = true;
                 }
@@ -100,11 +100,11 @@ namespace AlvaVel
             }
 
             // Offline Lesen über TextToSpeach
-            string rwk = await UtilitysHelper.Vretrieveset("SpeachOn");
+            string storedSpeachOn = await UtilitysHelper.Vretrieveset("SpeachOn");
 
-            if (rwk != null)
+            if (storedSpeachOn != null)
             {
-                if (rwk.Contains("1"))
+                if (storedSpeachOn.Contains("1"))
                 {
                     SpeachOn = true;
                 }

@@ -37,8 +37,8 @@ namespace AlvaVel.Common
 
             utilitys prog = new utilitys();
             bool DarkModeEnabled = false;
-            string jj = await prog.Vretrieveset("DarkModeEnabled");
-            if (jj != null) { if (jj.Contains("1")) { DarkModeEnabled = true; } }
+            string storedDarkMode = await prog.Vretrieveset("DarkModeEnabled");
+            if (storedDarkMode != null) { if (storedDarkMode.Contains("1")) { DarkModeEnabled = true; } }
             if (DarkModeEnabled == true)
             {
 

@@ -56,8 +56,8 @@ namespace AlvaVel.Common
                 return 0;
             }
 
-            Boolean katka = false;
-            if (InputString.Contains(".") || InputString.Contains(",")) { katka = true; }
+            Boolean hasSeparator = false;
+            if (InputString.Contains(".") || InputString.Contains(",")) { hasSeparator = true; }
 
             double def; double.TryParse(InputString, out def);
             double def1; double.TryParse(InputString.Replace(".", ","), out def1);
@@ -68,7 +68,7 @@ namespace AlvaVel.Common
 
             // Example under a culture with ',' as decimal and '.' as group separator: "1.5" parses
             // as 15, so no round trip matches, and the ',' version, 1.5, is returned.
-            if (katka)
+            if (hasSeparator)
             {
                 if (def.ToString().Contains(".") || def.ToString().Contains(","))
                 {
@@ -76,7 +76,7 @@ namespace AlvaVel.Common
                 }
             }
 
-            if (katka)
+            if (hasSeparator)
             {
                 if (def1.ToString().Contains(".") || def1.ToString().Contains(","))
                 {
@@ -84,7 +84,7 @@ namespace AlvaVel.Common
                 }
             }
 
-            if (katka)
+            if (hasSeparator)
             {
                 if (def2.ToString().Contains(".") || def2.ToString().Contains(","))
                 {

@@ -234,10 +234,10 @@ namespace AlvaVel.Helpers
                         }
                         // Restoring only fills keys that are missing from the preferences. A value
                         // already on the device always wins over the backup.
-                        var dsd = await Vretrieveset(ElementV);
-                        if (dsd == null)
+                        var storedValue = await Vretrieveset(ElementV);
+                        if (storedValue == null)
                         {
-                            var dsdd = await Vsaveset(ElementV, ContentV);
+                            var saveResult = await Vsaveset(ElementV, ContentV);
                         }
                         Counter = Counter + 1;
                     }

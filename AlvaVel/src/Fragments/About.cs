@@ -98,7 +98,7 @@ namespace AlvaVel.Fragments
 			aws = View.FindViewById<Button>(Resource.Id.Amazon);
 
 			utilitys _utils = new utilitys();
-			string DIED = VariablenPublic.DeviceHardwareID;
+			string deviceIDText = VariablenPublic.DeviceHardwareID;
 			string FileID = "";
 			var CRegID = await _utils.Vretrieveset("ClientRegistrationID");
 			if (CRegID != null)
@@ -108,7 +108,7 @@ namespace AlvaVel.Fragments
 			var DevID = await _utils.Vretrieveset("DeviceID");
 			if (DevID != null)
 			{
-				DIED = DevID.ToString();
+				deviceIDText = DevID.ToString();
 			}
 			var FileMsgID = await _utils.Vretrieveset("FileMessageID");
 			if (FileMsgID != null)
@@ -117,7 +117,7 @@ namespace AlvaVel.Fragments
 			}
 
 			ver.Text = res.GetString(Resource.String.Version) + " " + VariablenPublic.AppVersion;
-			dID.Text = res.GetString(Resource.String.DeviceID) + " " + DIED;
+			dID.Text = res.GetString(Resource.String.DeviceID) + " " + deviceIDText;
 			cID.Text = res.GetString(Resource.String.ClientID) + " " + VariablenPublic.ClientRegistrationID + "--" + FileID;
 
 			if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.N)

@@ -706,18 +706,18 @@ namespace AlvaVel
                 {
                     ActivityCompat.RequestPermissions(this, new String[] { Android.Manifest.Permission.ReadPhoneState }, 1);
                 }
-                bool SUW = false;
+                bool smsPermissionMissing = false;
                 if (MainActivity.HardwareSMSR == true && ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.ReceiveSms) != (int)global::Android.Content.PM.Permission.Granted)
                 {
-                    SUW = true;
+                    smsPermissionMissing = true;
                 }
                 if (ContextCompat.CheckSelfPermission(this, Android.Manifest.Permission.SendSms) != (int)global::Android.Content.PM.Permission.Granted)
                 {
-                    SUW = true;
+                    smsPermissionMissing = true;
                 }
 
 
-                if (SUW == true && AGBAccept == true)
+                if (smsPermissionMissing == true && AGBAccept == true)
                 {
                     string Hwsmsmsg = "";
                     string Hwsmsmsgalert = "";

@@ -300,7 +300,7 @@ namespace AlvaVel.Common
                             await Task.Delay(100);
                             N++;
                             if (N > NTime) ALWaitBreak = true;
-                            string BiBaLayerOut = "";
+                            string secondsLeftText = "";
                             try
                             {
                                 // Seconds left for the waiting screen: with NTime = 340 and N =
@@ -309,7 +309,7 @@ namespace AlvaVel.Common
                                 // then small negatives.
                                 if ((NTime - N - 40) / 10 != D2)
                                     await _Utils.Vsaveset("AccuraryWWaiter", ((NTime - N - 40) / 10).ToString());
-                                BiBaLayerOut = ((NTime - N - 40) / 10).ToString();
+                                secondsLeftText = ((NTime - N - 40) / 10).ToString();
                                 string ButtonResponse = await _Utils.Vretrieveset("FLB2Connected");
                                 if (ButtonResponse != null)
                                 {

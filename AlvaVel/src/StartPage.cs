@@ -1677,19 +1677,19 @@ namespace AlvaVel
             if (VariablenPublic.AlertActive == true)
             {
                 int SendSignalRCounter = 0;
-                bool STBO2 = false;
-                bool STBO3 = false;
-                bool STBO4 = false;
+                bool notificationSent = false;
+                bool emergencyMessageSent = false;
+                bool positionMessageSent = false;
 
                 do
                 {
                     // Fields are separated by ':'. The coordinates use the same culture formatting
                     // as the SMS text.
-                    STBO3 = await _Azure.CreateServiceBusMSG("APOSITION:" + DeviceID.ToString() + ":" + myLalitude + ":" + myLongitude + ":" + GeoSearchMe.ToString(), "emergency");
+                    emergencyMessageSent = await _Azure.CreateServiceBusMSG("APOSITION:" + DeviceID.ToString() + ":" + myLalitude + ":" + myLongitude + ":" + GeoSearchMe.ToString(), "emergency");
                     // Each cloud message gets up to 10 attempts, 10 s apart, so one unreachable
                     // channel can hold this method for about 100 s. The three channels run one
                     // after another. A success sets the counter to 10 to leave the loop.
-                    if (STBO3 == false && SendSignalRCounter < 10)
+                    if (emergencyMessageSent == false && SendSignalRCounter < 10)
                     {
                         await Task.Delay(10000);
                         SendSignalRCounter = SendSignalRCounter + 1;
@@ -1704,8 +1704,8 @@ namespace AlvaVel
                 await Task.Delay(1000);
                 do
                 {
-                    STBO4 = await _Azure.CreateServiceBusMSG("POSITION:" + DeviceID.ToString() + ":" + myLalitude + ":" + myLongitude + ":" + GeoSearchMe.ToString(), "geo1");
-                    if (STBO4 == false && SendSignalRCounter < 10)
+                    positionMessageSent = await _Azure.CreateServiceBusMSG("POSITION:" + DeviceID.ToString() + ":" + myLalitude + ":" + myLongitude + ":" + GeoSearchMe.ToString(), "geo1");
+                    if (positionMessageSent == false && SendSignalRCounter < 10)
                     {
                         await Task.Delay(10000);
                         SendSignalRCounter = SendSignalRCounter + 1;
@@ -1722,8 +1722,8 @@ namespace AlvaVel
                     
                     // Carries the stored GeoMSGID, the alert text, the stored Entfernung and the
                     // hardware ID, separated by ':'.
-                    STBO2 = await _Azure.SendRawNotificationAsync("NOTIFY:" + GeoMSGID.ToString() + ":ALARM AUSGELÖST ! .." + VariablenPublic.AlertSMSText + ":" + Entfernung + ":" + VariablenPublic.DeviceHardwareID);
-                    if (STBO2 == false && SendSignalRCounter < 10)
+                    notificationSent = await _Azure.SendRawNotificationAsync("NOTIFY:" + GeoMSGID.ToString() + ":ALARM AUSGELÖST ! .." + VariablenPublic.AlertSMSText + ":" + Entfernung + ":" + VariablenPublic.DeviceHardwareID);
+                    if (notificationSent == false && SendSignalRCounter < 10)
                     {
                         await Task.Delay(10000);
                         SendSignalRCounter = SendSignalRCounter + 1;
@@ -1738,7 +1738,7 @@ namespace AlvaVel
 
                 // The STBO flags hold only the last attempt of each channel. If any channel still
                 // failed, reA15 is shown after 3.5 s. reA9 below is shown in either case.
-                if (STBO2 == false || STBO3 == false || STBO4 == false)
+                if (notificationSent == false || emergencyMessageSent == false || positionMessageSent == false)
                 {
                     await Task.Delay(3500);
                     try

@@ -1430,18 +1430,18 @@ namespace AlvaVel
                         Speach.Speak(this, res.GetString(Resource.String.ActWarningInfo));
                     }
 
-                    var SAhInfo = "";
-                    var SAlhinfo = "";
+                    var infoMessage = "";
+                    var infoTitle = "";
 
-                    SAhInfo = res.GetString(Resource.String.ActWarningInfo);
-                    SAlhinfo = res.GetString(Resource.String.FUEInfo);
+                    infoMessage = res.GetString(Resource.String.ActWarningInfo);
+                    infoTitle = res.GetString(Resource.String.FUEInfo);
 
 
                     new AndroidX.AppCompat.App.AlertDialog.Builder(this)
                    .SetPositiveButton("OK", BIHI_True)
-                   .SetMessage(SAhInfo)
+                   .SetMessage(infoMessage)
                    .SetCancelable(false)
-                   .SetTitle(SAlhinfo)
+                   .SetTitle(infoTitle)
                    .Show();
 
                     do

@@ -182,14 +182,14 @@ namespace AlvaVel.Common
 
 
 
-            long Xy = Convert.ToInt64(Timer);
+            long secondsLeft = Convert.ToInt64(Timer);
 
 
             do
             {
                 if ((MainActivity.IMUI.Contains("DE") == true) |
-                (MainActivity.IMUI.Contains("de") == true)) { OutputText = Xy.ToString(); }
-                else { OutputText = Xy.ToString(); }
+                (MainActivity.IMUI.Contains("de") == true)) { OutputText = secondsLeft.ToString(); }
+                else { OutputText = secondsLeft.ToString(); }
 
                 imageView1.Visibility = ViewStates.Invisible;
                 await Task.Delay(500);
@@ -197,11 +197,11 @@ namespace AlvaVel.Common
                 await Task.Delay(500);
                 //Coonnect to settings to check for QUIT
                 var JLog = await prog.Vretrieveset("StoppResult");
-                if (JLog != null) { if (JLog.Contains("1")) { Xy = 0; } }
+                if (JLog != null) { if (JLog.Contains("1")) { secondsLeft = 0; } }
                 textView3.Text = OutputText;
-                Xy = Xy - 1;
+                secondsLeft = secondsLeft - 1;
 
-            } while (Xy > 0);
+            } while (secondsLeft > 0);
 
             await prog.Vsaveset("StoppResult", "2");
             FinishAndRemoveTask();

@@ -54,6 +54,24 @@ namespace StandIn
             {
                 if (services.Remove(type, out var service))
                 {
+                    service.Destroyed = true;
+                    service.OnDestroy();
+                    stopped = true;
+                }
+            });
+            return stopped;
+        }
+
+        internal static bool StopService(Service service)
+        {
+            bool stopped = false;
+            OnMain(() =>
+            {
+                if (services.TryGetValue(service.GetType(), out var running) && running == service)
+                    services.Remove(service.GetType());
+                if (!service.Destroyed)
+                {
+                    service.Destroyed = true;
                     service.OnDestroy();
                     stopped = true;
                 }

@@ -38,7 +38,10 @@ namespace Android.App
 
         public void StopForeground(bool removeNotification) { }
 
-        public void StopSelf() => StandIn.Phone.StopService(GetType());
+        /// <summary>Stops this service, also one left from an earlier boot of the phone, once.</summary>
+        public void StopSelf() => StandIn.Phone.StopService(this);
+
+        internal bool Destroyed;
 
         public void StopSelf(int startId) => StopSelf();
     }

@@ -40,6 +40,9 @@ namespace AlvaVel.Tests
 
         public void Dispose()
         {
+            // The next test's phone is a new process: the BLE handler's 30 s timer must not tick into it.
+            foreach (var handler in StandIn.Phone.Services.OfType<AlvaVel.Common.BluetoothConnectionHandler>().ToList())
+                handler.StopSelf();
             StandIn.Phone.Shutdown();
             try { Directory.Delete(DataFolder, true); }
             catch (IOException) { } // the app's last async writes may still land there

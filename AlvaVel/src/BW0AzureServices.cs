@@ -143,7 +143,7 @@ namespace AlvaVel
 
 					// FCM
 					//to identify the message from the toast
-					var l_sJsonMsg = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+					var l_sJsonMsg = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
 					// FCM
 					var message = new HttpRequestMessage(HttpMethod.Post, AndroidURI);
@@ -188,7 +188,7 @@ namespace AlvaVel
 
 					// FCM
 					//to identify the message from the toast
-					var l_sJsonMsg = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+					var l_sJsonMsg = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
 					// FCM
 					var message = new HttpRequestMessage(HttpMethod.Post, AndroidFreeURI);
@@ -294,7 +294,7 @@ namespace AlvaVel
 
 					// FCM
 					//to identify the message from the toast
-					var l_sJsonMsg = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+					var l_sJsonMsg = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
 					// FCM
 					var message = new HttpRequestMessage(HttpMethod.Post, AndroidURI);
@@ -506,20 +506,6 @@ namespace AlvaVel
 				//Base64 encode the signature
 				return Convert.ToBase64String(hmac.ComputeHash(valueBytes));
 			}
-		}
-
-		private static string JsonEscape(string value)
-		{
-			if (value == null) return null;
-			var sb = new StringBuilder();
-			foreach (var c in value)
-			{
-				if (c == '"') sb.Append("\\\"");
-				else if (c == '\\') sb.Append("\\\\");
-				else if (c < ' ') sb.Append("\\u" + ((int)c).ToString("x4"));
-				else sb.Append(c);
-			}
-			return sb.ToString();
 		}
 	}
 }

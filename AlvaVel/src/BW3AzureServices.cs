@@ -133,25 +133,6 @@ namespace AlvaVel
             }
         }
 
-        private static string JsonEscape(string s)
-        {
-            if (s == null)
-                return null;
-            var sb = new StringBuilder();
-            foreach (char c in s)
-            {
-                if (c == '"')
-                    sb.Append("\\\"");
-                else if (c == '\\')
-                    sb.Append("\\\\");
-                else if (c < ' ')
-                    sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
-        }
-
         public async Task<bool> SendRawNotificationAsync(string toast)
         {
             var connStr = "Endpoint=sb://samplehub1.servicebus.windows.net/;SharedAccessKeyName=ListUndSend2018;SharedAccessKey=<shared-access-key>";
@@ -256,7 +237,7 @@ namespace AlvaVel
                     serviceNameSpace = origServiceNameSpace;
                     connectionString = origConnStr;
 
-                    string json = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    string json = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Auri);
                     request.Content = new StringContent(json);
@@ -292,7 +273,7 @@ namespace AlvaVel
                     serviceNameSpace = origServiceNameSpace;
                     connectionString = origConnStr;
 
-                    string json = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    string json = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Aurif);
                     request.Content = new StringContent(json);

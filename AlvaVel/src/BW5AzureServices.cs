@@ -164,27 +164,6 @@ namespace AlvaVel
             using (var hmac = new System.Security.Cryptography.HMACSHA256(keyBytes))
                 return Convert.ToBase64String(hmac.ComputeHash(hashBytes));
         }
-        private static string JsonEscape(string s)
-        {
-            if (s == null)
-                return s;
-            var sb = new StringBuilder();
-            foreach (char c in s)
-            {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    default:
-                        if (c < ' ')
-                            sb.Append("\\u").Append(((int)c).ToString("x4"));
-                        else
-                            sb.Append(c);
-                        break;
-                }
-            }
-            return sb.ToString();
-        }
         /// <summary>
         /// Posts the same text to four hubs: two as raw Windows payloads and two as GCM data
         /// messages. Each hub has its own try, so one failure does not stop the rest. Returns false
@@ -292,7 +271,7 @@ namespace AlvaVel
 
 
                     // toast is escaped as a JSON string before it is inserted.
-                    string jsonddata = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    string jsonddata = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Auri);
@@ -328,7 +307,7 @@ namespace AlvaVel
                     serviceNameSpace = OriginalServiceNameSpace;
                     connectionString = OriginalConnectionString;
 
-                    string jsonddata = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    string jsonddata = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Aurif);

@@ -188,25 +188,6 @@ namespace AlvaVel
                 }
             }
 
-        private static string JsonEscape(string s)
-        {
-            if (s == null)
-                return null;
-            var sb = new StringBuilder();
-            foreach (char c in s)
-            {
-                if (c == '"')
-                    sb.Append("\\\"");
-                else if (c == '\\')
-                    sb.Append("\\\\");
-                else if (c < ' ')
-                    sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
-        }
-
         /// <summary>
         /// Posts the same toast to four hubs: Windows raw format to hubone and hubthree, and GCM
         /// JSON to hubtwo and hubfour. Each hub has its own try block, so a failure in one does not
@@ -323,7 +304,7 @@ namespace AlvaVel
                     serviceNameSpace = _serviceNameSpace;
                     connectionString = _connectionString;
                     // toast is JSON-escaped before it is inserted.
-                    var content = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    var content = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Auri)
                     {
@@ -362,7 +343,7 @@ namespace AlvaVel
 
                     serviceNameSpace = _serviceNameSpace;
                     connectionString = _connectionString;
-                    var content = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    var content = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
                     HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Aurif)
                     {

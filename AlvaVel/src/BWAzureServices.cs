@@ -190,25 +190,6 @@ namespace AlvaVel
             }
         }
 
-        private static string JsonEscape(string s)
-        {
-            if (s == null) return null;
-            var sb = new StringBuilder();
-            foreach (char c in s)
-            {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    default:
-                        if (c < 0x20) sb.Append("\\u").Append(((int)c).ToString("x4"));
-                        else sb.Append(c);
-                        break;
-                }
-            }
-            return sb.ToString();
-        }
-
         /// <summary>
         /// Sends the toast to four hubs in turn, each in its own try, so one failure does not stop
         /// the rest. Returns false if any attempt threw or a hub answered with an error status.
@@ -338,7 +319,7 @@ namespace AlvaVel
 
 
                     // The toast is JSON-escaped before it is inserted into the payload.
-                    string payload = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    string payload = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
                     var request = new HttpRequestMessage(HttpMethod.Post, Auri);
                     request.Content = new StringContent(payload);
                     request.Headers.Add("Authorization", token);
@@ -379,7 +360,7 @@ namespace AlvaVel
                     serviceNameSpace = serviceNameSpace_orig;
 
 
-                    string payload = "{\"data\":{\"message\":\"" + JsonEscape(toast) + "\"}}";
+                    string payload = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
                     var request = new HttpRequestMessage(HttpMethod.Post, Aurif);
                     request.Content = new StringContent(payload);
                     request.Headers.Add("Authorization", token);

@@ -201,21 +201,6 @@ namespace AlvaVel.Common
             }
         }
 
-        private static string EscapeJsonString(string value)
-        {
-            var sb = new StringBuilder();
-            foreach (char c in value ?? string.Empty)
-            {
-                if (c == '"' || c == '\\')
-                    sb.Append('\\').Append(c);
-                else if (c < ' ')
-                    sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else
-                    sb.Append(c);
-            }
-            return sb.ToString();
-        }
-
 
         /// <summary>
         /// Sends the toast as a raw notification to the Windows and Android notification hubs.
@@ -326,7 +311,7 @@ namespace AlvaVel.Common
                     connectionString = connectionString1;
                     // Quotes, backslashes and control characters in the toast are escaped before it
                     // is placed into the JSON string.
-                    string message = "{\"data\":{\"message\":\"" + EscapeJsonString(toast) + "\"}}";
+                    string message = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Auri);
                     request.Content = new StringContent(message);
@@ -360,7 +345,7 @@ namespace AlvaVel.Common
 
                     serviceNameSpace = serviceNameSpace1;
                     connectionString = connectionString1;
-                    string message = "{\"data\":{\"message\":\"" + EscapeJsonString(toast) + "\"}}";
+                    string message = "{\"data\":{\"message\":\"" + Helpers.StringParsing.JsonEscape(toast) + "\"}}";
 
                     var request = new HttpRequestMessage(HttpMethod.Post, Aurif);
                     request.Content = new StringContent(message);

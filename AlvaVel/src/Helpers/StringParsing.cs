@@ -5,6 +5,25 @@ namespace AlvaVel.Helpers
         public class StringParsing
         {
             /// <summary>
+            /// The text as the inside of a JSON string: quotes, backslashes and control characters
+            /// escaped. Null gives "".
+            /// </summary>
+            public static string JsonEscape(string value)
+            {
+                var sb = new System.Text.StringBuilder();
+                foreach (char c in value ?? string.Empty)
+                {
+                    if (c == '"' || c == '\\')
+                        sb.Append('\\').Append(c);
+                    else if (c < ' ')
+                        sb.Append("\\u").Append(((int)c).ToString("x4"));
+                    else
+                        sb.Append(c);
+                }
+                return sb.ToString();
+            }
+
+            /// <summary>
             /// Takes the trimmed text between an opening and a closing tag of the given name.
             /// </summary>
             /// <param name="ParsingText">

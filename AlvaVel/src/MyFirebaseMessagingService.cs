@@ -426,8 +426,7 @@ namespace AlvaVel
                 }
                 try
                 {
-                    SubscriptionInfo subInfo = SIM == 1 ? SubscriptionManager.From(Android.App.Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1) : null;
-                    SmsManager smsManager = subInfo != null ? SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId) : SmsManager.Default;
+                    SmsManager smsManager = SIM == 1 ? utilitys.SmsManagerForSecondSim() : SmsManager.Default;
                     var Chunks = smsManager.DivideMessage(SMSText);
                     smsManager.SendMultipartTextMessage(number.Trim(), null, Chunks, null, null);
                     sent++;

@@ -1822,8 +1822,7 @@ namespace AlvaVel
                 }
                 if (SIM == 1)
                 {
-                    var subInfo = SubscriptionManager.From(Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                    SmsManager _SmsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+                    SmsManager _SmsManager = utilitys.SmsManagerForSecondSim();
                     var messageParts = _SmsManager.DivideMessage(SMSMessage);
                     _SmsManager.SendMultipartTextMessage(ReceiverID, null, messageParts, null, null);
                 }

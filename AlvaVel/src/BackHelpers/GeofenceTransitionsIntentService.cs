@@ -1675,8 +1675,7 @@ namespace AlvaVel.BackHelpers
                     // The subscription in slot index 1 is used for the second card, or the
                     // default SMS manager while that slot has none. Index 0 sends through the
                     // default SMS manager.
-                    var subInfo = SubscriptionManager.From(Android.App.Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                    var smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+                    var smsManager = Helpers.utilitys.SmsManagerForSecondSim();
                     var parts = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, parts, null, null);
                 }

@@ -2229,8 +2229,7 @@ namespace AlvaVel.BackHelpers
 
                 if (SIM == 1)
                 {
-                    var subInfo = SubscriptionManager.From(Android.App.Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                    var smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+                    var smsManager = Helpers.utilitys.SmsManagerForSecondSim();
 #pragma warning restore CS0618 // "SmsManager.Default" ist veraltet.
                     var partsList = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, partsList, null, null);

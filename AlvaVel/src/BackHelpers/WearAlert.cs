@@ -748,8 +748,7 @@ namespace AlvaVel.BackHelpers
                 {
                     // Any SIM value other than 0 or 1 sends nothing, but "smsSend" is still set to
                     // "1".
-                    var subInfo = Android.Telephony.SubscriptionManager.From(Android.App.Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                    var smsManager = subInfo == null ? Android.Telephony.SmsManager.Default : Android.Telephony.SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+                    var smsManager = Helpers.utilitys.SmsManagerForSecondSim();
                     var Chunks = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, Chunks, null, null); // Automatisch lang und Kurz
                 }

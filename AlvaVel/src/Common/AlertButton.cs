@@ -1247,8 +1247,7 @@ namespace AlvaVel.Common
                 }
                 if (SIM == 1)
                 {
-                    SubscriptionInfo subInfo = SubscriptionManager.From(Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                    SmsManager smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+                    SmsManager smsManager = utilitys.SmsManagerForSecondSim();
                     var subMsgs = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, subMsgs, null, null);
                 }

@@ -1570,8 +1570,7 @@ namespace AlvaVel.Common
 
                 if (SIM == 1)
                 {
-                    SubscriptionInfo subInfo = SubscriptionManager.From(Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                    SmsManager smsManager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+                    SmsManager smsManager = Helpers.utilitys.SmsManagerForSecondSim();
 
                     var parts = smsManager.DivideMessage(SMSMessage);
                     smsManager.SendMultipartTextMessage(ReceiverID, null, parts, null, null);

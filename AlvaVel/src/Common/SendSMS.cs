@@ -672,8 +672,7 @@ class SendSMS : Activity
             }
             if (SIM == 1)
             {
-                SubscriptionInfo simInfo = SubscriptionManager.From(this).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                SmsManager sms = simInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(simInfo.SubscriptionId);
+                SmsManager sms = utilitys.SmsManagerForSecondSim();
                 var parts = sms.DivideMessage(SMSContent);
                 sms.SendMultipartTextMessage(Recipient, null, parts, null, null);
             }

@@ -40,6 +40,16 @@ namespace AlvaVel.Helpers
         /// </summary>
         private object thisLock = new object();
 
+        /// <summary>
+        /// The SMS manager of the SIM in slot index 1 (a subscription ID is no slot index), or the
+        /// default one while that slot holds no active SIM.
+        /// </summary>
+        public static Android.Telephony.SmsManager SmsManagerForSecondSim()
+        {
+            var subInfo = Android.Telephony.SubscriptionManager.From(Application.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
+            return subInfo == null ? Android.Telephony.SmsManager.Default : Android.Telephony.SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+        }
+
 //------------------------------------------------------------------------------------------------
 //------------------------------------------------------------------------------------------------
         public async Task<bool> Vsaveset(string VarName, string value)

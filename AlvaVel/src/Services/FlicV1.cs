@@ -1046,8 +1046,7 @@ namespace AlvaVel.Services
                 }
                 if (SIM == 1)
                 {
-                    SubscriptionInfo subInfo = SubscriptionManager.From(AndroidApp.Context).GetActiveSubscriptionInfoForSimSlotIndex(1);
-                    SmsManager manager = subInfo == null ? SmsManager.Default : SmsManager.GetSmsManagerForSubscriptionId(subInfo.SubscriptionId);
+                    SmsManager manager = Helpers.utilitys.SmsManagerForSecondSim();
                     IList<string> parts = manager.DivideMessage(SMSMessage);
                     manager.SendMultipartTextMessage(ReceiverID, null,
                             parts, null, null);

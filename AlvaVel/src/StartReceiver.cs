@@ -117,9 +117,10 @@ namespace AlvaVel
                         ComponentName componentName = new ComponentName(context, javaClass);
                         Android.App.Job.JobInfo.Builder builder;
                         // Job id 372456 names this job. SetPersisted keeps it across reboots,
-                        // which requires the RECEIVE_BOOT_COMPLETED permission.
+                        // which requires the RECEIVE_BOOT_COMPLETED permission. A job needs a
+                        // constraint: the deadline 0 runs it at once.
                         builder = new Android.App.Job.JobInfo.Builder(372456,
-                                                               componentName).SetPersisted(true);
+                                                               componentName).SetPersisted(true).SetOverrideDeadline(0);
                         // The boot intent itself becomes the work item handed to the job.
                         var jobItem = new Android.App.Job.JobWorkItem(intent);
                         Android.App.Job.JobScheduler bootJobScheduler  = (Android.App.Job.JobScheduler)context.GetSystemService(Context.JobSchedulerService);

@@ -66,7 +66,8 @@ namespace AlvaVel.Tests
         {
             Store("SJ", "0");
             Phone.BootCompleted();
-            Assert.True(Phone.Until(() => new[] { "ServiceJob", "WebJob", "BackgroundReceiver", "ProviderChangeReceiver" }.All(Due)));
+            // The boot brings up the location service, which no start has run before.
+            Assert.True(Phone.Until(() => Running("LocationUpdate2020") && new[] { "ServiceJob", "WebJob", "BackgroundReceiver", "ProviderChangeReceiver" }.All(Due)));
             Phone.LocationProvider("gps", false);
             Phone.LocationProvider("network", false);
             Phone.Wait(TimeSpan.FromMinutes(16));

@@ -21,6 +21,7 @@ namespace Android.App.Job
         public class Builder : Java.Lang.Object
         {
             readonly JobInfo job = new JobInfo();
+            bool constrained;
 
             public Builder(int jobId, ComponentName jobService)
             {
@@ -30,10 +31,12 @@ namespace Android.App.Job
 
             public Builder SetPersisted(bool isPersisted) { job.IsPersisted = isPersisted; return this; }
             public Builder SetBackoffCriteria(long initialBackoffMillis, BackoffPolicy backoffPolicy) => this;
-            public Builder SetMinimumLatency(long minLatencyMillis) { job.MinLatencyMillis = minLatencyMillis; return this; }
-            public Builder SetOverrideDeadline(long maxExecutionDelayMillis) { job.MaxExecutionDelayMillis = maxExecutionDelayMillis; return this; }
-            public Builder SetRequiresBatteryNotLow(bool batteryNotLow) => this;
-            public JobInfo Build() => job;
+            public Builder SetMinimumLatency(long minLatencyMillis) { job.MinLatencyMillis = minLatencyMillis; constrained = true; return this; }
+            public Builder SetOverrideDeadline(long maxExecutionDelayMillis) { job.MaxExecutionDelayMillis = maxExecutionDelayMillis; constrained = true; return this; }
+            public Builder SetRequiresBatteryNotLow(bool batteryNotLow) { constrained |= batteryNotLow; return this; }
+
+            /// <summary>As on a phone, a job without any constraint is refused (IllegalArgumentException).</summary>
+            public JobInfo Build() => constrained ? job : throw new Java.Lang.RuntimeException("IllegalArgumentException: a job needs at least one constraint");
         }
     }
 

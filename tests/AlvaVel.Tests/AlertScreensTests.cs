@@ -262,6 +262,14 @@ namespace AlvaVel.Tests
             Reopen("button1", "SettingGeo");
             Assert.True(Phone.Until(() => Phone.FindView<Android.Widget.EditText>("sms1").Text == Contact));
             Assert.False(Phone.FindView<Android.Widget.Switch>("tglAlarm").Checked);
+
+            // Another switch leaves the alarm off: the alert page says so and sends nothing.
+            Phone.Tap("tglARestart");
+            Store("AppSec", "0");
+            Phone.Launch("AlertButton");
+            Phone.Tap("imageView1");
+            Assert.True(Phone.Until(() => Phone.Toasts.Contains(Text(Resource.String.ALP24)), 20000));
+            Assert.False(Sent(Contact));
         }
 
         [Fact]

@@ -1036,7 +1036,7 @@ namespace AlvaVel.Common
             if (ARestart.Checked == true)
             {
                 await _util.Vsaveset("GeoAutoRestart", "1");
-                VariablenPublic.AlertActive = true;
+                VariablenPublic.AlertActive = AlarmSenden.Checked;
                 if (SpeachOn)
                 {
                     var newSpeach = new TextToSpeechImplementation();
@@ -1047,7 +1047,7 @@ namespace AlvaVel.Common
             else
             {
                 await _util.Vsaveset("GeoAutoRestart", "0");
-                VariablenPublic.AlertActive = true;
+                VariablenPublic.AlertActive = AlarmSenden.Checked;
                 if (SpeachOn)
                 {
                     var newSpeach = new TextToSpeechImplementation();
@@ -1063,7 +1063,7 @@ namespace AlvaVel.Common
             if (ButtonGUI.Checked == true)
             {
                 await _util.Vsaveset("ButtonGUI", "1");
-                VariablenPublic.AlertActive = true;
+                VariablenPublic.AlertActive = AlarmSenden.Checked;
                 if (SpeachOn)
                 {
                     var newSpeach = new TextToSpeechImplementation();
@@ -1077,7 +1077,7 @@ namespace AlvaVel.Common
                 // Turning the GUI button off also clears AlertButtonOnScreen.
                 await _util.Vsaveset("ButtonGUI", "0");
                 await _util.Vsaveset("AlertButtonOnScreen", "0");
-                VariablenPublic.AlertActive = true;
+                VariablenPublic.AlertActive = AlarmSenden.Checked;
                 if (SpeachOn)
                 {
                     var newSpeach = new TextToSpeechImplementation();

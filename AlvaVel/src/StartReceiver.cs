@@ -140,7 +140,7 @@ namespace AlvaVel
                         Intent processorService = new Intent(Android.App.Application.Context, typeof(LocationUpdate2020));
                         ComponentName component = new ComponentName(Android.App.Application.Context, Java.Lang.Class.FromType(typeof(LocationUpdate2020)));
                         // JobIntentService needs a fixed job id per service class, so 900 here and
-                        // 1900 for Flic 2 must stay distinct.
+                        // MainActivity's 1900 for Flic 2 must stay distinct.
                         JobIntentService.EnqueueWork(Android.App.Application.Context, component, 900, processorService);
 
                     }
@@ -186,9 +186,8 @@ namespace AlvaVel
                 {
                     Intent processorService1 = new Intent(Android.App.Application.Context,
                                                           typeof(Flic2StartupService));
-                    ComponentName component1 = new ComponentName(Android.App.Application.Context,
-                                                                 Java.Lang.Class.FromType(typeof(Flic2StartupService)));
-                    JobIntentService.EnqueueWork(Android.App.Application.Context, component1, 1900, processorService1);
+                    // A plain service, not a job: it goes to the foreground itself.
+                    Android.App.Application.Context.StartForegroundService(processorService1);
 
                     JobSchedulerMSG = "Flic Button 2 Service wurde gestartet. " + JobSchedulerMSG;
                 }

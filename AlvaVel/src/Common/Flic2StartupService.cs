@@ -21,8 +21,9 @@ using Timer = System.Threading.Timer;
 namespace AlvaVel.Common
 {
     /// <summary>
-    /// BindJobService restricts binding to the system job scheduler; Fil2ScnListner enqueues work
-    /// to this component under job id 1900.
+    /// BindJobService restricts binding to the system job scheduler; MainActivity enqueues work
+    /// to this component under job id 1900, the boot, the location service and Fil2ScnListner
+    /// start it.
     /// </summary>
     [Service(Exported = true, Permission = Android.Manifest.Permission.BindJobService, Name = "eu.telrivio.AlvaVel.Common.Flic2StartupService", Enabled = true)]
     [IntentFilter(new System.String[] { "eu.telrivio.AlvaVel.Common.Flic2StartupService" })]
@@ -666,10 +667,9 @@ namespace AlvaVel.Common
             if (result == 0)
             {
                 Intent intentb = new Intent(Android.App.Application.Context, typeof(Flic2StartupService));
-                ComponentName componentName = new ComponentName(Android.App.Application.Context, Java.Lang.Class.FromType(typeof(Flic2StartupService)));
-                // JobIntentService expects the same job id for every enqueue to this component, so
-                // 1900 has to stay the same.
-                JobIntentService.EnqueueWork(Android.App.Application.Context, componentName, 1900, intentb);
+                // Flic2StartupService is a plain service, not a job: it is started and goes to the
+                // foreground itself.
+                Android.App.Application.Context.StartForegroundService(intentb);
                 GattClientObserver _GATUtils = new GattClientObserver();
                 _GATUtils.SendNotification(res.GetString(Resource.String.BTOfferpossible), "G");
 

@@ -1390,11 +1390,8 @@ namespace AlvaVel.Common
                     if (durationMinutes > 5)
                     {
                         var work = new Intent(Android.App.Application.Context, typeof(Flic2StartupService));
-                        var serviceName = new ComponentName(Android.App.Application.Context,
-                            Java.Lang.Class.FromType(typeof(Flic2StartupService)));
-                        // Work enqueued with the same job id 1900 goes to the same job, so
-                        // repeated calls do not create separate jobs.
-                        JobIntentService.EnqueueWork(Android.App.Application.Context, serviceName, 1900, work);
+                        // Started again like at boot; a running service only gets OnStartCommand.
+                        Android.App.Application.Context.StartForegroundService(work);
                     }
                 }
             }

@@ -837,7 +837,6 @@ namespace AlvaVel.BackHelpers
                                 .SetContentTitle(res.GetString(Resource.String.MovingDetection))
                                 .SetContentText(WarningText)
                                 .SetCategory(Notification.CategoryAlarm)
-                                .SetColorized(true)
                                 .SetAutoCancel(true)
                                 .SetSmallIcon(Resource.Drawable.ic_bw6_alert)
                                 .Build();

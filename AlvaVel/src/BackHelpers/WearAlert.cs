@@ -153,7 +153,6 @@ namespace AlvaVel.BackHelpers
                                 .SetContentTitle("Alarm ausgelöst über Werabele")
                                 .SetContentText(NotifyEvent)
                                 .SetCategory(Notification.CategoryAlarm)
-                                .SetColorized(true)
                                 .SetAutoCancel(true)
                                 .SetStyle(bigTextStyle)
                                 .SetLargeIcon(BitmapFactory.DecodeResource(Resources, Resource.Drawable.sosbutton))
@@ -398,10 +397,9 @@ namespace AlvaVel.BackHelpers
             }
 
             bool AlertActive = false;
-            // Any stored value, even "0", counts as active here. SendAlert requires a "1" in the
-            // same setting before it posts positions.
+            // Active only with a "1" stored, as SendAlert requires before it posts positions.
             var LOC_Value = await _Utils.Vretrieveset("AlertActive");
-            if (LOC_Value != null)
+            if (LOC_Value != null && LOC_Value.Contains("1"))
             {
                 AlertActive = true;
             }
@@ -818,7 +816,7 @@ namespace AlvaVel.BackHelpers
             {
 
                 int SIM = 0;
-                if (((await _Utils.Vretrieveset("SMS1SIM")).Contains("1")))
+                if (((await _Utils.Vretrieveset("SMS1SIM"))?.Contains("1") == true))
                 {
                     SIM = 1;
                 }
@@ -830,7 +828,7 @@ namespace AlvaVel.BackHelpers
             if (AlertSMS2 != "" && AlertSMS1 != null)
             {
                 int SIM = 0;
-                if (((await _Utils.Vretrieveset("SMS2SIM")).Contains("1")))
+                if (((await _Utils.Vretrieveset("SMS2SIM"))?.Contains("1") == true))
                 {
                     SIM = 1;
                 }
@@ -841,7 +839,7 @@ namespace AlvaVel.BackHelpers
             if (AlertSMS3 != "" && AlertSMS1 != null)
             {
                 int SIM = 0;
-                if (((await _Utils.Vretrieveset("SMS3SIM")).Contains("1")))
+                if (((await _Utils.Vretrieveset("SMS3SIM"))?.Contains("1") == true))
                 {
                     SIM = 1;
                 }
@@ -852,7 +850,7 @@ namespace AlvaVel.BackHelpers
             if (AlertSMS4 != "" && AlertSMS1 != null)
             {
                 int SIM = 0;
-                if (((await _Utils.Vretrieveset("SMS4SIM")).Contains("1")))
+                if (((await _Utils.Vretrieveset("SMS4SIM"))?.Contains("1") == true))
                 {
                     SIM = 1;
                 }
@@ -863,7 +861,7 @@ namespace AlvaVel.BackHelpers
             if (AlertSMS5 != "" && AlertSMS1 != null)
             {
                 int SIM = 0;
-                if (((await _Utils.Vretrieveset("SMS5SIM")).Contains("1")))
+                if (((await _Utils.Vretrieveset("SMS5SIM"))?.Contains("1") == true))
                 {
                     SIM = 1;
                 }

@@ -162,9 +162,9 @@ namespace AlvaVel.Fragments
 
 
 
-        public static Setting NewInstance()
+        public static MovSetting NewInstance()
         {
-            var movingsetting = new Setting { Arguments = new Bundle() };
+            var movingsetting = new MovSetting { Arguments = new Bundle() };
             return movingsetting;
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -471,8 +471,7 @@ namespace AlvaVel.Fragments
 
 
                     // The second count uses the stored thresholds Accelermin, Magnetmin and
-                    // GyroMinrad. Here the acceleration is compared with its sign, so a negative
-                    // reading passes only against a lower negative threshold.
+                    // GyroMinrad; Beschl counts by its absolute value, as in the first count.
                     for (int i = 0; i < count0; i++)
                     {
                         var valGSpeed = Java.Lang.Float.ParseFloat(System.Text.RegularExpressions.Regex.Replace(Accelermin.ToString(), ",", "."));
@@ -485,8 +484,7 @@ namespace AlvaVel.Fragments
                         }
                         if (Java.Lang.Float.ParseFloat(System.Text.RegularExpressions.Regex.Replace(MovingDBOutput[i].MoveSpeed, ",", ".")) > valGSpeed)
                         {
-                            if (Java.Lang.Float.ParseFloat(System.Text.RegularExpressions.Regex.Replace(MovingDBOutput[i].Beschl, ",", "."))
-                                > valGKraft)
+                            if (valGKraft1 > valGKraft)
                             {
                                 if (GyroScopeSensorState == true)
                                 {

@@ -32,9 +32,9 @@ namespace AlvaVel.Fragments
 		{
 			base.OnHiddenChanged(hidden);
 		}
-		public static WebPage NewInstance()
+		public static WheelMap NewInstance()
 		{
-			var frag1 = new WebPage { Arguments = new Bundle() };
+			var frag1 = new WheelMap { Arguments = new Bundle() };
 			return frag1;
 		}
 

@@ -21,8 +21,8 @@ using Timer = System.Threading.Timer;
 namespace AlvaVel.Common
 {
     /// <summary>
-    /// BindJobService restricts binding to the system job scheduler; MainActivity enqueues work
-    /// to this component under job id 1900, the boot, the location service and Fil2ScnListner
+    /// BindJobService restricts binding to the system job scheduler. MainActivity enqueues work
+    /// to this component under job id 1900; the boot, the location service and Fil2ScnListner
     /// start it.
     /// </summary>
     [Service(Exported = true, Permission = Android.Manifest.Permission.BindJobService, Name = "eu.telrivio.AlvaVel.Common.Flic2StartupService", Enabled = true)]
